@@ -1,0 +1,428 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using Dundas.Charting.WinControl;
+using Dundas.Charting.WinControl.ChartTypes;
+
+namespace Dundas.Extensions
+{
+	public partial class ColumnPlus : IChartType
+	{
+		#region Methods
+
+		/// <summary>
+		///  Paints the column shape filled with random gradients
+		/// </summary>
+		/// <param name="graph">Chart graphics object.</param>
+		/// <param name="bounds">Column bounding rectangle.</param>		
+		/// <param name="ser">Column series.</param>
+		/// <param name="pointIndex">Current series point index.</param>
+		/// <param name="chart">Chart control instance.</param>
+		private void Paint(ChartGraphics graph, RectangleF bounds, Series ser, int pointIndex, Chart chart)
+		{ 
+			bool isInverted = false; 
+			if(bounds.Height < 0) 
+			{ 
+				// Inverted mode 
+				isInverted = true; 
+				bounds.Height = Math.Abs(bounds.Height);
+				bounds.Y -= bounds.Height; 
+			}
+			Color color = ser.Points[pointIndex].Color; 
+			{
+				//levels of gradient
+				int levels = rnd.Next(10,20);
+				
+				GraphicsPath path = new GraphicsPath(FillMode.Winding);					
+				path.StartFigure();
+				path.AddBezier(new PointF(32.6667F, 63.7293F), new PointF(32.448F, 63.2413F), new PointF(32.2467F, 62.78F), new PointF(32.092F, 62.368F));
+				path.AddBezier(new PointF(32.092F, 62.368F), new PointF(31F, 59.4667F), new PointF(29.8227F, 57.3093F), new PointF(29.6653F, 54.1467F));
+				path.AddBezier(new PointF(29.6653F, 54.1467F), new PointF(29.4F, 48.7867F), new PointF(29.6733F, 43.3373F), new PointF(29.6733F, 37.9667F));
+				path.AddBezier(new PointF(29.6733F, 37.9667F), new PointF(29.6733F, 28F), new PointF(29.4227F, 14.9626F), new PointF(21.9587F, 7.436F));
+				path.AddBezier(new PointF(21.9587F, 7.436F), new PointF(19.496F, 4.95334F), new PointF(14.0973F, 2.87866F), new PointF(10.9174F, 4.77466F));
+				path.AddBezier(new PointF(10.9174F, 4.77466F), new PointF(7.53467F, 6.79065F), new PointF(5.17867F, 9.34399F), new PointF(3.12268F, 12.644F));
+				path.AddBezier(new PointF(3.12268F, 12.644F), new PointF(2.24801F, 14.0467F), new PointF(1.69735F, 15.2654F), new PointF(1.33333F, 16.4533F));
+				path.AddLine(new PointF(1.33333F, 16.4533F), new PointF(1.33333F, 1.36801F));
+				path.AddLine(new PointF(1.33333F, 1.36801F), new PointF(25.884F, 1.36801F));
+				path.AddBezier(new PointF(25.884F, 1.36801F), new PointF(25.8867F, 1.48801F), new PointF(25.8853F, 1.60934F), new PointF(25.892F, 1.72934F));
+				path.AddBezier(new PointF(25.892F, 1.72934F), new PointF(26.3787F, 1.62668F), new PointF(27.0827F, 1.90936F), new PointF(27.5693F, 1.80536F));
+				path.AddBezier(new PointF(27.5693F, 1.80536F), new PointF(27.384F, 3.02936F), new PointF(27.5894F, 4.35999F), new PointF(28.5013F, 5.20932F));
+				path.AddBezier(new PointF(28.5013F, 5.20932F), new PointF(28.6173F, 5.01733F), new PointF(28.72F, 4.68268F), new PointF(28.8613F, 4.504F));
+				path.AddBezier(new PointF(28.8613F, 4.504F), new PointF(29.8947F, 7.37335F), new PointF(28.8973F, 10.8013F), new PointF(29.592F, 13.7386F));
+				path.AddBezier(new PointF(29.592F, 13.7386F), new PointF(30.3893F, 12.032F), new PointF(29.7454F, 9.84933F), new PointF(30.324F, 8.02667F));
+				path.AddBezier(new PointF(30.324F, 8.02667F), new PointF(31.1733F, 11.336F), new PointF(30.6453F, 15.3253F), new PointF(31.2013F, 18.7333F));
+				path.AddBezier(new PointF(31.2013F, 18.7333F), new PointF(33.388F, 15.6507F), new PointF(30.8654F, 9.91064F), new PointF(30.8053F, 6.51733F));
+				path.AddBezier(new PointF(30.8053F, 6.51733F), new PointF(29.9227F, 6.38934F), new PointF(28.572F, 4.35736F), new PointF(28.8427F, 3.23203F));
+				path.AddBezier(new PointF(28.8427F, 3.23203F), new PointF(29.3134F, 1.27466F), new PointF(30.5387F, 3.03601F), new PointF(30.3187F, 4.39069F));
+				path.AddBezier(new PointF(30.3187F, 4.39069F), new PointF(32.404F, 2.17465F), new PointF(29.1467F, 2.30798F), new PointF(28.0254F, 1.36801F));
+				path.AddLine(new PointF(28.0254F, 1.36801F), new PointF(32.6667F, 1.36801F));
+				path.StartFigure();
+				path.AddBezier(new PointF(32.6667F, 90.3227F), new PointF(30.98F, 87.584F), new PointF(28.3947F, 84.9813F), new PointF(27.8347F, 82.152F));
+				path.AddBezier(new PointF(27.8347F, 82.152F), new PointF(26.7267F, 76.5387F), new PointF(28.028F, 70.4947F), new PointF(26.952F, 64.8547F));
+				path.AddBezier(new PointF(26.952F, 64.8547F), new PointF(26.024F, 59.9853F), new PointF(25.2587F, 53.5147F), new PointF(22.3173F, 49.3454F));
+				path.AddBezier(new PointF(22.3173F, 49.3454F), new PointF(20.864F, 47.2853F), new PointF(18.908F, 45.568F), new PointF(17.604F, 43.2547F));
+				path.AddBezier(new PointF(17.604F, 43.2547F), new PointF(16.3427F, 41.016F), new PointF(16.0387F, 38.2774F), new PointF(14.8893F, 35.8947F));
+				path.AddBezier(new PointF(14.8893F, 35.8947F), new PointF(12.4653F, 30.8586F), new PointF(10.1414F, 33.956F), new PointF(8.5F, 37.664F));
+				path.AddBezier(new PointF(8.5F, 37.664F), new PointF(6.85335F, 41.38F), new PointF(7.16268F, 45.0147F), new PointF(5.02669F, 48.264F));
+				path.AddBezier(new PointF(5.02669F, 48.264F), new PointF(3.78003F, 50.1574F), new PointF(2.35734F, 52.1693F), new PointF(1.33333F, 54.3053F));
+				path.AddLine(new PointF(1.33333F, 54.3053F), new PointF(1.33333F, 28.4413F));
+				path.AddBezier(new PointF(1.33333F, 28.4413F), new PointF(1.99866F, 25.556F), new PointF(2.64136F, 22.6627F), new PointF(3.18933F, 19.704F));
+				path.AddBezier(new PointF(3.18933F, 19.704F), new PointF(4.11601F, 14.6974F), new PointF(6.88269F, 7.03601F), new PointF(12.148F, 5.62134F));
+				path.AddBezier(new PointF(12.148F, 5.62134F), new PointF(26.0453F, 1.888F), new PointF(28.7533F, 23.756F), new PointF(29.2413F, 32.712F));
+				path.AddBezier(new PointF(29.2413F, 32.712F), new PointF(29.4373F, 36.3067F), new PointF(28.7094F, 39.444F), new PointF(28.1947F, 42.9547F));
+				path.AddBezier(new PointF(28.1947F, 42.9547F), new PointF(27.668F, 46.5414F), new PointF(28.0427F, 49.6013F), new PointF(28.2013F, 53.1853F));
+				path.AddBezier(new PointF(28.2013F, 53.1853F), new PointF(28.368F, 56.932F), new PointF(28.4133F, 59.56F), new PointF(30.04F, 62.944F));
+				path.AddBezier(new PointF(30.04F, 62.944F), new PointF(30.6107F, 64.1293F), new PointF(31.4187F, 67.0587F), new PointF(32.6667F, 68.4107F));
+				path.StartFigure();
+				path.AddBezier(new PointF(32.6667F, 135.08F), new PointF(32.2307F, 134.196F), new PointF(31.8134F, 133.389F), new PointF(31.7147F, 132.972F));
+				path.AddBezier(new PointF(31.7147F, 132.972F), new PointF(30.4747F, 127.684F), new PointF(31.4933F, 122.056F), new PointF(30.1947F, 116.787F));
+				path.AddBezier(new PointF(30.1947F, 116.787F), new PointF(28.8347F, 111.26F), new PointF(29.3267F, 105.715F), new PointF(28.5614F, 100.04F));
+				path.AddBezier(new PointF(28.5614F, 100.04F), new PointF(27.788F, 94.3013F), new PointF(25.02F, 90.0773F), new PointF(22.6947F, 84.956F));
+				path.AddBezier(new PointF(22.6947F, 84.956F), new PointF(20.4987F, 80.1227F), new PointF(17.4427F, 74F), new PointF(13.2054F, 70.6147F));
+				path.AddBezier(new PointF(13.2054F, 70.6147F), new PointF(6.66268F, 65.3853F), new PointF(7.10266F, 73.808F), new PointF(5.63603F, 77.7907F));
+				path.AddBezier(new PointF(5.63603F, 77.7907F), new PointF(4.41602F, 81.1054F), new PointF(3.55066F, 84.0093F), new PointF(2.60669F, 87.3747F));
+				path.AddBezier(new PointF(2.60669F, 87.3747F), new PointF(2.30534F, 88.4494F), new PointF(1.84668F, 94.9933F), new PointF(1.33333F, 99.208F));
+				path.AddLine(new PointF(1.33333F, 99.208F), new PointF(1.33333F, 61.352F));
+				path.AddBezier(new PointF(1.33333F, 61.352F), new PointF(1.77734F, 58.5893F), new PointF(2.22534F, 55.8507F), new PointF(3.71867F, 53.2427F));
+				path.AddBezier(new PointF(3.71867F, 53.2427F), new PointF(5.25069F, 50.568F), new PointF(7.10799F, 48.3373F), new PointF(7.91069F, 45.2853F));
+				path.AddBezier(new PointF(7.91069F, 45.2853F), new PointF(8.50936F, 43.008F), new PointF(8.60669F, 40.196F), new PointF(9.74133F, 38.0173F));
+				path.AddBezier(new PointF(9.74133F, 38.0173F), new PointF(10.2734F, 37F), new PointF(11.0667F, 35.5853F), new PointF(12.244F, 35.2307F));
+				path.AddBezier(new PointF(12.244F, 35.2307F), new PointF(14.7187F, 34.4867F), new PointF(13.824F, 36.5493F), new PointF(14.448F, 38.5467F));
+				path.AddBezier(new PointF(14.448F, 38.5467F), new PointF(15.3667F, 41.4867F), new PointF(17.7693F, 43.9707F), new PointF(19.4413F, 46.4747F));
+				path.AddBezier(new PointF(19.4413F, 46.4747F), new PointF(23.1893F, 52.0867F), new PointF(24.9054F, 59.2187F), new PointF(25.5533F, 65.884F));
+				path.AddBezier(new PointF(25.5533F, 65.884F), new PointF(26.1187F, 71.6893F), new PointF(25.432F, 77.5907F), new PointF(26.1373F, 83.272F));
+				path.AddBezier(new PointF(26.1373F, 83.272F), new PointF(26.512F, 86.3147F), new PointF(27.6387F, 87.76F), new PointF(29.6814F, 89.9573F));
+				path.AddBezier(new PointF(29.6814F, 89.9573F), new PointF(30.7907F, 91.152F), new PointF(31.7307F, 92.5573F), new PointF(32.6667F, 93.9333F));
+				path.StartFigure();
+				path.AddBezier(new PointF(32.6667F, 166.459F), new PointF(31.472F, 162.975F), new PointF(29.5614F, 158.944F), new PointF(29.0933F, 157.392F));
+				path.AddBezier(new PointF(29.0933F, 157.392F), new PointF(28.2854F, 154.708F), new PointF(28.2027F, 152.003F), new PointF(28.2027F, 149.148F));
+				path.AddBezier(new PointF(28.2027F, 149.148F), new PointF(28.2027F, 145.625F), new PointF(27.9467F, 144.303F), new PointF(26.388F, 141.556F));
+				path.AddBezier(new PointF(26.388F, 141.556F), new PointF(26.0614F, 141.503F), new PointF(25.8293F, 141.321F), new PointF(25.6347F, 141.089F));
+				path.AddBezier(new PointF(25.6347F, 141.089F), new PointF(25.976F, 142.459F), new PointF(26.144F, 143.885F), new PointF(26.144F, 145.925F));
+				path.AddBezier(new PointF(26.144F, 145.925F), new PointF(26.144F, 148.947F), new PointF(26.0774F, 151.825F), new PointF(26.6653F, 154.737F));
+				path.AddBezier(new PointF(26.6653F, 154.737F), new PointF(27.28F, 157.775F), new PointF(28.1653F, 160.104F), new PointF(29.46F, 162.981F));
+				path.AddBezier(new PointF(29.46F, 162.981F), new PointF(30.504F, 165.303F), new PointF(31.196F, 168.755F), new PointF(32.6667F, 170.723F));
+				path.AddLine(new PointF(32.6667F, 170.723F), new PointF(32.6667F, 250.451F));
+				path.AddBezier(new PointF(32.6667F, 250.451F), new PointF(31.8333F, 252.441F), new PointF(31.884F, 255.393F), new PointF(31.6307F, 257.645F));
+				path.AddBezier(new PointF(31.6307F, 257.645F), new PointF(31.6814F, 257.267F), new PointF(31.72F, 256.877F), new PointF(31.7987F, 256.529F));
+				path.AddBezier(new PointF(31.7987F, 256.529F), new PointF(32.0293F, 255.5F), new PointF(32.3507F, 254.701F), new PointF(32.6667F, 253.952F));
+				path.AddLine(new PointF(32.6667F, 253.952F), new PointF(32.6667F, 289.368F));
+				path.AddLine(new PointF(32.6667F, 289.368F), new PointF(18.744F, 289.368F));
+				path.AddBezier(new PointF(18.744F, 289.368F), new PointF(21.856F, 286.863F), new PointF(23.5094F, 283.007F), new PointF(24.452F, 278.945F));
+				path.AddBezier(new PointF(24.452F, 278.945F), new PointF(26.236F, 271.256F), new PointF(28.316F, 274.891F), new PointF(29.664F, 272.48F));
+				path.AddBezier(new PointF(29.664F, 272.48F), new PointF(31.2454F, 269.652F), new PointF(30.896F, 267.403F), new PointF(31.2094F, 264.184F));
+				path.AddBezier(new PointF(31.2094F, 264.184F), new PointF(31.3747F, 262.495F), new PointF(31.34F, 260.399F), new PointF(31.5133F, 258.489F));
+				path.AddBezier(new PointF(31.5133F, 258.489F), new PointF(31.4747F, 258.708F), new PointF(31.4307F, 258.919F), new PointF(31.3813F, 259.112F));
+				path.AddBezier(new PointF(31.3813F, 259.112F), new PointF(31.176F, 259.889F), new PointF(30.4653F, 260.316F), new PointF(30.2614F, 261.303F));
+				path.AddBezier(new PointF(30.2614F, 261.303F), new PointF(30.0533F, 262.32F), new PointF(30.4307F, 263.455F), new PointF(30.2773F, 264.48F));
+				path.AddBezier(new PointF(30.2773F, 264.48F), new PointF(30.0254F, 266.165F), new PointF(29.5227F, 268.844F), new PointF(28.7987F, 270.361F));
+				path.AddBezier(new PointF(28.7987F, 270.361F), new PointF(27.8573F, 272.332F), new PointF(25.7094F, 273.115F), new PointF(24.3787F, 274.703F));
+				path.AddBezier(new PointF(24.3787F, 274.703F), new PointF(22.876F, 276.496F), new PointF(23.2493F, 277.551F), new PointF(22.908F, 279.755F));
+				path.AddBezier(new PointF(22.908F, 279.755F), new PointF(21.6507F, 287.885F), new PointF(18.272F, 289.548F), new PointF(15.016F, 288.839F));
+				path.AddBezier(new PointF(15.016F, 288.839F), new PointF(13.032F, 285.955F), new PointF(9.76001F, 292.16F), new PointF(10.2587F, 280.36F));
+				path.AddBezier(new PointF(10.2587F, 280.36F), new PointF(10.4333F, 276.205F), new PointF(9.61601F, 272.899F), new PointF(7.092F, 269.401F));
+				path.AddBezier(new PointF(7.092F, 269.401F), new PointF(4.79199F, 266.212F), new PointF(2.77201F, 262.824F), new PointF(1.33333F, 259.197F));
+				path.AddLine(new PointF(1.33333F, 259.197F), new PointF(1.33333F, 181.091F));
+				path.AddLine(new PointF(1.33333F, 181.091F), new PointF(1.72668F, 181.221F));
+				path.AddBezier(new PointF(1.72668F, 181.221F), new PointF(1.50802F, 178.023F), new PointF(3.11869F, 172.5F), new PointF(4.09469F, 169.455F));
+				path.AddBezier(new PointF(4.09469F, 169.455F), new PointF(5.30802F, 165.675F), new PointF(5.97734F, 161.732F), new PointF(7.24268F, 157.98F));
+				path.AddBezier(new PointF(7.24268F, 157.98F), new PointF(8.50667F, 154.229F), new PointF(9.87333F, 150.233F), new PointF(10.5667F, 146.223F));
+				path.AddBezier(new PointF(10.5667F, 146.223F), new PointF(10.972F, 143.875F), new PointF(10.9013F, 137.147F), new PointF(14.0387F, 136.847F));
+				path.AddBezier(new PointF(14.0387F, 136.847F), new PointF(14.1534F, 139.197F), new PointF(13.7147F, 141.825F), new PointF(14.076F, 144.155F));
+				path.AddBezier(new PointF(14.076F, 144.155F), new PointF(14.568F, 147.337F), new PointF(16.804F, 149.321F), new PointF(18.436F, 151.9F));
+				path.AddBezier(new PointF(18.436F, 151.9F), new PointF(20.9133F, 155.813F), new PointF(23.2413F, 161.545F), new PointF(24.9733F, 165.916F));
+				path.AddLine(new PointF(24.9733F, 165.916F), new PointF(30.916F, 194.96F));
+				path.AddBezier(new PointF(30.916F, 194.96F), new PointF(32.072F, 190.628F), new PointF(31.1667F, 186.141F), new PointF(29.8867F, 182.032F));
+				path.AddBezier(new PointF(29.8867F, 182.032F), new PointF(28.96F, 179.06F), new PointF(28.3293F, 172.416F), new PointF(27.532F, 169.381F));
+				path.AddBezier(new PointF(27.532F, 169.381F), new PointF(26.808F, 166.623F), new PointF(26.196F, 163.639F), new PointF(25.0533F, 161.224F));
+				path.AddBezier(new PointF(25.0533F, 161.224F), new PointF(22.548F, 155.932F), new PointF(18.0787F, 151.777F), new PointF(15.628F, 146.421F));
+				path.AddBezier(new PointF(15.628F, 146.421F), new PointF(14.5333F, 144.029F), new PointF(14.6707F, 141.887F), new PointF(14.6707F, 139.168F));
+				path.AddBezier(new PointF(14.6707F, 139.168F), new PointF(14.6707F, 136.855F), new PointF(15.6973F, 132.017F), new PointF(12.5387F, 133.189F));
+				path.AddBezier(new PointF(12.5387F, 133.189F), new PointF(8.83199F, 134.564F), new PointF(9.276F, 141.384F), new PointF(9.08134F, 144.449F));
+				path.AddBezier(new PointF(9.08134F, 144.449F), new PointF(8.81466F, 148.637F), new PointF(7.644F, 152.591F), new PointF(6.66268F, 156.577F));
+				path.AddBezier(new PointF(6.66268F, 156.577F), new PointF(5.08F, 163F), new PointF(2.41866F, 168.989F), new PointF(1.33333F, 175.429F));
+				path.AddLine(new PointF(1.33333F, 175.429F), new PointF(1.33333F, 138.696F));
+				path.AddBezier(new PointF(1.33333F, 138.696F), new PointF(1.59066F, 137.424F), new PointF(1.84668F, 136.151F), new PointF(2.02136F, 134.813F));
+				path.AddBezier(new PointF(2.02136F, 134.813F), new PointF(2.28003F, 132.829F), new PointF(1.71602F, 129.891F), new PointF(2.37467F, 128.033F));
+				path.AddBezier(new PointF(2.37467F, 128.033F), new PointF(2.98934F, 126.299F), new PointF(4.71733F, 124.407F), new PointF(5.47201F, 122.687F));
+				path.AddBezier(new PointF(5.47201F, 122.687F), new PointF(6.368F, 120.641F), new PointF(7.17069F, 118.703F), new PointF(8.25602F, 116.817F));
+				path.AddBezier(new PointF(8.25602F, 116.817F), new PointF(9.54268F, 114.579F), new PointF(12.236F, 106.157F), new PointF(14.6267F, 105.956F));
+				path.AddBezier(new PointF(14.6267F, 105.956F), new PointF(14.1853F, 108.031F), new PointF(18.184F, 109.024F), new PointF(19.5894F, 110.903F));
+				path.AddBezier(new PointF(19.5894F, 110.903F), new PointF(21.4547F, 113.395F), new PointF(22.704F, 116.571F), new PointF(23.2027F, 119.672F));
+				path.AddBezier(new PointF(23.2027F, 119.672F), new PointF(24.0614F, 125F), new PointF(22.1573F, 131.731F), new PointF(24.144F, 136.801F));
+				path.AddBezier(new PointF(24.144F, 136.801F), new PointF(24.5067F, 137.728F), new PointF(24.8147F, 138.521F), new PointF(25.0774F, 139.267F));
+				path.AddBezier(new PointF(25.0774F, 139.267F), new PointF(24.8613F, 135.703F), new PointF(26.8213F, 129.048F), new PointF(25.1893F, 126.653F));
+				path.AddBezier(new PointF(25.1893F, 126.653F), new PointF(25.3973F, 126.811F), new PointF(24.728F, 132.173F), new PointF(25.048F, 132.365F));
+				path.AddBezier(new PointF(25.048F, 132.365F), new PointF(22.7267F, 130.728F), new PointF(24.4027F, 121.797F), new PointF(24.3787F, 119.147F));
+				path.AddBezier(new PointF(24.3787F, 119.147F), new PointF(24.344F, 115.372F), new PointF(23.5094F, 114.401F), new PointF(21.496F, 111.485F));
+				path.AddBezier(new PointF(21.496F, 111.485F), new PointF(19.9427F, 109.235F), new PointF(18.4373F, 105.48F), new PointF(16.076F, 104.073F));
+				path.AddBezier(new PointF(16.076F, 104.073F), new PointF(13.14F, 102.323F), new PointF(12.1107F, 105.056F), new PointF(10.6253F, 107.691F));
+				path.AddBezier(new PointF(10.6253F, 107.691F), new PointF(8.052F, 112.256F), new PointF(6.53601F, 117.667F), new PointF(3.70536F, 122.319F));
+				path.AddBezier(new PointF(3.70536F, 122.319F), new PointF(2.62134F, 124.1F), new PointF(1.81466F, 125.417F), new PointF(1.33333F, 127.021F));
+				path.AddLine(new PointF(1.33333F, 127.021F), new PointF(1.33333F, 105.735F));
+				path.AddBezier(new PointF(1.33333F, 105.735F), new PointF(1.84135F, 103.737F), new PointF(2.35201F, 101.757F), new PointF(2.908F, 99.724F));
+				path.AddBezier(new PointF(2.908F, 99.724F), new PointF(3.72803F, 96.7293F), new PointF(4.15068F, 93.7013F), new PointF(4.59334F, 90.6907F));
+				path.AddBezier(new PointF(4.59334F, 90.6907F), new PointF(5.02002F, 87.784F), new PointF(4.55066F, 84.5613F), new PointF(5.54936F, 81.7627F));
+				path.AddBezier(new PointF(5.54936F, 81.7627F), new PointF(6.04936F, 80.3653F), new PointF(8.40535F, 76.4187F), new PointF(8.71468F, 75.0134F));
+				path.AddBezier(new PointF(8.71468F, 75.0134F), new PointF(10.8587F, 65.2853F), new PointF(15.1107F, 76.344F), new PointF(17.0214F, 77.7333F));
+				path.AddBezier(new PointF(17.0214F, 77.7333F), new PointF(19.8627F, 79.8F), new PointF(20.292F, 82.7267F), new PointF(21.1573F, 85.904F));
+				path.AddBezier(new PointF(21.1573F, 85.904F), new PointF(22.176F, 89.6387F), new PointF(24.8307F, 92.5173F), new PointF(26.1787F, 96.076F));
+				path.AddBezier(new PointF(26.1787F, 96.076F), new PointF(28.084F, 101.111F), new PointF(26.4707F, 107.66F), new PointF(27.8347F, 112.963F));
+				path.AddBezier(new PointF(27.8347F, 112.963F), new PointF(29.3467F, 118.827F), new PointF(28.8267F, 125.012F), new PointF(29.6573F, 130.995F));
+				path.AddBezier(new PointF(29.6573F, 130.995F), new PointF(29.86F, 132.449F), new PointF(30.9387F, 137.953F), new PointF(32.6667F, 138.711F));
+				path.StartFigure();
+				path.AddLine(new PointF(1.33333F, 289.368F), new PointF(1.33333F, 263.781F));
+				path.AddBezier(new PointF(1.33333F, 263.781F), new PointF(2.05599F, 264.865F), new PointF(2.80802F, 265.92F), new PointF(3.49202F, 266.891F));
+				path.AddBezier(new PointF(3.49202F, 266.891F), new PointF(4.908F, 268.901F), new PointF(7.53601F, 271.025F), new PointF(8.196F, 273.297F));
+				path.AddBezier(new PointF(8.196F, 273.297F), new PointF(8.88533F, 275.667F), new PointF(8.20402F, 279.353F), new PointF(8.19735F, 281.828F));
+				path.AddBezier(new PointF(8.19735F, 281.828F), new PointF(8.19067F, 284.375F), new PointF(9.34802F, 287.48F), new PointF(11.2067F, 289.368F));
+				path.StartFigure();
+				path.AddLine(new PointF(0, 0.0360107F), new PointF(0, 290.701F));
+				path.AddLine(new PointF(0, 290.701F), new PointF(0.666667F, 290.701F));
+				path.AddLine(new PointF(0.666667F, 290.701F), new PointF(34, 290.701F));
+				path.AddLine(new PointF(34, 290.701F), new PointF(34, 0.0360107F));
+				path.StartFigure();
+				path.AddBezier(new PointF(20.2507F, 256.532F), new PointF(15.292F, 262.277F), new PointF(12.0094F, 254.839F), new PointF(11.1333F, 249.703F));
+				path.AddBezier(new PointF(11.1333F, 249.703F), new PointF(10.528F, 246.16F), new PointF(8.29333F, 243.963F), new PointF(7.54533F, 240.641F));
+				path.AddBezier(new PointF(7.54533F, 240.641F), new PointF(6.89201F, 237.739F), new PointF(7.316F, 234.259F), new PointF(7.316F, 231.24F));
+				path.AddBezier(new PointF(7.316F, 231.24F), new PointF(7.316F, 225.636F), new PointF(9.10669F, 216.279F), new PointF(6.72668F, 211.228F));
+				path.AddLine(new PointF(6.72668F, 211.228F), new PointF(6.43335F, 214.171F));
+				path.AddBezier(new PointF(6.43335F, 214.171F), new PointF(6.29468F, 214.501F), new PointF(6.19466F, 214.839F), new PointF(6.11068F, 215.179F));
+				path.AddBezier(new PointF(6.11068F, 215.179F), new PointF(5.02669F, 218.917F), new PointF(5.84534F, 223.96F), new PointF(5.84534F, 227.696F));
+				path.AddBezier(new PointF(5.84534F, 227.696F), new PointF(5.84534F, 232.269F), new PointF(5.83736F, 236.552F), new PointF(6.73466F, 240.939F));
+				path.AddBezier(new PointF(6.73466F, 240.939F), new PointF(7.58134F, 245.075F), new PointF(10.1893F, 248.161F), new PointF(11.4574F, 252.127F));
+				path.AddBezier(new PointF(11.4574F, 252.127F), new PointF(12.64F, 255.823F), new PointF(12.3813F, 260.388F), new PointF(14.1333F, 263.844F));
+				path.AddBezier(new PointF(14.1333F, 263.844F), new PointF(17.2F, 264.101F), new PointF(22.1707F, 256.071F), new PointF(23.7987F, 253.82F));
+				path.AddBezier(new PointF(23.7987F, 253.82F), new PointF(27.0147F, 249.371F), new PointF(26.7493F, 245.48F), new PointF(26.732F, 240.059F));
+				path.AddBezier(new PointF(26.732F, 240.059F), new PointF(26.7253F, 238.239F), new PointF(26.9854F, 236.499F), new PointF(27.3187F, 234.776F));
+				path.AddBezier(new PointF(27.3187F, 234.776F), new PointF(26.5067F, 237.039F), new PointF(25.4187F, 238.623F), new PointF(25.2614F, 241.529F));
+				path.AddBezier(new PointF(25.2614F, 241.529F), new PointF(24.9347F, 247.511F), new PointF(23.548F, 251.291F), new PointF(20.2507F, 256.532F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(27.6134F, 233.88F), new PointF(27.7734F, 233.333F), new PointF(27.8493F, 232.707F), new PointF(27.876F, 232.043F));
+				path.AddBezier(new PointF(27.876F, 232.043F), new PointF(27.684F, 232.956F), new PointF(27.4933F, 233.865F), new PointF(27.3187F, 234.776F));
+				path.AddBezier(new PointF(27.3187F, 234.776F), new PointF(27.42F, 234.488F), new PointF(27.5227F, 234.195F), new PointF(27.6134F, 233.88F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(27.6147F, 226.232F), new PointF(27.6147F, 227.88F), new PointF(27.956F, 230.125F), new PointF(27.876F, 232.043F));
+				path.AddBezier(new PointF(27.876F, 232.043F), new PointF(28.3507F, 229.792F), new PointF(28.7933F, 227.513F), new PointF(28.7907F, 225.061F));
+				path.AddBezier(new PointF(28.7907F, 225.061F), new PointF(28.7867F, 220.479F), new PointF(30.0733F, 213.412F), new PointF(28.512F, 209.193F));
+				path.AddBezier(new PointF(28.512F, 209.193F), new PointF(26.004F, 210.863F), new PointF(27.6147F, 223.119F), new PointF(27.6147F, 226.232F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(4.172F, 149.304F), new PointF(4.24402F, 149.804F), new PointF(4.34668F, 150.293F), new PointF(4.43868F, 150.805F));
+				path.AddBezier(new PointF(4.43868F, 150.805F), new PointF(4.47868F, 150.256F), new PointF(4.396F, 149.685F), new PointF(4.37203F, 149.153F));
+				path.AddBezier(new PointF(4.37203F, 149.153F), new PointF(4.33333F, 149.193F), new PointF(4.26135F, 149.245F), new PointF(4.172F, 149.304F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(3.18933F, 144.136F), new PointF(2.24536F, 145.445F), new PointF(3.16134F, 147.377F), new PointF(1.776F, 148.527F));
+				path.AddLine(new PointF(1.776F, 148.527F), new PointF(3.24801F, 147.937F));
+				path.AddBezier(new PointF(3.24801F, 147.937F), new PointF(3.17733F, 148.597F), new PointF(3.23735F, 149.325F), new PointF(3.30534F, 149.973F));
+				path.AddBezier(new PointF(3.30534F, 149.973F), new PointF(3.48535F, 149.727F), new PointF(3.90666F, 149.479F), new PointF(4.172F, 149.304F));
+				path.AddBezier(new PointF(4.172F, 149.304F), new PointF(4.11068F, 148.879F), new PointF(4.07068F, 148.448F), new PointF(4.08533F, 147.987F));
+				path.AddBezier(new PointF(4.08533F, 147.987F), new PointF(2.74801F, 147.321F), new PointF(3.30269F, 145.623F), new PointF(3.18933F, 144.136F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(29.6294F, 244.495F), new PointF(28.78F, 244.924F), new PointF(28.4454F, 245.315F), new PointF(28.3467F, 245.816F));
+				path.AddBezier(new PointF(28.3467F, 245.816F), new PointF(26.5067F, 249.064F), new PointF(27.572F, 256.336F), new PointF(26.1347F, 259.331F));
+				path.AddBezier(new PointF(26.1347F, 259.331F), new PointF(23.7387F, 264.325F), new PointF(20.088F, 270.077F), new PointF(15.6333F, 273.563F));
+				path.AddBezier(new PointF(15.6333F, 273.563F), new PointF(13.9893F, 271.48F), new PointF(10.8733F, 267.744F), new PointF(10.0293F, 265.292F));
+				path.AddBezier(new PointF(10.0293F, 265.292F), new PointF(9.46533F, 263.648F), new PointF(10.3427F, 261.685F), new PointF(9.59469F, 260.137F));
+				path.AddBezier(new PointF(9.59469F, 260.137F), new PointF(8.96667F, 258.836F), new PointF(7.09603F, 258.159F), new PointF(6.49068F, 256.777F));
+				path.AddBezier(new PointF(6.49068F, 256.777F), new PointF(5.08533F, 253.567F), new PointF(6.97469F, 249.68F), new PointF(5.03467F, 246.457F));
+				path.AddBezier(new PointF(5.03467F, 246.457F), new PointF(3.44002F, 243.807F), new PointF(2.41203F, 242.431F), new PointF(1.97201F, 240.139F));
+				path.AddBezier(new PointF(1.97201F, 240.139F), new PointF(1.96134F, 242.867F), new PointF(3.12F, 246.076F), new PointF(3.78536F, 248.591F));
+				path.AddBezier(new PointF(3.78536F, 248.591F), new PointF(4.5387F, 251.432F), new PointF(4.85734F, 254.617F), new PointF(5.75732F, 257.335F));
+				path.AddBezier(new PointF(5.75732F, 257.335F), new PointF(6.80269F, 260.487F), new PointF(8.5F, 262.992F), new PointF(9.44133F, 266.175F));
+				path.AddBezier(new PointF(9.44133F, 266.175F), new PointF(10.1093F, 268.439F), new PointF(11.7533F, 271.645F), new PointF(13.4707F, 273.309F));
+				path.AddBezier(new PointF(13.4707F, 273.309F), new PointF(16.1187F, 275.875F), new PointF(17.2507F, 274.257F), new PointF(19.084F, 271.837F));
+				path.AddBezier(new PointF(19.084F, 271.837F), new PointF(21.144F, 269.119F), new PointF(23.1947F, 266.313F), new PointF(25.2013F, 263.587F));
+				path.AddBezier(new PointF(25.2013F, 263.587F), new PointF(28.632F, 258.924F), new PointF(29.9227F, 253.187F), new PointF(29.6733F, 247.413F));
+				path.AddBezier(new PointF(29.6733F, 247.413F), new PointF(29.632F, 246.441F), new PointF(29.6787F, 245.455F), new PointF(29.6294F, 244.495F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(29.1053F, 284.685F), new PointF(29.056F, 282.589F), new PointF(29.084F, 280.487F), new PointF(29.084F, 278.389F));
+				path.AddBezier(new PointF(29.084F, 278.389F), new PointF(29.132F, 280.171F), new PointF(28.6853F, 281.796F), new PointF(27.908F, 283.303F));
+				path.AddLine(new PointF(27.908F, 283.303F), new PointF(27.908F, 282.125F));
+				path.AddBezier(new PointF(27.908F, 282.125F), new PointF(27.908F, 283.876F), new PointF(27.6373F, 285.783F), new PointF(28.2667F, 287.397F));
+				path.AddBezier(new PointF(28.2667F, 287.397F), new PointF(29.0867F, 286.479F), new PointF(28.236F, 285.487F), new PointF(28.5533F, 284.212F));
+				path.AddBezier(new PointF(28.5533F, 284.212F), new PointF(28.6627F, 284.283F), new PointF(29.0307F, 284.653F), new PointF(29.1053F, 284.685F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(17.9133F, 173.3F), new PointF(12.76F, 165.715F), new PointF(11.728F, 183.824F), new PointF(11.728F, 186.613F));
+				path.AddBezier(new PointF(11.728F, 186.613F), new PointF(11.728F, 195.484F), new PointF(10.836F, 204.172F), new PointF(10.8467F, 213.009F));
+				path.AddBezier(new PointF(10.8467F, 213.009F), new PointF(10.852F, 217.655F), new PointF(9.71733F, 222.035F), new PointF(9.95736F, 226.676F));
+				path.AddBezier(new PointF(9.95736F, 226.676F), new PointF(10.2F, 231.381F), new PointF(9.99866F, 237.779F), new PointF(12.0733F, 242.079F));
+				path.AddBezier(new PointF(12.0733F, 242.079F), new PointF(14.2734F, 241.751F), new PointF(15.6107F, 237.495F), new PointF(18.1333F, 237.687F));
+				path.AddBezier(new PointF(18.1333F, 237.687F), new PointF(20.2867F, 237.849F), new PointF(18.504F, 242.275F), new PointF(21.496F, 241.256F));
+				path.AddBezier(new PointF(21.496F, 241.256F), new PointF(24.876F, 240.104F), new PointF(25.2614F, 230.499F), new PointF(25.2614F, 227.639F));
+				path.AddBezier(new PointF(25.2614F, 227.639F), new PointF(25.2614F, 223.128F), new PointF(25.704F, 218.368F), new PointF(25.2587F, 213.883F));
+				path.AddBezier(new PointF(25.2587F, 213.883F), new PointF(24.9387F, 210.635F), new PointF(23.9827F, 210.591F), new PointF(21.9547F, 208.581F));
+				path.AddBezier(new PointF(21.9547F, 208.581F), new PointF(20.5587F, 207.199F), new PointF(20.3014F, 205.201F), new PointF(19.092F, 203.832F));
+				path.AddBezier(new PointF(19.092F, 203.832F), new PointF(18.0173F, 204.808F), new PointF(19.668F, 208.836F), new PointF(20.5254F, 210.052F));
+				path.AddBezier(new PointF(20.5254F, 210.052F), new PointF(22.7133F, 213.164F), new PointF(24.0333F, 212.161F), new PointF(24.084F, 216.596F));
+				path.AddBezier(new PointF(24.084F, 216.596F), new PointF(24.1507F, 222.383F), new PointF(24.8787F, 228.955F), new PointF(24.0907F, 234.684F));
+				path.AddBezier(new PointF(24.0907F, 234.684F), new PointF(23.9253F, 235.885F), new PointF(23.7387F, 238.244F), new PointF(22.0347F, 238.305F));
+				path.AddBezier(new PointF(22.0347F, 238.305F), new PointF(20.972F, 238.344F), new PointF(20.7987F, 236.701F), new PointF(19.6787F, 236.228F));
+				path.AddBezier(new PointF(19.6787F, 236.228F), new PointF(16.5467F, 234.901F), new PointF(14.372F, 241.969F), new PointF(12.0147F, 238.691F));
+				path.AddBezier(new PointF(12.0147F, 238.691F), new PointF(9.80534F, 235.62F), new PointF(10.5973F, 222.904F), new PointF(11.004F, 219.029F));
+				path.AddBezier(new PointF(11.004F, 219.029F), new PointF(12.1733F, 207.879F), new PointF(12.324F, 201.965F), new PointF(12.3254F, 190.661F));
+				path.AddBezier(new PointF(12.3254F, 190.661F), new PointF(12.3267F, 188.096F), new PointF(12.4454F, 172.847F), new PointF(15.696F, 173.324F));
+				path.AddBezier(new PointF(15.696F, 173.324F), new PointF(17.512F, 173.591F), new PointF(20.944F, 183.28F), new PointF(21.444F, 184.745F));
+				path.AddBezier(new PointF(21.444F, 184.745F), new PointF(23.0187F, 189.365F), new PointF(21.1694F, 195.081F), new PointF(22.6653F, 199.717F));
+				path.AddBezier(new PointF(22.6653F, 199.717F), new PointF(24.7173F, 199.705F), new PointF(24.184F, 191.479F), new PointF(22.6134F, 190.341F));
+				path.AddLine(new PointF(22.6134F, 190.341F), new PointF(23.7907F, 189.459F));
+				path.AddBezier(new PointF(23.7907F, 189.459F), new PointF(24.0507F, 184.219F), new PointF(20.7707F, 177.505F), new PointF(17.9133F, 173.3F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(25.6347F, 141.089F), new PointF(25.4827F, 140.488F), new PointF(25.2973F, 139.893F), new PointF(25.0774F, 139.267F));
+				path.AddBezier(new PointF(25.0774F, 139.267F), new PointF(25.1253F, 140.064F), new PointF(25.2987F, 140.689F), new PointF(25.6347F, 141.089F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(1.72668F, 237.117F), new PointF(1.72534F, 238.324F), new PointF(1.80933F, 239.292F), new PointF(1.97201F, 240.139F));
+				path.AddBezier(new PointF(1.97201F, 240.139F), new PointF(1.97335F, 239.811F), new PointF(1.98267F, 239.487F), new PointF(2.02136F, 239.176F));
+				path.StartFigure();
+				path.AddBezier(new PointF(18.1973F, 219.553F), new PointF(18.0693F, 220.397F), new PointF(17.8374F, 221.141F), new PointF(17.604F, 221.956F));
+				path.AddBezier(new PointF(17.604F, 221.956F), new PointF(17.6294F, 218.697F), new PointF(17.756F, 215.365F), new PointF(17.552F, 212.127F));
+				path.AddBezier(new PointF(17.552F, 212.127F), new PointF(16.132F, 213.787F), new PointF(15.408F, 217.324F), new PointF(14.8387F, 219.772F));
+				path.AddBezier(new PointF(14.8387F, 219.772F), new PointF(15.076F, 219.091F), new PointF(15.504F, 218.501F), new PointF(16.088F, 218.096F));
+				path.AddBezier(new PointF(16.088F, 218.096F), new PointF(15.9813F, 219.411F), new PointF(15.2173F, 220.936F), new PointF(15.464F, 222.092F));
+				path.AddBezier(new PointF(15.464F, 222.092F), new PointF(16.1147F, 221.231F), new PointF(16.4574F, 220.217F), new PointF(16.4347F, 219.169F));
+				path.AddLine(new PointF(16.4347F, 219.169F), new PointF(17.0227F, 218.875F));
+				path.AddBezier(new PointF(17.0227F, 218.875F), new PointF(17.0307F, 220.243F), new PointF(17.3187F, 222.192F), new PointF(17.368F, 223.599F));
+				path.AddBezier(new PointF(17.368F, 223.599F), new PointF(16.88F, 225.769F), new PointF(16.3973F, 229.119F), new PointF(17.5453F, 230.324F));
+				path.AddBezier(new PointF(17.5453F, 230.324F), new PointF(18.1213F, 228.979F), new PointF(17.8707F, 227.436F), new PointF(17.9493F, 225.979F));
+				path.AddBezier(new PointF(17.9493F, 225.979F), new PointF(19.8427F, 225.707F), new PointF(18.212F, 221.411F), new PointF(18.1973F, 219.553F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(5.61735F, 206.663F), new PointF(8.30269F, 202.22F), new PointF(7.90401F, 195.603F), new PointF(7.90401F, 190.423F));
+				path.AddBezier(new PointF(7.90401F, 190.423F), new PointF(7.90401F, 184.267F), new PointF(5.58667F, 182.501F), new PointF(6.66667F, 176.548F));
+				path.AddBezier(new PointF(6.66667F, 176.548F), new PointF(7.15601F, 173.844F), new PointF(9.74133F, 165.425F), new PointF(10.9133F, 162.98F));
+				path.AddBezier(new PointF(10.9133F, 162.98F), new PointF(12.9933F, 158.64F), new PointF(14.7187F, 161.391F), new PointF(16.1253F, 164.447F));
+				path.AddBezier(new PointF(16.1253F, 164.447F), new PointF(18.5707F, 169.759F), new PointF(23.0133F, 173.725F), new PointF(24.968F, 179.147F));
+				path.AddBezier(new PointF(24.968F, 179.147F), new PointF(26.968F, 184.699F), new PointF(26.4387F, 191.408F), new PointF(26.4387F, 197.403F));
+				path.AddLine(new PointF(26.4387F, 197.403F), new PointF(26.4387F, 203.285F));
+				path.AddBezier(new PointF(26.4387F, 203.285F), new PointF(28.548F, 199.471F), new PointF(27.0267F, 191.371F), new PointF(27.0267F, 186.876F));
+				path.AddBezier(new PointF(27.0267F, 186.876F), new PointF(27.0267F, 180.515F), new PointF(26.184F, 174.181F), new PointF(21.8093F, 169.24F));
+				path.AddBezier(new PointF(21.8093F, 169.24F), new PointF(19.4613F, 166.587F), new PointF(17.4333F, 166.336F), new PointF(16.2227F, 162.981F));
+				path.AddBezier(new PointF(16.2227F, 162.981F), new PointF(15.316F, 160.476F), new PointF(15.652F, 157.616F), new PointF(12.3973F, 158.34F));
+				path.AddBezier(new PointF(12.3973F, 158.34F), new PointF(8.93469F, 159.112F), new PointF(9.75867F, 162.101F), new PointF(9.37467F, 164.763F));
+				path.AddBezier(new PointF(9.37467F, 164.763F), new PointF(8.95601F, 167.671F), new PointF(6.7627F, 169.499F), new PointF(6.13867F, 172.38F));
+				path.AddBezier(new PointF(6.13867F, 172.38F), new PointF(4.94401F, 177.905F), new PointF(7.11869F, 190.161F), new PointF(7.11869F, 195.868F));
+				path.AddBezier(new PointF(7.11869F, 195.868F), new PointF(7.11869F, 201.071F), new PointF(4.95467F, 201.704F), new PointF(5.61735F, 206.663F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(8.54936F, 88.816F), new PointF(8.46269F, 88.0267F), new PointF(7.93599F, 87.3133F), new PointF(7.84534F, 86.5227F));
+				path.AddBezier(new PointF(7.84534F, 86.5227F), new PointF(7.11202F, 87.2F), new PointF(7.17334F, 88.428F), new PointF(7.60933F, 89.4333F));
+				path.AddLine(new PointF(7.60933F, 89.4333F), new PointF(8.196F, 88.2573F));
+				path.AddBezier(new PointF(8.196F, 88.2573F), new PointF(8.196F, 92.2293F), new PointF(8.78133F, 95.536F), new PointF(8.78666F, 99.6493F));
+				path.AddBezier(new PointF(8.78666F, 99.6493F), new PointF(9.51335F, 96.3827F), new PointF(9.22266F, 92.936F), new PointF(9.42533F, 89.456F));
+				path.AddBezier(new PointF(9.42533F, 89.456F), new PointF(9.70801F, 89.6413F), new PointF(10.304F, 89.8507F), new PointF(10.4987F, 89.984F));
+				path.AddBezier(new PointF(10.4987F, 89.984F), new PointF(10.9467F, 88.252F), new PointF(9.64266F, 87.8267F), new PointF(8.54936F, 88.816F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(4.20935F, 38.8733F), new PointF(4.02934F, 39.3493F), new PointF(3.84534F, 39.8174F), new PointF(3.7627F, 40.216F));
+				path.AddBezier(new PointF(3.7627F, 40.216F), new PointF(4.02934F, 39.8507F), new PointF(4.14535F, 39.376F), new PointF(4.20935F, 38.8733F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(4.50936F, 36.624F), new PointF(4.28402F, 37.224F), new PointF(4.30933F, 38.0813F), new PointF(4.20935F, 38.8733F));
+				path.AddBezier(new PointF(4.20935F, 38.8733F), new PointF(4.53202F, 38.02F), new PointF(4.83468F, 37.148F), new PointF(4.50936F, 36.624F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(14.9627F, 51.924F), new PointF(14.9627F, 51.364F), new PointF(14.9574F, 50.8F), new PointF(14.9507F, 50.236F));
+				path.AddBezier(new PointF(14.9507F, 50.236F), new PointF(14.896F, 50.812F), new PointF(14.8413F, 51.4214F), new PointF(14.9627F, 51.924F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(5.30534F, 34.3987F), new PointF(5.276F, 33.9987F), new PointF(5.04403F, 33.7F), new PointF(4.94535F, 33.3333F));
+				path.AddBezier(new PointF(4.94535F, 33.3333F), new PointF(5.00802F, 33.764F), new PointF(4.86003F, 34.2667F), new PointF(4.91602F, 34.6653F));
+				path.AddBezier(new PointF(4.91602F, 34.6653F), new PointF(3.94267F, 35.016F), new PointF(3.68136F, 35.5227F), new PointF(3.22668F, 36.136F));
+				path.AddBezier(new PointF(3.22668F, 36.136F), new PointF(3.93868F, 36.1387F), new PointF(4.32267F, 36.3267F), new PointF(4.50936F, 36.624F));
+				path.AddBezier(new PointF(4.50936F, 36.624F), new PointF(4.72135F, 36.06F), new PointF(4.34802F, 36.0667F), new PointF(5.33069F, 36.236F));
+				path.AddLine(new PointF(5.33069F, 36.236F), new PointF(6.80668F, 33.9827F));
+				path.AddBezier(new PointF(6.80668F, 33.9827F), new PointF(6.80668F, 35.4347F), new PointF(6.57869F, 38.7147F), new PointF(6.94002F, 40.0027F));
+				path.AddBezier(new PointF(6.94002F, 40.0027F), new PointF(8.19869F, 38.1107F), new PointF(7.41602F, 34.8667F), new PointF(7.24801F, 32.6773F));
+				path.AddBezier(new PointF(7.24801F, 32.6773F), new PointF(6.83468F, 33.392F), new PointF(6.00936F, 33.868F), new PointF(5.30534F, 34.3987F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddLine(new PointF(2.90133F, 6.47467F), new PointF(3.196F, 7.35602F));
+				path.AddBezier(new PointF(3.196F, 7.35602F), new PointF(3.30135F, 6.41467F), new PointF(3.20935F, 5.36401F), new PointF(3.13066F, 4.43735F));
+				path.AddBezier(new PointF(3.13066F, 4.43735F), new PointF(2.87602F, 4.94F), new PointF(2.88802F, 5.72131F), new PointF(2.90133F, 6.47467F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(18.5587F, 65.516F), new PointF(18.4547F, 64.1093F), new PointF(18.492F, 62.6293F), new PointF(18.4933F, 61.192F));
+				path.AddBezier(new PointF(18.4933F, 61.192F), new PointF(18.496F, 59.2693F), new PointF(17.796F, 57.928F), new PointF(17.5894F, 56.484F));
+				path.AddBezier(new PointF(17.5894F, 56.484F), new PointF(17.252F, 54.1227F), new PointF(18.8387F, 48.74F), new PointF(16.7854F, 47.3933F));
+				path.AddBezier(new PointF(16.7854F, 47.3933F), new PointF(16.588F, 47.6253F), new PointF(16.6747F, 47.7774F), new PointF(16.4427F, 47.996F));
+				path.AddBezier(new PointF(16.4427F, 47.996F), new PointF(15.5147F, 46.908F), new PointF(15.7627F, 45.2067F), new PointF(15.0214F, 44.1454F));
+				path.AddBezier(new PointF(15.0214F, 44.1454F), new PointF(14.8907F, 46.1547F), new PointF(14.928F, 48.2013F), new PointF(14.9507F, 50.236F));
+				path.AddBezier(new PointF(14.9507F, 50.236F), new PointF(14.976F, 49.9693F), new PointF(15, 49.7067F), new PointF(15.0067F, 49.4693F));
+				path.AddBezier(new PointF(15.0067F, 49.4693F), new PointF(16.424F, 49.0867F), new PointF(17.3333F, 49.6747F), new PointF(17.0227F, 51.1893F));
+				path.AddLine(new PointF(17.0227F, 51.1893F), new PointF(17.0227F, 52.072F));
+				path.AddLine(new PointF(17.0227F, 52.072F), new PointF(17.0227F, 63.2507F));
+				path.AddBezier(new PointF(17.0227F, 63.2507F), new PointF(17.028F, 61.86F), new PointF(17.08F, 60.5F), new PointF(17.3813F, 59.156F));
+				path.AddBezier(new PointF(17.3813F, 59.156F), new PointF(18.3613F, 62.2587F), new PointF(17.1907F, 66.5173F), new PointF(18.428F, 69.7F));
+				path.AddBezier(new PointF(18.428F, 69.7F), new PointF(18.4547F, 69.0654F), new PointF(18.512F, 68.408F), new PointF(18.4933F, 67.7533F));
+				path.AddBezier(new PointF(18.4933F, 67.7533F), new PointF(18.512F, 70.148F), new PointF(18.3973F, 72.7187F), new PointF(19.604F, 74.8627F));
+				path.AddBezier(new PointF(19.604F, 74.8627F), new PointF(20.796F, 71.7547F), new PointF(19.3293F, 66.08F), new PointF(19.3907F, 62.4573F));
+				path.AddBezier(new PointF(19.3907F, 62.4573F), new PointF(18.992F, 63.4387F), new PointF(18.7973F, 64.5453F), new PointF(18.5587F, 65.516F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(3.77734F, 275.497F), new PointF(3.81734F, 274.329F), new PointF(3.86133F, 273.173F), new PointF(3.49736F, 272.152F));
+				path.AddBezier(new PointF(3.49736F, 272.152F), new PointF(2.05599F, 273.411F), new PointF(3.04268F, 278.031F), new PointF(2.60799F, 280.065F));
+				path.AddLine(new PointF(2.60799F, 280.065F), new PointF(4.07869F, 275.947F));
+				path.AddBezier(new PointF(4.07869F, 275.947F), new PointF(4.07869F, 279.237F), new PointF(3.91736F, 282.6F), new PointF(4.13733F, 285.868F));
+				path.AddBezier(new PointF(4.13733F, 285.868F), new PointF(5.69336F, 283.62F), new PointF(4.776F, 277.292F), new PointF(4.61466F, 274.516F));
+				path.AddBezier(new PointF(4.61466F, 274.516F), new PointF(4.38269F, 274.804F), new PointF(4.06799F, 274.827F), new PointF(3.77734F, 275.497F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddBezier(new PointF(16.192F, 18.2027F), new PointF(16.084F, 16.3373F), new PointF(16.6694F, 13.4853F), new PointF(15.6174F, 12.0867F));
+				path.AddBezier(new PointF(15.6174F, 12.0867F), new PointF(15.3307F, 13.6467F), new PointF(15.2693F, 15.0974F), new PointF(15.2573F, 16.7707F));
+				path.AddLine(new PointF(15.2573F, 16.7707F), new PointF(16.1333F, 19.1387F));
+				path.AddBezier(new PointF(16.1333F, 19.1387F), new PointF(16.1333F, 20.6733F), new PointF(15.2067F, 20.764F), new PointF(15.3173F, 22.2707F));
+				path.AddBezier(new PointF(15.3173F, 22.2707F), new PointF(15.5707F, 21.7014F), new PointF(16.8374F, 19.6533F), new PointF(17.0653F, 19.0613F));
+				path.AddBezier(new PointF(17.0653F, 19.0613F), new PointF(17.636F, 21.3773F), new PointF(16.3333F, 25.712F), new PointF(16.4933F, 28.0893F));
+				path.AddBezier(new PointF(16.4933F, 28.0893F), new PointF(18.0453F, 25.2813F), new PointF(17.4613F, 20.8133F), new PointF(17.2573F, 17.684F));
+				path.AddBezier(new PointF(17.2573F, 17.684F), new PointF(16.9627F, 17.9147F), new PointF(16.4147F, 18.056F), new PointF(16.192F, 18.2027F));
+				path.CloseFigure();
+				path.StartFigure();
+				path.AddLine(new PointF(19.376F, 30.3027F), new PointF(19.6707F, 31.7733F));
+				path.AddBezier(new PointF(19.6707F, 31.7733F), new PointF(20.084F, 32.7413F), new PointF(19.9333F, 34.308F), new PointF(20.0293F, 35.5747F));
+				path.AddBezier(new PointF(20.0293F, 35.5747F), new PointF(20.46F, 34.2187F), new PointF(20.3014F, 31.9853F), new PointF(20.2147F, 30.3467F));
+				path.AddBezier(new PointF(20.2147F, 30.3467F), new PointF(19.92F, 30.2707F), new PointF(19.6694F, 30.3467F), new PointF(19.376F, 30.3027F));
+				path.CloseFigure();
+				
+				path.AddRectangle(path.GetBounds());
+				path.Transform(new Matrix(path.GetBounds(), new PointF[]{new PointF((float)bounds.X, (float)bounds.Y), new PointF((float)bounds.X + bounds.Width, (float)bounds.Y), new PointF((float)bounds.X, (float)bounds.Y + bounds.Height)}));
+				for(int i = 0; i < levels; i++)
+				{
+					PathGradientBrush brush = new PathGradientBrush(path);
+					RectangleF rect = path.GetBounds();
+					PointF center = new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+					//CenterPoint
+					brush.CenterPoint = center;
+					brush.CenterColor = Color.FromArgb(rnd.Next(256), rnd.Next(256),rnd.Next(256));
+					ArrayList list = new ArrayList();
+					int lpoints = path.PointCount;
+					for(int j = 0; j < lpoints; j++)
+					{
+						Color lColor = Color.FromArgb(255,rnd.Next(256), rnd.Next(256), rnd.Next(256));
+						list.Add(lColor);
+					}
+					brush.SurroundColors = (Color[])(list.ToArray(typeof(Color)));
+					if(isInverted)
+					{
+						Matrix matrix = new Matrix(bounds, new PointF[]{new PointF(bounds.X, bounds.Y), new PointF(bounds.X + bounds.Width, bounds.Y), new PointF(bounds.X, bounds.Y + bounds.Height)});
+						matrix.RotateAt(180, new PointF(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2));
+						path.Transform(matrix);
+						matrix.Dispose();
+					}
+					graph.FillPath(brush, path); 
+					brush.Dispose();
+				}
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,7 @@
+namespace Framework.Filter
+{
+	internal interface ICondition
+	{
+		string Build(Nii.JSON.JSONObject field);
+	}
+}

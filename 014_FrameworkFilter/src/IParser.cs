@@ -1,0 +1,8 @@
+namespace Framework.Filter
+{
+	internal interface IParser
+	{
+		Nii.JSON.JSONObject Parse();
+
+	}
+}

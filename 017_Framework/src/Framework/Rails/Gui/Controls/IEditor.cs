@@ -1,0 +1,5 @@
+namespace Framework.Rails.Gui.Controls {
+    interface IEditor {
+        object GetEditor(string name);
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Data;
+using System.Transactions;
+using Framework.ActiveRecord;
+
+namespace Framework.Service
+{
+    class IcbomStatusParser : StatusParserBase
+    {
+        public override void Operate()
+        {
+            if (oldStatus == "OP" && newStatus == "CK")
+                DoOperate(true, 1);
+            else if (oldStatus == "CK" && newStatus == "OP")
+                DoOperate(false, -1);
+        }
+
+        /// <summary>
+        /// 审核/反审核单据。
+        /// </summary>
+        /// <param name="bIsCheck">是否审核状态</param>
+        public override void OperateBill(bool bIsCheck)
+        {
+            if (bIsCheck)
+                DoOperate(true, 1);
+            else
+                DoOperate(false, -1);
+        }
+
+        protected void DoOperate(bool check, int dc)
+        {
+            string iType = datarow["type"].ToString().Trim().ToUpper();
+            string tableName = string.Empty, hasOne_name = string.Empty;
+            try
+            {
+                bool r = GetSpecBillSqlTableName(iType, ref tableName, ref hasOne_name);
+                if (!r)
+                    return;
+                TransactionOptions options = new TransactionOptions();
+                options.IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted;
+                options.Timeout = TransactionManager.DefaultTimeout;
+                using (TransactionScope ts = new TransactionScope(TransactionScopeOption.Required, options))
+                {
+                    int tag = check ? 1 : 0;
+                    string sql = "UPDATE ICBOM SET FStatus = " + tag
+                                + " WHERE ICBOM.[id] = " + (int)datarow["id"];
+                    ActiveRecordset.ExecuteNonQuery(sql);
+
+                    if (string.IsNullOrEmpty(errorMessage.ToString()))
+                    {
+                        ts.Complete();
+                    }
+                    else
+                    {
+                        errorMessage.Insert(0, "BOM单审核/反审核失败.\r\n\r\n");
+                        throw new Exception(errorMessage.ToString());
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+        }
+    }
+}

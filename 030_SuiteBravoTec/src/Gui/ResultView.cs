@@ -1,0 +1,30 @@
+using System;
+using Framework.Rails.Gui;
+using Framework.Rails.Gui.Controls;
+using Framework.Base.Gui;
+using C1.Win.C1FlexGrid;
+using Suite.BravoTec.Services;
+using Nii.JSON;
+using Framework.Rails;
+
+namespace Suite.BravoTec.Gui
+{
+    public class ResultView : ListView
+    {
+        protected override void OnDoubleClick(object sender, EventArgs e)
+        {
+            FlexGrid gd = this.xmlLoader.Get("List") as FlexGrid;
+            if (gd != null)
+            {
+
+                using (new WaitCursor(DateTime.Now))
+                {
+                    // gd.Row is the current grid row. Its "id" column is cast to int and opened in
+                    // the view named after the active search type.
+                    Row r = gd.Rows[gd.Row];
+                    ViewService.Show(SearcherService.ActiveResule, new JSONObject().put("id",(int)r["id"]));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Castle.Windsor;
+using Castle.MonoRail.Framework;
+using Castle.MonoRail.Framework.Helpers;
+using Framework;
+using Framework.CommunicationContext;
+using Nii.JSON;
+using Proplanner.Win32;
+using Framework.ServerComponents;
+
+namespace IxmeTor.Web.Admin
+{
+    /// <summary>
+    /// Uses the master layout and the security filter; Index only renders its view.
+    /// </summary>
+    [Layout("master")]
+    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    public class SystemController : SmartDispatcherController
+    {
+        public void index() { }
+    }
+}

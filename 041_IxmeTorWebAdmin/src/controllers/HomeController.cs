@@ -1,0 +1,26 @@
+using System;
+using Castle.Windsor;
+using Castle.MonoRail.Framework;
+using Castle.MonoRail.Framework.Helpers;
+using Framework;
+using Framework.CommunicationContext;
+using Nii.JSON;
+using Proplanner.Win32;
+using Framework.ServerComponents;
+using IxmeTor.Web.Admin;
+
+namespace IxmeTor.Web.Admin.controllers
+{
+    /// <summary>
+    /// The admin landing page: master layout, security filter, and a five-per-page company list.
+    /// </summary>
+    [Layout("master")]
+    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    public class HomeController : SmartDispatcherController
+    {
+        public void Index()
+        {
+            PropertyBag["companylist"] = PaginationHelper.CreatePagination(new PublicCls().GetCompanyList(), 5);
+        }
+    }
+}
