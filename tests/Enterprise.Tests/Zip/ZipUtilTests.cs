@@ -1,0 +1,64 @@
+using System.IO;
+using Framework.Zip;
+using ICSharpCode.SharpZipLib.Zip;
+using Nii.JSON;
+using Xunit;
+
+namespace Enterprise.Tests.Zip
+{
+  public class ZipUtilTests
+  {
+    static string NewFolder()
+    {
+      string dir = Path.Combine( Path.GetTempPath(), Path.GetRandomFileName() );
+      Directory.CreateDirectory( dir );
+      return dir;
+    }
+
+    static string MakeZip( string dir, string name, string content )
+    {
+      string src = Path.Combine( dir, "src_" + name );
+      Directory.CreateDirectory( src );
+      File.WriteAllText( Path.Combine( src, "a.txt" ), content );
+      string zip = Path.Combine( dir, name );
+      new FastZip().CreateZip( zip, src, true, "", "" );
+      return zip;
+    }
+
+    [Fact]
+    public void CompareBumpsTheManifestVersionOnlyWhenTheArchiveChanges()
+    {
+      string dir = NewFolder();
+      string published = Path.Combine( dir, "app.zip" );
+
+      Assert.Equal( 1, ZipUtil.Compare( MakeZip( dir, "n1", "one" ), published, "\\bin", dir, "http://host/u" ) );
+      Assert.Equal( 1, ZipUtil.Compare( MakeZip( dir, "n2", "two" ), published, "\\bin", dir, "http://host/u" ) );
+      Assert.Equal( 2, ZipUtil.Compare( MakeZip( dir, "n3", "three" ), published, "\\bin", dir, "http://host/u" ) );
+
+      var manifest = new JSONObject( File.ReadAllText( Path.Combine( dir, "version.ver" ) ) );
+      var entry = manifest.optJSONObject( "variable" ).optJSONObject( "files" ).optJSONObject( "app.zip" );
+      Assert.Equal( "", manifest.optString( "jobID", "x" ) );
+      Assert.Equal( 2, entry.optInt( "version" ) );
+      Assert.Equal( "\\bin", entry.optString( "path" ) );
+      Assert.Equal( "http://host/u", entry.optString( "url" ) );
+      Assert.False( File.Exists( Path.Combine( dir, "n3" ) ) );
+    }
+
+    [Fact]
+    public void UnZipUpdateFileUnpacksEveryListedPackageInsideTheTarget()
+    {
+      string dir = NewFolder(), target = Path.Combine( dir, "update" );
+      MakeZip( dir, "bin.zip", "new" );
+      Directory.CreateDirectory( target );
+      File.WriteAllText( Path.Combine( target, "old.txt" ), "stale" );
+      File.WriteAllText( Path.Combine( dir, "version.ver.tmp" ), "{files:{\"bin.zip\":{path:\"\\\\bin\"},},}" );
+
+      ZipUtil.UnZipUpdateFile( dir, target );
+      Assert.Equal( "new", File.ReadAllText( Path.Combine( target, "bin", "a.txt" ) ) );
+      Assert.False( File.Exists( Path.Combine( target, "old.txt" ) ) );
+
+      File.WriteAllText( Path.Combine( dir, "version.ver.tmp" ), "{files:{\"bin.zip\":{path:\"../update2\"}}}" );
+      Assert.Throws<InvalidDataException>( () => ZipUtil.UnZipUpdateFile( dir, target ) );
+    }
+  }
+}
