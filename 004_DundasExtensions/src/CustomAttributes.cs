@@ -11,6 +11,7 @@ using System.ComponentModel;
  **************************************************/
 namespace Dundas.Extensions
 {
+#if CUSTOMATTRIBUTES_COPY // built once, from 031 CustomAttributesHelper.cs
     public class CustomAttributes
     {
         Chart _mychart = null;
@@ -23,6 +24,7 @@ namespace Dundas.Extensions
             _myseries = selectedSeries;
         }
     }
+#endif
 
     /****************************************************************************************************************/
     /* Column Plus Custom Attributes*/

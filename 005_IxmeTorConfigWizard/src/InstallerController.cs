@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System;
 using System.Collections;
 using System.IO;
+using Framework.Base.Gui;
 
 namespace IxmeTor.ConfigWizard
 {

@@ -1,5 +1,4 @@
 using System;
-using Framework.Service.Utility;
 using System.Data;
 using Framework.ActiveRecord;
 using System.Transactions;

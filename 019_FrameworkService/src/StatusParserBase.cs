@@ -42,7 +42,7 @@ using System.Transactions;
             {
                 if (this.railsService == null)
                 {
-                    this.railsService = ((WindsorContainer)DefaultHttpApplication.Container)[typeof(IRailsService)] as IRailsService;
+                    this.railsService = ((WindsorContainer)DefaultHttpApplication.Container).Resolve<IRailsService>();
                 }
                 return railsService;
             }
@@ -55,7 +55,7 @@ using System.Transactions;
             {
                 if (this.configService == null)
                 {
-                    this.configService = ((WindsorContainer)DefaultHttpApplication.Container)[typeof(IConfigService)] as IConfigService;
+                    this.configService = ((WindsorContainer)DefaultHttpApplication.Container).Resolve<IConfigService>();
                 }
                 return configService;
             }

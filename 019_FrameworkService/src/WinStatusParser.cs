@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Framework.ActiveRecord;
-using Framework.Service.Utility;
 using System.Transactions;
 
 namespace Framework.Service

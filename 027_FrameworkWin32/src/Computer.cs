@@ -11,7 +11,7 @@ using System.Net.NetworkInformation;
 
 namespace Framework.Win32
 {
-public static class Computer
+public static partial class Computer
 { 
     [DllImport("Iphlpapi.dll")]
     private static extern int SendARP(Int32 dest, Int32 host, ref Int64 mac, ref Int32 length);

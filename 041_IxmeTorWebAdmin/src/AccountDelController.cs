@@ -5,7 +5,7 @@ using Castle.MonoRail.Framework.Helpers;
 using Framework;
 using Framework.CommunicationContext;
 using Nii.JSON;
-using Proplanner.Win32;
+using Framework.Win32;
 using Framework.ServerComponents;
 using Framework.PublicUtils;
 
@@ -31,7 +31,7 @@ namespace IxmeTor.Web.Admin
         public void Delete(string number)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             companyService.Delete(number);
             // The redirect means this paged company list is never shown by this action.
             PropertyBag["companylist"] = PaginationHelper.CreatePagination(new PublicCls().GetCompanyList(), 5);

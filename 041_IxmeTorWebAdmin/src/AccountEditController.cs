@@ -28,7 +28,7 @@ namespace IxmeTor.Web.Admin
             try
             {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             Company us = (Company)Context.Session["dispCompany"];
 
             string number = us.Number;

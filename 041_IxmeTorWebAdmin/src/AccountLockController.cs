@@ -19,7 +19,7 @@ namespace IxmeTor.Web.Admin
         public void Lock(string number)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             companyService.ChangeLockedState(number);
             Context.Session.Remove("dispCompany");
             Context.Session.Add("dispCompany", new PublicCls().GetCompanyInfo(number));
@@ -28,7 +28,7 @@ namespace IxmeTor.Web.Admin
         public void PageLock(string number, int pageidx)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             companyService.ChangeLockedState(number);
             PropertyBag["companylist"] = PaginationHelper.CreatePagination(new PublicCls().GetCompanyList(),5,pageidx);
             RenderSharedView("accountlst");
@@ -43,7 +43,7 @@ namespace IxmeTor.Web.Admin
             try
             {
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+                ICompanyService companyService = container.Resolve<ICompanyService>();
                 companyService.Delete(number);
                 PropertyBag["companylist"] = PaginationHelper.CreatePagination(new PublicCls().GetCompanyList(), 5);
                 

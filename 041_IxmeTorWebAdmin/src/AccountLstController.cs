@@ -6,7 +6,7 @@ using Framework;
 using Framework.CommunicationContext;
 using Framework.Service;
 using Nii.JSON;
-using Proplanner.Win32;
+using Framework.Win32;
 using Framework.ServerComponents;
 using Framework.PublicUtils;
 using IxmeTor.Web.Admin.controllers;
@@ -49,7 +49,7 @@ namespace IxmeTor.Web.Admin
             else
             {
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+                ICompanyService companyService = container.Resolve<ICompanyService>();
                 if (companyService.IsExist(number))
                 {
                     PropertyBag.Add("errorLevel", 1);
@@ -63,8 +63,8 @@ namespace IxmeTor.Web.Admin
             try
             {
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
-                ILoggerFactory loggerFactory = container[typeof(ILoggerFactory)] as ILoggerFactory;
+                ICompanyService companyService = container.Resolve<ICompanyService>();
+                ILoggerFactory loggerFactory = container.Resolve<ILoggerFactory>();
                 ILogger logger = loggerFactory.CreateLogger<HomeController>("Web");
                 // If the session has expired, ToString on a missing entry throws and the message
                 // ends up in Flash.

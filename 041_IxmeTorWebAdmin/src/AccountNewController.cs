@@ -48,7 +48,7 @@ namespace IxmeTor.Web.Admin
                     return;
                 }
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+                ICompanyService companyService = container.Resolve<ICompanyService>();
                 if (companyService.IsExist(number))
                 {
                     Flash.Add("errorLevel", 1);
@@ -69,7 +69,7 @@ namespace IxmeTor.Web.Admin
             {
 
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+                ICompanyService companyService = container.Resolve<ICompanyService>();
                 companyService.Create(Session["acctnumber"].ToString(), Session["acctname"].ToString(), Session["acctnote"].ToString(),(bool)Session["acctneeddata"]);
                 PropertyBag["companylist"] = PaginationHelper.CreatePagination(new PublicCls().GetCompanyList(), 5);
 

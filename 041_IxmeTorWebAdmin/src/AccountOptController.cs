@@ -8,7 +8,7 @@ using Framework;
 using Framework.CommunicationContext;
 using Framework.Service;
 using Nii.JSON;
-using Proplanner.Win32;
+using Framework.Win32;
 using Framework.ServerComponents;
 using Framework.PublicUtils;
 using IxmeTor.Web.Admin.controllers;
@@ -56,7 +56,7 @@ namespace IxmeTor.Web.Admin
             try
             {
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+                ICompanyService companyService = container.Resolve<ICompanyService>();
                 companyService.Backup(number, backupFile, note);
                 Context.Session.Remove("dispCompany");
                 Context.Session.Add("dispCompany", new PublicCls().GetCompanyInfo(number));
@@ -75,7 +75,7 @@ namespace IxmeTor.Web.Admin
         public IList GetBackupList(string number)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             JSONObject info;
             // Both checks test for the empty string, and a null number goes to the per-company
             // call.
@@ -122,7 +122,7 @@ namespace IxmeTor.Web.Admin
             try
             {
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+                ICompanyService companyService = container.Resolve<ICompanyService>();
                 companyService.Delete(number);
             }
             catch (Exception ex)
@@ -134,8 +134,8 @@ namespace IxmeTor.Web.Admin
         public void Restore(string file, string number, string name, string note)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
-            ILoggerFactory loggerFactory = container[typeof(ILoggerFactory)] as ILoggerFactory;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
+            ILoggerFactory loggerFactory = container.Resolve<ILoggerFactory>();
             ILogger logger = loggerFactory.CreateLogger<HomeController>("Web");
             companyService.Restore(file, number, name, note);
             // An empty number reloads backups across all companies.
@@ -165,7 +165,7 @@ namespace IxmeTor.Web.Admin
                 // A null file gets past this check.
                 if (file == String.Empty || file == "")
                     throw new Exception("需要指定待删除的备份文件名.");
-                ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+                ICompanyService companyService = container.Resolve<ICompanyService>();
                 companyService.DeleteBackup(file);
                 PropertyBag["backuplist"] = PaginationHelper.CreatePagination(GetBackupList(""), 10);
                 RenderView("backupList", true);
@@ -192,7 +192,7 @@ namespace IxmeTor.Web.Admin
         public IList GetDBList()
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             List<DBInfo> data = new List<DBInfo>();
             try
             {
@@ -220,7 +220,7 @@ namespace IxmeTor.Web.Admin
         public void RegCompany(string dbName, string name, string note)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             // An exception here is swallowed and nothing is rendered.
             try
             {
@@ -247,7 +247,7 @@ namespace IxmeTor.Web.Admin
         public void UnRegCompany(string number)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             companyService.UnRegister(number);
             Redirect("Account", "Index");
         }

@@ -18,7 +18,7 @@ namespace IxmeTor.Web.Admin
         public void index()
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            IMembershipService membershipService = container[typeof(IMembershipService)] as IMembershipService;
+            IMembershipService membershipService = container.Resolve<IMembershipService>();
         }
 
 	}

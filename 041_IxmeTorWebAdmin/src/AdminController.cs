@@ -40,7 +40,7 @@ namespace IxmeTor.Web.Admin
             else
             {
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                IMembershipService membershipService = container[typeof(IMembershipService)] as IMembershipService;
+                IMembershipService membershipService = container.Resolve<IMembershipService>();
                 if (membershipService.ValidateUser(username, password) == true)
                 {
                     Context.Session.Remove("errmsg");
@@ -76,7 +76,7 @@ namespace IxmeTor.Web.Admin
                 if (userName == string.Empty) { throw new Exception("用户名不允许为空!"); }
 
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                IMembershipService membershipService = container[typeof(IMembershipService)] as IMembershipService;
+                IMembershipService membershipService = container.Resolve<IMembershipService>();
 
                 PublicCls Instance = new PublicCls();
                 UserInfo us = Instance.GetUserInfo(userName);                

@@ -8,7 +8,7 @@ using Framework;
 using Framework.CommunicationContext;
 using Framework.Service;
 using Nii.JSON;
-using Proplanner.Win32;
+using Framework.Win32;
 using Framework.ServerComponents;
 using Framework.PublicUtils;
 
@@ -34,7 +34,7 @@ namespace IxmeTor.Web.Admin
         public IList GetConnectList(string number)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            IConnectService connectService = container[typeof(IConnectService)] as IConnectService;
+            IConnectService connectService = container.Resolve<IConnectService>();
             JSONObject info = new JSONObject();
             // An empty or null number lists the connections of every account set.
             if (number != String.Empty && number != null)

@@ -9,7 +9,7 @@ using Framework.Service;
 
 using System.Collections;
 using System.Security.Cryptography;
-using Proplanner.Win32;
+using Framework.Win32;
 
 
 namespace IxmeTor.Web.Admin
@@ -27,7 +27,7 @@ namespace IxmeTor.Web.Admin
         public void Register()
         {
 
-            PropertyBag.Add("SID", Proplanner.Win32.Computer.SID);
+            PropertyBag.Add("SID", Framework.Win32.Computer.SID);
 
             IList registerType = new RegisterType[]
             {
@@ -55,7 +55,7 @@ namespace IxmeTor.Web.Admin
             RegInfo.Add("Mail", Request.Params["email"]);
             RegInfo.Add("Mail2", Request.Params["email1"]);
             RegInfo.Add("SerialNumber", Request.Params["serial"]);
-            RegInfo.Add("ComputerName", Proplanner.Win32.Computer.Name);
+            RegInfo.Add("ComputerName", Framework.Win32.Computer.Name);
             RegInfo.Add("SID", Request.Params["SID"]);
             RegInfo.Add("ProductName", "");
             RegInfo.Add("Version", "");

@@ -9,7 +9,7 @@ using Framework.CommunicationContext;
 using Framework.Service;
 using Framework.Domain;
 using Nii.JSON;
-using Proplanner.Win32;
+using Framework.Win32;
 using Framework.ServerComponents;
 using System.IO;
 using System.Web.Services;
@@ -50,7 +50,7 @@ namespace IxmeTor.Web.Admin
         public void Index()
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
 
             List<LogFile> data = new List<LogFile>();
             DataRow[] dbLogFiles = companyService.GetLogFiles();
@@ -76,7 +76,7 @@ namespace IxmeTor.Web.Admin
         public void LogList(string file, string level)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
 
             List<LogInfo> data = new List<LogInfo>();
             DataRow[] dbLogs = companyService.GetLogs(file, level);

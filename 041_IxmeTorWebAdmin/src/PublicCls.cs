@@ -25,7 +25,7 @@ namespace IxmeTor.Web.Admin
         public IList GetCompanyList()
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
             JSONObject myJSON = companyService.GetList(true);
             List<Company> resu = new List<Company>();
 
@@ -49,10 +49,10 @@ namespace IxmeTor.Web.Admin
         public Company GetCompanyInfo(string number)
         {
             IWindsorContainer container = DefaultHttpApplication.Container;
-            ICompanyService companyService = container[typeof(ICompanyService)] as ICompanyService;
+            ICompanyService companyService = container.Resolve<ICompanyService>();
 
             JSONObject cInfo = companyService.Get(number);
-            ILoggerFactory loggerFactory = container[typeof(ILoggerFactory)] as ILoggerFactory;
+            ILoggerFactory loggerFactory = container.Resolve<ILoggerFactory>();
             ILogger log = loggerFactory.CreateLogger<global::IxmeTor.Web.Admin.controllers.HomeController>("Web");
 
             Company company = new Company(cInfo.optString("number"), cInfo.optString("name"));
@@ -75,7 +75,7 @@ namespace IxmeTor.Web.Admin
         public UserInfo GetUserInfo(string userName)
         {
              IWindsorContainer container = DefaultHttpApplication.Container;
-             IMembershipService membershipService = container[typeof(IMembershipService)] as IMembershipService;
+             IMembershipService membershipService = container.Resolve<IMembershipService>();
              JSONObject us = new JSONObject(membershipService.GetUserInfo(userName));             
 
              UserInfo usInfo = new UserInfo();

@@ -37,7 +37,7 @@ namespace IxmeTor.Web.Admin
                 if (newpass1 != newpass2) { throw new Exception("两次输入的新密码不一致!"); }
                 
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                IMembershipService membershipService = container[typeof(IMembershipService)] as IMembershipService;
+                IMembershipService membershipService = container.Resolve<IMembershipService>();
 
                 membershipService.ChangePassword(UserName, Oldpass, newpass1);
 
@@ -68,7 +68,7 @@ namespace IxmeTor.Web.Admin
             try
             {
                 IWindsorContainer container = DefaultHttpApplication.Container;
-                IMembershipService membershipService = container[typeof(IMembershipService)] as IMembershipService;
+                IMembershipService membershipService = container.Resolve<IMembershipService>();
                 if (membershipService.ValidateUser(UserName, Pass) == false)
                 {
                     throw new Exception("密码错误!");

@@ -14,6 +14,7 @@ namespace Dundas.Extensions
     using Dundas.Charting.WinControl.ChartTypes;
     using Dundas.Charting.Utilities;        
        
+#if CUSTOMATTRIBUTES_COPY // built once, from 031 CustomAttributesHelper.cs
     public class CustomAttributes
     {
         Chart chartObj;
@@ -30,6 +31,7 @@ namespace Dundas.Extensions
             this.sObj = selectedSeries;            
         }
     }
+#endif
 
     public class WaterFallChartTypeCustomAttributes : CustomAttributes
     {

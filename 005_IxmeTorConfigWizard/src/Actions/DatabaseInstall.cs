@@ -3,7 +3,7 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Xml;
 using Framework.Kernel;
-using Properties;
+using ConfigWizard.Properties;
 using IxmeTor.ConfigWizard.Helpers;
 
 namespace IxmeTor.ConfigWizard.Actions

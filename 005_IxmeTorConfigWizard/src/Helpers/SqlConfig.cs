@@ -3,7 +3,7 @@ using System.IO;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Windows.Forms;
-using Properties;
+using ConfigWizard.Properties;
 
 namespace IxmeTor.ConfigWizard.Helpers
 {

@@ -1,4 +1,4 @@
-namespace Properties {
+namespace ConfigWizard.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]

@@ -20,7 +20,7 @@ namespace Framework.Facilities
         /// </summary>
         public void ProcessModel(IKernel kernel, ComponentModel model)
         {
-            systemManager.InspectService(model.Service);
+            foreach (System.Type service in model.Services) systemManager.InspectService(service);
         }
     }
 }

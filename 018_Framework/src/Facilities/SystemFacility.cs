@@ -13,8 +13,8 @@ namespace Framework.Facilities
         {
             // The service is registered first so the next line can resolve the instance handed to
             // the inspector.
-            Kernel.AddComponent("SystemService", typeof(ISystemService), typeof(SystemService));
-            SystemComponentInspector inspector = new SystemComponentInspector(Kernel[typeof(ISystemService)] as ISystemService);
+            Kernel.Register(Castle.MicroKernel.Registration.Component.For<ISystemService>().ImplementedBy<SystemService>().Named("SystemService"));
+            SystemComponentInspector inspector = new SystemComponentInspector(Kernel.Resolve<ISystemService>());
             Kernel.ComponentModelBuilder.AddContributor(inspector);
         }
     }

@@ -1,4 +1,4 @@
-namespace Framework.Properties {
+namespace Framework.Com.IxmeTor.RegisterService.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]

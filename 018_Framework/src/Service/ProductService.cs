@@ -7,7 +7,6 @@ using System.Security.Cryptography.Xml;
 using System.Collections.Generic;
 using Framework.Com.IxmeTor.RegisterService;
 using System.Timers;
-using Ixlaria.Win32;
 using System.Transactions;
 
 namespace Framework.Service
@@ -111,7 +110,7 @@ namespace Framework.Service
             {
                 Set("Status", LicenseStatus.InValid.ToString());
             }
-            Set("SID", Ixlaria.Win32.Computer.SID);
+            Set("SID", Framework.Win32.Computer.SID);
             //如果出现验证错误的情况执行事件通知
             if (Verifyed != null && Get("Status") != "Valid" && raise)
             {
@@ -141,8 +140,8 @@ namespace Framework.Service
         /// </summary>
         private void RegisterLicense(Dictionary<string, string> info)
         {
-            info.Add("ComputerName", Ixlaria.Win32.Computer.Name);
-            info.Add("SID", Ixlaria.Win32.Computer.SID);
+            info.Add("ComputerName", Framework.Win32.Computer.Name);
+            info.Add("SID", Framework.Win32.Computer.SID);
             info.Add("CpuId", Framework.Win32.Computer.CpuId);
             info.Add("HostId", Framework.Win32.Computer.HostIP);
             info.Add("HostMAC", Framework.Win32.Computer.HostMAC);
@@ -195,7 +194,7 @@ namespace Framework.Service
             {
                 Set(element.Name, element.InnerText);
             }
-            if (Ixlaria.Win32.Computer.SID != Get("SID")) throw new LicenseException(LicenseStatus.InValid);
+            if (Framework.Win32.Computer.SID != Get("SID")) throw new LicenseException(LicenseStatus.InValid);
 
             //验证到期日
             string dt = Get("ExpiresDate");

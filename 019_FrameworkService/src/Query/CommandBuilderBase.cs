@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Framework.Service.DataAccess;
 using Nii.JSON;
 
 namespace Framework.Service.Query

@@ -5,7 +5,7 @@ using Castle.MonoRail.Framework.Helpers;
 using Framework;
 using Framework.CommunicationContext;
 using Nii.JSON;
-using Proplanner.Win32;
+using Framework.Win32;
 using Framework.ServerComponents;
 using IxmeTor.Web.Admin;
 

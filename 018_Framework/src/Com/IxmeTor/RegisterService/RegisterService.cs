@@ -19,7 +19,7 @@ namespace Framework.Com.IxmeTor.RegisterService {
         private bool useDefaultCredentialsSetExplicitly;
         
         public RegisterService() {
-            this.Url = global::Framework.Properties.Settings.Default.Framework_ServerComponents_com_ixmetor_registerservice_RegisterService;
+            this.Url = global::Framework.Com.IxmeTor.RegisterService.Properties.Settings.Default.Framework_ServerComponents_com_ixmetor_registerservice_RegisterService;
             if ((this.IsLocalFileSystemWebService(this.Url) == true)) {
                 this.UseDefaultCredentials = true;
                 this.useDefaultCredentialsSetExplicitly = false;

@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Framework.Base.Gui;
+using Framework.CommunicationContext;
+using Framework.Kernel;
+
+namespace Client
+{
+  public static class Program
+  {
+    [STAThread]
+    static void Main()
+    {
+      Application.EnableVisualStyles();
+      Application.ThreadException += delegate( object sender, System.Threading.ThreadExceptionEventArgs e ) { MessageService.ShowError( e.Exception ); };
+      Application.Run( Start( AppDomain.CurrentDomain.BaseDirectory ) );
+      PropertyService.Save();
+    }
+
+    /// <summary>Sets up the services from the client's folder (data/, data/resources/, AddIns/*.addin, the services of Ioc.config) and builds the main window.</summary>
+    public static Form Start( string folder )
+    {
+      PropertyService.InitializeService( Path.Combine( folder, "data" ), "Enterprise" );
+      ResourceService.InitializeService( Path.Combine( folder, "data", "resources" ) );
+      foreach ( string file in Directory.GetFiles( Path.Combine( folder, "AddIns" ), "*.addin" ) ) AddInTree.Load( file );
+      DefaultHttpApplication.Initialize( Path.Combine( folder, "Ioc.config" ) );
+      return WorkbenchSingleton.InitializeWorkbench();
+    }
+  }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using Framework.Base.Gui;
+using Framework.Kernel;
+using Xunit;
+
+namespace Enterprise.Tests.Kernel
+{
+  [Collection( "Kernel" )]
+  public class ClientStartTests
+  {
+    [Fact]
+    public void MainWindowMenusComeFromTheAddInFileAndRunTheirCommands()
+    {
+      Form form = Client.Program.Start( AppDomain.CurrentDomain.BaseDirectory );
+      IWorkbench bench = WorkbenchSingleton.Workbench;
+      Assert.Same( form, bench );
+      ToolStripMenuItem file = (ToolStripMenuItem)bench.TopMenu.Items["File"];
+      ToolStripItem exit = file.DropDownItems["Exit"];
+      Assert.Equal( ResourceService.GetString( "MainWindow.Menu.File.Exit" ), exit.Text );
+      Assert.NotNull( bench.ToolBars[0].Items["Exit"] );
+
+      // 001's AuthorizationHelper reads each item's codon from a private field named "codon".
+      Codon codon = (Codon)exit.GetType().GetField( "codon", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( exit );
+      Assert.Equal( "Framework.Base.Gui.ExitCommand", codon.Properties.Get( "class", "" ) );
+
+      bool closed = false;
+      form.FormClosed += delegate { closed = true; };
+      form.Show();
+      exit.PerformClick();
+      Assert.True( closed );
+    }
+  }
+}
