@@ -14,6 +14,7 @@ namespace Enterprise.Tests.Services
 {
   // The services as the client's start builds them: one Windsor container from the shipped Ioc.config,
   // with the shipped model/ folder. None of these needs a database.
+  [Collection( "Kernel" )]
   public class ServicesTests
   {
     static ServicesTests()
