@@ -25,6 +25,9 @@ namespace Enterprise.Tests.Kernel
       Codon codon = (Codon)exit.GetType().GetField( "codon", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( exit );
       Assert.Equal( "Framework.Base.Gui.ExitCommand", codon.Properties.Get( "class", "" ) );
 
+      // Every command first passes the filters under /Framework/Workbench/CommandFilters (008 allows all).
+      Assert.IsType<IxmeTor.LoggerFilter.LoggerFilter>( Assert.Single( AddInTree.BuildItems( "/Framework/Workbench/CommandFilters", null, true ) ) );
+
       bool closed = false;
       form.FormClosed += delegate { closed = true; };
       form.Show();
