@@ -25,6 +25,13 @@ namespace Client
       ResourceService.InitializeService( Path.Combine( folder, "data", "resources" ) );
       foreach ( string file in Directory.GetFiles( Path.Combine( folder, "AddIns" ), "*.addin" ) ) AddInTree.Load( file );
       DefaultHttpApplication.Initialize( Path.Combine( folder, "Ioc.config" ) );
+      // 006's localizers give the suites' texts from the string resources.
+      DevExpress.XtraReports.Localization.ReportLocalizer.Active = new DevExpress.Localization.DxperienceXtraReportsLocalization();
+      DevExpress.XtraBars.Localization.BarLocalizer.Active = new DevExpress.Localization.DxperienceXtraBarsLocalization();
+      DevExpress.XtraCharts.Localization.ChartLocalizer.Active = new DevExpress.Localization.DxperienceXtraChartsLocalization();
+      DevExpress.XtraEditors.Controls.Localizer.Active = new DevExpress.Localization.DxperienceXtraEditorsLocalization();
+      DevExpress.XtraNavBar.NavBarLocalizer.Active = new DevExpress.Localization.DxperienceXtraNavBarLocalization();
+      DevExpress.XtraScheduler.Localization.SchedulerLocalizer.Active = new DevExpress.Localization.DxperienceXtraSchedulerLocalization();
       return WorkbenchSingleton.InitializeWorkbench();
     }
   }

@@ -28,6 +28,14 @@ namespace Enterprise.Tests.Kernel
       // Every command first passes the filters under /Framework/Workbench/CommandFilters (008 allows all).
       Assert.IsType<IxmeTor.LoggerFilter.LoggerFilter>( Assert.Single( AddInTree.BuildItems( "/Framework/Workbench/CommandFilters", null, true ) ) );
 
+      // The start makes 006's localizers active (the printing one is set by Report.Preview).
+      Assert.IsType<DevExpress.Localization.DxperienceXtraReportsLocalization>( DevExpress.XtraReports.Localization.ReportLocalizer.Active );
+      Assert.IsType<DevExpress.Localization.DxperienceXtraBarsLocalization>( DevExpress.XtraBars.Localization.BarLocalizer.Active );
+      Assert.IsType<DevExpress.Localization.DxperienceXtraChartsLocalization>( DevExpress.XtraCharts.Localization.ChartLocalizer.Active );
+      Assert.IsType<DevExpress.Localization.DxperienceXtraEditorsLocalization>( DevExpress.XtraEditors.Controls.Localizer.Active );
+      Assert.IsType<DevExpress.Localization.DxperienceXtraNavBarLocalization>( DevExpress.XtraNavBar.NavBarLocalizer.Active );
+      Assert.IsType<DevExpress.Localization.DxperienceXtraSchedulerLocalization>( DevExpress.XtraScheduler.Localization.SchedulerLocalizer.Active );
+
       bool closed = false;
       form.FormClosed += delegate { closed = true; };
       form.Show();

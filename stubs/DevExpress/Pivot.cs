@@ -1,0 +1,136 @@
+// Stand-in for the outside DevExpress libraries (not the libraries themselves), written from this project's callers.
+// The pivot grid: shows the rows of its DataSource, one column per field (all columns when it has
+// no fields), each value grouped by the field's interval and formatted by its ValueFormat; it
+// exports that table to files and prints or previews it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using DevExpress.Utils;
+using DevExpress.XtraExport;
+using DevExpress.XtraPivotGrid.Data;
+using DevExpress.XtraPrinting.Localization;
+using DevExpress.XtraPrintingLinks;
+
+namespace DevExpress.XtraPivotGrid {
+	public enum PivotGroupInterval { Default, Date, DateDayOfWeek, DateMonth, DateQuarter, DateYear }
+	public class CustomFieldDataEventArgs : EventArgs { }
+	public class PivotCellEventArgs : EventArgs { }
+	public class PivotFieldDisplayTextEventArgs : EventArgs { }
+	public class PivotGridGroup { }
+	public class PivotGridField {
+		public string FieldName { get; set; }
+		public string Caption { get; set; }
+		public object Tag { get; set; }
+		public PivotGroupInterval GroupInterval { get; set; }
+		public FormatInfo ValueFormat { get; } = new();
+		public PivotGridControl PivotGrid { get; internal set; }
+		internal string Text(object v) {
+			if (v is DateTime d)
+				v = GroupInterval switch {
+					PivotGroupInterval.Date => d.Date, PivotGroupInterval.DateDayOfWeek => d.DayOfWeek, PivotGroupInterval.DateMonth => d.Month,
+					PivotGroupInterval.DateQuarter => (d.Month + 2) / 3, PivotGroupInterval.DateYear => d.Year, _ => (object)d };
+			return ValueFormat.Format(v);
+		}
+	}
+	public class PivotGridControl : UserControl {
+		readonly DataGridView view = new() { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false };
+		object dataSource;
+		public PivotGridControl() {
+			Fields = new PivotGridFieldCollection(this);
+			Controls.Add(view);
+			view.CellFormatting += (s, e) => {
+				if (e.ColumnIndex >= 0 && view.Columns[e.ColumnIndex].Tag is PivotGridField f) { e.Value = f.Text(e.Value); e.FormattingApplied = true; }
+			};
+		}
+		public PivotGridFieldCollection Fields { get; }
+		public PivotGridGroupCollection Groups { get; } = new();
+		public object DataSource { get => dataSource; set { dataSource = value; Bind(); } }
+		IList Rows => ListBindingHelper.GetList(dataSource is DataSet ds ? (ds.Tables.Count > 0 ? ds.Tables[0] : null) : dataSource) as IList ?? new object[0];
+		internal void Bind() {
+			view.DataSource = null;
+			view.Columns.Clear();
+			view.AutoGenerateColumns = Fields.Count == 0;
+			foreach (var f in Fields) view.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = f.FieldName, HeaderText = f.Caption ?? f.FieldName, Tag = f });
+			view.DataSource = Rows;
+		}
+		// The table as shown: captions, then each row's texts.
+		(IList<string>, IList<IList<string>>) Table() {
+			var rows = Rows.Cast<object>().ToList();
+			var props = rows.Count > 0 ? TypeDescriptor.GetProperties(rows[0]) : new PropertyDescriptorCollection(null);
+			var fields = Fields.Count > 0 ? Fields.ToList() : props.Cast<PropertyDescriptor>().Select(p => new PivotGridField { FieldName = p.Name }).ToList();
+			return (fields.Select(f => f.Caption ?? f.FieldName).ToList(),
+				rows.Select(r => (IList<string>)fields.Select(f => f.Text(props[f.FieldName ?? ""]?.GetValue(r))).ToList()).ToList());
+		}
+		void Export(ExportProviderBase provider) { var (h, r) = Table(); provider.Write(Name, h, r); }
+		public void ExportToXls(string filePath) => Export(new ExportXlsProvider(filePath));
+		public void ExportToText(string filePath) => Export(new ExportTxtProvider(filePath));
+		public void ExportToHtml(string filePath, string htmlCharSet, string title, bool compressed) { var (h, r) = Table(); File.WriteAllText(filePath, ExportProviderBase.Html(title, h, r, htmlCharSet), Encoding.GetEncoding(htmlCharSet)); }
+		public void ExportToPdf(string filePath) { var (h, r) = Table(); Pdf(filePath, r.Prepend(h).Select(l => string.Join("  ", l))); }
+		TableLink Link() { var (h, r) = Table(); return new TableLink(Name, h, r); }
+		public void ShowPrintPreview() {
+			using var dialog = new PrintPreviewDialog { Document = Link(), Text = PreviewLocalizer.Active.GetLocalizedString(XtraPrinting.Localization.PreviewStringId.PreviewForm_Caption) };
+			dialog.ShowDialog();
+		}
+		public void Print() => Link().Print();
+
+		// A plain PDF: lines of text, 70 to an A4 page, in the viewer's own Chinese font (STSong-Light, not embedded).
+		static void Pdf(string path, IEnumerable<string> lines) {
+			var pages = lines.Select((l, i) => (l, i)).GroupBy(x => x.i / 70, x => x.l).Select(g => g.ToList()).DefaultIfEmpty(new List<string>()).ToList();
+			var objs = new List<string> { "<</Type/Catalog/Pages 2 0 R>>", $"<</Type/Pages/Kids[{string.Join(" ", pages.Select((p, i) => $"{5 + 2 * i} 0 R"))}]/Count {pages.Count}>>",
+				"<</Type/Font/Subtype/Type0/BaseFont/STSong-Light/Encoding/UniGB-UCS2-H/DescendantFonts[<</Type/Font/Subtype/CIDFontType0/BaseFont/STSong-Light" +
+				"/CIDSystemInfo<</Registry(Adobe)/Ordering(GB1)/Supplement 2>>/FontDescriptor 4 0 R/W[1 95 500]>>]>>",
+				"<</Type/FontDescriptor/FontName/STSong-Light/Flags 6/FontBBox[-25 -254 1000 880]/ItalicAngle 0/Ascent 880/Descent -120/CapHeight 880/StemV 93>>" };
+			for (int i = 0; i < pages.Count; i++) {
+				var text = "BT /F1 9 Tf 11 TL 36 812 Td" + string.Concat(pages[i].Select(l => " <" + string.Concat(l.Select(c => ((int)c).ToString("X4"))) + "> '")) + " ET";
+				objs.Add($"<</Type/Page/Parent 2 0 R/MediaBox[0 0 595 842]/Resources<</Font<</F1 3 0 R>>>>/Contents {6 + 2 * i} 0 R>>");
+				objs.Add($"<</Length {text.Length}>>\nstream\n{text}\nendstream");
+			}
+			var sb = new StringBuilder("%PDF-1.4\n");
+			var offsets = new List<int>();
+			for (int i = 0; i < objs.Count; i++) { offsets.Add(sb.Length); sb.Append($"{i + 1} 0 obj\n{objs[i]}\nendobj\n"); }
+			int xref = sb.Length;
+			sb.Append($"xref\n0 {objs.Count + 1}\n0000000000 65535 f \n").Append(string.Concat(offsets.Select(o => $"{o:D10} 00000 n \n")));
+			sb.Append($"trailer\n<</Size {objs.Count + 1}/Root 1 0 R>>\nstartxref\n{xref}\n%%EOF\n");
+			File.WriteAllText(path, sb.ToString(), Encoding.ASCII);
+		}
+	}
+}
+namespace DevExpress.XtraPivotGrid.Data {
+	public class PivotGridFieldCollection : Collection<PivotGridField> {
+		readonly PivotGridControl grid;
+		internal PivotGridFieldCollection(PivotGridControl grid) { this.grid = grid; }
+		protected override void InsertItem(int index, PivotGridField item) { item.PivotGrid = grid; base.InsertItem(index, item); grid.Bind(); }
+	}
+	public class PivotGridGroupCollection : List<PivotGridGroup> { }
+}
+namespace DevExpress.XtraPivotGrid.Selection {
+	// The namespace JsonLoader imports; the stand-in keeps no cell selection of its own.
+	public class PivotGridSelection { }
+}
+namespace DevExpress.XtraPrintingLinks {
+	// Prints a table, its header on every page, as many rows to a page as fit.
+	public class TableLink : PrintDocument {
+		readonly IList<string> header;
+		readonly IList<IList<string>> rows;
+		int next;
+		internal TableLink(string title, IList<string> header, IList<IList<string>> rows) { DocumentName = title; this.header = header; this.rows = rows; }
+		protected override void OnBeginPrint(PrintEventArgs e) { next = 0; base.OnBeginPrint(e); }
+		protected override void OnPrintPage(PrintPageEventArgs e) {
+			var font = SystemFonts.DefaultFont;
+			float h = font.GetHeight(e.Graphics) + 2, y = e.MarginBounds.Top, w = e.MarginBounds.Width / (float)Math.Max(header.Count, 1);
+			void Line(IList<string> cells) { for (int i = 0; i < cells.Count; i++) e.Graphics.DrawString(cells[i], font, Brushes.Black, new RectangleF(e.MarginBounds.Left + i * w, y, w, h)); y += h; }
+			Line(header);
+			while (next < rows.Count && y + h <= e.MarginBounds.Bottom) Line(rows[next++]);
+			e.HasMorePages = next < rows.Count;
+		}
+	}
+}
