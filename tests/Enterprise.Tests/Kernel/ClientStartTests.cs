@@ -29,12 +29,12 @@ namespace Enterprise.Tests.Kernel
       Assert.IsType<IxmeTor.LoggerFilter.LoggerFilter>( Assert.Single( AddInTree.BuildItems( "/Framework/Workbench/CommandFilters", null, true ) ) );
 
       // The start makes 006's localizers active (the printing one is set by Report.Preview).
-      Assert.IsType<DevExpress.Localization.DxperienceXtraReportsLocalization>( DevExpress.XtraReports.Localization.ReportLocalizer.Active );
-      Assert.IsType<DevExpress.Localization.DxperienceXtraBarsLocalization>( DevExpress.XtraBars.Localization.BarLocalizer.Active );
-      Assert.IsType<DevExpress.Localization.DxperienceXtraChartsLocalization>( DevExpress.XtraCharts.Localization.ChartLocalizer.Active );
-      Assert.IsType<DevExpress.Localization.DxperienceXtraEditorsLocalization>( DevExpress.XtraEditors.Controls.Localizer.Active );
-      Assert.IsType<DevExpress.Localization.DxperienceXtraNavBarLocalization>( DevExpress.XtraNavBar.NavBarLocalizer.Active );
-      Assert.IsType<DevExpress.Localization.DxperienceXtraSchedulerLocalization>( DevExpress.XtraScheduler.Localization.SchedulerLocalizer.Active );
+      Assert.IsType<global::DevExpress.Localization.DxperienceXtraReportsLocalization>( global::DevExpress.XtraReports.Localization.ReportLocalizer.Active );
+      Assert.IsType<global::DevExpress.Localization.DxperienceXtraBarsLocalization>( global::DevExpress.XtraBars.Localization.BarLocalizer.Active );
+      Assert.IsType<global::DevExpress.Localization.DxperienceXtraChartsLocalization>( global::DevExpress.XtraCharts.Localization.ChartLocalizer.Active );
+      Assert.IsType<global::DevExpress.Localization.DxperienceXtraEditorsLocalization>( global::DevExpress.XtraEditors.Controls.Localizer.Active );
+      Assert.IsType<global::DevExpress.Localization.DxperienceXtraNavBarLocalization>( global::DevExpress.XtraNavBar.NavBarLocalizer.Active );
+      Assert.IsType<global::DevExpress.Localization.DxperienceXtraSchedulerLocalization>( global::DevExpress.XtraScheduler.Localization.SchedulerLocalizer.Active );
 
       bool closed = false;
       form.FormClosed += delegate { closed = true; };
