@@ -14,12 +14,14 @@ namespace Client
     {
       Application.EnableVisualStyles();
       Application.ThreadException += delegate( object sender, System.Threading.ThreadExceptionEventArgs e ) { MessageService.ShowError( e.Exception ); };
-      Application.Run( Start( AppDomain.CurrentDomain.BaseDirectory ) );
+      Form workbench = Start( AppDomain.CurrentDomain.BaseDirectory, true );
+      if ( workbench != null ) Application.Run( workbench );
       PropertyService.Save();
     }
 
-    /// <summary>Sets up the services from the client's folder (data/, data/resources/, AddIns/*.addin, the services of Ioc.config) and builds the main window.</summary>
-    public static Form Start( string folder )
+    /// <summary>Sets up the services from the client's folder (data/, data/resources/, AddIns/*.addin, the services of Ioc.config) and builds the main window;
+    /// with signIn, the user first signs in to an account set (LoginDialog), and a cancel gives null.</summary>
+    public static Form Start( string folder, bool signIn = false )
     {
       PropertyService.InitializeService( Path.Combine( folder, "data" ), "Enterprise" );
       ResourceService.InitializeService( Path.Combine( folder, "data", "resources" ) );
@@ -32,6 +34,7 @@ namespace Client
       DevExpress.XtraEditors.Controls.Localizer.Active = new DevExpress.Localization.DxperienceXtraEditorsLocalization();
       DevExpress.XtraNavBar.NavBarLocalizer.Active = new DevExpress.Localization.DxperienceXtraNavBarLocalization();
       DevExpress.XtraScheduler.Localization.SchedulerLocalizer.Active = new DevExpress.Localization.DxperienceXtraSchedulerLocalization();
+      if ( signIn && !LoginDialog.SignIn() ) return null;
       return WorkbenchSingleton.InitializeWorkbench();
     }
   }

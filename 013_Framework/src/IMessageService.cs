@@ -9,7 +9,7 @@ namespace Framework
     public interface IMessageService
     {
         DataTable Query(string where);
-        void Send(Message message);
+        void Send(Service.Message message);
         void ChangeStatus(string owner, int id, MessageStatusType status);
         void ChangeStatus(string owner, int[] ids, MessageStatusType status);
         int GetMessageCount(string owner, MessageStatusType status);
@@ -23,28 +23,32 @@ namespace Framework
         MarkAsUnDeleted
     }
 
-    public class Message
+    // In Framework.Service, its only users, so it hides no System.Windows.Forms.Message in the client.
+    namespace Service
     {
-        public Message(string from, string to, string cc, string subject, string content, string type)
+        public class Message
         {
-            From = from;
-            To = to;
-            Cc = cc;
-            Subject = subject;
-            Content = content;
-            Type = type;
-            Send_on = DateTime.Now;
-        }
+            public Message(string from, string to, string cc, string subject, string content, string type)
+            {
+                From = from;
+                To = to;
+                Cc = cc;
+                Subject = subject;
+                Content = content;
+                Type = type;
+                Send_on = DateTime.Now;
+            }
 
-        public string Type { get; set; }
-        public string From { get; set; }
-        public string To { get; set; }
-        public string Cc { get; set; }
-        public string Subject { get; set; }
-        public string Content { get; set; }
-        public DateTime Send_on { get; set; }
-        public bool Readed { get; set; }
-        public bool Deleted { get; set; }
+            public string Type { get; set; }
+            public string From { get; set; }
+            public string To { get; set; }
+            public string Cc { get; set; }
+            public string Subject { get; set; }
+            public string Content { get; set; }
+            public DateTime Send_on { get; set; }
+            public bool Readed { get; set; }
+            public bool Deleted { get; set; }
+        }
     }
 
     /// <summary>收件人及其未读消息数。</summary>

@@ -72,8 +72,8 @@ namespace Framework.Service
                 //读出备份数据路径
                 backupPath = registerService.GetNodeSubItemValue(@"/System/Services/CompanyService", "BackupPath");
                 //替换root路径名称
-                dbPath = dbPath.Replace("${root}", AppDomain.CurrentDomain.BaseDirectory); //CompanyService.dll文件目录
-                backupPath = backupPath.Replace("${root}", AppDomain.CurrentDomain.BaseDirectory);
+                dbPath = dbPath.Replace("${root}", AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar); //CompanyService.dll文件目录
+                backupPath = backupPath.Replace("${root}", AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
                 logFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, logPath);
                 // Must run after the logger is assigned, because SetDBPath logs the path changes.
                 this.SetDBPath();

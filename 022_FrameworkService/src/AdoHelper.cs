@@ -289,7 +289,7 @@ namespace Framework.Service
                 // Clears the SqlClient pool for this connection string after any failure so broken
                 // pooled connections are not reused; it assumes a SQL Server connection string
                 // whatever the provider is.
-                SqlConnection.ClearPool(new SqlConnection(connection.ConnectionString));
+                SqlServer.SqlServerConnection.ClearPool(connection);
                 if (null != logger)
                 {
                     // Copies the connection string without the password keys before logging it, so
@@ -523,7 +523,7 @@ namespace Framework.Service
             {
                 // Same pool reset as ExecuteNonQuery, but here the connection string is not
                 // logged.
-                SqlConnection.ClearPool(new SqlConnection(connection.ConnectionString));
+                SqlServer.SqlServerConnection.ClearPool(connection);
                 if (null != logger)
                     logger.Error(ex.Message, ex);
                 throw;

@@ -9,6 +9,7 @@ using Xunit;
 namespace Enterprise.Tests.Charts
 {
   // The project's own chart types (042 WaterFall, 031 HeatMap) hosted by a chart as the program would host them.
+  [Collection( "Charts" )]
   public class ChartTypesTests
   {
     static Chart Host( params Series[] series )

@@ -1,0 +1,135 @@
+// Replaces SQL Server and its ADO.NET provider (System.Data.SqlClient), which this machine can't serve:
+// a provider factory whose connections hand on to MySqlConnector (MariaDB) and whose commands send
+// the T-SQL the code writes through TSql.Rewrite; BACKUP and RESTORE DATABASE go to Backup.
+using System;
+using System.Data;
+using System.Data.Common;
+using MySqlConnector;
+
+namespace SqlServer
+{
+  /// <summary>Registered in the program's config (App.config) under the invariant name "SqlServer", which
+  /// Ioc.config gives DaoService as its provider.</summary>
+  public sealed class SqlServerFactory : DbProviderFactory
+  {
+    public static readonly SqlServerFactory Instance = new SqlServerFactory();
+
+    public override DbConnection CreateConnection() { return new SqlServerConnection(); }
+    public override DbCommand CreateCommand() { return new SqlServerCommand(); }
+    public override DbDataAdapter CreateDataAdapter() { return new SqlServerDataAdapter(); }
+    public override DbParameter CreateParameter() { return new MySqlParameter(); }
+    /// <summary>A plain builder: it takes SQL Server's keys, which the connection maps.</summary>
+    public override DbConnectionStringBuilder CreateConnectionStringBuilder() { return new DbConnectionStringBuilder(); }
+  }
+
+  public sealed class SqlServerDataAdapter : DbDataAdapter { }
+
+  public sealed class SqlServerConnection : DbConnection
+  {
+    internal readonly MySqlConnection Inner = new MySqlConnection();
+    private string connectionString = string.Empty;
+
+    /// <summary>SQL Server's keys as given; MariaDB gets them mapped (see Map).</summary>
+    public override string ConnectionString
+    {
+      get { return connectionString; }
+      set { connectionString = value ?? string.Empty; Inner.ConnectionString = Map( connectionString ); }
+    }
+
+    public override string Database { get { return Inner.Database; } }
+    public override string DataSource { get { return Inner.DataSource; } }
+    public override string ServerVersion { get { return Inner.ServerVersion; } }
+    public override ConnectionState State { get { return Inner.State; } }
+    public override void ChangeDatabase( string databaseName ) { Inner.ChangeDatabase( databaseName ); }
+    public override void Open() { Inner.Open(); }
+    public override void Close() { Inner.Close(); }
+    protected override DbTransaction BeginDbTransaction( System.Data.IsolationLevel level ) { return Inner.BeginTransaction( level ); }
+    protected override DbCommand CreateDbCommand() { return new SqlServerCommand { Connection = this }; }
+
+    protected override void Dispose( bool disposing )
+    {
+      if ( disposing ) Inner.Dispose();
+      base.Dispose( disposing );
+    }
+
+    /// <summary>What SqlConnection.ClearPool does, for a connection of this provider.</summary>
+    public static void ClearPool( IDbConnection connection )
+    {
+      SqlServerConnection own = connection as SqlServerConnection;
+      if ( own != null ) MySqlConnection.ClearPool( own.Inner );
+    }
+
+    /// <summary>Data Source "(local)" or "." is this machine (host[,port]); Initial Catalog "master"
+    /// is no database; Integrated Security and Connection Reset are SQL Server's own and dropped.</summary>
+    internal static string Map( string sqlServer )
+    {
+      DbConnectionStringBuilder given = new DbConnectionStringBuilder { ConnectionString = sqlServer };
+      MySqlConnectionStringBuilder my = new MySqlConnectionStringBuilder { SslMode = MySqlSslMode.None, AllowUserVariables = true, CharacterSet = "utf8mb4" };
+      foreach ( string key in given.Keys ) {
+        string value = Convert.ToString( given[key] );
+        switch ( key.Replace( " ", "" ).ToLowerInvariant() ) {
+          case "datasource": case "server": case "address":
+            string[] hostPort = value.Split( '\\' )[0].Split( ',' );
+            my.Server = hostPort[0] == "(local)" || hostPort[0] == "." ? "127.0.0.1" : hostPort[0];
+            if ( hostPort.Length > 1 ) my.Port = uint.Parse( hostPort[1] );
+            break;
+          case "initialcatalog": case "database": my.Database = value.Equals( "master", StringComparison.OrdinalIgnoreCase ) ? "" : value; break;
+          case "integratedsecurity": case "connectionreset": break;
+          default: my[key] = given[key]; break;
+        }
+      }
+      return my.ConnectionString;
+    }
+  }
+
+  /// <summary>Keeps its parameters, rewrites the text when it runs. Output parameters stay here: the
+  /// rewritten SELECT @id=SCOPE_IDENTITY() gives the key as column "id", which a DataAdapter's update
+  /// (UpdatedRowSource.Both) puts into the row.</summary>
+  public sealed class SqlServerCommand : DbCommand
+  {
+    private readonly MySqlCommand holder = new MySqlCommand();
+    private SqlServerConnection connection;
+
+    public override string CommandText { get; set; }
+    public override int CommandTimeout { get; set; } = 30;
+    public override CommandType CommandType { get; set; } = CommandType.Text;
+    public override bool DesignTimeVisible { get; set; }
+    public override UpdateRowSource UpdatedRowSource { get; set; } = UpdateRowSource.Both;
+    protected override DbConnection DbConnection { get { return connection; } set { connection = (SqlServerConnection)value; } }
+    protected override DbParameterCollection DbParameterCollection { get { return holder.Parameters; } }
+    protected override DbTransaction DbTransaction { get; set; }
+    public override void Cancel() { }
+    public override void Prepare() { }
+    protected override DbParameter CreateDbParameter() { return new MySqlParameter(); }
+
+    private MySqlCommand Inner()
+    {
+      bool text = CommandType == CommandType.Text;
+      MySqlCommand command = new MySqlCommand( text ? TSql.Rewrite( CommandText ) : CommandText, connection.Inner, DbTransaction as MySqlTransaction ) { CommandType = CommandType, CommandTimeout = CommandTimeout };
+      foreach ( MySqlParameter p in holder.Parameters )
+        if ( !text || p.Direction == ParameterDirection.Input ) command.Parameters.Add( p.Clone() );
+      return command;
+    }
+
+    private DataTable Special() { return Backup.Run( connection.Inner, CommandText ); }
+
+    public override int ExecuteNonQuery()
+    {
+      if ( Special() != null ) return 0;
+      using ( MySqlCommand command = Inner() ) return command.ExecuteNonQuery();
+    }
+
+    public override object ExecuteScalar()
+    {
+      DataTable table = Special();
+      if ( table != null ) return table.Rows.Count > 0 ? table.Rows[0][0] : null;
+      using ( MySqlCommand command = Inner() ) return command.ExecuteScalar();
+    }
+
+    protected override DbDataReader ExecuteDbDataReader( CommandBehavior behavior )
+    {
+      DataTable table = Special();
+      return table != null ? table.CreateDataReader() : Inner().ExecuteReader( behavior );
+    }
+  }
+}
