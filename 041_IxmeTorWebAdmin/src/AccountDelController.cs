@@ -6,8 +6,6 @@ using Framework;
 using Framework.CommunicationContext;
 using Nii.JSON;
 using Framework.Win32;
-using Framework.ServerComponents;
-using Framework.PublicUtils;
 
 namespace IxmeTor.Web.Admin
 {

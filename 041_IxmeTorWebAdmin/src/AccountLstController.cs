@@ -7,8 +7,6 @@ using Framework.CommunicationContext;
 using Framework.Service;
 using Nii.JSON;
 using Framework.Win32;
-using Framework.ServerComponents;
-using Framework.PublicUtils;
 using IxmeTor.Web.Admin.controllers;
 
 namespace IxmeTor.Web.Admin

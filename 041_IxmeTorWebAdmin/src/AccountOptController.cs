@@ -9,8 +9,6 @@ using Framework.CommunicationContext;
 using Framework.Service;
 using Nii.JSON;
 using Framework.Win32;
-using Framework.ServerComponents;
-using Framework.PublicUtils;
 using IxmeTor.Web.Admin.controllers;
 
 namespace IxmeTor.Web.Admin
@@ -77,9 +75,7 @@ namespace IxmeTor.Web.Admin
             IWindsorContainer container = DefaultHttpApplication.Container;
             ICompanyService companyService = container.Resolve<ICompanyService>();
             JSONObject info;
-            // Both checks test for the empty string, and a null number goes to the per-company
-            // call.
-            if (!(number == String.Empty || number == ""))
+            if (!string.IsNullOrEmpty(number))
             {
                 info = companyService.GetBackupFiles(number);
                 // Adding "number" twice in one request would throw, since PropertyBag.Add rejects
@@ -162,8 +158,7 @@ namespace IxmeTor.Web.Admin
             IWindsorContainer container = DefaultHttpApplication.Container;
             try
             {
-                // A null file gets past this check.
-                if (file == String.Empty || file == "")
+                if (string.IsNullOrEmpty(file))
                     throw new Exception("需要指定待删除的备份文件名.");
                 ICompanyService companyService = container.Resolve<ICompanyService>();
                 companyService.DeleteBackup(file);
@@ -173,7 +168,7 @@ namespace IxmeTor.Web.Admin
             catch (Exception ex)
             {
                 Flash.Add("errormsg", ex.ToString());
-                RenderView("deleetbackup", true);
+                RenderView("deletebackup", true);
             }
         }
 

@@ -5,8 +5,6 @@ using Castle.MonoRail.Framework;
 using Framework.CommunicationContext;
 using Framework.CommonLibrary;
 using Framework.Service;
-using Framework.ServerComponents;
-using Model = Framework.ServerComponents.Model;
 
 using System.Net.Mail;
 
@@ -84,7 +82,7 @@ namespace IxmeTor.Web.Admin
 
                 if (sMail == string.Empty) { throw new Exception("您没有设置邮箱,无法为您提供忘记密码服务."); }
 
-                string sHost = "sfsrv.mailhost.example";
+                string sHost = System.Configuration.ConfigurationManager.AppSettings["SmtpHost"] ?? "sfsrv.mailhost.example";
 
                 sNewPass = membershipService.ResetPassword(userName);
                 if (sNewPass == null) { throw new Exception("重置密码失败."); }

@@ -9,8 +9,6 @@ using Framework.CommunicationContext;
 using Framework.Service;
 using Nii.JSON;
 using Framework.Win32;
-using Framework.ServerComponents;
-using Framework.PublicUtils;
 
 namespace IxmeTor.Web.Admin
 {

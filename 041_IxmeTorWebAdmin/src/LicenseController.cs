@@ -79,7 +79,7 @@ namespace IxmeTor.Web.Admin
                 xml.AppendFormat("<{0}>{1}</{0}>", o.Key, o.Value == null ? "" : System.Security.SecurityElement.Escape(o.Value));
             }
             xml.Append("</Root>");
-            using (global::IxmeTor.Web.Admin.IxmeTor.Registerservice.RegisterService registerservice = new global::IxmeTor.Web.Admin.IxmeTor.Registerservice.RegisterService())
+            using (global::Framework.Com.IxmeTor.RegisterService.RegisterService registerservice = new global::Framework.Com.IxmeTor.RegisterService.RegisterService())
             {
                 PropertyBag.Add("SerialNumber", Request.Params["serial"]);
                 PropertyBag.Add("KeyCode", registerservice.Regist(xml.ToString()));

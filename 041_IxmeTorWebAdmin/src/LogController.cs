@@ -7,13 +7,10 @@ using Castle.MonoRail.Framework.Helpers;
 using Framework;
 using Framework.CommunicationContext;
 using Framework.Service;
-using Framework.Domain;
 using Nii.JSON;
 using Framework.Win32;
-using Framework.ServerComponents;
 using System.IO;
 using System.Web.Services;
-using Framework.PublicUtils;
 
 namespace IxmeTor.Web.Admin
 {

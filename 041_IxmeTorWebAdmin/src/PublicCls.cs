@@ -11,8 +11,6 @@ using Castle.MonoRail.Framework.Helpers;
 using Framework;
 using Framework.Service;
 using Framework.CommunicationContext;
-using Framework.ServerComponents;
-using Model = Framework.ServerComponents.Model;
 
 using Nii.JSON;
 

@@ -5,7 +5,6 @@ using Framework;
 using Framework.CommunicationContext;
 using Nii.JSON;
 using Framework.Win32;
-using Framework.ServerComponents;
 
 namespace IxmeTor.Web.Admin
 {

@@ -6,7 +6,6 @@ using Framework;
 using Framework.CommunicationContext;
 using Nii.JSON;
 using Framework.Win32;
-using Framework.ServerComponents;
 using IxmeTor.Web.Admin;
 
 namespace IxmeTor.Web.Admin.controllers
