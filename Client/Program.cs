@@ -25,7 +25,9 @@ namespace Client
     {
       PropertyService.InitializeService( Path.Combine( folder, "data" ), "Enterprise" );
       ResourceService.InitializeService( Path.Combine( folder, "data", "resources" ) );
-      foreach ( string file in Directory.GetFiles( Path.Combine( folder, "AddIns" ), "*.addin" ) ) AddInTree.Load( file );
+      string[] addIns = Directory.GetFiles( Path.Combine( folder, "AddIns" ), "*.addin" );
+      Array.Sort( addIns, StringComparer.Ordinal );   // by name: 000.Enterprise.addin's menus come first
+      foreach ( string file in addIns ) AddInTree.Load( file );
       DefaultHttpApplication.Initialize( Path.Combine( folder, "Ioc.config" ) );
       // 006's localizers give the suites' texts from the string resources.
       DevExpress.XtraReports.Localization.ReportLocalizer.Active = new DevExpress.Localization.DxperienceXtraReportsLocalization();

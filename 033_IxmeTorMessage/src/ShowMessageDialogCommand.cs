@@ -1,7 +1,5 @@
 using System.Windows.Forms;
-using Framework.Base.Environment;
 using Framework.ClientComponents;
-using Framework.Interface;
 using Framework.Kernel;
 
 namespace IxmeTor.Message
