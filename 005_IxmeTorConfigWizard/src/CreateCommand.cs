@@ -95,6 +95,9 @@ namespace IxmeTor.ConfigWizard
                 }
             }
 
+            // No user means Windows authentication (DatabaseInstall writes it into Ioc.config).
+            properties.Set<bool>("Integrated", string.IsNullOrEmpty(properties.Get<string>("User", string.Empty)));
+
             // Both connection strings target master, one with Windows authentication and one with
             // SQL credentials.
             properties.Set<string>("AuthSqlConnectionString", string.Format("Data Source={0};Initial Catalog={1};Integrated Security=SSPI",

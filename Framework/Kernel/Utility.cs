@@ -7,8 +7,10 @@ namespace Framework.Kernel
 {
   public static class FileUtility
   {
-    /// <summary>The install folder: the parent of the program's folder (bin).</summary>
-    public static string RootPath { get { return Path.GetFullPath( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, ".." ) ); } }
+    static string rootPath;
+
+    /// <summary>The install folder: the parent of the program's folder (bin), unless the program sets another.</summary>
+    public static string RootPath { get { return rootPath ?? Path.GetFullPath( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, ".." ) ); } set { rootPath = value; } }
 
     public static string GacRootPath { get { return Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.Windows ), "assembly" ); } }
 

@@ -39,7 +39,7 @@ namespace IxmeTor.ConfigWizard.Actions
                 try
                 {
                     Nii.JSON.JSONObject json = new Nii.JSON.JSONObject(strResult);
-                    string path = System.IO.Path.GetFullPath(System.IO.Path.Combine(FileUtility.RootPath, @"webserver\db"));
+                    string path = System.IO.Path.GetFullPath(System.IO.Path.Combine(FileUtility.RootPath, "webserver", "db"));
                     if (!System.IO.Directory.Exists(path))
                         throw new Exception();
                     json.SaveToFile(System.IO.Path.Combine(path, "config.yap"));

@@ -143,9 +143,8 @@ namespace IxmeTor.ConfigWizard.Helpers
 				DirectoryEntry newSite = (DirectoryEntry)sites.Invoke("Create", new object[] { "IIsWebServer", website.Id });
 				newSite.Properties["ServerComment"][0] = name;
 				newSite.Properties["ServerAutoStart"][0] = makeActive;
-				// The null IP gives an all-unassigned binding like ":8080:host"; this uses the
-				// argument port, not website.Port, so with port 0 the binding says 0.
-				string sbinding = string.Format("{0}:{1}:{2}", null, port.ToString(), domain);
+				// The null IP gives an all-unassigned binding like ":8080:host".
+				string sbinding = string.Format("{0}:{1}:{2}", null, website.Port.ToString(), domain);
 				Trace.WriteLine(sbinding);
 				newSite.Properties["ServerBindings"].Add(sbinding);
 				newSite.CommitChanges();

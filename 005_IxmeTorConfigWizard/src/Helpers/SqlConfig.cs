@@ -1,5 +1,6 @@
 using System.Data;
 using System.IO;
+using System.Data.Common;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -435,10 +436,13 @@ namespace IxmeTor.ConfigWizard.Helpers
         //测试数据库链接是否正确
         public static void TestConnection(string connectionString)
         {
-            using (SqlConnection conn = new SqlConnection(connectionString))
+            // Through the SQL Server provider the program's config registers as "SqlServer".
+            using (DbConnection conn = DbProviderFactories.GetFactory("SqlServer").CreateConnection())
             {
+                conn.ConnectionString = connectionString;
                 // Only checks that the connection opens and a query runs; the result is ignored.
-                SqlCommand cmd = new SqlCommand("SELECT @@VERSION", conn);
+                DbCommand cmd = conn.CreateCommand();
+                cmd.CommandText = "SELECT @@VERSION";
                 conn.Open();
                 cmd.ExecuteNonQuery();
                 conn.Close();

@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Framework.Base.Gui;
+using Framework.Kernel;
+using IxmeTor.ConfigWizard;
+using IxmeTor.ConfigWizard.Actions;
+using IxmeTor.ConfigWizard.Helpers;
+using Xunit;
+
+namespace Enterprise.Tests.ConfigWizard
+{
+  // 005's config wizard as its program (ConfigWizard/Program.cs) joins it: CreateCommand with the command line
+  // as Owner, the panels of ConfigWizard/AddIns, the server's folder (webserver\Ioc.config) in a folder of its
+  // own, IIS through the metabase stand-in (stubs/DirectoryServices), the database on MariaDB.
+  [Collection( "Kernel" )]
+  public class ConfigWizardTests : IClassFixture<ConfigWizardTests.ServerFolder>
+  {
+    public class ServerFolder : IDisposable
+    {
+      public readonly string Root = Path.Combine( Path.GetTempPath(), "cw" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 ) );
+
+      public ServerFolder()
+      {
+        string program = AppDomain.CurrentDomain.BaseDirectory;
+        while ( !File.Exists( Path.Combine( program, "Enterprise.sln" ) ) ) program = Path.GetDirectoryName( program.TrimEnd( Path.DirectorySeparatorChar ) );
+        program = Path.Combine( program, "ConfigWizard" );
+        ResourceService.InitializeService( Path.Combine( program, "data", "resources" ) );
+        if ( AddInTree.GetTreeNode( "/Framework/Wizards/ConfigWizard", false ) == null ) AddInTree.Load( Path.Combine( program, "AddIns", "ConfigWizard.addin" ) );
+        foreach ( string file in Directory.GetFiles( Path.Combine( program, "webserver" ), "*", SearchOption.AllDirectories ) ) {
+          string copy = Path.Combine( Root, "webserver", file.Substring( program.Length + "webserver".Length + 2 ) );
+          Directory.CreateDirectory( Path.GetDirectoryName( copy ) );
+          File.Copy( file, copy );
+        }
+        File.Delete( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "metabase.xml" ) );
+        FileUtility.RootPath = Root;
+      }
+
+      public void Dispose()
+      {
+        FileUtility.RootPath = null;
+        Directory.Delete( Root, true );
+      }
+    }
+
+    readonly string root;
+
+    public ConfigWizardTests( ServerFolder folder ) { root = folder.Root; }
+
+    /// <summary>Runs the action; each window it opens goes to handle (on the UI loop) until it returns.</summary>
+    static void WithWindows( Action run, Action<Form> handle )
+    {
+      Timer timer = new Timer { Interval = 100 };
+      timer.Tick += delegate { foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Visible ).ToList() ) handle( form ); };
+      timer.Start();
+      try { run(); } finally { timer.Dispose(); }
+    }
+
+    /// <summary>A message box's text (the runtime's MessageBoxForm), else the window's type; the window is closed.</summary>
+    static string Close( Form form )
+    {
+      FieldInfo text = form.GetType().GetField( "msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance );
+      form.Close();
+      return text != null ? (string)text.GetValue( form ) : form.GetType().Name;
+    }
+
+    /// <summary>The program's run with that command line; gives the windows it showed.</summary>
+    static List<string> Run( params string[] args )
+    {
+      List<string> shown = new List<string>();
+      WithWindows( () => new CreateCommand { Owner = args }.Run(), form => shown.Add( Close( form ) ) );
+      return shown;
+    }
+
+    static T Field<T>( object o, string name ) { return (T)o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( o ); }
+
+    static IEnumerable<Control> All( Control parent ) { return parent.Controls.Cast<Control>().SelectMany( c => new[] { c }.Concat( All( c ) ) ); }
+
+    static void Press( Form wizard, string button ) { All( wizard ).OfType<Button>().Single( b => b.Text == ResourceService.GetString( "Global." + button + "ButtonText" ) ).PerformClick(); }
+
+    string Parameter( string name )
+    {
+      XmlDocument ioc = new XmlDocument();
+      ioc.Load( Path.Combine( root, "webserver", "Ioc.config" ) );
+      return ioc.SelectSingleNode( "configuration/components/component/parameters/" + name ).InnerText;
+    }
+
+    [Fact]
+    public void TheWizardMakesTheSiteTestsTheLoginAndWritesTheServersConfig()
+    {
+      List<string> panels = new List<string>(), shown = new List<string>();
+      Dictionary<string, string> steps = new Dictionary<string, string>();
+      bool busy = false;
+      WithWindows( () => new CreateCommand { Owner = new string[0] }.Run(), form => {
+        if ( !( form is WizardDialog ) ) { shown.Add( Close( form ) ); return; }
+        if ( busy ) return;
+        busy = true;
+        AbstractWizardPanel panel = All( form ).OfType<AbstractWizardPanel>().Single();
+        if ( panels.LastOrDefault() != panel.GetType().Name ) panels.Add( panel.GetType().Name );
+        if ( shown.Count > 0 ) Press( form, "Cancel" );
+        else if ( panel is VirtualDirectoryPanel ) {
+          Field<RadioButton>( panel, "radioButtonNewWebSite" ).Checked = true;
+          Field<ComboBox>( panel, "comboBoxNewWebSite" ).Text = "ErpWizard";
+          Field<TextBox>( panel, "textBoxPort" ).Text = "8090";
+        } else if ( panel is SQLServerPanel ) {
+          Field<ComboBox>( panel, "comboBoxServerName" ).Text = "(local)";
+          panel.GetType().GetMethod( "SetNextPanel", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( panel, null );
+          Field<RadioButton>( panel, "radioButtonSqlServerValidate" ).Checked = true;
+          Field<TextBox>( panel, "textBoxUser" ).Text = "sa";
+        } else if ( panel is InfoListPanel ) {
+          foreach ( ListViewItem item in Field<ListView>( panel, "listViewInfoList" ).Items ) steps[item.Text] = item.ImageKey;
+          Press( form, "Finish" );
+        }
+        if ( !( panel is InfoListPanel ) && shown.Count == 0 ) Press( form, "Next" );
+        busy = false;
+      } );
+
+      Assert.Empty( shown );
+      Assert.Equal( new[] { "WelcomePanel", "VirtualDirectoryPanel", "SQLServerPanel", "InfoListPanel" }, panels );
+      // This machine has no CACLS/iisreset/MSDTC/firewall key: those steps fail, the site, login and config are done.
+      Assert.Equal( "Success", steps["安装网站"] );
+      Assert.Equal( "Faile", steps["配置用户权限"] );
+      Assert.Equal( "Success", steps["测试链接数据库"] );
+      Assert.Equal( "Success", steps["写入配置信息"] );
+      Assert.Equal( 8090, IisConfig.GetWebSitePort( IisConfig.GetWebsiteId( "ErpWizard" ) ) );
+      Assert.Equal( new[] { "(local)", "False", "sa", "*" }, new[] { Parameter( "server" ), Parameter( "integrated" ), Parameter( "uid" ), Parameter( "pwd" ) } );
+      Nii.JSON.JSONObject config = new Nii.JSON.JSONObject( File.ReadAllText( Path.Combine( root, "webserver", "db", "config.yap" ) ) );
+      Assert.Equal( "False", config.optString( "IsHk" ) );
+      Assert.StartsWith( "http://", config.optString( "Host" ) );
+    }
+
+    [Fact]
+    public void TheSilentInstallMakesTheSiteAndStopsAtTheFirstStepThisMachineCannotDo()
+    {
+      Assert.Contains( "CACLS", Assert.Single( Run( "-I", "-S", "-W:ErpSilent", "-P:8091" ) ) );
+      Assert.Equal( 8091, IisConfig.GetWebSitePort( IisConfig.GetWebsiteId( "ErpSilent" ) ) );
+    }
+
+    [Fact]
+    public void UninstallDeletesTheNamedSiteOrWhatTheLastInstallMade()
+    {
+      Run( "-I", "-S", "-W:ErpGone", "-P:8092" );
+      Assert.True( IisConfig.CheckWebSiteName( "ErpGone" ) );
+      Assert.Empty( Run( "-U", "-W:ErpGone" ) );
+      Assert.False( IisConfig.CheckWebSiteName( "ErpGone" ) );
+
+      Run( "-I", "-S", "-WID:1", "-V:erpdir" );
+      Assert.Contains( "erpdir", IisConfig.GetVirtualDirectorysName( 1 ).Cast<string>() );
+      Assert.Empty( Run( "-U" ) );
+      Assert.DoesNotContain( "erpdir", IisConfig.GetVirtualDirectorysName( 1 ).Cast<string>() );
+    }
+
+    [Fact]
+    public void TheQuestionMarkShowsTheUsageAndNothingElse()
+    {
+      Assert.Contains( "-SERVER:sqlservername", Assert.Single( Run( "-?" ) ) );
+    }
+
+    [Fact]
+    public void SwitchesTakeADashOrSlashInAnyCaseAndTheirValuesFollowAColon()
+    {
+      RegexArgs args = new RegexArgs( new[] { "/i", "-S", "-w:Erp", "/P:8080", "-h:erp.example", "-SERVER:(local)", "-uid:sa", "/PWD:pw" } );
+      Assert.True( args.BoolI && args.BoolS && !args.BoolU );
+      Assert.Equal( new[] { "Erp", "8080", "erp.example", "(local)", "sa", "pw", "" }, new[] { args.StringW, args.Port, args.StringH, args.StringSERVER, args.StringUID, args.StringPWD, args.WID } );
+    }
+
+    [Fact]
+    public void ANewSiteOnPortZeroIsBoundToTheFreePortItGets()
+    {
+      Website site = IisConfig.CreateWebSite( "ErpFree", Path.Combine( root, "webserver" ), 0, "", true, "2.0" );
+      Assert.NotEqual( 80, site.Port );
+      Assert.Equal( site.Port, IisConfig.GetWebSitePort( site.Id ) );
+      IisConfig.DeleteRoot( site.Id );
+    }
+
+    class Step : ActionBase
+    {
+      readonly bool fails;
+
+      public Step( string id, string next, bool fails = false ) : base( new Framework.Kernel.Properties() ) { Id = Title = id; NextId = next; this.fails = fails; }
+
+      public override void Do() { if ( fails ) throw new InvalidOperationException( Id ); }
+    }
+
+    [Fact]
+    public void TheInstallGoesOnAfterAFailedStepAndJumpsToTheNextIdAStepNames()
+    {
+      InstallerController controller = new InstallerController( Path.Combine( root, "test.log" ) );
+      List<string> done = new List<string>();
+      controller.Done += ( sender, e ) => done.Add( ( (IAction)sender ).Id + e.ActionIndex + "/" + e.TotalActions + ( string.IsNullOrEmpty( e.Message ) ? "" : "!" ) );
+      foreach ( Step step in new[] { new Step( "a", null, true ), new Step( "b", "d" ), new Step( "c", null ), new Step( "d", null ) } ) controller.AddAction( step );
+      controller.Install();
+      Assert.True( controller.ErrorOccuredDuringInstallation );
+      Assert.Equal( new[] { "a0/4!", "b1/4", "d3/4" }, done );
+    }
+  }
+}
