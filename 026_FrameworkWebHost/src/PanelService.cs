@@ -70,18 +70,18 @@ namespace Framework.WebHost
         {
             if (AllPanels.ContainsKey(panel) && !IsPanelAdded(panel))
             {
-                ControllersSetting.SetProperty(panel, "{ panel : " + panel + " }");
                 AddedPanels.Add(panel, AllPanels[panel]);
                 NotAddedPanels.Remove(panel);
+                ControllersSetting.SetProperty(panel, "{ panel : " + panel + " }");
             }
         }
         internal static void RemovePanel(string panel)
         {
             if (ControllersSetting.HasProperty(panel) && AddedPanels.ContainsKey(panel))
             {
-                ControllersSetting.RemoveProperty(panel);
                 AddedPanels.Remove(panel);
                 NotAddedPanels.Add(panel, AllPanels[panel]);
+                ControllersSetting.RemoveProperty(panel);
             }
         }
     }
