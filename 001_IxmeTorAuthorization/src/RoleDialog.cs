@@ -16,7 +16,7 @@ using Framework.Kernel;
 #endregion
 
 namespace IxmeTor.Authorization {
-    internal class RoleDialog : Form {
+    internal partial class RoleDialog : Form {
         private readonly Hashtable imageIndex = new Hashtable();
         private readonly int id;
         private ActiveRecordset activeRecord;
@@ -98,6 +98,8 @@ namespace IxmeTor.Authorization {
             else {
                 permission.Data = null;
             }
+
+            InitializeDepartment();
         }
 
         protected override void Dispose(bool disposing) {
@@ -416,10 +418,10 @@ namespace IxmeTor.Authorization {
                         if (row.RowState == DataRowState.Deleted) {
                             // Deleted rows throw on current-value access, so the removed user's id
                             // must be read from the Original version.
-                            refData.Add((int) row["user_id", DataRowVersion.Original], row.RowState);
+                            refData[(int) row["user_id", DataRowVersion.Original]] = row.RowState;
                         }
                         else {
-                            refData.Add((int) row["user_id"], row.RowState);
+                            refData[(int) row["user_id"]] = row.RowState;
                         }
                     }
 

@@ -162,6 +162,8 @@ namespace IxmeTor.Authorization
 		{
 			// Deletes the tagged row in the last loaded recordset, saves it, then reloads the
 			// list.
+			if (this.SelectedRow == null)
+				return false;
 			this.SelectedRow.Delete();
 			this.activeRecord.Save();
 			

@@ -23,7 +23,7 @@ namespace IxmeTor.Authorization
         /// </summary>
         public void RefreshData()
         {
-            DataTable dt = ((ActiveRecordBase)new ActiveRecordset("department")).Find().Tables[0];
+            DataTable dt = ((ActiveRecordor)new ActiveRecordset("department")).Find().Tables[0];
             object listView = xmlLoader.Get("listViewUserList");
             // Drawing is suspended until EndUpdate so the list is not repainted once per added
             // row.

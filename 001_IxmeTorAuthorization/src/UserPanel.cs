@@ -102,6 +102,8 @@ namespace IxmeTor.Authorization
 		{
 			// Marks the tagged row deleted, and Save writes it through the recordset from the last
 			// refresh. The list is then rebuilt.
+			if (this.SelectedRow == null)
+				return false;
 			this.SelectedRow.Delete();
 			this.activeRecord.Save();
 			

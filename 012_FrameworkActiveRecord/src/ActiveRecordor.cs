@@ -77,6 +77,11 @@ namespace Framework.ActiveRecord
             return Find(new JSONObject().put("condition", where));
         }
 
+        public DataSet Find(string where, string order)
+        {
+            return Find(new JSONObject().put("condition", where).put("order", order));
+        }
+
         public DataSet Find(int id)
         {
             return Find(string.Format("[id]={0}", id));
@@ -135,6 +140,12 @@ namespace Framework.ActiveRecord
             JSONObject relation = Relation(RealName(cross), RealName(other.Table));
             row[ForeignKey(relation, RealName(other.Table))] = other[OutKey(relation)];
             cross.Rows.Add(row);
+        }
+
+        /// <summary>标记删除一行，保存时删除。</summary>
+        public void Delete(DataRow row)
+        {
+            row.Delete();
         }
 
         /// <summary>删除多对多的中间表中 parent 与 other 的关联行。</summary>

@@ -131,7 +131,7 @@ namespace Framework.Base.Gui
     public WorkbenchWindow( IViewContent content )
     {
       Content = content;
-      Text = content.TitleName;
+      Title = content.TitleName;
       content.WorkbenchWindow = this;
       content.Control.Dock = DockStyle.Fill;
       Controls.Add( content.Control );
@@ -139,7 +139,8 @@ namespace Framework.Base.Gui
 
     public IBaseViewContent ActiveViewContent { get { return Content; } }
 
-    public string Title { get { return Text; } set { Text = value; } }
+    /// <summary>Shown parsed, so a title may hold ${res:...} tags.</summary>
+    public string Title { get { return Text; } set { Text = StringParser.Parse( value ); } }
 
     public void SelectWindow()
     {
