@@ -178,9 +178,9 @@ namespace Framework.Picklist
             // by the typed text.
             if (c1FlexGrid.DataSource == null || ((DataTable)c1FlexGrid.DataSource).Rows.Count < 1)
             {
-                // && binds tighter than ||. All rows ("*") are queried when EditValue is null,
-                // when EditValue is blank and Value is null, or when Value's text is empty.
-                if (((DropDownControl)base.OwnerControl).EditValue == null || (string.IsNullOrEmpty(((DropDownControl)base.OwnerControl).EditValue.ToString()) && ((DropDownControl)base.OwnerControl).Value == null || string.IsNullOrEmpty(((DropDownControl)base.OwnerControl).Value.ToString())))
+                // All rows ("*") are queried when EditValue is null, or when EditValue is blank
+                // and Value is null or its text is empty.
+                if (((DropDownControl)base.OwnerControl).EditValue == null || (string.IsNullOrEmpty(((DropDownControl)base.OwnerControl).EditValue.ToString()) && (((DropDownControl)base.OwnerControl).Value == null || string.IsNullOrEmpty(((DropDownControl)base.OwnerControl).Value.ToString()))))
                 {
                     c1FlexGrid.Query("*");
                 }

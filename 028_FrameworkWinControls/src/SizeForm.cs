@@ -111,6 +111,9 @@ namespace Framework.WinControls
 			this.panelTop.Size = new System.Drawing.Size(383, 2);
 			this.panelTop.TabIndex = 19;
 			this.panelTop.TabStop = true;
+			this.panelTop.MouseDown += new System.Windows.Forms.MouseEventHandler(this.panelTop_MouseDown);
+			this.panelTop.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBoxSize_MouseMove);
+			this.panelTop.MouseUp += new System.Windows.Forms.MouseEventHandler(this.control_MouseUp);
 			// 
 			// SizeForm
 			// 

@@ -73,23 +73,8 @@ namespace Framework.WinControls.PanderControl
 			base.Dispose( disposing );
 		}
 
-		[ Description( "Light color used in gradient for background." ), Category( "Appearance" ) ]
-		public Color BackColorDark
-		{
-			get
-			{
-				return bgColorLight;
-			}
-			set
-			{
-				bgColorLight = value;
-
-				Invalidate();
-			}
-		}
-
 		[ Description( "Dark color used in gradient for background." ), Category( "Appearance" ) ]
-		public Color BackColorLight
+		public Color BackColorDark
 		{
 			get
 			{
@@ -98,6 +83,21 @@ namespace Framework.WinControls.PanderControl
 			set
 			{
 				bgColorDark = value;
+
+				Invalidate();
+			}
+		}
+
+		[ Description( "Light color used in gradient for background." ), Category( "Appearance" ) ]
+		public Color BackColorLight
+		{
+			get
+			{
+				return bgColorLight;
+			}
+			set
+			{
+				bgColorLight = value;
 
 				Invalidate();
 			}

@@ -20,10 +20,9 @@ namespace Framework.WinControls.PaneControl
         /// <summary>
         /// Creates an instance for docking a Control.
         /// </summary>
-        public ViewPane(System.ComponentModel.IContainer container)
+        public ViewPane(System.ComponentModel.IContainer container) : this()
         {
             container.Add(this);
-            InitializeComponent();
         }
         /// <summary>
         /// Creates an instance for docking a Control.
@@ -115,8 +114,6 @@ namespace Framework.WinControls.PaneControl
         [Category("Appearance"), Description("Text displayed in the caption."), DefaultValue("")]
         public string Caption
         {
-            // Only the constructor without parameters creates captionPane; the other constructor
-            // leaves it null.
             get { return captionPane.Caption; }
             set { captionPane.Caption = value; }
         }

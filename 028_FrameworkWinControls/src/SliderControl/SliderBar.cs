@@ -121,7 +121,7 @@ namespace Framework.WinControls.SliderControl
 
                 // Otherwise both thumbs are repositioned, since the value-to-pixel scale depends
                 // on the range.
-                if (_valueMax < _minValue)
+                if (_valueMin < _minValue)
                 {
                     ValueMin = _minValue;
                 }

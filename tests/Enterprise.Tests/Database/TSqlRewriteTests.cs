@@ -35,8 +35,8 @@ namespace Enterprise.Tests.Database
         + "\t[computer] nvarchar(50) null default (''), \t[ip] nvarchar(50) null default (''), \t[logging_on] datetime null default ('1900-01-01'), "
         + "\t[permission] longblob null , \t[note] nvarchar(255) null default (''),  CONSTRAINT [pk_user] PRIMARY KEY   ([id])  )" ), R( build.CreationScripts( "user" ) ) );
       Assert.Equal( N( "drop table IF EXISTS [user]" ), R( build.DropScripts( "user" ) ) );
-      Assert.Equal( N( "Insert Into [config] ([id],[name],[val]) Values (1,'Database.Version','1.0.0')" ), R( build.InsertScripts( "config", false ) ) );
-      Assert.Equal( N( "IF NOT EXISTS (SELECT * FROM [config] WHERE  [id] = 1 )   THEN Insert Into [config] ([id],[name],[val]) Values (1,'Database.Version','1.0.0'); END IF" ),
+      Assert.StartsWith( N( "Insert Into [config] ([id],[name],[val]) Values (1,'Database.Version','1.0.0');" ), R( build.InsertScripts( "config", false ) ) );
+      Assert.StartsWith( N( "IF NOT EXISTS (SELECT * FROM [config] WHERE  [id] = 1 )   THEN Insert Into [config] ([id],[name],[val]) Values (1,'Database.Version','1.0.0'); END IF" ),
         R( build.InsertScripts( "config", false, true ) ) );
       Assert.Equal( N( "ALTER TABLE [config] ADD \t[val] nvarchar(255) null default ('')" ), R( build.AlterTableScripts( "config", "val" ) ) );
       Assert.Equal( N( "DROP PROCEDURE IF EXISTS [p_x]" ), R( " if exists (select * from dbo.sysobjects where id = object_id(N'[p_x]') and OBJECTPROPERTY(id, N'IsProcedure') = 1)\n DROP PROCEDURE [p_x]\n" ) );

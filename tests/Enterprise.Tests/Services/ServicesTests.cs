@@ -64,7 +64,7 @@ namespace Enterprise.Tests.Services
       rails.Get( "table" ).put( "t_sorted", new JSONObject( "{inherit:'config', columns:{id:{type:'int'}, b:{type:'bool', after:'c'}, c:{type:'decimal'}}}" ) );
       var sorted = rails.Get( "table", "t_sorted" );
       var columns = sorted.optJSONObject( "columns" );
-      Assert.Equal( new[] { "id", "name", "val", "c", "b" }, Enumerable.Range( 0, columns.Count ).Select( i => columns[i] ) );
+      Assert.Equal( new[] { "id", "name", "val", "caption", "category", "styleType", "IsComboList", "description", "c", "b" }, Enumerable.Range( 0, columns.Count ).Select( i => columns[i] ) );
       Assert.Equal( "System.Decimal", columns.optJSONObject( "c" ).optString( "sysType" ) );
       Assert.True( sorted.has( "validates" ) && !sorted.has( "inherit" ) );
       Assert.Same( sorted, rails.Get( "table", "t_sorted" ) );

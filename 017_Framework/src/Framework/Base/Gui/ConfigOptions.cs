@@ -18,6 +18,8 @@ namespace Framework.Base.Gui
             // in-memory copy until accept.
             configService = ServiceRepository.Instance.GetService<IConfigService>();
             configs = configService.Load();
+            // The pages find settings by name (Rows.Find).
+            if (configs != null) configs.Tables[0].PrimaryKey = new DataColumn[] { configs.Tables[0].Columns["name"] };
         }
 
 		public DataTable Configs

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using Framework.Kernel;
+using Framework.WinControls;
+using Framework.WinControls.C1;
+using Framework.WinControls.NumericControl;
+using Framework.WinControls.OutlookControl;
+using Framework.WinControls.PanderControl;
+using Framework.WinControls.PaneControl;
+using Framework.WinControls.SliderControl;
+using Xunit;
+
+namespace Enterprise.Tests.FrameworkWinControls
+{
+  // 028's controls (J126-J134): no caller in the build reaches them, so each is driven through its rules.
+  [Collection( "Kernel" )]
+  public class WinControlsTests
+  {
+    [Flags] enum Rights { None = 0, Read = 1, Write = 2, ReadWrite = 3, Execute = 4 }
+
+    /// <summary>The editor service of a picker's drop-down: runs pick on the dropped control.</summary>
+    class DropDown : IServiceProvider, IWindowsFormsEditorService
+    {
+      readonly Action<Control> pick;
+      public DropDown( Action<Control> pick ) { this.pick = pick; }
+      public object GetService( Type t ) => t == typeof( IWindowsFormsEditorService ) ? this : null;
+      public void DropDownControl( Control control ) => pick( control );
+      public void CloseDropDown() { }
+      public DialogResult ShowDialog( Form dialog ) => DialogResult.Cancel;
+    }
+
+    static object Field( object o, string name ) => o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( o );
+
+    static void Call( object o, string method, params object[] args ) =>
+      o.GetType().GetMethods( BindingFlags.NonPublic | BindingFlags.Instance ).First( m => m.Name == method && m.GetParameters().Length == args.Length ).Invoke( o, args );
+
+    [Fact]
+    public void TheFlagsPickerTicksTheMembersWhoseBitsAreAllSetAndGivesBackTheTickedOnes()
+    {
+      var picker = new FlagsPicker { FlagsType = typeof( Rights ) };
+      string[] shown = null;
+      object value = picker.Editor.EditValue( null, new DropDown( c => {
+        var list = (CheckedListBox)c;
+        shown = list.Items.Cast<object>().Select( i => i + ( list.GetItemChecked( list.Items.IndexOf( i ) ) ? "+" : "" ) ).ToArray();
+        list.SetItemChecked( list.Items.IndexOf( Rights.Execute ), false );
+        list.SetItemChecked( list.Items.IndexOf( Rights.Write ), true );
+      } ), "Read, Execute" );
+      Assert.Equal( new[] { "Read+", "Write", "ReadWrite", "Execute+" }, shown );   // None is not offered; ReadWrite lacks Write
+      Assert.Equal( Rights.ReadWrite, value );
+
+      // Esc in the list keeps the old value.
+      object kept = picker.Editor.EditValue( null, new DropDown( c => Call( c, "OnKeyPress", new KeyPressEventArgs( (char)27 ) ) ), Rights.Write );
+      Assert.Equal( Rights.Write, kept );
+      Assert.IsAssignableFrom<C1.Win.C1FlexGrid.Util.UITypeEditorControl>( new AnchorPicker() );
+    }
+
+    [Fact]
+    public void TheTitlePaneShowsTheImageOfEachBillStatusAsTheViewsNameIt()
+    {
+      var pane = new TitlePane { Title = "采购订单", RecordInfo = "PO-001", Message = "已审核" };
+      var status = (PictureBox)pane.Controls["picBoxStatus"];
+      pane.StatusImage = StatusImageType.StatusChecked;   // CardView's name for "CK"
+      Assert.Same( ResourceService.GetBitmap( "BillStatus.Check" ), status.Image );
+      pane.StatusImage = StatusImageType.Audited;         // WLHXDCardView's name for "CO"
+      Assert.Same( ResourceService.GetBitmap( "BillStatus.Close" ), status.Image );
+      pane.ShowStatusImage = true;
+      Assert.True( status.Visible );
+      object clicked = null;
+      pane.ButtonClick += ( s, e ) => clicked = s;
+      Call( pane, "pictureBoxButton_MouseUp", pane.Controls["pictureBoxButton"], new MouseEventArgs( MouseButtons.Left, 1, 5, 5, 0 ) );
+      Assert.Same( pane.Controls["pictureBoxButton"], clicked );
+    }
+
+    class Pane : ViewPane
+    {
+      public Pane( IContainer container ) : base( container ) { }
+      public CaptionPane CaptionBar => captionPane;
+      public void Focused( bool on ) { if ( on ) OnEnter( EventArgs.Empty ); else OnLeave( EventArgs.Empty ); }
+    }
+
+    [Fact]
+    public void AViewPaneMadeForAContainerShowsItsCaptionActiveWhileFocused()
+    {
+      var pane = new Pane( new Container() ) { Caption = "明细" };
+      Assert.Equal( "明细", pane.CaptionBar.Caption );
+      pane.Focused( true );
+      Assert.True( pane.CaptionBar.Active );
+      pane.Focused( false );
+      Assert.False( pane.CaptionBar.Active );
+    }
+
+    [Fact]
+    public void TheListBarStacksItsItemsAndReportsTheClickedOne()
+    {
+      var bar = new ListBar();
+      using ( var form = new Form() ) {
+        form.Controls.Add( bar );
+        form.Show();
+        Item[] items = { new Item { Caption = "采购" }, new Item { Caption = "销售" }, new Item { Caption = "库存", AllowStuck = false } };
+        foreach ( Item item in items ) bar.Items.Add( item );
+        Assert.True( items.All( bar.IsItemVisible ) );
+        Assert.False( bar.IsItemVisible( new Item() ) );
+
+        var first = new HitInfo( new Point( 10, 3 ), bar );
+        Assert.Equal( HittedObject.Item, first.HittedObject );
+        Assert.Same( items[0], first.HittedItem );
+        Assert.True( first.Compare( new HitInfo( new Point( 20, 4 ), bar ) ) );
+        Assert.Equal( HittedObject.None, new HitInfo( new Point( 10, 340 ), bar ).HittedObject );
+
+        var clicked = new List<object>();
+        bar.ItemClicked += ( s, e ) => clicked.Add( s );
+        bar.StuckenItem = items[1];
+        bar.StuckenItem = items[2];   // an item that does not stick raises no click when set
+        bar.StuckenItem = null;
+        Assert.Equal( new object[] { items[1] }, clicked );
+      }
+    }
+
+    [Fact]
+    public void RaisingTheSliderMinimumPullsTheLowerThumbUp()
+    {
+      var slider = new SliderBar();
+      slider.ValueMax = 80;
+      slider.ValueMin = 10;
+      slider.Minimum = 20;
+      Assert.Equal( 20, slider.ValueMin );
+      slider.Maximum = 50;
+      Assert.Equal( 50, slider.ValueMax );
+    }
+
+    class Numeric : NumericTextBox
+    {
+      public bool Press( char c ) { var e = new KeyPressEventArgs( c ); OnKeyPress( e ); return e.Handled; }
+    }
+
+    [Fact]
+    public void TheNumericBoxTakesDigitsAndShowsItsValueFormatted()
+    {
+      var box = new Numeric { Value = 1234.5m };
+      Assert.Equal( 1234.5m.ToString( "#,##0.00" ), box.Text );
+      Assert.Equal( 1234.5m, box.Value );
+      Assert.True( box.Press( 'a' ) );
+      Assert.False( box.Press( '7' ) );
+      Assert.True( box.Press( '.' ) );   // the text holds a point already
+      box.Press( '-' );
+      Assert.Equal( -1234.5m, box.Value );
+      box.Text = "x";
+      Assert.Equal( 0m, box.Value );
+    }
+
+    class Status : StatusImage
+    {
+      public void Click() => OnClick( EventArgs.Empty );
+    }
+
+    [Fact]
+    public void TheStatusImageShowsTheImageOfItsValueAndClicksThroughTheStates()
+    {
+      var images = new[] { new Bitmap( 4, 4 ), new Bitmap( 4, 4 ), new Bitmap( 4, 4 ) };
+      var states = new[] { "OP", "CK", "CO" }.Select( ( v, i ) => new { Image = images[i], Value = v } ).ToList();
+      var status = new Status();
+      var changes = new List<string>();
+      status.StatusChanged += ( s, e ) => changes.Add( e.OldStatus + ">" + e.NewStatus );
+      status.DataSource = states;
+      Assert.Equal( "OP", status.Value );
+      Assert.Same( images[0], status.Image );
+      status.Value = "CO";
+      Assert.Same( images[2], status.Image );
+      status.Click();                        // ClickChangeState is off
+      Assert.Equal( "CO", status.Value );
+      status.ClickChangeState = true;
+      status.Click();
+      Assert.Equal( "OP", status.Value );    // after the last state comes the first
+      Assert.Equal( new[] { ">OP", "OP>CO", "CO>OP" }, changes );
+    }
+
+    [Fact]
+    public void TheTopEdgeOfTheSizeFormResizesItAndKeepsTheBottom()
+    {
+      using ( var form = new SizeForm { StartPosition = FormStartPosition.Manual, Location = new Point( 100, 100 ) } ) {
+        form.Show();
+        int bottom = form.Bottom, height = form.Height;
+        var top = (Control)Field( form, "panelTop" );
+        Cursor.Position = new Point( 200, 101 );
+        Call( top, "OnMouseDown", new MouseEventArgs( MouseButtons.Left, 1, 100, 1, 0 ) );
+        Cursor.Position = new Point( 200, 81 );
+        Call( top, "OnMouseMove", new MouseEventArgs( MouseButtons.Left, 0, 100, -19, 0 ) );
+        Call( top, "OnMouseUp", new MouseEventArgs( MouseButtons.Left, 1, 100, -19, 0 ) );
+        Assert.Equal( height + 20, form.Height );
+        Assert.Equal( bottom, form.Bottom );
+      }
+    }
+
+    [Fact]
+    public void PandersStackDownTheListAndTheOnesBelowFollowACollapse()
+    {
+      var list = new PanderList { Width = 200, Height = 400 };
+      var first = new Pander { Text = "供应商", Height = 100 };
+      var second = new Pander { Text = "客户", Height = 60 };
+      list.Controls.Add( first );
+      list.Controls.Add( second );
+      Assert.Equal( new[] { 8, 10, 184 }, new[] { first.Left, first.Top, first.Width } );
+      Assert.Equal( 124, second.Top );   // 14 below the first
+      first.Collapsed = true;
+      Assert.Equal( 25, first.Height );
+      Assert.Equal( 49, second.Top );
+      first.Collapsed = false;
+      Assert.Equal( new[] { 100, 124 }, new[] { first.Height, second.Top } );
+
+      Assert.Equal( list.BackColor, list.BackColorDark );   // the list starts in its dark colour
+      list.BackColorDark = Color.Navy;
+      Assert.Equal( Color.Navy, list.BackColorDark );
+      Assert.NotEqual( Color.Navy, list.BackColorLight );
+    }
+  }
+}
