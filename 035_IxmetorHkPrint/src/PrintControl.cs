@@ -57,6 +57,9 @@ namespace Ixmetor.Hk.Print
             prnDesigner.OnActiveToolChange += new ActiveToolChange(prnDesigner_OnActiveToolChange);
             prnDesigner.OnItemChange += new ItemChange(prnDesigner_OnItemChange);
             drawToolBox1.AddButton();
+            // Mono's tool strip panel keeps one row and leaves each strip at its Location, which
+            // puts the toolbox out of sight below it: it goes next to the main strip instead.
+            drawToolBox1.Location = new Point(Maintoolstrip.Right, 0);
             scrollPanel.HorizontalScroll.Visible = true;
             scrollPanel.VerticalScroll.Visible = true;
             scrollPanel.VerticalScroll.Enabled = true;

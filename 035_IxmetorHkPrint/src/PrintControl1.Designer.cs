@@ -294,7 +294,7 @@ namespace Ixmetor.Hk.Print
             this.toolButton_PrintView.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toolButton_PrintView.Name = "toolButton_PrintView";
             this.toolButton_PrintView.Size = new System.Drawing.Size(23, 22);
-            this.toolButton_PrintView.Text = "打印";
+            this.toolButton_PrintView.Text = "打印预览";
             this.toolButton_PrintView.Click += new System.EventHandler(this.toolButton_PrintView_Click);
             // 
             // toolButton_Print

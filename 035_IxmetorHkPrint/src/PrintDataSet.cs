@@ -62,7 +62,7 @@ namespace Ixmetor.Hk.Print
         {
             _printDC = true;
             PrintDocument pd = LoadPrintSetting();
-            pd.PrinterSettings.PrinterName = _printerName;
+            if (_printerName != null) pd.PrinterSettings.PrinterName = _printerName;
             pd.PrinterSettings.DefaultPageSettings.Margins = new Margins(0, 0, 0, 0);
             pd.Print();
         }

@@ -16,7 +16,8 @@ namespace Ixmetor.DrawShapeLib.ShapeItem
         public ArrowLine(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-
+            _beginshape = (RelationRectangle)info.GetValue("BeginShape", typeof(RelationRectangle));
+            _endshape = (RelationRectangle)info.GetValue("EndShape", typeof(RelationRectangle));
         }
         public override string Name
         {
@@ -27,7 +28,9 @@ namespace Ixmetor.DrawShapeLib.ShapeItem
         }
         void ISerializable.GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            
+            base.GetObjectData(info, context);
+            info.AddValue("BeginShape", _beginshape);
+            info.AddValue("EndShape", _endshape);
         }
         private RelationRectangle _beginshape;
         public RelationRectangle BeginShape

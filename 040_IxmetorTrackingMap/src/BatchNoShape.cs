@@ -59,7 +59,7 @@ namespace Ixmetor.TrackingMap
                         billviewname,
                             new JSONObject()
                             .put("id", (int)row["FBillID"])
-                            .put("OpenType", Framework.Rails.Gui.DefaultView.BillOpenType.Readonly)
+                            .put("OpenType", Framework.Rails.Gui.DefaultView.BillOpenType.View)
                             .put("BillStatus", row["FBillStatus"].ToString())
                             .put("IsRedBill", false)
                             .put("JournalBillIds", jarr)

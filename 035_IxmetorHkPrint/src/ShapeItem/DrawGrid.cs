@@ -349,11 +349,11 @@ namespace Ixmetor.Hk.Print.ShapeItem
             g.TranslateTransform( _rectF.X , _rectF.Y ) ;
             if (this.RotateDegree != 0)
             {
-                // Rotation is about the centre; because the origin was already moved to (X, Y),
-                // the pivot point also includes X and Y.
-                g.TranslateTransform( _rectF.X + _rectF.Width / 2f , _rectF.Y + _rectF.Height / 2f ) ;
+                // Rotation is about the centre; the origin was already moved to (X, Y), so the
+                // pivot is half the size from it.
+                g.TranslateTransform( _rectF.Width / 2f , _rectF.Height / 2f ) ;
                 g.RotateTransform( - this.RotateDegree ) ;
-                g.TranslateTransform( - _rectF.X - _rectF.Width / 2f , - _rectF.Y - _rectF.Height / 2f ) ;
+                g.TranslateTransform( - _rectF.Width / 2f , - _rectF.Height / 2f ) ;
             }
 
             if (m_Cols == null)

@@ -207,7 +207,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
             if (this.PrintTotal
                 &&
                 (
-                  this.TotalRowDisplayMode == ShapeItemDisplayMode.所有页
+                  this.TotalRowDisplayMode == ShapeItemDisplayMode.每一页
                   || (this.TotalRowDisplayMode == ShapeItemDisplayMode.最后一页 && this.TotalPages == this.CurrentPage)
                 )
             )

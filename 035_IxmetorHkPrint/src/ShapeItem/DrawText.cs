@@ -100,7 +100,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
         [Browsable(true)]
         [Category("外观")]
         [DisplayName("垂直对齐")]
-        [Description("文本的水平对齐方式,Near表示左对齐,Center表示中心对齐,Far表示右对齐")]
+        [Description("文本的垂直对齐方式,Near表示顶端对齐,Center表示中心对齐,Far表示底端对齐")]
         public StringAlignment HAlignment
         {
             get
@@ -118,7 +118,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
         [Browsable(true)]
         [DisplayName("水平对齐")]
         [Category("外观")]
-        [Description("文本的垂直对齐方式,Near表示左对齐,Center表示中心对齐,Far表示右对齐")]
+        [Description("文本的水平对齐方式,Near表示左对齐,Center表示中心对齐,Far表示右对齐")]
         public StringAlignment VAlignment
         {
             get

@@ -1,5 +1,4 @@
 using Ixmetor.Hk.Print.ShapeItem;
-using Ixmetor.CommonControls;
 
 namespace Ixmetor.Hk.Print.ToolBox
 {
@@ -37,9 +36,8 @@ namespace Ixmetor.Hk.Print.ToolBox
             // A move without the left button only sets the cursor; the line is left as placed.
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
-                // Items[0] is taken as the line being dragged; its handle 2 follows the cursor,
-                // kept 1 mm below it.
-                designer.Items[0].MoveHandleTo(new System.Drawing.PointF(p.X, p.Y+1), 2);
+                // Items[0] is taken as the line being dragged; its handle 2 follows the cursor.
+                designer.Items[0].MoveHandleTo(new System.Drawing.PointF(p.X, p.Y), 2);
                 designer.Refresh();
             }
         }

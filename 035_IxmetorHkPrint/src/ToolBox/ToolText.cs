@@ -1,5 +1,4 @@
 using Ixmetor.Hk.Print.ShapeItem;
-using Ixmetor.CommonControls;
 
 namespace Ixmetor.Hk.Print.ToolBox
 {
