@@ -285,7 +285,7 @@ namespace Loadometer
                     {
                         storedDatas.Clear();
                         storedDatas.Add(temp[i]);
-                        this.currDateByte++;
+                        this.currDateByte = 1;
                     }
                     else if (currDateByte > 0 && currDateByte < 16)
                     {

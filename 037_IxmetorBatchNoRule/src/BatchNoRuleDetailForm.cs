@@ -127,13 +127,13 @@ public class BatchNoRuleDetailForm : Form
     }
 
     /// <summary>
-    /// FLevelNo is set to Rows.Count before the add, and RowsAdded then overwrites it. For example,
-    /// with 3 rows it is written as 3 and ends as 4.
+    /// FLevelNo is the new row's level: with 3 rows it is 4. Mono's grid raises no RowsAdded for
+    /// rows of its data source, so the level is not left to that handler.
     /// </summary>
     private void AddOneNewRowToRuleDetailGrid()
     {
         DataRow drNewRule = _dtRuleDetail.NewRow();
-        drNewRule["FLevelNo"] = dgvRuleDetail.Rows.Count;
+        drNewRule["FLevelNo"] = dgvRuleDetail.Rows.Count + 1;
         drNewRule["FPropID"] = 1;
         drNewRule["FFormat"] = "";
         drNewRule["FLength"] = 1;

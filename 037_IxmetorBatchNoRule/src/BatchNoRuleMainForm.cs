@@ -41,7 +41,7 @@ namespace Ixmetor.BatchNoRule
             InitializeComponent();
             this.Icon = ResourceService.GetIcon("Icons.16x16.Main");
 
-            tsBtnManage.Image = (Image)ResourceService.GetBitmap("Icon.16x16.BatchModify");
+            tsBtnManage.Image = (Image)ResourceService.GetBitmap("Icons.16x16.BatchModify");
             tsBtnExit.Image = (Image)ResourceService.GetBitmap("Icons.16x16.Exit");
 
             try
@@ -60,7 +60,7 @@ namespace Ixmetor.BatchNoRule
                     string sFullName = "所有物料";
                     TreeNode tn = new TreeNode();
                     tn.Text = sFullName;
-                    // The manage button compares the selected node's Name with TopNode's Name, so
+                    // The manage button compares the selected node's Name with the root's Name, so
                     // this empty Name is what blocks editing from the root.
                     tn.Name = "";
                     tn.Tag = 0;     //指 去物料的根id 默认为0
@@ -166,7 +166,7 @@ namespace Ixmetor.BatchNoRule
             {
                // With no node selected, SelectedNode is null; the exception reaches the catch
                // below and is shown as an error.
-               if(tvCatalog.SelectedNode.Name != tvCatalog.TopNode.Name)
+               if(tvCatalog.SelectedNode.Name != tvCatalog.Nodes[0].Name)
                {
                   int iItemGroupID = int.Parse(tvCatalog.SelectedNode.Tag.ToString());
                   string strItemGroupName=tvCatalog.SelectedNode.ToolTipText;

@@ -110,6 +110,7 @@ namespace SqlServer
       s = Regex.Replace( s, @"\s+COLLATE\s+\w+_C[IS]_A[IS]\w*|\s+ON\s+\[PRIMARY\]|\b(NON)?CLUSTERED\b", "", I );
       s = Regex.Replace( s, @"\bidentity\s*\(\s*\d+\s*,\s*\d+\s*\)", "AUTO_INCREMENT", I );
       s = Regex.Replace( s, @"(?<=\]\s+)\[(" + TypeNames + @")\]", m => Types.ContainsKey( m.Groups[1].Value ) ? Types[m.Groups[1].Value] : m.Groups[1].Value, I );
+      if ( Regex.IsMatch( s, @"^CREATE\s+TABLE\b", I ) ) s = Regex.Replace( s, @"(?<=[(,]\s*[#\w]+\s+)(" + string.Join( "|", Types.Keys ) + @")\b", m => Types[m.Value], I );   // unbracketed types (#temp tables)
       s = Regex.Replace( s, @"\b(datetime\s+(?:not\s+)?null\s+default\s*\(\s*)" + L + @"(?=\s*\))", m => m.Groups[1].Value + ( Text( m, 2 ) == "" ? Literal( "'1900-01-01'" ) : m.Value.Substring( m.Groups[1].Length ) ), I );   // '' is day 0
       s = Regex.Replace( s, @"DROP\s+INDEX\s+(IF\s+EXISTS\s+)?(\[[^\]]+\])\.(\[[^\]]+\])", "DROP INDEX $1$3 ON $2", I );
       s = Regex.Replace( s, @"^SET\s+(IDENTITY_INSERT|NOCOUNT)\b[\s\S]*$", "", I );

@@ -400,6 +400,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         // The category name is matched within one item class. Each import method
                         // uses its own class id, and that id must stay paired with the table being
                         // filled.
@@ -409,9 +410,8 @@ namespace Ixmetor.BasicDataImport.Gui
                         {
                             if (dsClass.Tables[0].Rows.Count > 0)
                             {
-                                // When no category row matches, only the id falls back to 0. The
-                                // full-number and full-name prefixes keep the values from the last
-                                // category that was found, or stay empty if none was found yet.
+                                // When no category row matches, the id falls back to 0 and the
+                                // full-number and full-name prefixes stay empty.
                                 iGroupID = int.Parse(dsClass.Tables[0].Rows[0]["FGroupID"].ToString());
                                 strFGroup_FClassFullNumber = dsClass.Tables[0].Rows[0]["FClassFullNumber"].ToString();
                                 strFGroup_FClassFullName = dsClass.Tables[0].Rows[0]["FClassFullName"].ToString();
@@ -568,6 +568,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 7 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -715,6 +716,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 11 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -862,6 +864,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 2 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -1014,6 +1017,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         // This query selects no id. Pass one only needs the category prefixes for
                         // the user's full number and full name, and the id is looked up again in
                         // pass two.
@@ -1377,6 +1381,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 5 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -1622,6 +1627,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 1 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -1919,6 +1925,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 8 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -2230,6 +2237,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 4 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -2345,9 +2353,7 @@ namespace Ixmetor.BasicDataImport.Gui
                         }
                     }
                     strUnit = row["基本单位"].ToString().Trim();
-                    // The unit cache compares only the unit name. If two rows use the same unit
-                    // name in different groups, the second keeps the id found for the first group.
-                    if (!string.Equals(strUnit, strOldUnit))
+                    if (!string.Equals(strUnit, strOldUnit) || !string.Equals(strUnitGroup, strOldUnitGroup))
                     {
                         strUnitSql = @" SELECT id AS FUnitID FROM measureUnit WHERE itemGroup_id = " + iUnitGroup_id + @" AND [name] = '" + row["基本单位"].ToString().Trim().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strUnitSql);
@@ -2368,7 +2374,7 @@ namespace Ixmetor.BasicDataImport.Gui
                         }
                     }
                     strSecUnit = row["辅助计量单位"].ToString().Trim();
-                    if (!string.Equals(strSecUnit, strOldSecUnit))
+                    if (!string.Equals(strSecUnit, strOldSecUnit) || !string.Equals(strUnitGroup, strOldUnitGroup))
                     {
                         strUnitSql = @" SELECT id AS FSecUnitID FROM measureUnit WHERE itemGroup_id = " + iUnitGroup_id + @" AND [name] = '" + row["辅助计量单位"].ToString().Trim().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strUnitSql);
@@ -2737,6 +2743,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 10 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -2970,6 +2977,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 2024 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -3127,6 +3135,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 14 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -3319,6 +3328,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 18 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)
@@ -3502,6 +3512,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!string.Equals(strFGroup_Number, strGroupName))
                     {
+                        strFGroup_FClassFullNumber = strFGroup_FClassFullName = "";
                         strFGroupIDSql = @" SELECT id AS FGroupID,isnull(number,'') as FClassFullNumber,isnull(fullName,'') as FClassFullName FROM itemGroup WHERE itemClass_id = 16 AND [name] = '" + row["所属类别"].ToString().Replace("'", "''") + @"' ";
                         dsClass = ActiveRecordset.ExecuteDataSet(strFGroupIDSql);
                         if (dsClass != null)

@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
+using System.Xml;
+using Framework.Kernel;
+using Xunit;
+
+namespace Enterprise.Tests.BasicDataImport
+{
+  /// <summary>Drives a modal dialog: the first shown form of type T is handed to the action inside the
+  /// dialog's own message loop, then closed. Check() rethrows what the action threw.</summary>
+  public sealed class Modal<T> where T : Form
+  {
+    Exception error;
+    bool shown;
+
+    public Modal( Action<T> act )
+    {
+      EventHandler idle = null;
+      idle = delegate {
+        T form = Application.OpenForms.OfType<T>().FirstOrDefault( f => f.Visible );
+        if ( form == null ) return;
+        Application.Idle -= idle;
+        shown = true;
+        try { act( form ); } catch ( Exception e ) { error = e; }
+        if ( form.Visible ) form.Close();
+      };
+      Application.Idle += idle;
+    }
+
+    public void Check()
+    {
+      if ( error != null ) ExceptionDispatchInfo.Capture( error ).Throw();
+      Assert.True( shown, typeof( T ).Name + " was not shown" );
+    }
+  }
+
+  public static class Ui
+  {
+    /// <summary>The menu item the client's start builds for a codon of one of its add-in files (AddIns/*.addin), found
+    /// by its path and id without adding the file to the add-in tree again.</summary>
+    public static ToolStripItem MenuItem( string addIn, string path, string id )
+    {
+      var file = new XmlDocument();
+      file.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", addIn ) );
+      foreach ( XmlElement e in file.SelectNodes( "//*[@id='" + id + "']" ) ) {
+        string at = ( (XmlElement)e.SelectSingleNode( "ancestor::Path" ) ).GetAttribute( "name" );
+        foreach ( XmlElement parent in e.SelectNodes( "ancestor::*[@id]" ) ) at += "/" + parent.GetAttribute( "id" );
+        if ( at == path ) return new MenuCommand( new Codon( at, e ), null );
+      }
+      throw new ArgumentException( path + "/" + id + " is not in " + addIn );
+    }
+
+    /// <summary>The control of that name on the form or its children.</summary>
+    public static T Find<T>( Control parent, string name ) where T : Control => (T)parent.Controls.Find( name, true ).Single();
+  }
+}
