@@ -81,11 +81,8 @@ namespace IxmeTor.CloseFiscalPeriod.Actions
             // insert commit together or not at all.
             using (System.Transactions.TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, txOption))
             {            
-                // Every period key must be present and parse as int, or this throws before
-                // anything is written.
-                int previousYear = int.Parse((properties.Get("previousYear")).ToString());
-                int previousPeriod = int.Parse((properties.Get("previousPeriod")).ToString());
-
+                // The current and next period keys must be present and parse as int, or this throws
+                // before anything is written (the first period has no previous one).
                 int currentYear = int.Parse((properties.Get("currentYear")).ToString());
                 int currentPeriod = int.Parse((properties.Get("currentPeriod")).ToString());
 
@@ -179,7 +176,10 @@ namespace IxmeTor.CloseFiscalPeriod.Actions
                 arsDest.Save();
 
                 //2.插入一条期初余额，暂时为零
-                DataTable nextDataTable = arsDest.Find("[year] =-1").Tables[0];      //取零行数据
+                // A record set of its own: Find refills the one it is called on, which would empty
+                // destDataTable.
+                ActiveRecordset arsNext = new ActiveRecordset("inventoryBal");
+                DataTable nextDataTable = arsNext.Find("[year] =-1").Tables[0];      //取零行数据
 
                 // One next-period row per current row, so running a close twice adds the
                 // next-period rows twice.
@@ -214,7 +214,7 @@ namespace IxmeTor.CloseFiscalPeriod.Actions
                 }
 
                 //提交更新
-                arsDest.Save();
+                arsNext.Save();
 
                 scope.Complete();
             }

@@ -57,9 +57,10 @@ namespace IxmeTor.CloseFiscalPeriod.Commands {
 			// matches no row, which leads to the empty-string branch.
 			DataTable currentPeriodTable = recordSet.Find(
 				String.Format(" year={0} and period={1}", ToSqlInteger(properties.Get("currentYear").ToString()), ToSqlInteger(properties.Get("currentPeriod").ToString()))).Tables[0];
+			// The dates go into SQL text (and the panels trim their time), so their form is fixed, not the culture's.
 			if (currentPeriodTable.Rows.Count > 0) {
-				properties.Set<string>("currentStartOn", currentPeriodTable.Rows[0]["Start_on"].ToString());
-				properties.Set<string>("currentEndOn", currentPeriodTable.Rows[0]["End_on"].ToString());
+				properties.Set<string>("currentStartOn", string.Format("{0:yyyy-MM-dd HH:mm:ss}", currentPeriodTable.Rows[0]["Start_on"]));
+				properties.Set<string>("currentEndOn", string.Format("{0:yyyy-MM-dd HH:mm:ss}", currentPeriodTable.Rows[0]["End_on"]));
 			}else {
 				properties.Set<string>("currentStartOn", string.Empty);
 				properties.Set<string>("currentEndOn", string.Empty);
@@ -114,8 +115,8 @@ namespace IxmeTor.CloseFiscalPeriod.Commands {
                 String.Format(" year={0} and period={1}", ToSqlInteger(!string.IsNullOrEmpty(properties.Get<string>("previousYear",string.Empty))?properties.Get("previousYear").ToString():"-1"), 
                 ToSqlInteger(!string.IsNullOrEmpty(properties.Get<string>("previousPeriod",string.Empty))?properties.Get("previousPeriod").ToString():"-1"))).Tables[0];
 			if (previousPeriod.Rows.Count > 0) {
-				properties.Set<string>("previousStartOn", previousPeriod.Rows[0]["Start_on"].ToString());
-				properties.Set<string>("previousEndOn", previousPeriod.Rows[0]["End_on"].ToString());
+				properties.Set<string>("previousStartOn", string.Format("{0:yyyy-MM-dd HH:mm:ss}", previousPeriod.Rows[0]["Start_on"]));
+				properties.Set<string>("previousEndOn", string.Format("{0:yyyy-MM-dd HH:mm:ss}", previousPeriod.Rows[0]["End_on"]));
 			} else {
 				properties.Set<string>("previousStartOn", string.Empty);
 				properties.Set<string>("previousEndOn", string.Empty);

@@ -103,9 +103,9 @@ namespace IxmeTor.CloseFiscalPeriod.Commands {
         /// <param name="message"></param>
         /// <returns>是否执行成功</returns>
         public override bool ReceiveDialogMessage(DialogMessage message) {
-			if (message == DialogMessage.Finish) {
-				// true means close the period and false means reopen it. It is set only on Finish,
-				// so a cancelled wizard leaves "type" unset.
+			if (message == DialogMessage.Next) {
+				// true means close the period and false means reopen it. It is set on Next, before
+				// ListInfoPanel runs the steps.
 				properties.Set<bool>("type", this.radioButtonCheck.Checked);
 			}
 			return true;

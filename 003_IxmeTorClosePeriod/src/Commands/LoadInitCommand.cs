@@ -62,9 +62,9 @@ namespace IxmeTor.ClosePeriod.Commands
             if ((table != null) && (table.Rows.Count > 0))
             {
                 // Only the first matching period row is used, so duplicate rows for one year and
-                // period are ignored.
-                properties.Set<string>("periodStartOn", table.Rows[0]["Start_on"].ToString());
-                properties.Set<string>("periodEndOn", table.Rows[0]["End_on"].ToString());
+                // period are ignored. The dates go into SQL text, so their form is fixed, not the culture's.
+                properties.Set<string>("periodStartOn", string.Format("{0:yyyy-MM-dd HH:mm:ss}", table.Rows[0]["Start_on"]));
+                properties.Set<string>("periodEndOn", string.Format("{0:yyyy-MM-dd HH:mm:ss}", table.Rows[0]["End_on"]));
             }
             else
             {
