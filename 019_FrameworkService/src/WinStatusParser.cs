@@ -157,6 +157,7 @@ namespace Framework.Service
                         #region 库存表处理
                         if (optType != 0)
                         {
+                            tempPrice = 0;
                             ActiveRecordor orinventory = new ActiveRecordset("inventory");
                             ActiveRecordor orItem = new ActiveRecordset("item");
                             // Matches the exact batch or rows with no batch; an empty batch
@@ -210,10 +211,8 @@ namespace Framework.Service
                                 dt.Rows[0]["qty"] = tempQty;
                                 dt.Rows[0]["auxQty"] = (double)dt.Rows[0]["auxQty"] + Convert.ToDouble(dr["auxQty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag;
                                 dt.Rows[0]["secQty"] = (double)dt.Rows[0]["secQty"] + Convert.ToDouble(dr["secQty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag;
-                                // When the cost was not recomputed, tempPrice is 0 (or a previous
-                                // line's price), so amount is rebuilt from that value rather than
-                                // the stored unitCost.
-                                dt.Rows[0]["amount"] = tempQty * tempPrice;
+                                // The amount is revalued at the stock row's unit cost.
+                                dt.Rows[0]["amount"] = tempQty * (double)dt.Rows[0]["unitCost"];
                             }
 
                             // The item's master unit cost is overwritten only when a positive

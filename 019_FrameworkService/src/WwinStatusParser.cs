@@ -159,6 +159,7 @@ namespace Framework.Service
 
                         if (inventoryOptType != 0)
                         {
+                            price = 0;
                             ActiveRecordor are = new ActiveRecordset("inventory"); //总账
                             ActiveRecordor items = new ActiveRecordset("item");
 
@@ -218,10 +219,8 @@ namespace Framework.Service
                                 dt.Rows[0]["qty"] = Qty;
                                 dt.Rows[0]["auxQty"] = (double)dt.Rows[0]["auxQty"] + Convert.ToDouble(entry["auxQty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n;
                                 dt.Rows[0]["secQty"] = (double)dt.Rows[0]["secQty"] + Convert.ToDouble(entry["secQty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n;
-                                // The amount is revalued at the current price. When no new average
-                                // was computed, price may still hold the value from an earlier
-                                // entry, or 0.
-                                dt.Rows[0]["amount"] = Qty * price;
+                                // The amount is revalued at the stock row's unit cost.
+                                dt.Rows[0]["amount"] = Qty * (double)dt.Rows[0]["unitCost"];
 
                             }
                             //物料表单价

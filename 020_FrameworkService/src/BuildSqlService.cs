@@ -53,7 +53,7 @@ namespace Framework.Service
 			}
 			else
 			{
-				scripts.Remove(scripts.Length - 1, 1);
+				scripts.Remove(scripts.ToString().LastIndexOf(','), 1);
 			}
 
 			scripts.AppendLine(") ON [PRIMARY] ");

@@ -37,7 +37,7 @@ namespace Framework.Service
         private string dbPath_ex = string.Empty;
 
         /// <summary>查看日志用途，日志文件年份名</summary>
-        private string regexString = "(?<date>\\d{4}-\\d{2}-\\d{2} \\d{2}:\\d{2}:\\d{2},\\d{3}) (?<level>(ERROR)|(INFO)|(DEBUG)|(WORN))";
+        private string regexString = "(?<date>\\d{4}-\\d{2}-\\d{2} \\d{2}:\\d{2}:\\d{2},\\d{3}) (?<level>(ERROR)|(INFO)|(DEBUG)|(WARN))";
         private string logPath = "log-data";   //日志文件目录
         private string logFileName = "rolling-log.txt";
         private string logFilePath = string.Empty;
@@ -684,6 +684,8 @@ namespace Framework.Service
                 {
                     return true;
                 }
+                if (int.Parse(v1s[i]) < ((i >= v2s.Length) ? 0 : int.Parse(v2s[i])))
+                    return false;
             }
 
             return false;
@@ -934,10 +936,10 @@ namespace Framework.Service
                 string[] files = Directory.GetFiles(isDBInLocal ? backupPath : backupPath_ex, string.Format("*.{0}", BACKUP_FILE_EXT));
                 foreach (string file in files)
                 {
-                    string backupinfo = GetBackupInfo(file);
+                    string backupinfo;
                     // A null or empty number lists every backup file. Otherwise only files whose
-                    // trailer number matches are listed. A file without a valid trailer throws,
-                    // and the catch below ends the whole listing.
+                    // trailer number matches are listed. A file without a valid trailer is skipped.
+                    try { backupinfo = GetBackupInfo(file); } catch (Exception err) { logger.Debug(err.ToString()); continue; }
                     if (new JSONObject("{" + backupinfo + "}").optString("number", "") == number || string.IsNullOrEmpty(number))
                     {
                         // Builds entries keyed 0, 1, 2... Each entry is the trailer object with an

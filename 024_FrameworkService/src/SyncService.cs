@@ -164,7 +164,7 @@ GO";
                 // The LEFT JOIN keeps log rows whose source row is gone, so deletes still arrive
                 // with sid and changeType but null data columns.
                 string sql = string.Format(SyncService._getTableSql, tableName, timestamp);
-                var dt = ActiveRecordset.ExecuteDataSet(sql).Tables[0];
+                var dt = ActiveRecordset.ExecuteDataSet(sql).Tables[0].Copy();
                 // Each result table takes the source table's name so clients can tell which table
                 // the rows belong to.
                 dt.TableName = tableName;
@@ -193,6 +193,9 @@ GO";
                 row["sid"] = dr["sid"];
                 row["changeType"] = dr["changeType"];
                 row["name"] = dr["name"];
+                row["number"] = dr["number"];
+                row["user_id"] = dr["user_id"];
+                row["filter"] = dr["filter"];
                 temp.Add(row);
             }
             // Staged rows are saved to tempFilter before the merge, because the INSERT below reads
@@ -201,6 +204,7 @@ GO";
 
             //合并数据到原始表
             ActiveRecordset.ExecuteNonQuery("insert into filter select number,name,[user_id],filter from tempfilter");
+            ActiveRecordset.ExecuteNonQuery("delete from tempfilter");
         }
     }
 }

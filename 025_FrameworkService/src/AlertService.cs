@@ -26,8 +26,7 @@ namespace Framework.Service{
             {
                 foreach (Alert alert in _alerts)
                 {
-                    object o = ActiveRecordset.ExecuteScalar(alert.Condition);
-                    if ((int)o > 0)
+                    if (alert.Check())
                     {
                         logger.DebugFormat("Send message to {0}", alert.To);
                         Message m = new Message("system@user.com", alert.To, "", alert.Subject, alert.Content, "AL");

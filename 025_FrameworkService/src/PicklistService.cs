@@ -55,7 +55,7 @@ namespace Framework.Service{
             }
 
             if (!string.IsNullOrEmpty(where)) {
-                filter += string.Format(" {0} ( {1} )" ,filter==string.Empty ?string.Empty : "and" , where);
+                filter = string.Format(" {0} {1} ( {2} )", filter == string.Empty ? string.Empty : "(" + filter + ")", filter == string.Empty ? string.Empty : "and", where);
             }
             
             JSONArray relations = railsService.Get("table", tablename).optJSONArray("relations");

@@ -118,7 +118,7 @@ public static partial class Computer
         }
 
         string mac = string.Empty;
-        if (srcmac != "0000" && srcmac.Length == 12)
+        if (srcmac != "000000000000" && srcmac.Length == 12)
         {
             string a = srcmac.Substring(10, 2);
             string b = srcmac.Substring(8, 2);
@@ -215,6 +215,8 @@ public static partial class Computer
             DateTime soft_time = DateTime.MinValue;
             int loopLimit = 20;
             string folder_path = Environment.GetFolderPath(Environment.SpecialFolder.System);
+            // Other systems have no System folder: the runtime's own folder of system DLLs stands for it.
+            if (folder_path.Length == 0) folder_path = Path.GetDirectoryName(typeof(object).Assembly.Location);
             foreach (string f in Directory.GetFiles(folder_path, "*.dll"))
             {
                 if (loopLimit-- == 0) break;

@@ -198,7 +198,7 @@ namespace Framework.Service.Query
 
             _conditon = string.Format("{0} AND {1}", ParserFragment(Model.optString("condition"), TableName, Name), condition); //条件
 
-            _conditon = Conditon.Trim(" AND ".ToCharArray());
+            _conditon = System.Text.RegularExpressions.Regex.Replace(Conditon, @"^\s*AND\s+|\s+AND\s*$", "");
         }
 
 
