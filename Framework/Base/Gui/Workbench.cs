@@ -95,7 +95,7 @@ namespace Framework.Base.Gui
       OnActiveWindowChanged();
     }
 
-    void CloseWindow( WorkbenchWindow window )
+    public void CloseWindow( WorkbenchWindow window )
     {
       ViewContentCollection.Remove( window.Content );
       windows.TabPages.Remove( window );

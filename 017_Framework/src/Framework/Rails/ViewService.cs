@@ -6,11 +6,9 @@ using Nii.JSON;
 using Framework.ClientComponents;
 using Framework.Base.Gui;
 using Framework.Rails.Gui;
-using Framework.Base.Kernel;
 using Framework.Kernel;
 using Framework.Picklist;
 using Framework.Filter;
-using Framework.CustomValidation;
 
 namespace Framework.Rails {
     /// <summary>

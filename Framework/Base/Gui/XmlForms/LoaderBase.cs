@@ -156,6 +156,9 @@ namespace Framework.Base.Gui.XmlForms
 
     public void SetValue( string name, string propertyName, object val ) { SetValue( Get( name ), propertyName, val ); }
 
+    /// <summary>"control.Property" (the property path may go on: "control.Appearance.BackColor").</summary>
+    public void SetValue( string path, object val ) { int i = path.IndexOf( '.' ); SetValue( Get( path.Substring( 0, i ) ), path.Substring( i + 1 ), val ); }
+
     object Convert( object val, Type type )
     {
       string s = val as string;

@@ -1,12 +1,10 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Framework.Rails.Properties;
 using Framework.Base;
 using Framework.Kernel;
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
-using Framework.UserFilter;
 using Nii.JSON;
 using C1.Win.C1FlexGrid;
 using Framework.ClientComponents;

@@ -3,11 +3,9 @@ using System.Windows.Forms;
 using Framework.WinControls;
 using Framework.Kernel;
 using Nii.JSON;
-using Framework.Interfaces;
 using Framework.ClientComponents;
 using Framework.Script;
 using Framework.ActiveRecord;
-using Framework.Rails.Viewer;
 using Framework.ActiveRecord.Common;
 
 namespace Framework.Rails.Gui

@@ -44,7 +44,7 @@ namespace Framework.Rails.Gui
         private Label label1;
         private Label label3;
         private TextBox txtBoxNewVal;
-        private ListView listViewSelVal;
+        private System.Windows.Forms.ListView listViewSelVal;
         public BasicDataBatchModifyForm()
         {
             this.InitializeComponent();

@@ -7,13 +7,10 @@ using System.Collections;
 using System.Globalization;
 using Framework.Base.Gui;
 using Framework.ClientComponents;
-using Framework.ClientComponents.Formula;
 using Framework.Filter;
 using Framework.Kernel;
-using Framework.Rails.Services;
 using Framework.Rails.Gui;
 using Framework.ActiveRecord;
-using Framework.Message;
 
 namespace Framework.Rails.Gui
 {

@@ -12,7 +12,7 @@ namespace Framework.Rails.Gui
 	/// <summary>
 	/// Description of BomSLevelWhereUseCheckList.
 	/// </summary>
-	public class BomSLevelWhereUseCheckList:Framework.ClientComponents.ListView
+	public class BomSLevelWhereUseCheckList:ListView
 	{
         #region 构造函数
         /// <summary>

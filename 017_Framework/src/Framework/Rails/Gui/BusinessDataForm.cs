@@ -7,22 +7,19 @@ using Nii.JSON;
 
 using Framework.ActiveRecord;
 using Framework.Kernel;
-using Framework.Rails.Entity;
 using Framework.WinControls;
-using Framework.WinControls.Bars;
-using Framework.WinControls.Navigator;
 
 namespace Framework.Rails.Gui
 {
     /// <summary>
-    /// Dialog that hosts a single BusinessDataDetail filling the form; edits in it refresh the
+    /// Dialog that hosts a single CatalogDetail filling the form; edits in it refresh the
     /// linked BusinessDataList, when one is set.
     /// </summary>
     public class BusinessDataForm : Form
     {
         private Panel panel;
 
-        private BusinessDataDetail businessDataDetail;
+        private CatalogDetail businessDataDetail;
         /// <summary>
         /// Optional; stays null unless a caller assigns BusinessDataList, in which case edits
         /// trigger no refresh.
@@ -100,7 +97,7 @@ namespace Framework.Rails.Gui
         public BusinessDataForm( string view ) : this( view, string.Empty )
         {}
 
-        public BusinessDataDetail BusinessDataDetailControl
+        public CatalogDetail BusinessDataDetailControl
         {
             get { return businessDataDetail; }
         }
@@ -128,7 +125,7 @@ namespace Framework.Rails.Gui
         public BusinessDataForm( string view, JSONObject json )
             : this()
         {
-            businessDataDetail = new BusinessDataDetail( true );
+            businessDataDetail = new CatalogDetail( true );
             businessDataDetail.Changed += new EventHandler( OnChanged );
             businessDataDetail.ExitBtnClicked += new EventHandler( OnExitBtnClicked );
             businessDataDetail.Show( view, json );
@@ -143,7 +140,7 @@ namespace Framework.Rails.Gui
         public BusinessDataForm( string view, JSONObject json, string typeID )
             : this()
         {
-            businessDataDetail = new BusinessDataDetail( true );
+            businessDataDetail = new CatalogDetail( true );
             businessDataDetail.Changed += new EventHandler( OnChanged );
             businessDataDetail.ExitBtnClicked += new EventHandler( OnExitBtnClicked );
             businessDataDetail.Show( view, json, typeID );

@@ -8,7 +8,6 @@ using C1.Win.C1FlexGrid;
 using C1.Win.C1FlexGrid.Util;
 using Nii.JSON;
 using Framework.ClientComponents;
-using Framework.Interfaces;
 using Framework.ActiveRecord;
 
 namespace Framework.Rails.Gui
@@ -17,7 +16,7 @@ namespace Framework.Rails.Gui
     {
         private System.ComponentModel.IContainer components = null;
         private Panel panel;
-        private C1PickupList control;
+        private Applets.PickList control;
 
         protected override void Dispose(bool disposing)
         {
@@ -93,7 +92,7 @@ namespace Framework.Rails.Gui
             this.ImeMode = ImeMode.KatakanaHalf;
             InitializeComponent();
 
-            control = new C1PickupList();
+            control = new Applets.PickList();
             control.Owner = this;
             panel.Controls.Add((Control)this.control);
             control.Dock = DockStyle.Fill;

@@ -10,7 +10,6 @@ using Framework.ActiveRecord;
 using Framework.ActiveRecord.Common;
 using Framework.Base;
 using Framework.CommonLibrary;
-using Framework.Interface;
 using Framework.Kernel;
 using Framework.Rails;
 using Framework.Base.Gui;

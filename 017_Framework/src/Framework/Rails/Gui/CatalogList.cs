@@ -8,9 +8,7 @@ using Framework.Base.Gui;
 using Framework.Rails.Gui.Controls;
 using Framework.CommonLibrary;
 using Framework.Kernel;
-using Framework.Script.Extend;
 using Nii.JSON;
-using Framework.Rails.Gui.Controls.ComboBoxForms;
 using C1.Win.C1FlexGrid;
 
 namespace Framework.Rails.Gui
@@ -150,7 +148,7 @@ namespace Framework.Rails.Gui
                                     // Deleted rows are skipped, because reading their current
                                     // values throws.
                                     if (dr.RowState != DataRowState.Deleted)
-                                        this.DefaultView.Validation(dr);
+                                        DefaultView.Validation(dr);
                                 }
                                 // Commits any cell still being edited into the table, so the save
                                 // below includes it.

@@ -126,7 +126,7 @@ namespace Framework.Rails.Gui
                                     // Deleted rows are skipped because their values cannot be
                                     // read.
                                     if (row.RowState != DataRowState.Deleted)
-                                        this.DefaultView.Validation(row);
+                                        DefaultView.Validation(row);
                                 }
                                 BindingContext[DataSet.Tables[key]].EndCurrentEdit();
                             }

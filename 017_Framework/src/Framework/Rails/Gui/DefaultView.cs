@@ -11,7 +11,6 @@ using Framework.Script;
 using Framework.ActiveRecord.Common;
 using Framework.Rails.Gui.Controls;
 using DevExpress.XtraGrid.Columns;
-using Framework.Kernel.Communication;
 using Framework.WinControls;
 using System.Diagnostics;
 using Framework.Base.Gui;

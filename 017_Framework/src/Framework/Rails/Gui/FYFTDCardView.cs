@@ -2,15 +2,11 @@ using System;
 using System.Windows.Forms;
 using Framework.Kernel;
 using Framework.Base;
-using Framework.Interface;
 using Framework.CommonLibrary;
 using Framework.ActiveRecord;
 using Framework.ActiveRecord.Common;
 using Framework.Script;
 using Framework.Picklist;
-using Framework.Picklist.Controls;
-using Framework.Option;
-using Framework.Print.Controls;
 using C1.Win.C1FlexGrid;
 using Framework.Rails.Gui.Controls;
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Nii.JSON;
 
-using Framework.Base.Service;
 using Framework.Base.Gui;
 using Framework.Base;
 using Framework.Kernel;

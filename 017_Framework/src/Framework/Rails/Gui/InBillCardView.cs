@@ -4,7 +4,6 @@ using Framework.Kernel;
 using System.Data;
 using DevExpress.XtraGrid.Columns;
 using Framework.ActiveRecord;
-using Framework.ActiveRecord.ActiveRecordAssistant;
 using Framework.ClientComponents;
 using Framework.Script;
 using C1.Win.C1FlexGrid;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data;
 using Nii.JSON;
 using C1.Win.C1FlexGrid;
-using Framework.Base.Core;
 using Framework.Base;
 using Framework.Base.Gui;
 using Framework.ActiveRecord;
@@ -12,13 +11,7 @@ using Framework.Kernel;
 using Framework.ActiveRecord.Common;
 using Framework.Rails.Gui.Controls;
 using Framework.CommonLibrary;
-using Framework.Interface;
-using Framework.Rails.Common;
-using Framework.Interface.Gui;
 using Framework.WinControls;
-using Framework.Rails.Gui.Property;
-using Framework.Rails.Common.BaseDataViewSelect;
-using Framework.WinControls.Components;
 namespace Framework.Rails.Gui
 {
     /// <summary>
@@ -423,7 +416,7 @@ namespace Framework.Rails.Gui
                                 foreach (DataRow row in this.DataSet.Tables[key].Rows)
                                 {
                                     if (row.RowState != DataRowState.Deleted)
-                                        this.DefaultView.Validation(row);
+                                        DefaultView.Validation(row);
                                 }
                                 this.BindingContext[DataSet.Tables[key]].EndCurrentEdit();
                             }

@@ -10,7 +10,6 @@ using C1.Win.C1FlexGrid;
 
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
-using Framework.CustomValidation;
 using Framework.Kernel;
 using Framework.Rails.Gui.Controls;
 using Framework.Script;
@@ -1882,7 +1881,7 @@ namespace Framework.Rails.Gui {
 		/// </summary>
 		public override void PrintOptions()
 		{
-			ExecutePrint(PrintMode.Options);
+			ExecutePrint(PrintMode.PrintOptions);
 		}
 
 		/// <summary>

@@ -2,7 +2,6 @@ namespace Framework.Rails.Gui
 {
     using System;
     using System.Data;
-    using Framework.Base.Service;
     using Framework.Kernel;
     using Framework.ActiveRecord;
     using C1.Win.C1FlexGrid;

@@ -7,7 +7,6 @@ using Framework.Kernel;
 using Framework.ActiveRecord;
 using Nii.JSON;
 using Framework.Rails.Gui.Controls;
-using Framework.Interface;
 using System.Collections.Generic;
 namespace Framework.Rails.Gui
 {

@@ -2,15 +2,10 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 
-using Framework.Gui;
 using Framework.Kernel;
-using Framework.Kernel.Search;
-using Framework.Gui;
-using Framework.Gui.Core;
 using Framework.ActiveRecord;
 using Framework.ActiveRecord.Common;
 using Framework.Print;
-using Framework.ClientComponents.BillTemplateService;
 using Framework.Script;
 using Framework.CommonLibrary;
 using Framework.Filter;

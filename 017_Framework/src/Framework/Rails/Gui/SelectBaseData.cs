@@ -1,4 +1,3 @@
-using Framework.Interface;
 using Framework.Base.Gui;
 using System.Windows.Forms;
 using Framework.ActiveRecord;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using Framework.Base.Gui;
 using Framework.Kernel;
-using Framework.Interface;
 using Framework.ActiveRecord;
 using Framework.Script;
 using Framework.Rails.Gui.Controls;

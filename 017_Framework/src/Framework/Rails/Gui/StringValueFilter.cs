@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 
-using Framework.Base.Kernel;
 using Framework.Base.Gui;
 using Framework.Base.Gui.XmlForms;
 using Framework.Kernel;

@@ -11,6 +11,7 @@ using Framework.Kernel;
 using Framework.Picklist;
 using Framework.Print;
 using Framework.Rails.Gui.Controls;
+using Framework.WinControls;
 using Framework.WinControls.PaneControl;
 using Nii.JSON;
 using System.Windows.Forms;

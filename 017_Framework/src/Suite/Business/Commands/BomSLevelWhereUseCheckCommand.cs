@@ -2,7 +2,6 @@ using Framework.Kernel;
 using Framework.Base.Gui;
 using Framework.Rails;
 using Framework.Rails.Gui;
-using Framework.Script.StandardLibrary;
 
 namespace Suite.Business.Commands
 {

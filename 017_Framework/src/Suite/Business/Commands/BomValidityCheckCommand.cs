@@ -1,6 +1,5 @@
 using Nii.JSON;
 using Framework.Kernel;
-using Framework.Communication;
 using Framework.Filter;
 using DevExpress.XtraEditors;
 using Framework.Base.Gui;

@@ -7,7 +7,6 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Drawing;
 using Framework.ActiveRecord;
 using Framework.Kernel;
-using Framework.Rails.Gui.Pickups;
 using Nii.JSON;
 
 #endregion

@@ -6,20 +6,8 @@ using TSWizards;
  
 using Framework.ActiveRecord;
 using Framework.Kernel;
-using Framework.Kernel.Formasters;
 
 using Framework.Rails.Gui;
-using Framework.Rails.Kernel;
-using Framework.Rails.Properties;
-using Framework.Rails.Gui.Kingdee;
-using Framework.Rails.Script;
-using Framework.Rails.Script.Kingdee;
-using Framework.Rails.Kernel.Kingdee;
-using Framework.Rails.Gui.Resource;
-using Framework.Rails.Print;
-using Framework.Rails.Print.Kingdee;
-using Framework.Rails.Kernel.Template;
-using Framework.Rails.ActiveRecord;
  
 
 namespace Framework.Rails.Gui.Wizard

@@ -11,8 +11,6 @@ using Framework.CommonLibrary;
 using Framework.Picklist;
 using Framework.Kernel;
 using Framework.Rails.Gui.Controls;
-using Framework.Script.Extend;
-using Framework.Rails.Gui.Controls.ComboBoxForms;
 using Framework.Base;
 
 namespace Framework.Rails.src.Gui.Views

@@ -1,0 +1,20 @@
+using System.Text;
+using System.Windows.Forms;
+using Framework.Base.Gui;
+
+namespace Framework.Rails.Gui
+{
+  /// <summary>Workbench window of the BOM where-used query for the chosen item groups and item-number range.</summary>
+  public class BomMLevelWhereUseCheckContent : AbstractViewContent
+  {
+    readonly BomMLevelWhereUseCheck _rootView;
+
+    public BomMLevelWhereUseCheckContent(string title, StringBuilder catalogIds, string firstItemNumber, string lastItemNumber)
+    {
+      TitleName = title;
+      _rootView = new BomMLevelWhereUseCheck(catalogIds, firstItemNumber, lastItemNumber);
+    }
+
+    public override Control Control { get { return _rootView; } }
+  }
+}

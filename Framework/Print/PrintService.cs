@@ -1,0 +1,68 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+using Framework.Base.Gui;
+
+namespace Framework.Print
+{
+  public enum PrintMode { Preview, PreviewDialog, Print, PrintDialog, PrintOptions, Design }
+
+  /// <summary>
+  /// Prints a view's data of a print type ("LIST", a bill type): each table as a titled grid of its
+  /// columns and rows, continued over pages. There is no template designer in this build.
+  /// </summary>
+  public static class PrintService
+  {
+    static PageSettings pageSettings = new PageSettings();
+
+    public static void Show( PrintMode mode, DataSet data, string type )
+    {
+      if ( mode == PrintMode.Design ) { Design(); return; }
+      if ( mode == PrintMode.PrintOptions ) {
+        using ( PageSetupDialog dlg = new PageSetupDialog { PageSettings = pageSettings } ) dlg.ShowDialog( WorkbenchSingleton.Workbench );
+        return;
+      }
+      PrintDocument doc = CreateDocument( data, type );
+      if ( mode == PrintMode.Preview || mode == PrintMode.PreviewDialog ) {
+        using ( PrintPreviewDialog dlg = new PrintPreviewDialog { Document = doc, Width = 800, Height = 600 } ) dlg.ShowDialog( WorkbenchSingleton.Workbench );
+      } else if ( mode == PrintMode.PrintDialog ) {
+        using ( PrintDialog dlg = new PrintDialog { Document = doc } )
+          if ( dlg.ShowDialog( WorkbenchSingleton.Workbench ) == DialogResult.OK ) doc.Print();
+      } else doc.Print();
+    }
+
+    public static void Design()
+    {
+      throw new NotSupportedException( "No print template designer is installed." );
+    }
+
+    static PrintDocument CreateDocument( DataSet data, string type )
+    {
+      PrintDocument doc = new PrintDocument { DocumentName = type, DefaultPageSettings = pageSettings };
+      int table = 0, row = -1;
+      doc.BeginPrint += delegate { table = 0; row = -1; };
+      doc.PrintPage += delegate( object s, PrintPageEventArgs e ) {
+        using ( Font font = new Font( Control.DefaultFont.FontFamily, 9 ) ) {
+          float y = e.MarginBounds.Top, h = font.GetHeight( e.Graphics ) + 2;
+          while ( data != null && table < data.Tables.Count ) {
+            DataTable t = data.Tables[table];
+            float w = e.MarginBounds.Width / (float)Math.Max( 1, t.Columns.Count );
+            if ( row < 0 ) { e.Graphics.DrawString( t.TableName, font, Brushes.Black, e.MarginBounds.Left, y ); y += h; row = 0; }
+            for ( int c = 0; c < t.Columns.Count; c++ )
+              e.Graphics.DrawString( t.Columns[c].Caption, font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
+            y += h;
+            for ( ; row < t.Rows.Count; row++, y += h ) {
+              if ( y + h > e.MarginBounds.Bottom ) { e.HasMorePages = true; return; }
+              for ( int c = 0; c < t.Columns.Count; c++ )
+                e.Graphics.DrawString( Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
+            }
+            table++; row = -1; y += h;
+          }
+        }
+      };
+      return doc;
+    }
+  }
+}
