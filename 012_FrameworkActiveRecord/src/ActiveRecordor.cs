@@ -227,6 +227,18 @@ namespace Framework.ActiveRecord
             return DataSet;
         }
 
+        /// <summary>基础资料的保存（CardView.SaveBaseDataRecord）：与 Save(checkStatus) 相同。</summary>
+        public DataSet SaveBaseData(bool checkStatus)
+        {
+            return Save(checkStatus);
+        }
+
+        /// <summary>盘点方案审核/反审核的保存（Journal）：与 Save(checkStatus) 相同。</summary>
+        public DataSet SaveForChkInv(bool checkStatus)
+        {
+            return Save(checkStatus);
+        }
+
         public void Dispose()
         {
             if (dataSet != null) dataSet.Dispose();

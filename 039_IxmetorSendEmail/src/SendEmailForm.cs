@@ -33,7 +33,7 @@ namespace Ixmetor.SendEmail
         /// <summary>
         /// 附件
         /// </summary>
-        private ListView _Attachments = new ListView();
+        private System.Windows.Forms.ListView _Attachments = new System.Windows.Forms.ListView();
         /// <summary>
         /// 单据数据
         /// </summary>
@@ -359,7 +359,7 @@ namespace Ixmetor.SendEmail
                     }
                     break;
                 case "客户":
-                    selBaseData = new SelectBaseData(BaseDataType.Customer);
+                    selBaseData = new SelectBaseData(BaseDataType.Organization);
                     strNumber = selBaseData.ReturnNumber;
                     if (!string.IsNullOrEmpty(strNumber))
                     {

@@ -24,6 +24,7 @@ namespace Nii.JSON
         public string optString(int i) => optString(i, "");
         public string optString(int i, string def) { object v = opt(i); return v == null || v is DBNull ? def : JSONTokener.Text(v); }
         public int optInt(int i) => JSONTokener.TryInt(opt(i), out int r) ? r : 0;
+        public int optInt(int i, int def) => JSONTokener.TryInt(opt(i), out int r) ? r : def;
 
         public int getInt(int i)
         {

@@ -1,0 +1,65 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Framework.ActiveRecord;
+using Framework.Base.Gui;
+using Framework.Kernel;
+using Framework.Rails;
+using Framework.Rails.Gui;
+using Nii.JSON;
+using Xunit;
+
+namespace Enterprise.Tests.Framework017
+{
+  // 017 J039/J051: ViewService shows a model-defined view; a card view makes, saves and deletes a record.
+  [Collection( "Kernel" )]
+  public class ViewServiceTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    readonly Form bench;
+
+    public ViewServiceTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" } } )
+        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      bench = WorkbenchSingleton.InitializeWorkbench();
+      bench.Show();
+    }
+
+    public void Dispose() { bench.Close(); }
+
+    static int Departments( string number ) => ActiveRecordset.ExecuteDataSet( "SELECT id FROM department WHERE number = '" + number + "'" ).Tables[0].Rows.Count;
+
+    [Fact]
+    public void ShowsAListViewOfTheModelInAWorkbenchWindowAndReusesIt()
+    {
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('D01', '销售部')" );
+      ViewContent view = ViewService.Show( "department_list" );
+      Assert.Equal( "部门", view.TitleName );
+      Assert.Contains( view, WorkbenchSingleton.Workbench.ViewContentCollection );
+      DataGridView grid = view.Control.Controls.OfType<DataGridView>().Single();
+      Assert.Contains( ( (DataTable)grid.DataSource ).Rows.Cast<DataRow>(), r => (string)r["name"] == "销售部" );
+      Assert.Same( view, ViewService.Show( "department_list" ) );
+    }
+
+    [Fact]
+    public void ACardViewMakesSavesAndDeletesARecord()
+    {
+      ViewContent view = ViewService.Show( "department_edit", new JSONObject().put( "id", 0 ).put( "FClassID", "0" ), ViewOpenType.NewWindow );
+      CardView card = (CardView)view.Control;
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "D99";
+      card.Controls.Find( "TextboxName", true )[0].Text = "仓储部";
+      Assert.True( card.IsDirty );
+      Assert.True( card.SaveRecord() );
+      Assert.Equal( 1, Departments( "D99" ) );
+      EventHandler yes = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.Yes;
+      };
+      Application.Idle += yes;
+      try { card.DeleteRecord(); } finally { Application.Idle -= yes; }
+      Assert.Equal( 0, Departments( "D99" ) );
+    }
+  }
+}
