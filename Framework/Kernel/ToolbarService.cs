@@ -6,7 +6,7 @@ namespace Framework.Kernel
 {
   /// <summary>
   /// Builds toolbars: each codon at the path is one toolbar whose items are its children. An item's
-  /// "type" is Separator, ComboBox (class: AbstractComboBoxCommand), SplitButton (class: the button's
+  /// "type" is Separator, ComboBox (class: AbstractComboBoxCommand), Control (class: a Control, hosted as it is), SplitButton (class: the button's
   /// command, children: its drop-down) or a button (default).
   /// </summary>
   public static class ToolbarService
@@ -28,6 +28,7 @@ namespace Framework.Kernel
           switch ( codon.Properties.Get( "type", "" ) ) {
             case "Separator": bar.Items.Add( new ToolStripSeparator() ); break;
             case "ComboBox": bar.Items.Add( new ToolBarComboBox( codon, caller ) ); break;
+            case "Control": bar.Items.Add( new ToolStripControlHost( (Control)codon.BuildItem( caller ) ) { Name = codon.Id } ); break;
             case "SplitButton": bar.Items.Add( new ToolBarSplitButton( codon, caller ) ); break;
             default: bar.Items.Add( new ToolBarCommand( codon, caller ) ); break;
           }

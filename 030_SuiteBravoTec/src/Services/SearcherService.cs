@@ -395,9 +395,8 @@ namespace Suite.BravoTec.Services
             }
             if (names.Count > 0)
             {
-                // Activates names[Count - 1], which is the oldest remaining result, since new
-                // names are inserted at 0.
-                ActiveResule = names[names.Count - 1];
+                // Activates names[0], the newest remaining result, since new names are inserted at 0.
+                ActiveResule = names[0];
                 Result r = GetResultByName(ActiveResule);
                 r.Active();
             }

@@ -128,16 +128,16 @@ namespace Framework.Base.Gui.XmlForms
       OnControlAdded( e.GetAttribute( "Name" ), child );
     }
 
-    /// <summary>Binds the event to the form's (or panel's) method named handler.</summary>
+    /// <summary>Binds the event to the form's (or panel's) method named handler (the overload that fits the event).</summary>
     public void SetEvent( object o, string eventName, string handler )
     {
       EventInfo ev = o.GetType().GetEvent( eventName );
-      MethodInfo method = customizationObject.GetType().GetMethod( handler, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance );
-      if ( ev == null || method == null ) {
+      Delegate method = ev == null ? null : Delegate.CreateDelegate( ev.EventHandlerType, customizationObject, handler, false, false );
+      if ( method == null ) {
         LoggingService.WarnFormatted( "Cannot bind event '{0}' to '{1}'.", eventName, handler );
         return;
       }
-      ev.AddEventHandler( o, Delegate.CreateDelegate( ev.EventHandlerType, customizationObject, method ) );
+      ev.AddEventHandler( o, method );
     }
 
     /// <summary>Sets a property, converting the value; a read-only list property (e.g. Controls) gets the value added.</summary>
