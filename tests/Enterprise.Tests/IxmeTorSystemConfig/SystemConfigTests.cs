@@ -11,37 +11,11 @@ using Framework.Base.Gui;
 using Framework.ClientComponents;
 using Framework.Kernel;
 using IxmeTor.SystemConfig;
+using Enterprise.Tests.BasicDataImport;
 using Xunit;
 
 namespace Enterprise.Tests.IxmeTorSystemConfig
 {
-  /// <summary>Runs act on the first shown T once the (modal) message loop is idle; Check rethrows what act threw.</summary>
-  class Modal<T> where T : Form
-  {
-    Exception error;
-    bool ran;
-
-    public Modal( Action<T> act )
-    {
-      EventHandler idle = null;
-      idle = delegate {
-        T form = Application.OpenForms.OfType<T>().FirstOrDefault( f => f.Visible );
-        if ( form == null ) return;
-        Application.Idle -= idle;
-        ran = true;
-        try { act( form ); } catch ( Exception e ) { error = e; }
-        if ( form.Visible && form.DialogResult == DialogResult.None ) form.DialogResult = DialogResult.Cancel;
-      };
-      Application.Idle += idle;
-    }
-
-    public void Check()
-    {
-      Assert.True( ran, typeof( T ).Name + " was not shown" );
-      if ( error != null ) throw new Exception( error.Message, error );
-    }
-  }
-
   // 034 (J145-J147): File > 系统参数 opens the options dialog (017's SystemOptionsCommand) with 034's pages.
   [Collection( "Kernel" )]
   public class SystemConfigTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
