@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Framework;
 using Framework.ClientComponents;
+using Framework.Win32;
 using Framework.Kernel;
 using Nii.JSON;
 
@@ -57,7 +58,8 @@ namespace Client
     }
 
     /// <summary>Connects to the account set and checks the user; the signed-in user's UserId, UserName,
-    /// UserNumber and permission become ${...} properties. Gives the error text, or null.</summary>
+    /// UserNumber and permission become ${...} properties, and the session's connection is registered
+    /// (IConnectService, as the web admin's connections page lists it). Gives the error text, or null.</summary>
     public static string SignIn( string number, string userNumber, string password )
     {
       ServiceRepository.Instance.GetService<ICompanyService>().Connect( number );
@@ -70,7 +72,21 @@ namespace Client
       StringParser.PropertyObjects["UserName"] = row["name"];
       StringParser.PropertyObjects["UserNumber"] = row["number"];
       StringParser.PropertyObjects["permission"] = row["permission"];
+      Framework.Service.ISessionState session = ServiceRepository.Instance.GetService<Framework.Service.ISessionService>().CurrentSession;
+      session["Framework.SessionService.ClientAddress"] = Computer.HostIP;
+      ServiceRepository.Instance.GetService<IUserService>().Logging( row["number"].ToString(), Computer.HostName, Computer.HostIP );
+      ServiceRepository.Instance.GetService<Framework.Service.IConnectService>().RegisterConnect( session["Framework.SessionService.SessionID"].ToString(), number, row["number"].ToString(), row["name"].ToString() );
       return null;
+    }
+
+    /// <summary>Ends the signed-in user's sign-in (UserService.Logout) and the session's connection.</summary>
+    public static void SignOut()
+    {
+      object userNumber;
+      if ( !StringParser.PropertyObjects.TryGetValue( "UserNumber", out userNumber ) || userNumber == null ) return;
+      ServiceRepository.Instance.GetService<IUserService>().Logout( userNumber.ToString() );
+      ServiceRepository.Instance.GetService<Framework.Service.ISessionService>().CurrentSession.RemoveAll();
+      StringParser.PropertyObjects.Remove( "UserNumber" );
     }
   }
 }

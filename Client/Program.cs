@@ -16,6 +16,7 @@ namespace Client
       Application.ThreadException += delegate( object sender, System.Threading.ThreadExceptionEventArgs e ) { MessageService.ShowError( e.Exception ); };
       Form workbench = Start( AppDomain.CurrentDomain.BaseDirectory, true );
       if ( workbench != null ) Application.Run( workbench );
+      LoginDialog.SignOut();
       PropertyService.Save();
     }
 

@@ -12,7 +12,10 @@ using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 using Castle.MonoRail.Framework;
+using Framework;
+using Framework.ClientComponents;
 using Framework.CommunicationContext;
+using Nii.JSON;
 
 namespace WebAdmin
 {
@@ -29,6 +32,10 @@ namespace WebAdmin
     {
       string url = args.Length > 0 ? args[0] : ConfigurationManager.AppSettings["Url"];
       Start( AppDomain.CurrentDomain.BaseDirectory, url );
+      IAlertService alerts = StartAlerts();
+      EventHandler stop = delegate { if ( alerts != null ) alerts.Stop(); };
+      AppDomain.CurrentDomain.ProcessExit += stop;
+      Console.CancelKeyPress += delegate { stop( null, EventArgs.Empty ); };
       Console.WriteLine( "Web admin: " + url + "admin/index.rails" );
       Thread.Sleep( Timeout.Infinite );
     }
@@ -42,9 +49,9 @@ namespace WebAdmin
       // touches the type: it gets one here. The database providers are read from the config before, as the ASP.NET
       // config system that HttpContext brings in would read them twice.
       DbProviderFactories.GetFactoryClasses();
-      AppDomain.CurrentDomain.SetData( ".appPath", folder );
+      AppDomain.CurrentDomain.SetData( ".appPath", DefaultHttpApplication.ServerPath );   // its logs: the server's log-data
       AppDomain.CurrentDomain.SetData( ".appVPath", "/" );
-      HttpContext.Current = new HttpContext( new SimpleWorkerRequest( "/", folder, "", "", TextWriter.Null ) );
+      HttpContext.Current = new HttpContext( new SimpleWorkerRequest( "/", DefaultHttpApplication.ServerPath, "", "", TextWriter.Null ) );
       RuntimeHelpers.RunClassConstructor( typeof( IxmeTor.Web.Admin.LogController ).TypeHandle );
       HttpContext.Current = null;
       RailsEngine engine = new RailsEngine( Path.Combine( folder, "Views" ), typeof( IxmeTor.Web.Admin.AdminController ).Assembly );
@@ -58,6 +65,26 @@ namespace WebAdmin
         catch ( Exception ) when ( !listener.IsListening ) { }
       } ) { IsBackground = true }.Start();
       return listener;
+    }
+
+    /// <summary>As the site's Global.asax started the server's alert service: it checks the alert rules of the account set
+    /// the server connects to, the first registered one, every Interval (Ioc.config). Gives the service, or null when no
+    /// account set is registered or its rules can't be read.</summary>
+    public static IAlertService StartAlerts()
+    {
+      ICompanyService companies = ServiceRepository.Instance.GetService<ICompanyService>();
+      JSONObject registered = companies.GetList();
+      if ( registered.Count == 0 ) return null;
+      try {
+        companies.Connect( registered[0] );
+        IAlertService alerts = ServiceRepository.Instance.GetService<IAlertService>();
+        alerts.Start();
+        return alerts;
+      }
+      catch ( Exception e ) {
+        Console.WriteLine( "Alerts of " + registered[0] + " not started: " + e.Message );
+        return null;
+      }
     }
 
     static void Serve( RailsEngine engine, HttpListenerContext http )

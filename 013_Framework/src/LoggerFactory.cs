@@ -25,7 +25,7 @@ namespace Framework
                     PatternLayout layout = new PatternLayout("%date %-5level %logger - %message%newline%exception");
                     layout.ActivateOptions();
                     RollingFileAppender appender = new RollingFileAppender();
-                    appender.File = Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log-data"), "rolling-log.txt");
+                    appender.File = Path.Combine(Path.Combine(Framework.CommunicationContext.DefaultHttpApplication.ServerPath, "log-data"), "rolling-log.txt");
                     appender.RollingStyle = RollingFileAppender.RollingMode.Date;
                     appender.DatePattern = "yyyyMMdd";
                     appender.StaticLogFileName = true;

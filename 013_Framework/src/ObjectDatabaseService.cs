@@ -9,7 +9,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 namespace Framework
 {
     /// <summary>
-    /// 对象数据库：每个库是一组对象，整体序列化到 &lt;基目录&gt;/db/&lt;name&gt;.yap；
+    /// 对象数据库：每个库是一组对象，整体序列化到 &lt;服务器目录&gt;/db/&lt;name&gt;.yap；
     /// 同一库的对象之间的引用在读回后仍指向同一实例。
     /// </summary>
     public class ObjectDatabaseService : IObjectDatabaseService
@@ -23,7 +23,7 @@ namespace Framework
                 IObjectDatabase db;
                 if (!databases.TryGetValue(name, out db))
                 {
-                    string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "db");
+                    string folder = Path.Combine(Framework.CommunicationContext.DefaultHttpApplication.ServerPath, "db");
                     Directory.CreateDirectory(folder);
                     db = new ObjectDatabase(Path.Combine(folder, name + ".yap"));
                     databases.Add(name, db);
@@ -36,21 +36,38 @@ namespace Framework
         {
             private readonly string file;
             private readonly List<object> items;
+            private DateTime written;
+            private long length;
 
             public ObjectDatabase(string file)
             {
                 this.file = file;
                 items = new List<object>();
-                if (File.Exists(file))
+                Read();
+            }
+
+            /// <summary>另一个程序（同一服务器目录）改写了文件时重新读入。</summary>
+            private void Read()
+            {
+                FileInfo info = new FileInfo(file);
+                if (!info.Exists || (info.LastWriteTimeUtc == written && info.Length == length)) return;
+                using (FileStream stream = File.OpenRead(file))
                 {
-                    using (FileStream stream = File.OpenRead(file))
-                        items.AddRange((object[])Formatter().Deserialize(stream));
+                    object[] read = (object[])Formatter().Deserialize(stream);
+                    items.Clear();
+                    items.AddRange(read);
                 }
+                written = info.LastWriteTimeUtc;
+                length = info.Length;
             }
 
             public T[] Load<T>()
             {
-                lock (items) return items.OfType<T>().ToArray();
+                lock (items)
+                {
+                    Read();
+                    return items.OfType<T>().ToArray();
+                }
             }
 
             public T[] Load<T>(Predicate<T> match)
@@ -86,8 +103,13 @@ namespace Framework
                 using (MemoryStream stream = new MemoryStream())
                 {
                     Formatter().Serialize(stream, items.ToArray());
-                    File.WriteAllBytes(file, stream.ToArray());
+                    string temp = file + "." + Guid.NewGuid().ToString("N");
+                    File.WriteAllBytes(temp, stream.ToArray());
+                    if (File.Exists(file)) File.Replace(temp, file, null); else File.Move(temp, file);
                 }
+                FileInfo info = new FileInfo(file);
+                written = info.LastWriteTimeUtc;
+                length = info.Length;
             }
 
             private static bool Matches(object template, object item)

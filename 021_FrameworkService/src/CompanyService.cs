@@ -72,9 +72,9 @@ namespace Framework.Service
                 //读出备份数据路径
                 backupPath = registerService.GetNodeSubItemValue(@"/System/Services/CompanyService", "BackupPath");
                 //替换root路径名称
-                dbPath = dbPath.Replace("${root}", AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar); //CompanyService.dll文件目录
-                backupPath = backupPath.Replace("${root}", AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
-                logFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, logPath);
+                dbPath = dbPath.Replace("${root}", Framework.CommunicationContext.DefaultHttpApplication.ServerPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar); //服务器数据目录
+                backupPath = backupPath.Replace("${root}", Framework.CommunicationContext.DefaultHttpApplication.ServerPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
+                logFilePath = Path.Combine(Framework.CommunicationContext.DefaultHttpApplication.ServerPath, logPath);
                 // Must run after the logger is assigned, because SetDBPath logs the path changes.
                 this.SetDBPath();
                 this.dao = dao;
@@ -218,9 +218,9 @@ namespace Framework.Service
             Company[] companys = odb.Load<Company>(
                 delegate(Company match)
                 {
-                    // A number is matched by exact, case-sensitive string comparison. Only the
-                    // first match is returned.
-                    return match.Number == number;
+                    // A number is matched ignoring case, as database names are. Only the first
+                    // match is returned.
+                    return string.Equals(match.Number, number, StringComparison.OrdinalIgnoreCase);
                 }
                 );
 

@@ -84,9 +84,9 @@ namespace Framework.Service
 			{
 				logger.DebugFormat("Check Alert:{0} Condition:{1} ",_subject,_condition);
 				object obj = ActiveRecordset.ExecuteScalar(_condition);
-				// The scalar result must unbox as int. Any other type, a null or a query error is
-				// logged and counts as not triggered.
-				return ((int)obj) > 0;
+				// The scalar result is a number (MariaDB gives COUNT(*) as Int64). Any other type, a
+				// null or a query error is logged and counts as not triggered.
+				return Convert.ToInt64(obj) > 0;
 			}
 			catch(Exception err)
 			{

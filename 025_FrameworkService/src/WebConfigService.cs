@@ -25,7 +25,7 @@ namespace Framework.Service{
 
         private string ToPhysicalPath(string name)
         {
-            return Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "db"),name + ".yap");
+            return Path.Combine(Path.Combine(Framework.CommunicationContext.DefaultHttpApplication.ServerPath, "db"),name + ".yap");
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Web;
 using Castle.Windsor;
@@ -17,6 +18,21 @@ namespace Framework.CommunicationContext
         public static IWindsorContainer Container
         {
             get { return container; }
+        }
+
+        /// <summary>
+        /// 服务器的数据目录（db/、company-data、backup-data、log-data）：程序配置 appSettings 的 ServerPath
+        /// （相对程序目录），缺省为程序目录。客户端与 Web 站点配置同一目录时，两者看到同一份数据。
+        /// </summary>
+        public static string ServerPath
+        {
+            get
+            {
+                string path = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["ServerPath"] ?? ""));
+                Directory.CreateDirectory(Path.Combine(path, "company-data"));
+                Directory.CreateDirectory(Path.Combine(path, "backup-data"));
+                return path;
+            }
         }
 
         /// <summary>

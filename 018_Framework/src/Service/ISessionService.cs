@@ -13,5 +13,6 @@ namespace Framework.Service
     public interface ISessionState
     {
         object this[string key] { get; set; }
+        void RemoveAll();
     }
 }

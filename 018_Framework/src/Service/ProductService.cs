@@ -30,7 +30,7 @@ namespace Framework.Service
         public ProductService(ILoggerFactory log)
         {
             logger = log.CreateLogger<SystemService>("Framework");
-            fileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "db\\Product.yap");
+            fileName = Path.Combine(Framework.CommunicationContext.DefaultHttpApplication.ServerPath, "db\\Product.yap");
             _timer = new Timer(TIMER_INTERVAL);
             _timer.Elapsed += new ElapsedEventHandler(_timer_Elapsed);
             _timer.Start();

@@ -214,7 +214,7 @@ namespace Enterprise.Tests.ServerJobs
     public void AnOpenAlertSendsItsMessageOncePerFrequency()
     {
       string subject = "库存预警 " + Guid.NewGuid().ToString( "N" );
-      Add( "alert", "opened", true, "to", "admin@user.com", "subject", subject, "content", "请检查库存。", "condition", "SELECT [id] FROM [user] WHERE [number]='admin'", "frequency", 1000 );
+      Add( "alert", "opened", true, "to", "admin@user.com", "subject", subject, "content", "请检查库存。", "condition", "SELECT COUNT(*) FROM [user] WHERE [number]='admin'", "frequency", 1000 );
       var alerts = new AlertService( Service<ILoggerFactory>(), Service<IMessageService>(), new RegisterService( new Dictionary<string, string> { { "/System/Services/AlertService/Interval", "50" } } ) );
       Func<int> sent = () => new ActiveRecordset( "message" ).Count( "[subject]='" + subject + "'" );
       alerts.Start();
@@ -233,6 +233,18 @@ namespace Enterprise.Tests.ServerJobs
       var picklist = Service<IPicklistService>();
       Assert.Empty( picklist.Query( "user", "adm nobody", "[locked]=1" ).Tables["ids"].Rows );
       Assert.Equal( "admin", picklist.Query( "user", "adm nobody", "[locked]=0" ).Tables[1].Rows[0]["number"] );
+    }
+
+    [Fact]   // J159: the signed-in client's connection is listed by another program over the server folder until sign-out
+    public void TheSignedInClientIsListedByTheWebAdminUntilItSignsOut()
+    {
+      var webAdmin = new ConnectService( Service<ILoggerFactory>(), new SessionService() );
+      Assert.Contains( "\"number\":\"" + number + "\",\"userNumber\":\"admin\",", webAdmin.GetConnects( number ) );
+      Assert.True( (bool)One( "user", "[number]='admin'" )["logging"] );
+      Client.LoginDialog.SignOut();
+      Assert.DoesNotContain( number, webAdmin.GetConnects() );
+      Service<ICompanyService>().Connect( number );
+      Assert.False( (bool)One( "user", "[number]='admin'" )["logging"] );
     }
 
     [Fact]   // J117

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -14,31 +16,41 @@ namespace Enterprise.Tests.WebAdmin
   // The web admin (041) through its host: HTTP requests to the MonoRail controllers, with the client's services
   // (the seeded membership user Admin/admin, account sets on MariaDB).
   [Collection( "Kernel" )]
-  public class WebAdminTests : IClassFixture<WebAdminTests.Site>
+  public class WebAdminTests : IClassFixture<WebAdminTests.Site>, IClassFixture<Database.AccountSetTests.AccountSet>
   {
+    /// <summary>The site in this process, or (inProcess false) WebAdmin.exe started as its own program.</summary>
     public class Site : IDisposable
     {
       public readonly string Url;
       readonly HttpListener listener;
+      readonly System.Diagnostics.Process program;
 
-      public Site()
+      public Site() : this( true ) { }
+
+      internal Site( bool inProcess )
       {
         TcpListener free = new TcpListener( IPAddress.Loopback, 0 );
         free.Start();
         Url = "http://127.0.0.1:" + ( (IPEndPoint)free.LocalEndpoint ).Port + "/";
         free.Stop();
+        if ( !inProcess ) {
+          program = System.Diagnostics.Process.Start( new System.Diagnostics.ProcessStartInfo( "mono", "WebAdmin.exe " + Url ) { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true } );
+          program.StandardOutput.ReadLine();   // "Web admin: ..." once it answers
+          return;
+        }
         if ( DefaultHttpApplication.Container == null )
           DefaultHttpApplication.Initialize( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Ioc.config" ) );
         listener = global::WebAdmin.Program.Start( AppDomain.CurrentDomain.BaseDirectory, Url );
       }
 
-      public void Dispose() { listener.Stop(); }
+      public void Dispose() { if ( program != null ) program.Kill(); else listener.Stop(); }
     }
 
+    readonly Site site;
     readonly string url;
     readonly CookieContainer cookies = new CookieContainer();
 
-    public WebAdminTests( Site site ) { url = site.Url; }
+    public WebAdminTests( Site site, Database.AccountSetTests.AccountSet accountSet ) { this.site = site; url = site.Url; }
 
     static T Service<T>() => ServiceRepository.Instance.GetService<T>();
 
@@ -72,18 +84,23 @@ namespace Enterprise.Tests.WebAdmin
       Assert.Equal( "→ /admin/index.rails", Open( "system/log/index.rails" ) );
     }
 
-    [Fact]
+    [Fact]   // J157; the client, another program over the same server folder, sees the account set the site makes
     public void AnAccountSetIsCreatedListedLockedAndDeleted()
     {
-      string number = "w" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 );
+      string number = "W" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 ).ToUpperInvariant();
+      var client = new CompanyService( Service<ILoggerFactory>(), new ObjectDatabaseService(), Service<DaoServiceEx>(), Service<IRailsService>(), Service<IRegisterService>(), Service<BuildSqlService>() );
       SignIn();
       Assert.DoesNotContain( "数据库已经存在", Open( "account/accountnew/check.rails", "number=" + number + "&name=" + Uri.EscapeDataString( "网页帐套" ) + "&note=" ) );
       Open( "account/accountnew/create.rails", "" );
       Assert.Contains( "acctnumber=" + number + "\">" + number + "</a></td><td>网页帐套</td>", Open( "account/index.rails?page=1000" ) );   // the last page
+      Assert.True( client.GetList().has( number ) );
+      Assert.DoesNotContain( number.ToLowerInvariant(), Open( "account/accountopt/selectdb.rails" ) );   // registered: not offered again
       Open( "account/accountlock/pagelock.rails?number=" + number + "&pageidx=1" );
       Assert.Contains( "<tr><th>状态</th><td>锁定", Open( "account/accountopt/index.rails?acctnumber=" + number ) );
+      Assert.False( client.GetList().has( number ) );
       Assert.Equal( "→ /account/Index.rails", Open( "account/accountdel/delete.rails?number=" + number ) );
       Assert.DoesNotContain( number, Open( "account/index.rails?page=1000" ) );
+      Assert.Null( client.Get( number ) );
       Assert.False( Service<ICompanyService>().IsExist( number ) );
       foreach ( string script in Directory.GetFiles( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "company-data" ), "*_" + number + "*" ) ) File.Delete( script );
     }
@@ -100,6 +117,40 @@ namespace Enterprise.Tests.WebAdmin
       Assert.DoesNotContain( message, Open( "system/log/loglist.rails?file=rolling-log.txt&level=INFO" ) );
       Assert.Contains( "<td>web-admin-test</td><td>001</td><td>admin</td>", Open( "system/connect/index.rails" ) );
       Assert.Contains( "注册失败", Open( "license/getcode.rails", "name=a&phone=1&address=a&email=a%40b.c&email1=&serial=S-1&type=3&SID=x" ) );
+    }
+
+    [Fact]   // J156, from the site's own start (its process and App.config): the new password goes to the user's address on .ci/smtp
+    public void ANewPasswordIsMailedToTheUsersAddress()
+    {
+      string address = "admin" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 ) + "@mailhost.example", server = Path.GetFullPath( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "../../../../bin/server" ) );
+      if ( Directory.Exists( server ) ) Directory.Delete( server, true );   // the site's server folder (ServerPath), seeded afresh
+      var site = new WebAdminTests( new Site( false ), null );
+      try {
+        site.SignIn();
+        Assert.Contains( "您没有设置邮箱", site.Open( "admin/mailpassword.rails?userName=Admin" ) );
+        Assert.Contains( "您的用户信息已被修改", site.Open( "system/user/saveuserinfo.rails", "name=Admin&pass=admin&display_name=Administrator&email=" + Uri.EscapeDataString( address ) ) );
+        Assert.Contains( "新密码已被发送到您的邮箱", site.Open( "admin/mailpassword.rails?userName=Admin" ) );
+        string mail = Directory.GetFiles( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "../../../../../bin/smtp/mail/new" ) )
+          .Select( File.ReadAllText ).Single( m => m.Contains( "To: " + address ) );
+        string body = Encoding.UTF8.GetString( Convert.FromBase64String( mail.Substring( mail.IndexOf( "\n\n" ) ).Trim() ) );
+        string password = System.Text.RegularExpressions.Regex.Match( body, "修改为:(\\w+)," ).Groups[1].Value;
+        Assert.Equal( "→ /admin/index.rails", site.Open( "admin/login.rails", "username=Admin&password=admin" ) );
+        Assert.Equal( "→ /home/index.rails", site.Open( "admin/login.rails", "username=Admin&password=" + password ) );
+      }
+      finally { site.site.Dispose(); }
+    }
+
+    [Fact]   // J112: the site's start runs the alert service over the first registered account set
+    public void TheSitesStartRunsTheAlertsOfTheFirstAccountSet()
+    {
+      string first = Service<ICompanyService>().GetList()[0];
+      IAlertService alerts = global::WebAdmin.Program.StartAlerts();
+      try {
+        Assert.Same( Service<IAlertService>(), alerts );
+        Assert.True( ( (System.Timers.Timer)typeof( AlertService ).GetField( "_timer", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( alerts ) ).Enabled );
+        Assert.Contains( "Initial Catalog=" + first + ";", Service<ISessionService>().CurrentSession["CONNECTION_STRING"].ToString() );
+      }
+      finally { alerts?.Stop(); }
     }
   }
 }
