@@ -59,7 +59,7 @@ namespace SqlServer
       if ( own != null ) MySqlConnection.ClearPool( own.Inner );
     }
 
-    /// <summary>Data Source "(local)" or "." is this machine (host[,port]); Initial Catalog "master"
+    /// <summary>Data Source "(local)", "." or the machine's name is this machine (host[,port]); Initial Catalog "master"
     /// is no database; Integrated Security and Connection Reset are SQL Server's own and dropped.</summary>
     internal static string Map( string sqlServer )
     {
@@ -70,7 +70,7 @@ namespace SqlServer
         switch ( key.Replace( " ", "" ).ToLowerInvariant() ) {
           case "datasource": case "server": case "address":
             string[] hostPort = value.Split( '\\' )[0].Split( ',' );
-            my.Server = hostPort[0] == "(local)" || hostPort[0] == "." ? "127.0.0.1" : hostPort[0];
+            my.Server = hostPort[0] == "(local)" || hostPort[0] == "." || string.Equals( hostPort[0], Environment.MachineName, StringComparison.OrdinalIgnoreCase ) ? "127.0.0.1" : hostPort[0];
             if ( hostPort.Length > 1 ) my.Port = uint.Parse( hostPort[1] );
             break;
           case "initialcatalog": case "database": my.Database = value.Equals( "master", StringComparison.OrdinalIgnoreCase ) ? "" : value; break;

@@ -55,10 +55,10 @@ namespace IxmeTor.ConfigWizard.Helpers
                 foreach (string name in names)
                 {
                     // The default instance MSSQLSERVER matches only the bare machine name or
-                    // "local"; named instances must be "MACHINE\name" or ".\name". Comparison is
+                    // "(local)"; named instances must be "MACHINE\name" or ".\name". Comparison is
                     // case-sensitive.
                     if (!re && name == "MSSQLSERVER")
-                        re = (System.Environment.MachineName == sqlserverName || sqlserverName == "local");
+                        re = (System.Environment.MachineName == sqlserverName || sqlserverName == "(local)");
                     else if (!re &&
                         (sqlserverName == System.Environment.MachineName + "\\" + name ||
                         sqlserverName == ".\\" + name))
