@@ -16,7 +16,8 @@ namespace Enterprise.Tests.ConfigWizard
 {
   // 005's config wizard as its program (ConfigWizard/Program.cs) joins it: CreateCommand with the command line
   // as Owner, the panels of ConfigWizard/AddIns, the server's folder (webserver\Ioc.config) in a folder of its
-  // own, IIS through the metabase stand-in (stubs/DirectoryServices), the database on MariaDB.
+  // own, IIS through the metabase stand-in (stubs/DirectoryServices), the database on MariaDB, the Windows host's programs
+  // and registry through its stand-ins (run under stubs/Windows/run).
   [Collection( "Kernel" )]
   public class ConfigWizardTests : IClassFixture<ConfigWizardTests.ServerFolder>
   {
@@ -76,6 +77,21 @@ namespace Enterprise.Tests.ConfigWizard
       return shown;
     }
 
+    /// <summary>What the Windows stand-ins were asked (sorted) while the action ran; the programs the code starts without
+    /// waiting are given a moment to reach count.</summary>
+    static List<string> Asked( Action run, int count )
+    {
+      string log = Environment.GetEnvironmentVariable( "WINDOWS_LOG" );
+      int before = File.Exists( log ) ? File.ReadAllLines( log ).Length : 0;
+      run();
+      List<string> asked = new List<string>();
+      for ( int i = 0; i < 50 && asked.Count < count; i++, System.Threading.Thread.Sleep( 100 ) ) asked = File.ReadAllLines( log ).Skip( before ).ToList();
+      asked.Sort( StringComparer.Ordinal );
+      return asked;
+    }
+
+    string[] GrantAndRestart { get { string web = Path.Combine( root, "webserver" ); return new[] { "ASPNET_REGIIS  -ga Users", "CACLS " + web + " /e /t /p :r", "CACLS " + web + " /e /t /p Users:c", "iisreset -restart" }; } }
+
     static T Field<T>( object o, string name ) { return (T)o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( o ); }
 
     static IEnumerable<Control> All( Control parent ) { return parent.Controls.Cast<Control>().SelectMany( c => new[] { c }.Concat( All( c ) ) ); }
@@ -95,7 +111,7 @@ namespace Enterprise.Tests.ConfigWizard
       List<string> panels = new List<string>(), shown = new List<string>();
       Dictionary<string, string> steps = new Dictionary<string, string>();
       bool busy = false;
-      WithWindows( () => new CreateCommand { Owner = new string[0] }.Run(), form => {
+      List<string> asked = Asked( () => WithWindows( () => new CreateCommand { Owner = new string[0] }.Run(), form => {
         if ( !( form is WizardDialog ) ) { shown.Add( Close( form ) ); return; }
         if ( busy ) return;
         busy = true;
@@ -117,15 +133,16 @@ namespace Enterprise.Tests.ConfigWizard
         }
         if ( !( panel is InfoListPanel ) && shown.Count == 0 ) Press( form, "Next" );
         busy = false;
-      } );
+      } ), 4 );
 
       Assert.Empty( shown );
       Assert.Equal( new[] { "WelcomePanel", "VirtualDirectoryPanel", "SQLServerPanel", "InfoListPanel" }, panels );
-      // This machine has no CACLS/iisreset/MSDTC/firewall key: those steps fail, the site, login and config are done.
-      Assert.Equal( "Success", steps["安装网站"] );
-      Assert.Equal( "Faile", steps["配置用户权限"] );
-      Assert.Equal( "Success", steps["测试链接数据库"] );
-      Assert.Equal( "Success", steps["写入配置信息"] );
+      // Every step is done but MSDTC's (Mono's ServiceController can't reach a Windows service).
+      Assert.Equal( 8, steps.Count );
+      Assert.Equal( new[] { "启动 Microsoft MSDTC 服务" }, steps.Where( s => s.Value != "Success" ).Select( s => s.Key ) );
+      Assert.Equal( GrantAndRestart, asked );
+      Microsoft.Win32.RegistryKey ports = Microsoft.Win32.Registry.LocalMachine.OpenSubKey( @"SYSTEM\ControlSet001\Services\SharedAccess\Parameters\FirewallPolicy\DomainProfile\GloballyOpenPorts\List" );
+      Assert.Equal( new[] { "80:TCP:*:Enabled:Web服务器(HTTP)", "8889:TCP:*:Enabled:IxmeTor Socket Port" }, new[] { ports.GetValue( "80:TCP" ), ports.GetValue( "8889:TCP" ) } );
       Assert.Equal( 8090, IisConfig.GetWebSitePort( IisConfig.GetWebsiteId( "ErpWizard" ) ) );
       Assert.Equal( new[] { "(local)", "False", "sa", "*" }, new[] { Parameter( "server" ), Parameter( "integrated" ), Parameter( "uid" ), Parameter( "pwd" ) } );
       Nii.JSON.JSONObject config = new Nii.JSON.JSONObject( File.ReadAllText( Path.Combine( root, "webserver", "db", "config.yap" ) ) );
@@ -134,10 +151,26 @@ namespace Enterprise.Tests.ConfigWizard
     }
 
     [Fact]
-    public void TheSilentInstallMakesTheSiteAndStopsAtTheFirstStepThisMachineCannotDo()
+    public void TheSilentInstallMakesTheSiteGrantsRestartsAndWritesTheLoginOfTheServerItIsGiven()
     {
-      Assert.Contains( "CACLS", Assert.Single( Run( "-I", "-S", "-W:ErpSilent", "-P:8091" ) ) );
+      XmlDocument ioc = new XmlDocument();
+      ioc.Load( Path.Combine( root, "webserver", "Ioc.config" ) );
+      ioc.SelectSingleNode( "configuration/components/component/parameters/server" ).InnerText = "elsewhere";
+      ioc.Save( Path.Combine( root, "webserver", "Ioc.config" ) );
+      List<string> shown = null;
+      Assert.Equal( GrantAndRestart, Asked( () => shown = Run( "-I", "-S", "-SERVER:(local)", "-W:ErpSilent", "-P:8091" ), 4 ) );
+      Assert.Empty( shown );
       Assert.Equal( 8091, IisConfig.GetWebSitePort( IisConfig.GetWebsiteId( "ErpSilent" ) ) );
+      Assert.Equal( "(local)", Parameter( "server" ) );
+    }
+
+    [Fact]
+    public void ASqlServerThatIsNotInstalledHereStopsTheRunBeforeAnyStep()
+    {
+      Assert.True( SqlConfig.CheckSqlServerNameExists( Environment.MachineName ) );
+      Exception stop = Assert.Throws<Exception>( () => Run( "-I", "-S", "-SERVER:.\\SQLEXPRESS", "-W:ErpNone" ) );
+      Assert.Equal( ResourceService.GetString( "IxmeTor.ConfigWizard.SqlServerNameIsNotExists.Text" ), stop.Message );
+      Assert.False( IisConfig.CheckWebSiteName( "ErpNone" ) );
     }
 
     [Fact]
