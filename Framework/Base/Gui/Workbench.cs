@@ -8,7 +8,7 @@ namespace Framework.Base.Gui
 {
   public static class WorkbenchSingleton
   {
-    public static DefaultWorkbench Workbench { get; private set; }
+    public static DefaultWorkbench Workbench { get; internal set; }
 
     public static Form MainForm { get { return (Form)Workbench; } }
 
@@ -56,8 +56,10 @@ namespace Framework.Base.Gui
     public List<IViewContent> ViewContentCollection { get; private set; }
     public event EventHandler ActiveWorkbenchWindowChanged;
 
+    /// <summary>It is the singleton's workbench before its menus and toolbars are built, as their builders may subscribe to it.</summary>
     public DefaultWorkbench()
     {
+      WorkbenchSingleton.Workbench = this;
       Text = StringParser.Parse( "${res:MainWindow.Title}" );
       Icon = ResourceService.GetIcon( "Icons.16x16.Main" );
       Size = new Size( 1024, 720 );
