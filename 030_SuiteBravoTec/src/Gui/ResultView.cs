@@ -21,8 +21,11 @@ namespace Suite.BravoTec.Gui
                 {
                     // gd.Row is the current grid row. Its "id" column is cast to int and opened in
                     // the view named after the active search type.
+                    // The result's ids go along, as a bill list's do, so the card can page through them.
                     Row r = gd.Rows[gd.Row];
-                    ViewService.Show(SearcherService.ActiveResule, new JSONObject().put("id",(int)r["id"]));
+                    JSONArray ids = new JSONArray();
+                    foreach (System.Data.DataRowView row in DataSet.Tables[0].DefaultView) ids.put(row["id"]);
+                    ViewService.Show(SearcherService.ActiveResule, new JSONObject().put("id",(int)r["id"]).put("JournalBillIds", ids));
                 }
             }
         }

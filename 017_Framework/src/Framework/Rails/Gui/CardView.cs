@@ -26,7 +26,7 @@ namespace Framework.Rails.Gui
     /// Represents a single record to be viewed and manipulated.
     /// </summary>
     [Serializable]
-    public class CardView : Framework.Rails.Gui.DefaultView , Framework.Base.Gui.INoticeable
+    public class CardView : Framework.Rails.Gui.DefaultView , Framework.Base.Gui.INoticeable, Framework.Base.Gui.INavigationable
     {
         public enum BillNavigationType
         {
@@ -425,6 +425,13 @@ namespace Framework.Rails.Gui
                 }
             }
         }
+        // The record tool bar's Move commands page through the ids of the list the card was opened
+        // from, as the card's own Goto buttons do; without such ids those buttons stay disabled.
+        void INavigationable.MoveFirst() { if (navBillIds != null) OpenStartBill(); }
+        void INavigationable.MovePrevious() { if (navBillIds != null) OpenPreviousBill(); }
+        void INavigationable.MoveNext() { if (navBillIds != null) OpenNextBill(); }
+        void INavigationable.MoveLast() { if (navBillIds != null) OpenEndBill(); }
+
         /// <summary>
         /// 站内邮件
         /// </summary>
