@@ -4,6 +4,9 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using Framework.Base.Gui;
+using Framework.Rails.Gui;
+using Ixmetor.Hk.Print;
+using Suite.Business.Commands;
 
 namespace Framework.Print
 {
@@ -11,7 +14,7 @@ namespace Framework.Print
 
   /// <summary>
   /// Prints a view's data of a print type ("LIST", a bill type): each table as a titled grid of its
-  /// columns and rows, continued over pages. There is no template designer in this build.
+  /// columns and rows, continued over pages. Design opens 035's template designer on that data.
   /// </summary>
   public static class PrintService
   {
@@ -19,7 +22,7 @@ namespace Framework.Print
 
     public static void Show( PrintMode mode, DataSet data, string type )
     {
-      if ( mode == PrintMode.Design ) { Design(); return; }
+      if ( mode == PrintMode.Design ) { Design( data ); return; }
       if ( mode == PrintMode.PrintOptions ) {
         using ( PageSetupDialog dlg = new PageSetupDialog { PageSettings = pageSettings } ) dlg.ShowDialog( WorkbenchSingleton.Workbench );
         return;
@@ -33,9 +36,19 @@ namespace Framework.Print
       } else doc.Print();
     }
 
+    /// <summary>The active view hands its print data to Show( PrintMode.Design, ... ); with no view the designer opens empty.</summary>
     public static void Design()
     {
-      throw new NotSupportedException( "No print template designer is installed." );
+      DefaultView view = ViewContentHelper.GetActivePanel<DefaultView>();
+      if ( view != null ) view.Design(); else Design( null );
+    }
+
+    /// <summary>The designer's text shapes show the data's values (table 0 the head, table 1 the entries).</summary>
+    static void Design( DataSet data )
+    {
+      PrintTemplateDesign designer = new PrintTemplateDesign { Owner = WorkbenchSingleton.Workbench };
+      ( (PrnFormatDesigner)designer.Controls.Find( "prnDesigner", true )[0] ).Items.DataSource = data;
+      designer.Show( WorkbenchSingleton.MainForm );
     }
 
     static PrintDocument CreateDocument( DataSet data, string type )
