@@ -119,11 +119,11 @@ namespace Framework.Rails.Gui.Controls
                     // A non-empty condition filters the dataset; otherwise every record is loaded.
                     if( string.IsNullOrEmpty( view.optString( "condition" ) ) == false )
                     {
-                        ar = ( (ActiveRecordBase)new ActiveRecordset( view.optString( "dataset" ) ) ).Find( view.optString( "condition" ) );
+                        ar = ( (ActiveRecordor)new ActiveRecordset( view.optString( "dataset" ) ) ).Find( view.optString( "condition" ) );
                     }
                     else
                     {
-                        ar = ( (ActiveRecordBase)new ActiveRecordset( view.optString( "dataset" ) ) ).Find();
+                        ar = ( (ActiveRecordor)new ActiveRecordset( view.optString( "dataset" ) ) ).Find();
                     }
 
                     this.DataSource = ar;
