@@ -19,7 +19,8 @@ namespace Enterprise.Tests.Kernel
       ToolStripMenuItem file = (ToolStripMenuItem)bench.TopMenu.Items["File"];
       ToolStripItem exit = file.DropDownItems["Exit"];
       Assert.Equal( ResourceService.GetString( "MainWindow.Menu.File.Exit" ), exit.Text );
-      Assert.NotNull( bench.ToolBars[0].Items["Exit"] );
+      // Other tests may have loaded a later add-in file's tool bar (017's record bar) before the start.
+      Assert.Contains( bench.ToolBars, bar => bar.Items["Exit"] != null );
 
       // 001's AuthorizationHelper reads each item's codon from a private field named "codon".
       Codon codon = (Codon)exit.GetType().GetField( "codon", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( exit );
