@@ -2,12 +2,14 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
 using Framework.Kernel;
 using Framework.Rails;
 using Framework.Rails.Gui;
+using Framework.Rails.Gui.Wizard;
 using Nii.JSON;
 using Xunit;
 
@@ -60,6 +62,22 @@ namespace Enterprise.Tests.Framework017
       Application.Idle += yes;
       try { card.DeleteRecord(); } finally { Application.Idle -= yes; }
       Assert.Equal( 0, Departments( "D99" ) );
+    }
+
+    // Item 5 of issue 13: the views and forms that read their designer resources (pictures, grid styles, chart)
+    // open; their resources ship embedded under the names ComponentResourceManager asks for.
+    [Fact]
+    public void TheViewsAndFormsReadingTheirDesignerResourcesOpen()
+    {
+      Control[] forms = {
+        new BaseDataViewContent( "department", "department_list", "department_edit", "部门", 0 ).Control,
+        new BusinessDataViewContent( "department", "department_list", "department_edit", "部门", 0 ).Control,
+        new BomSLevelWhereUseCheckContent( "单级", new StringBuilder(), "", "" ).Control,
+        new BomMLevelWhereUseCheckContent( "多级", new StringBuilder(), "", "" ).Control,
+        new FlowChartRunModeView( "流程" ).Control,
+        new CatalogDetail( true ), new CatalogEditForm( "", "" ), new LinkBillForm(), new SelCheckStockForm(), new BomBatAddStep2() };
+      foreach ( Control form in forms )
+        using ( form ) Assert.NotEmpty( form.Controls );
     }
   }
 }
