@@ -35,4 +35,17 @@ namespace Suite.BravoTec.Commands
             SearcherService.Remove(SearcherService.ActiveResule);
         }
     }
+
+    /// <summary>The tool bar's ExportCommand acts on the active window only; the result pad exports its shown result itself.</summary>
+    public class ExportSearchCommand : AbstractMenuCommand
+    {
+        public override void Run()
+        {
+            Result result = SearcherService.GetResultByName(SearcherService.ActiveResule);
+            if (result != null)
+            {
+                result.ResultViewInstance.Export();
+            }
+        }
+    }
 }

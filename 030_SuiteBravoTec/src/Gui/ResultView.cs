@@ -29,5 +29,11 @@ namespace Suite.BravoTec.Gui
                 }
             }
         }
+
+        /// <summary>The result list exports its grid, as the other lists do.</summary>
+        public override void Export()
+        {
+            ExportService.Export(this.xmlLoader.Get("List"));
+        }
     }
 }

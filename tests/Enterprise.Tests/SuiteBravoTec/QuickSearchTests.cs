@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Framework;
 using Framework.ActiveRecord;
@@ -26,8 +27,8 @@ namespace Enterprise.Tests.SuiteBravoTec
     public QuickSearchTests( Database.AccountSetTests.AccountSet accountSet )
     {
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      if ( AddInTree.GetTreeNode( "/Framework/Workbench/Pads", false ) == null )
-        AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", "030.addin" ) );
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/Pads", "030.addin" }, new[] { "/Framework/ExportFilter", "017.addin" } } )
+        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
       bench = WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
     }
@@ -53,6 +54,40 @@ namespace Enterprise.Tests.SuiteBravoTec
       new CloseSearchCommand().Run();
       Assert.Empty( SearchResultPad.Instance.Control.Controls.OfType<Panel>().Single().Controls );
       Assert.Equal( string.Empty, SearcherService.ActiveResule );
+    }
+
+    // J040: the result pad's tool bar exports the shown result to the file of each export file type the user names
+    // (the C1 grid writes an Excel sheet, or tab-separated text for *.txt), and the file is not opened.
+    [Fact]
+    public void TheResultPadExportsTheShownResultToEachExportFileType()
+    {
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('X7701', '外销部')" );
+      new SearchTypesMenuBuilder().BuildSubmenu( null, null );
+      SearcherService.FindPattern = "X77";
+      SearcherService.Search();
+      ToolStripItem export = SearchResultPad.Instance.Control.Controls.OfType<ToolStrip>().Single().Items["Export"];
+      string folder = Path.Combine( Path.GetTempPath(), "export030-" + Guid.NewGuid().ToString( "N" ) );
+      Directory.CreateDirectory( folder );
+      try {
+        string[] types = { ".xls", ".html", ".txt", ".xml" };
+        for ( int i = 0; i < types.Length; i++ ) {
+          string file = Path.Combine( folder, "result" + types[i] );
+          EventHandler answer = delegate {
+            foreach ( Form f in Application.OpenForms.Cast<Form>().Where( f => f.Visible ).ToList() )
+              if ( f.GetType().Name == "MessageBoxForm" ) f.DialogResult = DialogResult.No;
+              else if ( f.GetType().Name == "DialogForm" ) {
+                object dialog = f.GetType().GetField( "owner", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( f );
+                Func<string, object> field = name => typeof( FileDialog ).GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( dialog );
+                ( (ComboBox)field( "fileTypeComboBox" ) ).SelectedIndex = i;
+                ( (ComboBox)field( "fileNameComboBox" ) ).Text = file;
+                ( (Button)field( "openSaveButton" ) ).PerformClick();
+              }
+          };
+          Application.Idle += answer;
+          try { export.PerformClick(); } finally { Application.Idle -= answer; }
+          Assert.Contains( "X7701", File.ReadAllText( file ) );
+        }
+      } finally { Directory.Delete( folder, true ); }
     }
   }
 }
