@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
@@ -50,6 +52,38 @@ namespace Enterprise.Tests.Loadometer
       } );
       Ui.MenuItem( "032.addin", "/Framework/Workbench/MainMenu/File", "LoadometerTest" ).PerformClick();
       test.Check();
+    }
+
+    // 查看使用说明 looks for readme.txt in the working folder: the client's folder, where it ships; Mono hands no document to
+    // a viewer (Process.Start fails), which is all the button may throw once the file is found.
+    [Fact]
+    public void TheUsageButtonFindsTheReadmeShippedBesideTheProgram()
+    {
+      string started = Environment.CurrentDirectory;
+      var boxes = new List<string>();
+      Exception opened = null;
+      var test = new Modal<TestForm>( f => {
+        using ( var timer = new Timer { Interval = 100 } ) {
+          timer.Tick += delegate {
+            foreach ( Form box in Application.OpenForms.Cast<Form>().Where( b => b.Visible && b.GetType().Name == "MessageBoxForm" ).ToList() ) {
+              boxes.Add( (string)box.GetType().GetField( "msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( box ) );
+              box.Close();
+            }
+          };
+          timer.Start();
+          try {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            opened = Record.Exception( () => Ui.Find<Button>( f, "buttonReadme" ).PerformClick() );
+            Assert.Empty( boxes );
+            Environment.CurrentDirectory = Directory.CreateDirectory( Path.Combine( Path.GetTempPath(), Path.GetRandomFileName() ) ).FullName;
+            Ui.Find<Button>( f, "buttonReadme" ).PerformClick();
+          } finally { Environment.CurrentDirectory = started; }
+        }
+      } );
+      new ShowTestFormCommand().Run();
+      test.Check();
+      Assert.True( opened == null || opened is Win32Exception, opened?.ToString() );
+      Assert.Equal( new[] { "没有找到对应的文件" }, boxes );
     }
 
     [Fact]
