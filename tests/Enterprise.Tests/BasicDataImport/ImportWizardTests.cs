@@ -24,6 +24,13 @@ namespace Enterprise.Tests.BasicDataImport
 
     static void Next( Form wizard ) => ( (Button)wizard.Controls["next"] ).PerformClick();
 
+    /// <summary>The control's top-left part is not covered by another shown control of its step.</summary>
+    static void Uncovered( Form wizard, string name )
+    {
+      Control c = Ui.Find<Control>( wizard, name );
+      Assert.Same( c, c.Parent.GetChildAtPoint( c.Location + new System.Drawing.Size( 10, 6 ), GetChildAtPointSkip.Invisible ) );
+    }
+
     static string Sheet( params string[][] rows )
     {
       string path = Path.Combine( Path.GetTempPath(), Path.GetRandomFileName() + ".xls" );
@@ -53,11 +60,13 @@ namespace Enterprise.Tests.BasicDataImport
         var kinds = Ui.Find<DataGridView>( w, "dgvBasicDataItemList" );
         Assert.Equal( 14, kinds.Rows.Count );
         Assert.Equal( new object[] { "币别", "currency" }, new[] { kinds.Rows[0].Cells[1].Value, kinds.Rows[0].Cells[5].Value } );
+        Uncovered( w, "dgvBasicDataItemList" );   // the step's description shows in the wizard's top panel only
         Ui.Find<CheckBox>( w, "chkBoxDefName" ).Checked = false;   // one file per kind
         kinds.Rows[0].Cells[0].Value = true;
         kinds.Rows[0].Cells[3].Value = file;                                 // as the file dialog sets it
         Next( w );
         log = Ui.Find<TextBox>( w, "txtBoxMResultInfo" ).Text;
+        Uncovered( w, "btnSaveAs" ); Uncovered( w, "lblProcessingInfo" );
         Next( w );
         Assert.Equal( "完成", w.Controls["next"].Text );
         Next( w );
