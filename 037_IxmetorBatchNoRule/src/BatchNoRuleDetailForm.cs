@@ -36,10 +36,11 @@ public class BatchNoRuleDetailForm : Form
     public BatchNoRuleDetailForm() 
 	{
 	    InitializeComponent();
-        // Gives a group without rules a single starting level; RowsAdded numbers it 1.
-        dgvRuleDetail.Rows.Add();
-
         BindSrcPropNameDataSource();
+
+        // Gives a group without rules a single starting level; RowsAdded numbers it 1. Added after the
+        // properties are bound: Mono gives a column's data source only to the cells made after it.
+        dgvRuleDetail.Rows.Add();
 	}
 
     public BatchNoRuleDetailForm(int iItemGroupID, string strItemGroupName)
@@ -85,6 +86,8 @@ public class BatchNoRuleDetailForm : Form
                 FPropName.DataSource = dsSrcPropName.Tables[0];
                 FPropName.DisplayMember = "propName";
                 FPropName.ValueMember = "id";
+                // Made now: Mono makes it when the cell's editor first takes this data source, and the grid, rebinding, ends that edit.
+                dgvRuleDetail.BindingContext = BindingContext;
             }
         }
         catch (Exception exp)
@@ -324,7 +327,7 @@ public class BatchNoRuleDetailForm : Form
             this.btnOK = new System.Windows.Forms.Button();
             this.btnCancel = new System.Windows.Forms.Button();
             this.FLevelNo = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.FPropName = new System.Windows.Forms.DataGridViewComboBoxColumn();
+            this.FPropName = new System.Windows.Forms.DataGridViewComboBoxColumn() { CellTemplate = new PropNameCell() };
             this.FFormat = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.FLength = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.FSerialNoBasis = new System.Windows.Forms.DataGridViewCheckBoxColumn();
@@ -500,6 +503,33 @@ public class BatchNoRuleDetailForm : Form
         private DataGridViewCheckBoxColumn FSerialNoBasis;
 	
     #endregion
+
+    /// <summary>
+    /// Shows a property id as its name and takes a picked name back as its id, through the column's
+    /// data source (Mono's combo cell does neither: it shows the id and refuses the name, and on a grid
+    /// with no data source it drops its editor as it opens).
+    /// </summary>
+    private class PropNameCell : DataGridViewComboBoxCell
+    {
+        private DataRow Find(string member, object value)
+        {
+            DataGridViewComboBoxColumn column = (DataGridViewComboBoxColumn)OwningColumn;
+            DataTable table = column == null ? null : column.DataSource as DataTable;
+            return table == null || value == null ? null : table.Rows.Cast<DataRow>().FirstOrDefault(r => r[member].ToString() == value.ToString());
+        }
+
+        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        {
+            DataRow row = Find("id", value);
+            return row != null ? row["propName"] : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+        }
+
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            DataRow row = Find("propName", formattedValue);
+            return row != null ? row["id"] : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+    }
 
 }
 

@@ -34,6 +34,17 @@ namespace Enterprise.Tests.BatchNoRule
     static string[] Rows( DataGridView grid, params string[] columns ) =>
       grid.Rows.Cast<DataGridViewRow>().Select( r => string.Join( "|", columns.Select( c => r.Cells[c].Value ) ) ).ToArray();
 
+    /// <summary>Picks a property by its name in the 属性 cell's editor, as the user does.</summary>
+    static void Pick( DataGridView levels, int row, string name )
+    {
+      levels.CurrentCell = levels.Rows[row].Cells["FPropName"];
+      Assert.True( levels.BeginEdit( true ) );
+      var editor = (ComboBox)levels.EditingControl;
+      editor.SelectedIndex = editor.FindStringExact( name );
+      Assert.True( levels.EndEdit() );
+      Assert.Equal( name, levels.Rows[row].Cells["FPropName"].FormattedValue );
+    }
+
     [Fact]
     public void TheBaseDataMenuSavesTheLevelsOfAMaterialGroup()
     {
@@ -46,8 +57,8 @@ namespace Enterprise.Tests.BatchNoRule
         Assert.Equal( "原材料_钢材", Ui.Find<TextBox>( d, "txtItemGroupName" ).Text );
         Ui.Find<NumericUpDown>( d, "nudLevelNums" ).Value = 2;
         DataGridView levels = Ui.Find<DataGridView>( d, "dgvRuleDetail" );
-        levels.Rows[0].Cells["FPropName"].Value = 6; levels.Rows[0].Cells["FLength"].Value = 8; levels.Rows[0].Cells["FSerialNoBasis"].Value = "1";
-        levels.Rows[1].Cells["FPropName"].Value = 7; levels.Rows[1].Cells["FLength"].Value = 4;
+        Pick( levels, 0, "日期" ); levels.Rows[0].Cells["FLength"].Value = 8; levels.Rows[0].Cells["FSerialNoBasis"].Value = "1";
+        Pick( levels, 1, "流水号" ); levels.Rows[1].Cells["FLength"].Value = 4;
         Ui.Find<Button>( d, "btnOK" ).PerformClick();
       } );
       string[] tree = null, shown = null;
