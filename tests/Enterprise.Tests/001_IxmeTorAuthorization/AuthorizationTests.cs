@@ -39,6 +39,7 @@ namespace Enterprise.Tests.Authorization
         AddInTree.Load( Path.Combine( dir, "AddIns", "001.addin" ) );
         ResourceService.InitializeService( Path.Combine( dir, "data", "resources" ) );
       }
+      if ( AddInTree.GetTreeNode( "/Framework/ActiveRecord/ValueParser", false ) == null ) AddInTree.Load( Path.Combine( dir, "AddIns", "012.addin" ) );
       number = accountSet.Number;
       Assert.Null( Client.LoginDialog.SignIn( number, "admin", "admin" ) );
       bench = WorkbenchSingleton.InitializeWorkbench();
@@ -259,6 +260,38 @@ namespace Enterprise.Tests.Authorization
       Assert.Equal( "密码已修改。", Status() );
       Assert.Null( Client.LoginDialog.SignIn( number, "admin", "secret" ) );
       Assert.Equal( "", Service<IUserService>().ResetPassword( "admin", "admin" ) );
+    }
+
+    // A user's or department's number is unique (012's Unique): a second one is refused with the model's message.
+    [Fact]
+    public void ATakenUserOrDepartmentNumberIsRefused()
+    {
+      ListView users = Tab( OpenView(), 0 );
+      AddUser( "u7" );
+      string shown = null;
+      When( "UserDialog", dlg => {
+        Find<TextBox>( dlg, "textBoxNumber" ).Text = "u7";
+        When( "MessageBoxForm", box => box.Close() );
+        Find<Button>( dlg, "buttonOk" ).PerformClick();
+        shown = Status();
+        Assert.Equal( DialogResult.None, dlg.DialogResult );
+        dlg.Close();
+      } );
+      users.ContextMenuStrip.Items["New"].PerformClick();
+      Done();
+      Assert.Equal( 1, new ActiveRecordset( "user" ).Count( "[number]='u7'" ) );
+
+      Exception refused = null;
+      foreach ( string name in new[] { "一部", "二部" } ) {
+        var departments = new ActiveRecordset( "department" );
+        DataRow dept = departments.New();
+        dept["number"] = "D7"; dept["name"] = name;
+        departments.Add( dept );
+        refused = Record.Exception( () => departments.Save() );
+      }
+      Assert.Contains( "该用户代码已存在。", shown );
+      Assert.Equal( "该部门代码已存在。", refused?.Message );
+      Assert.Equal( 1, new ActiveRecordset( "department" ).Count( "[number]='D7'" ) );
     }
 
     [Fact]
