@@ -1,7 +1,9 @@
 // Stand-in for the outside DevExpress libraries (not the libraries themselves), written from this project's callers.
 // The pivot grid: shows the rows of its DataSource, one column per field (all columns when it has
-// no fields), each value grouped by the field's interval and formatted by its ValueFormat; it
-// exports that table to files and prints or previews it.
+// no fields), each value grouped by the field's interval and formatted by its ValueFormat; with
+// fields in the data area it shows their sums instead, a row per value of the row-area fields and
+// a column per value of the column-area fields; it exports that table to files and prints or
+// previews it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,24 +24,30 @@ using DevExpress.XtraPrintingLinks;
 
 namespace DevExpress.XtraPivotGrid {
 	public enum PivotGroupInterval { Default, Date, DateDayOfWeek, DateMonth, DateQuarter, DateYear }
+	public enum PivotArea { RowArea, ColumnArea, FilterArea, DataArea }
 	public class CustomFieldDataEventArgs : EventArgs { }
 	public class PivotCellEventArgs : EventArgs { }
 	public class PivotFieldDisplayTextEventArgs : EventArgs { }
-	public class PivotGridGroup { }
+	public class PivotGridGroup {
+		public List<PivotGridField> Fields { get; } = new();
+		public void Add(PivotGridField field) => Fields.Add(field);
+	}
 	public class PivotGridField {
 		public string FieldName { get; set; }
 		public string Caption { get; set; }
 		public object Tag { get; set; }
-		public PivotGroupInterval GroupInterval { get; set; }
+		PivotGroupInterval groupInterval;
+		PivotArea area = PivotArea.FilterArea;
+		public PivotGroupInterval GroupInterval { get => groupInterval; set { groupInterval = value; PivotGrid?.Bind(); } }
+		public PivotArea Area { get => area; set { area = value; PivotGrid?.Bind(); } }
 		public FormatInfo ValueFormat { get; } = new();
 		public PivotGridControl PivotGrid { get; internal set; }
-		internal string Text(object v) {
-			if (v is DateTime d)
-				v = GroupInterval switch {
-					PivotGroupInterval.Date => d.Date, PivotGroupInterval.DateDayOfWeek => d.DayOfWeek, PivotGroupInterval.DateMonth => d.Month,
-					PivotGroupInterval.DateQuarter => (d.Month + 2) / 3, PivotGroupInterval.DateYear => d.Year, _ => (object)d };
-			return ValueFormat.Format(v);
-		}
+		internal object Group(object v) => v is DateTime d
+			? GroupInterval switch {
+				PivotGroupInterval.Date => d.Date, PivotGroupInterval.DateDayOfWeek => d.DayOfWeek, PivotGroupInterval.DateMonth => d.Month,
+				PivotGroupInterval.DateQuarter => (d.Month + 2) / 3, PivotGroupInterval.DateYear => d.Year, _ => (object)d }
+			: v is DBNull ? null : v;
+		internal string Text(object v) => ValueFormat.Format(Group(v));
 	}
 	public class PivotGridControl : UserControl {
 		readonly DataGridView view = new() { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, AllowUserToDeleteRows = false };
@@ -55,9 +63,16 @@ namespace DevExpress.XtraPivotGrid {
 		public PivotGridGroupCollection Groups { get; } = new();
 		public object DataSource { get => dataSource; set { dataSource = value; Bind(); } }
 		IList Rows => ListBindingHelper.GetList(dataSource is DataSet ds ? (ds.Tables.Count > 0 ? ds.Tables[0] : null) : dataSource) as IList ?? new object[0];
+		bool Pivot => Fields.Any(f => f.Area == PivotArea.DataArea);
 		internal void Bind() {
 			view.DataSource = null;
 			view.Columns.Clear();
+			if (Pivot) {
+				var (h, r) = Table();
+				for (int i = 0; i < h.Count; i++) view.Columns.Add("c" + i, h[i]);
+				foreach (var row in r) view.Rows.Add(row.ToArray());
+				return;
+			}
 			view.AutoGenerateColumns = Fields.Count == 0;
 			foreach (var f in Fields) view.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = f.FieldName, HeaderText = f.Caption ?? f.FieldName, Tag = f });
 			view.DataSource = Rows;
@@ -67,8 +82,26 @@ namespace DevExpress.XtraPivotGrid {
 			var rows = Rows.Cast<object>().ToList();
 			var props = rows.Count > 0 ? TypeDescriptor.GetProperties(rows[0]) : new PropertyDescriptorCollection(null);
 			var fields = Fields.Count > 0 ? Fields.ToList() : props.Cast<PropertyDescriptor>().Select(p => new PivotGridField { FieldName = p.Name }).ToList();
+			string Text(PivotGridField f, object r) => f.Text(props[f.FieldName ?? ""]?.GetValue(r));
+			if (Pivot) {
+				var data = fields.Where(f => f.Area == PivotArea.DataArea).ToList();
+				var rowFields = fields.Where(f => f.Area == PivotArea.RowArea).ToList();
+				var colFields = fields.Where(f => f.Area == PivotArea.ColumnArea).ToList();
+				string Key(List<PivotGridField> fs, object r) => string.Join(" ", fs.Select(f => Text(f, r)));
+				decimal Sum(IEnumerable<object> rs, PivotGridField d) => rs.Sum(r => props[d.FieldName ?? ""]?.GetValue(r) is object v && !(v is DBNull) ? Convert.ToDecimal(v) : 0);
+				// Row and column values ascending, as the grid sorts them.
+				IEnumerable<object> Sorted(IEnumerable<object> rs, List<PivotGridField> fs) {
+					var o = rs.OrderBy(r => 0);
+					foreach (var f in fs) o = o.ThenBy(r => f.Group(props[f.FieldName ?? ""]?.GetValue(r)), Comparer<object>.Default);
+					return o;
+				}
+				var cols = Sorted(rows, colFields).Select(r => Key(colFields, r)).Distinct().ToList();
+				return (rowFields.Select(f => f.Caption ?? f.FieldName).Concat(cols.SelectMany(c => data.Select(d => (c + " " + (d.Caption ?? d.FieldName)).Trim()))).ToList(),
+					Sorted(rows, rowFields).GroupBy(r => Key(rowFields, r)).Select(g => (IList<string>)rowFields.Select(f => Text(f, g.First()))
+						.Concat(cols.SelectMany(c => data.Select(d => d.ValueFormat.Format(Sum(g.Where(r => Key(colFields, r) == c), d))))).ToList()).ToList());
+			}
 			return (fields.Select(f => f.Caption ?? f.FieldName).ToList(),
-				rows.Select(r => (IList<string>)fields.Select(f => f.Text(props[f.FieldName ?? ""]?.GetValue(r))).ToList()).ToList());
+				rows.Select(r => (IList<string>)fields.Select(f => Text(f, r)).ToList()).ToList());
 		}
 		void Export(ExportProviderBase provider) { var (h, r) = Table(); provider.Write(Name, h, r); }
 		public void ExportToXls(string filePath) => Export(new ExportXlsProvider(filePath));
