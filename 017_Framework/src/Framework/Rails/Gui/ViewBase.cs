@@ -65,11 +65,13 @@ namespace Framework.Rails.Gui
             if (built && viewName == name) return;
             if (modelView == null || viewName != name) modelView = RailsService.Get("view", name);
             viewName = name;
-            built = true;
             scriptEngine = new Engine(modelView.optJSONObject("script"));
             ScriptEngine.AddObjcet("view", this, true);
             SuspendLayout();
-            Controls.Clear();
+            // A view built again for another definition drops the controls of the last one; the controls its
+            // designer made (chart views) stay on the first build.
+            if (built) Controls.Clear();
+            built = true;
             xmlLoader.LoadObjectFromJson(this, modelView.ToString());
             ResumeLayout();
             OnInitialized(this, EventArgs.Empty);

@@ -46,7 +46,8 @@ namespace Framework.Rails.src.Gui.Views
         /// </summary>
         private void ArrayBinding_Load(object sender, EventArgs e)
         {
-            string connString = "PROVIDER=SQLOLEDB;Data Source=dbserver.example\\SQLEXPRESS;Initial Catalog=CP0201010103;User ID=sa;Password=<password>";
+            // The connection is the setting "DundasChart" of the program's config (its provider and string).
+            System.Configuration.ConnectionStringSettings connString = System.Configuration.ConfigurationManager.ConnectionStrings["DundasChart"];
 
             string queryString = "select c.[name] as employee_name,sum(a.[total]) as salesAmount"
                             + " from bill a left join employee b on(b.[id] = a.[rep_id])"
@@ -54,12 +55,14 @@ namespace Framework.Rails.src.Gui.Views
                             + " where a.[type] = 'SOUT' and a.[status] = 'CK' and c.[name] is not null"
                             + " group by c.[name];";
 
-            System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection(connString);
-            System.Data.OleDb.OleDbCommand objCmd = new System.Data.OleDb.OleDbCommand(queryString, conn);
+            System.Data.Common.DbConnection conn = System.Data.Common.DbProviderFactories.GetFactory(connString.ProviderName).CreateConnection();
+            conn.ConnectionString = connString.ConnectionString;
+            System.Data.Common.DbCommand objCmd = conn.CreateCommand();
+            objCmd.CommandText = queryString;
             objCmd.Connection.Open();
             // CloseConnection ties the connection to the reader, so closing the reader also closes
             // the connection.
-            System.Data.OleDb.OleDbDataReader dr =
+            System.Data.Common.DbDataReader dr =
                 objCmd.ExecuteReader(CommandBehavior.CloseConnection);
 
             // X takes employee_name and Y takes salesAmount. "Default" must match the series name
