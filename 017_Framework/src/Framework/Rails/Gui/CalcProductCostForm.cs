@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Framework.ClientComponents;
-
 using System.Windows.Forms;
 using Framework.ActiveRecord;
 using Framework.Kernel;
