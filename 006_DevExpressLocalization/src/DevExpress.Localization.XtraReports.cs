@@ -228,9 +228,9 @@ namespace DevExpress.Localization
                 case ReportStringId.STag_Name_ArrowHeight:
                     return ResourceService.GetString("IxmeTor.Print.DevExpress.XtraReports.STag_Name_ArrowHeight.Text");
                 case ReportStringId.STag_Name_ArrowWidth:
-                    return ResourceService.GetString("IxmeTor.Print.DevExpress.XtraReports.FSForm_Msg_BadSymbol.Text");
-                case ReportStringId.STag_Name_BackColor:
                     return ResourceService.GetString("IxmeTor.Print.DevExpress.XtraReports.STag_Name_ArrowWidth.Text");
+                case ReportStringId.STag_Name_BackColor:
+                    return ResourceService.GetString("IxmeTor.Print.DevExpress.XtraReports.STag_Name_BackColor.Text");
                 case ReportStringId.STag_Name_Bands:
                     return ResourceService.GetString("IxmeTor.Print.DevExpress.XtraReports.STag_Name_Bands.Text");
                 case ReportStringId.STag_Name_CanGrow:

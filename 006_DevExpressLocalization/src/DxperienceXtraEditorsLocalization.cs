@@ -133,171 +133,171 @@ namespace DevExpress.Localization
                 case StringId.FilterCriteriaToStringFunctionLen:
                     return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringFunctionLen.Text");
                 case StringId.FilterCriteriaToStringFunctionLower:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringFunctionLower.Text");
                 case StringId.FilterCriteriaToStringFunctionNow:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringFunctionNow.Text");
                 case StringId.FilterCriteriaToStringFunctionSubstring:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringFunctionSubstring.Text");
                 case StringId.FilterCriteriaToStringFunctionTrim:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringFunctionTrim.Text");
                 case StringId.FilterCriteriaToStringFunctionUpper:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringFunctionUpper.Text");
                 case StringId.FilterCriteriaToStringGroupOperatorAnd:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringGroupOperatorAnd.Text");
                 case StringId.FilterCriteriaToStringGroupOperatorOr:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringGroupOperatorOr.Text");
                 case StringId.FilterCriteriaToStringIn:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringIn.Text");
                 case StringId.FilterCriteriaToStringIsNotNull:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringIsNotNull.Text");
                 case StringId.FilterCriteriaToStringNotLike:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringNotLike.Text");
                 case StringId.FilterCriteriaToStringUnaryOperatorBitwiseNot:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringUnaryOperatorBitwiseNot.Text");
                 case StringId.FilterCriteriaToStringUnaryOperatorIsNull:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringUnaryOperatorIsNull.Text");
                 case StringId.FilterCriteriaToStringUnaryOperatorMinus:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringUnaryOperatorMinus.Text");
                 case StringId.FilterCriteriaToStringUnaryOperatorNot:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringUnaryOperatorNot.Text");
                 case StringId.FilterCriteriaToStringUnaryOperatorPlus:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterCriteriaToStringUnaryOperatorPlus.Text");
                 case StringId.FilterEmptyEnter:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterEmptyEnter.Text");
                 case StringId.FilterEmptyValue:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterEmptyValue.Text");
                 case StringId.FilterGroupAnd:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterGroupAnd.Text");
                 case StringId.FilterGroupNotAnd:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterGroupNotAnd.Text");
                 case StringId.FilterGroupNotOr:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterGroupNotOr.Text");
                 case StringId.FilterGroupOr:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterGroupOr.Text");
                 case StringId.FilterMenuClearAll:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterMenuClearAll.Text");
                 case StringId.FilterMenuConditionAdd:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterMenuConditionAdd.Text");
                 case StringId.FilterMenuGroupAdd:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterMenuGroupAdd.Text");
                 case StringId.FilterMenuRowRemove:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterMenuRowRemove.Text");
                 case StringId.FilterToolTipElementAdd:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterToolTipElementAdd.Text");
                 case StringId.FilterToolTipKeysAdd:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterToolTipKeysAdd.Text");
                 case StringId.FilterToolTipKeysRemove:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterToolTipKeysRemove.Text");
                 case StringId.FilterToolTipNodeAction:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterToolTipNodeAction.Text");
                 case StringId.FilterToolTipNodeAdd:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterToolTipNodeAdd.Text");
                 case StringId.FilterToolTipNodeRemove:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterToolTipNodeRemove.Text");
                 case StringId.FilterToolTipValueType:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.FilterToolTipValueType.Text");
                 case StringId.ImagePopupEmpty:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.ImagePopupEmpty.Text");
                 case StringId.ImagePopupPicture:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.ImagePopupPicture.Text");
                 case StringId.InvalidValueText:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.InvalidValueText.Text");
                 case StringId.LookUpColumnDefaultName:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.LookUpColumnDefaultName.Text");
                 case StringId.LookUpEditValueIsNull:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.LookUpEditValueIsNull.Text");
                 case StringId.LookUpInvalidEditValueType:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.LookUpInvalidEditValueType.Text");
                 case StringId.MaskBoxValidateError:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.MaskBoxValidateError.Text");
                 case StringId.NavigatorAppendButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorAppendButtonHint.Text");
                 case StringId.NavigatorCancelEditButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorCancelEditButtonHint.Text");
                 case StringId.NavigatorEditButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorEditButtonHint.Text");
                 case StringId.NavigatorEndEditButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorEndEditButtonHint.Text");
                 case StringId.NavigatorFirstButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorFirstButtonHint.Text");
                 case StringId.NavigatorLastButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorLastButtonHint.Text");
                 case StringId.NavigatorNextButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorNextButtonHint.Text");
                 case StringId.NavigatorNextPageButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorNextPageButtonHint.Text");
                 case StringId.NavigatorPreviousButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorPreviousButtonHint.Text");
                 case StringId.NavigatorPreviousPageButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorPreviousPageButtonHint.Text");
                 case StringId.NavigatorRemoveButtonHint:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorRemoveButtonHint.Text");
                 case StringId.NavigatorTextStringFormat:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NavigatorTextStringFormat.Text");
                 case StringId.None:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.None.Text");
                 case StringId.NotValidArrayLength:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.NotValidArrayLength.Text");
                 case StringId.OK:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.OK.Text");
                 case StringId.PictureEditMenuCopy:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditMenuCopy.Text");
                 case StringId.PictureEditMenuCut:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditMenuCut.Text");
                 case StringId.PictureEditMenuDelete:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditMenuDelete.Text");
                 case StringId.PictureEditMenuLoad:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditMenuLoad.Text");
                 case StringId.PictureEditMenuPaste:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditMenuPaste.Text");
                 case StringId.PictureEditMenuSave:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditMenuSave.Text");
                 case StringId.PictureEditOpenFileError:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditOpenFileError.Text");
                 case StringId.PictureEditOpenFileErrorCaption:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditOpenFileErrorCaption.Text");
                 case StringId.PictureEditOpenFileFilter:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditOpenFileFilter.Text");
                 case StringId.PictureEditOpenFileTitle:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditOpenFileTitle.Text");
                 case StringId.PictureEditSaveFileFilter:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditSaveFileFilter.Text");
                 case StringId.PictureEditSaveFileTitle:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.PictureEditSaveFileTitle.Text");
                 case StringId.TabHeaderButtonClose:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TabHeaderButtonClose.Text");
                 case StringId.TabHeaderButtonNext:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TabHeaderButtonNext.Text");
                 case StringId.TabHeaderButtonPrev:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TabHeaderButtonPrev.Text");
                 case StringId.TextEditMenuCopy:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TextEditMenuCopy.Text");
                 case StringId.TextEditMenuCut:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TextEditMenuCut.Text");
                 case StringId.TextEditMenuDelete:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TextEditMenuDelete.Text");
                 case StringId.TextEditMenuPaste:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TextEditMenuPaste.Text");
                 case StringId.TextEditMenuSelectAll:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TextEditMenuSelectAll.Text");
                 case StringId.TextEditMenuUndo:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.TextEditMenuUndo.Text");
                 case StringId.UnknownPictureFormat:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.UnknownPictureFormat.Text");
                 case StringId.XtraMessageBoxAbortButtonText:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.XtraMessageBoxAbortButtonText.Text");
                 case StringId.XtraMessageBoxCancelButtonText:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.XtraMessageBoxCancelButtonText.Text");
                 case StringId.XtraMessageBoxIgnoreButtonText:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.XtraMessageBoxIgnoreButtonText.Text");
                 case StringId.XtraMessageBoxNoButtonText:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.XtraMessageBoxNoButtonText.Text");
                 case StringId.XtraMessageBoxOkButtonText:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.XtraMessageBoxOkButtonText.Text");
                 case StringId.XtraMessageBoxRetryButtonText:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.XtraMessageBoxRetryButtonText.Text");
                 case StringId.XtraMessageBoxYesButtonText:
-                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.CalcButtonBack.Text");
+                    return Framework.Kernel.ResourceService.GetString("IxmeTor.Print.DevExpress.XtraEditors.XtraMessageBoxYesButtonText.Text");
                 default:
                     return base.GetLocalizedString(id);
             }
