@@ -29,15 +29,20 @@ namespace Client
       Array.Sort( addIns, StringComparer.Ordinal );   // by name: 000.Enterprise.addin's menus come first
       foreach ( string file in addIns ) AddInTree.Load( file );
       DefaultHttpApplication.Initialize( Path.Combine( folder, "Ioc.config" ) );
-      // 006's localizers give the suites' texts from the string resources.
+      Localize();
+      if ( signIn && !LoginDialog.SignIn() ) return null;
+      return WorkbenchSingleton.InitializeWorkbench();
+    }
+
+    /// <summary>Makes 006's localizers active: they give the suites' texts from the string resources (the printing one is set by Report.Preview).</summary>
+    public static void Localize()
+    {
       DevExpress.XtraReports.Localization.ReportLocalizer.Active = new DevExpress.Localization.DxperienceXtraReportsLocalization();
       DevExpress.XtraBars.Localization.BarLocalizer.Active = new DevExpress.Localization.DxperienceXtraBarsLocalization();
       DevExpress.XtraCharts.Localization.ChartLocalizer.Active = new DevExpress.Localization.DxperienceXtraChartsLocalization();
       DevExpress.XtraEditors.Controls.Localizer.Active = new DevExpress.Localization.DxperienceXtraEditorsLocalization();
       DevExpress.XtraNavBar.NavBarLocalizer.Active = new DevExpress.Localization.DxperienceXtraNavBarLocalization();
       DevExpress.XtraScheduler.Localization.SchedulerLocalizer.Active = new DevExpress.Localization.DxperienceXtraSchedulerLocalization();
-      if ( signIn && !LoginDialog.SignIn() ) return null;
-      return WorkbenchSingleton.InitializeWorkbench();
     }
   }
 }

@@ -78,7 +78,19 @@ namespace DevExpress.XtraPivotGrid {
 		TableLink Link() { var (h, r) = Table(); return new TableLink(Name, h, r); }
 		public void ShowPrintPreview() {
 			using var dialog = new PrintPreviewDialog { Document = Link(), Text = PreviewLocalizer.Active.GetLocalizedString(XtraPrinting.Localization.PreviewStringId.PreviewForm_Caption) };
+			Localize(dialog);
 			dialog.ShowDialog();
+		}
+		// The preview window's own texts that the suite's preview names by an id come from the active localizer.
+		static readonly Dictionary<string, PreviewStringId> previewTexts = new() {
+			["Print"] = PreviewStringId.TB_TTip_Print, ["Zoom"] = PreviewStringId.TB_TTip_Zoom, ["One page"] = PreviewStringId.MenuItem_ZoomWholePage,
+			["Two pages"] = PreviewStringId.MenuItem_ZoomTwoPages, ["Page"] = PreviewStringId.ScrollingInfo_Page, ["Close"] = PreviewStringId.TB_TTip_Close };
+		static string Localized(string text) => previewTexts.TryGetValue((text ?? "").Replace("&", ""), out var id) ? PreviewLocalizer.Active.GetLocalizedString(id) : text;
+		static void Localize(Control control) {
+			if (control is ToolBar bar) foreach (ToolBarButton b in bar.Buttons) b.ToolTipText = Localized(b.ToolTipText);
+			if (control is ToolStrip strip) foreach (ToolStripItem i in strip.Items) { i.Text = Localized(i.Text); i.ToolTipText = Localized(i.ToolTipText); }
+			if (control is Label || control is Button) control.Text = Localized(control.Text);
+			foreach (Control c in control.Controls) Localize(c);
 		}
 		public void Print() => Link().Print();
 

@@ -1,31 +1,46 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using DevExpress.Localization;
+using DevExpress.XtraPivotGrid;
 using DevExpress.XtraPrinting.Localization;
+using Enterprise.Tests.BasicDataImport;
+using Enterprise.Tests.Database;
+using Framework;
+using Framework.ClientComponents;
 using Framework.Kernel;
 using Xunit;
 
 namespace Enterprise.Tests.DevExpress
 {
-  // 006's print-preview localizer, made active the way Report.Preview() (017) does it, answers the
-  // preview texts from the resource store.
+  // J015: Report.Preview() (017) makes 006's printing localizer active, and the pivot grid's preview
+  // window shows its caption and toolbar texts from it, out of the client's shipped resources.
   [Collection( "Kernel" )]
-  public class PrintingLocalizationTests
+  public class PrintingLocalizationTests : IClassFixture<AccountSetTests.AccountSet>
   {
-    [Fact]
-    public void PreviewTextsComeFromTheResourceStoreOnceTheProjectLocalizerIsActive()
+    public PrintingLocalizationTests( AccountSetTests.AccountSet accountSet )
     {
-      string dir = Path.Combine( Path.GetTempPath(), "dx-tests-" + Guid.NewGuid().ToString( "N" ) );
-      Directory.CreateDirectory( dir );
-      File.WriteAllText( Path.Combine( dir, "Print.txt" ), "IxmeTor.Print.DevExpress.XtraPrinting.PreviewForm_Caption.Text=打印预览\n" );
-      ResourceService.InitializeService( dir );
+      ServiceRepository.Instance.GetService<ICompanyService>().Connect( accountSet.Number );
+    }
 
-      PreviewLocalizer.Active = (PreviewLocalizer)new DxperienceXtraPrintingLocalization();
-
+    [Fact]
+    public void ThePreviewOfAPivotReportShowsThePrintingLocalizersTexts()
+    {
+      ResourceService.InitializeService( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data", "resources" ) );
+      var report = new Framework.Rails.Gui.Report();
+      var grid = new PivotGridControl { DataSource = new[] { new { Name = "A" } } };
+      typeof( Framework.Rails.Gui.Report ).GetField( "_pivotGrid", BindingFlags.NonPublic | BindingFlags.Instance ).SetValue( report, grid );
+      var preview = new Modal<PrintPreviewDialog>( dialog => {
+        Assert.Equal( "打印预览", dialog.Text );
+        ToolBar bar = dialog.Controls.OfType<ToolBar>().Single();
+        Assert.Equal( new[] { "打印", "缩放", "", "整页", "双页" }, bar.Buttons.Cast<ToolBarButton>().Take( 5 ).Select( b => b.ToolTipText ) );
+        Assert.Equal( "关闭预览", bar.Controls.OfType<Button>().Single().Text );
+      } );
+      report.Preview();
+      preview.Check();
       Assert.IsType<DxperienceXtraPrintingLocalization>( PreviewLocalizer.Active );
-      Assert.Equal( "打印预览", PreviewLocalizer.GetString( PreviewStringId.PreviewForm_Caption ) );
-      // A key the store lacks reads as the key itself.
-      Assert.Equal( "IxmeTor.Print.DevExpress.XtraPrinting.MenuItem_File.Text", PreviewLocalizer.Active.GetLocalizedString( PreviewStringId.MenuItem_File ) );
     }
   }
 }
