@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,9 +21,11 @@ namespace Enterprise.Tests.Framework017
   public class ChartViewTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
     readonly Form bench;
+    readonly string number;
 
     public ChartViewTests( Database.AccountSetTests.AccountSet accountSet )
     {
+      number = accountSet.Number;
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
       foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Workbench/ToolBar/Record", "017.addin" },
         new[] { "/Framework/Workbench/MainMenu/Report", "017.report.addin" } } )
@@ -97,6 +100,13 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "王五=150" }, Points( chart.Series["Series1"] ) );
       var zed = Open( "chart_employee_sales_zedgraph" ).Controls.OfType<ZedGraph.ZedGraphControl>().Single();
       Assert.Equal( 150, ( (ZedGraph.PieItem)zed.GraphPane.CurveList.Single() ).Value );
+
+      // 业务员销售图（连接） opens the connection DundasChart of the program's config, here to the account set's database.
+      ConnectionStringSettingsCollection settings = ConfigurationManager.ConnectionStrings;
+      typeof( ConfigurationElement ).GetField( "readOnly", BindingFlags.NonPublic | BindingFlags.Instance ).SetValue( settings, false );   // Mono's
+      settings.Remove( "DundasChart" );
+      settings.Add( new ConnectionStringSettings( "DundasChart", Framework.CommunicationContext.DefaultHttpApplication.Container.Resolve<Framework.Service.DaoServiceEx>().MakeConnectionString( number ), "SqlServer" ) );
+      Assert.Equal( new[] { "王五=150" }, Points( Chart( Open( "chart_employee_sales_oledb" ) ).Series["Default"] ) );
     }
   }
 }
