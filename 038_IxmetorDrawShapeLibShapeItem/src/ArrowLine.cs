@@ -130,12 +130,21 @@ namespace Ixmetor.DrawShapeLib.ShapeItem
                     n2 = p;
             }
             AdjustableArrowCap arrowCap = new AdjustableArrowCap(4, 7);
-            using (Pen pen = new Pen(Color.Black, 0.1f))
+            // libgdiplus leaves the page unit out of a custom cap's place: the line is drawn in pixels,
+            // its ends and width carried there through the page's transform and unit.
+            float mm = g.PageUnit == GraphicsUnit.Millimeter ? g.DpiX / 25.4f : 1;
+            PointF[] ends = { n1, n2 };
+            using (Matrix m = g.Transform) { m.Scale(mm, mm, MatrixOrder.Append); m.TransformPoints(ends); }
+            GraphicsState state = g.Save();
+            g.ResetTransform();
+            g.PageUnit = GraphicsUnit.Pixel;
+            using (Pen pen = new Pen(Color.Black, 0.1f * mm))
             {
                 // The arrowhead sits at n2, on the end box.
                 pen.CustomEndCap = arrowCap;
-                g.DrawLine(pen, n1, n2);
+                g.DrawLine(pen, ends[0], ends[1]);
             }
+            g.Restore(state);
         }
     }
 }

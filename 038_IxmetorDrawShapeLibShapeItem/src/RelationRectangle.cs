@@ -16,6 +16,10 @@ namespace Ixmetor.DrawShapeLib.ShapeItem
         public new void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);
+            info.AddValue("Text", _text);
+            info.AddValue("Tag", _Tag);
+            info.AddValue("Parents", _parents);
+            info.AddValue("Childs", _childs);
         }
 
         #endregion
@@ -27,7 +31,10 @@ namespace Ixmetor.DrawShapeLib.ShapeItem
         public RelationRectangle(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-
+            _text = info.GetString("Text");
+            _Tag = info.GetValue("Tag", typeof(object));
+            _parents = (List<ArrowLine>)info.GetValue("Parents", typeof(List<ArrowLine>));
+            _childs = (List<ArrowLine>)info.GetValue("Childs", typeof(List<ArrowLine>));
         }
         public override void OnDraw(Graphics g, RectangleF rect)
         {

@@ -117,7 +117,8 @@ namespace Ixmetor.TrackingMap
             pf[0] = new PointF(pnl.Width, pnl.Height);
             Graphics g = pnl.CreateGraphics();
             g.PageUnit = GraphicsUnit.Millimeter;
-            g.TransformPoints(CoordinateSpace.Page, CoordinateSpace.Device, pf);
+            // libgdiplus does not turn device points into page points (GdipTransformPoints): by the DPI instead.
+            pf[0] = new PointF(pf[0].X * 25.4f / g.DpiX, pf[0].Y * 25.4f / g.DpiY);
             g.Dispose();
 
             SizeF c = shape.MaxSize;

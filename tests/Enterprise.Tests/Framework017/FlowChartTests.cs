@@ -6,11 +6,11 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 flow chart: a chart read back from its file links its boxes and arrows again, as FlowChartNoEditCtl loads it.
+  // 017 flow chart: a chart read back from its file, as FlowChartNoEditCtl loads it, keeps its boxes' arrows once each.
   public class FlowChartTests
   {
     [Fact]
-    public void AChartReadBackFromItsFileLinksItsBoxesAndArrowsAgain()
+    public void AChartReadBackFromItsFileKeepsItsBoxesArrows()
     {
       var from = new RelationRectangle( 10, 10, 40, 15 ) { Text = "采购" };
       var to = new RelationRectangle( 10, 40, 40, 15 ) { Text = "入库" };

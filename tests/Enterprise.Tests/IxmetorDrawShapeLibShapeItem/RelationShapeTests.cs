@@ -17,6 +17,17 @@ namespace Enterprise.Tests.IxmetorDrawShapeLibShapeItem
       return darkest;
     }
 
+    /// <summary>The dark pixels within a rectangle of the page, in millimetres.</summary>
+    static int Dark( Bitmap bitmap, float xMm, float yMm, float wMm, float hMm )
+    {
+      float k = bitmap.HorizontalResolution / 25.4f;
+      int dark = 0;
+      for ( int x = (int)( xMm * k ); x < (int)( ( xMm + wMm ) * k ); x++ )
+        for ( int y = (int)( yMm * k ); y < (int)( ( yMm + hMm ) * k ); y++ )
+          if ( bitmap.GetPixel( x, y ).G < 128 ) dark++;
+      return dark;
+    }
+
     [Fact]
     public void AnArrowLinksTwoBoxesAndRunsBetweenTheirBorders()
     {
@@ -35,6 +46,9 @@ namespace Enterprise.Tests.IxmetorDrawShapeLibShapeItem
         Assert.True( Darkest( bitmap, 30, 15 ) > 200, "no arrow inside the first box" );
         Assert.True( Darkest( bitmap, 30, 47 ) > 200, "no arrow inside the second box" );
         Assert.True( Darkest( bitmap, 30, 17 ) < 160, "the first box's bottom border" );
+        // The arrowhead sits at the line's end, on the second box's top border, wider than the line; none at the page's origin.
+        Assert.True( Dark( bitmap, 28, 43.5f, 4, 1 ) > 2 * Dark( bitmap, 28, 30, 4, 1 ), "the arrowhead above the second box" );
+        Assert.Equal( 0, Dark( bitmap, 1, 1, 8, 11 ) );
       }
 
       // Saved and read back, the arrow keeps its boxes.
@@ -47,6 +61,11 @@ namespace Enterprise.Tests.IxmetorDrawShapeLibShapeItem
       Assert.Same( copy[0], arrow2.BeginShape );
       Assert.Same( copy[1], arrow2.EndShape );
       Assert.Equal( receipt.Rectangle, ( (RelationRectangle)copy[1] ).Rectangle );
+      // ... and each box its text, tag and arrows.
+      Assert.Equal( new[] { "采购订单", "外购入库" }, new[] { ( (RelationRectangle)copy[0] ).Text, ( (RelationRectangle)copy[1] ).Text } );
+      Assert.Equal( 7, ( (RelationRectangle)copy[1] ).Tag );
+      Assert.Same( arrow2, ( (RelationRectangle)copy[0] ).Childs.Single() );
+      Assert.Same( arrow2, ( (RelationRectangle)copy[1] ).Parents.Single() );
     }
   }
 }

@@ -1,6 +1,7 @@
 using System.Data;
 using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using Ixmetor.DrawShapeLib.ShapeItem;
 using Ixmetor.TrackingMap;
 using Xunit;
@@ -32,6 +33,10 @@ namespace Enterprise.Tests.IxmetorTrackingMap
       Assert.Equal( 2, arrows.Count );
       Assert.Contains( arrows, a => a.BeginShape == boxes[0] && a.EndShape == boxes[1] );
       Assert.Contains( arrows, a => a.BeginShape == boxes[2] && a.EndShape == boxes[1] );
+      // The page is at least the panel it sits on, in millimetres.
+      Control panel = map.map.Parent;
+      float dpi = map.CreateGraphics().DpiX;
+      Assert.Equal( panel.Width * 25.4f / dpi, map.map.PageSize.Width, 2 );
     }
   }
 }

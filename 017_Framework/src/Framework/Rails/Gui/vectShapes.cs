@@ -11,16 +11,9 @@ namespace Framework.Rails.Gui
     [Serializable]
     public class Shapes : ShapeCollection
     {
-        /// <summary>After reading from a file: the boxes list their arrows again (those lists are not stored) and nothing is selected.</summary>
+        /// <summary>After reading from a file: nothing is selected (the boxes keep their arrows, as RelationRectangle stores them).</summary>
         public void afterLoad()
         {
-            foreach (BaseShape shape in this)
-            {
-                ArrowLine arrow = shape as ArrowLine;
-                if (arrow == null || arrow.BeginShape == null || arrow.EndShape == null) continue;
-                arrow.BeginShape = arrow.BeginShape;
-                arrow.EndShape = arrow.EndShape;
-            }
             UnSelectAll();
         }
     }
