@@ -182,5 +182,27 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "number", "name" }, editor.Columns.Cast<global::DevExpress.XtraEditors.Controls.LookUpColumnInfo>().Select( c => c.FieldName ) );
       Assert.Equal( new[] { "采购部", "质检部" }, ( (DataSet)editor.DataSource ).Tables[0].Rows.Cast<DataRow>().OrderBy( r => (string)r["number"] ).Select( r => (string)r["name"] ) );
     }
+
+    // J057: the 部门 card lists the department's tags (TagList); its context menu's 删除标签, confirmed and saved, removes one.
+    [Fact]
+    public void TheDepartmentCardListsItsTagsAndTheirContextMenuDeletesOne()
+    {
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('G01', '仓储部')" );
+      int id = Convert.ToInt32( ActiveRecordset.ExecuteScalar( "SELECT id FROM department WHERE number = 'G01'" ) );
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO tag (name, department_id) VALUES ('重点', " + id + "), ('华东', " + id + ")" );
+      ViewService.Show( "search_department", new JSONObject().put( "id", id ) );
+      TagList tags = Card.Controls.Find( "Tags", true ).OfType<TagList>().Single();
+      Assert.Equal( "重点,华东", tags.Controls["labelTag"].Text );
+
+      // One 删除标签 item per tag, holding its id.
+      object[] ids = ActiveRecordset.ExecuteDataSet( "SELECT id FROM tag WHERE department_id = " + id + " ORDER BY id" ).Tables[0].Rows.Cast<DataRow>().Select( r => r[0] ).ToArray();
+      ContextMenuStrip menu = MenuService.CreateContextMenu( tags, "/Framework/Views/Taget/ContextMenu" );
+      Assert.Equal( ids, menu.Items.Cast<ToolStripItem>().Select( i => i.Tag ) );
+      Yes( () => menu.Items[0].PerformClick() );
+      Assert.Equal( "华东", tags.Controls["labelTag"].Text );
+      Assert.Equal( ids.Skip( 1 ), MenuService.CreateContextMenu( tags, "/Framework/Views/Taget/ContextMenu" ).Items.Cast<ToolStripItem>().Select( i => i.Tag ) );
+      Item( "Save" ).PerformClick();
+      Assert.Equal( "华东", ActiveRecordset.ExecuteScalar( "SELECT name FROM tag WHERE department_id = " + id ) );
+    }
   }
 }

@@ -100,9 +100,10 @@ namespace Framework.Rails.Gui.Controls
 		public override void SetControlBinding()
 		{	
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
-			// Joins the name column of every bound row with commas, for example "red,blue". With
-			// no rows the label is empty.
-			foreach(DataRow row in this.DataTable.Rows)
+			// Joins the name column of every bound row (deleted ones left out) with commas, for
+			// example "red,blue". With no rows the label is empty. The bound rows are the tags.
+			this.tags = this.DataTable;
+			foreach(DataRow row in this.DataTable.Select())
 			{
 				sb.Append(string.Format("{0}{1}",((string.IsNullOrEmpty(sb.ToString())) ? "" : ","),row["name"].ToString()));
 			}
@@ -143,14 +144,12 @@ namespace Framework.Rails.Gui.Controls
 			}        
 			if (MessageService.AskQuestion(message))
 			{
-				// Confirming clears the whole tags table, not only tagId, and then rebuilds the
-				// label.
-				this.tags = null;
+				// Confirming deletes the tag tagId from the tags, and then rebuilds the label.
+				foreach (DataRow row in this.tags.Select("id = " + tagId)) row.Delete();
 
 				// 指定与目标的关系
 				this.SetControlBinding();
 			}
-			LoggingService.WriteMessage("TagList class DeleteTag method's tagId parameter unused..." + tagId, LogLevel.Debug);
         }
 
 		/// <summary>
@@ -193,15 +192,16 @@ namespace Framework.Rails.Gui.Controls
 
 			if (tagList != null)
 			{
-				DataTable tags = tagList.Tags;
-				if (tags != null && tags.Rows.Count > 0)
+				// Deleted tags are left out (their rows stay until the record is saved).
+				DataRow[] tags = tagList.Tags == null ? new DataRow[0] : tagList.Tags.Select();
+				if (tags.Length > 0)
 				{
-                    MenuCommand[] menu = new MenuCommand[tags.Rows.Count];
+                    MenuCommand[] menu = new MenuCommand[tags.Length];
 	            
 					DataRow dr;
-					for (int i = 0; i < tags.Rows.Count; i++)
+					for (int i = 0; i < tags.Length; i++)
 					{
-						dr = tags.Rows[i];
+						dr = tags[i];
 						menu[i] = new MenuCommand(StringParser.Parse("${res:Taget.ComtextMenu.DeleteTag}"
 							, new string[1,2] { {"Tag", dr["name"].ToString()}}), new EventHandler(this.DeleteTag));
 						menu[i].Tag = dr["id"];
