@@ -64,6 +64,18 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( 0, Departments( "D99" ) );
     }
 
+    // J090: DlgContent shows a view in a dialog of the view's caption and size (dlg_size, "800*640" by default).
+    [Fact]
+    public void ADialogContentShowsItsViewAtTheViewsCaptionAndSize()
+    {
+      var card = (DefaultView)AddInTree.BuildItem( "/Framework/Views/cardview", null );
+      card.Show( "search_department", new JSONObject() );
+      using ( var dialog = new DlgContent( card ) ) {
+        Assert.Equal( new[] { "部门", "800*640" }, new[] { dialog.Text, dialog.Size.Width + "*" + dialog.Size.Height } );
+        Assert.Same( card, dialog.Controls.Cast<Control>().Single() );
+      }
+    }
+
     // Item 5 of issue 13: the views and forms that read their designer resources (pictures, grid styles, chart)
     // open; their resources ship embedded under the names ComponentResourceManager asks for.
     [Fact]
