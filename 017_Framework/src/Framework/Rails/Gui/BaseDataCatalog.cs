@@ -486,14 +486,14 @@ namespace Framework.Rails.Gui
             // Because of this, no descendant node's text or tooltip ever needs rewriting here.
             string sSQLString = "SELECT COUNT(*) AS FDetailCount FROM "+ _baseDataSqlTableName +" WHERE itemGroup_id = " + ToNodeId(_sCurrNodeParentID);
             DataSet dataSet = ActiveRecordset.ExecuteDataSet(sSQLString);
-            iRelateItem = (int)(dataSet.Tables[0].Rows[0]["FDetailCount"]);
+            iRelateItem = Convert.ToInt32(dataSet.Tables[0].Rows[0]["FDetailCount"]);
             if (iRelateItem > 0)
             { 
                 bCanUpdate= false;
             }
             sSQLString = "SELECT COUNT(*) AS FSubCount FROM itemGroup WHERE parentID = " + ToNodeId(_sCurrNodeParentID);
             DataSet dataSet1 = ActiveRecordset.ExecuteDataSet(sSQLString);
-            iChildNode = (int)(dataSet1.Tables[0].Rows[0]["FSubCount"]);
+            iChildNode = Convert.ToInt32(dataSet1.Tables[0].Rows[0]["FSubCount"]);
             if (iChildNode > 0)
             {
                 bCanUpdate = false;
@@ -546,7 +546,7 @@ namespace Framework.Rails.Gui
         {
             string sSQLString = "SELECT COUNT(*) AS FDetailCount FROM "+ _baseDataSqlTableName +" WHERE itemGroup_id = " + ToNodeId(_sCurrNodeParentID);
             DataSet dataSet = ActiveRecordset.ExecuteDataSet(sSQLString);
-            int iRelateItem = (int)(dataSet.Tables[0].Rows[0]["FDetailCount"]);
+            int iRelateItem = Convert.ToInt32(dataSet.Tables[0].Rows[0]["FDetailCount"]);
             if (iRelateItem > 0)
             {
                 MessageBox.Show("当前类别下还存在明细数据，不能删除！", "系统提示", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -555,7 +555,7 @@ namespace Framework.Rails.Gui
 
             sSQLString = "SELECT COUNT(*) AS FSubCount FROM itemGroup WHERE parentID = " + ToNodeId(_sCurrNodeParentID);
             DataSet dataSet1 = ActiveRecordset.ExecuteDataSet(sSQLString);           
-            int iChildNode = (int)(dataSet1.Tables[0].Rows[0]["FSubCount"]);
+            int iChildNode = Convert.ToInt32(dataSet1.Tables[0].Rows[0]["FSubCount"]);
             if (iChildNode > 0)
             {
                 MessageBox.Show("当前类别下还存在子类别，不能删除！", "系统提示", MessageBoxButtons.OK, MessageBoxIcon.Information);

@@ -464,13 +464,13 @@ namespace Framework.Rails.Gui
             // bModifyAll to false before the edit form opens.
             sql = "SELECT COUNT(*) AS FDetailCount FROM " + _businessDataSqlTableName + " WHERE itemGroup_id = " + _sCurrNodeParentID; 
             DataSet ds = ActiveRecordset.ExecuteDataSet(sql);
-            FDetailCount = (int)ds.Tables[0].Rows[0]["FDetailCount"];
+            FDetailCount = Convert.ToInt32(ds.Tables[0].Rows[0]["FDetailCount"]);
             if (FDetailCount > 0) {
                 bModifyAll = false;
             }
             sql = "SELECT COUNT(*) AS FSubCount FROM itemGroup WHERE parentID = " + _sCurrNodeParentID;
             DataSet ds2 = ActiveRecordset.ExecuteDataSet(sql);
-            FSubCount = (int)ds2.Tables[0].Rows[0]["FSubCount"];
+            FSubCount = Convert.ToInt32(ds2.Tables[0].Rows[0]["FSubCount"]);
             if (FSubCount > 0)
             {
                 bModifyAll = false;
@@ -514,7 +514,7 @@ namespace Framework.Rails.Gui
             // comes next, and the user is only asked to confirm after both checks pass.
             sql = "SELECT COUNT(*) AS FDetailCount FROM " + _businessDataSqlTableName + " WHERE itemGroup_id = " + _sCurrNodeParentID; 
             DataSet ds = ActiveRecordset.ExecuteDataSet(sql);
-            FDetailCount = (int)ds.Tables[0].Rows[0]["FDetailCount"];
+            FDetailCount = Convert.ToInt32(ds.Tables[0].Rows[0]["FDetailCount"]);
             if (FDetailCount > 0) {
                 MessageBox.Show("当前类别下还存在明细数据，不能删除！", "威凯提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
@@ -522,7 +522,7 @@ namespace Framework.Rails.Gui
 
             sql = "SELECT COUNT(*) AS FSubCount FROM itemGroup WHERE parentID = " + _sCurrNodeParentID;
             DataSet ds2 = ActiveRecordset.ExecuteDataSet(sql);
-            FSubCount = (int)ds2.Tables[0].Rows[0]["FSubCount"];
+            FSubCount = Convert.ToInt32(ds2.Tables[0].Rows[0]["FSubCount"]);
             if (FSubCount > 0)
             {
                 MessageBox.Show("当前类别下还存在子类别，不能删除！", "威凯提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -5,7 +5,7 @@ namespace Framework.Rails.Gui
     /// <summary>
     /// Card view that presets type_id on new rows from the view parameters.
     /// </summary>
-    public class BusinessDataEdit : CardView
+    public class BusinessDataEdit : CatalogEdit
     {
         protected override void OnAdded(object sender, ViewEventArgs e)
         {

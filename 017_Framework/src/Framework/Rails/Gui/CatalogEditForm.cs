@@ -444,7 +444,7 @@ namespace Framework.Rails.Gui
 			string sSql = "SELECT COUNT(number) AS FItemNumberCount FROM ItemGroup WHERE itemClass_id = " + this._iClassTypeID;
 			sSql += " AND number = '" + EscapeSql(newClassNumber) + "'";
 			DataSet ds = ActiveRecordset.ExecuteDataSet(sSql);
-			int iRecordCounr = (int)(ds.Tables[0].Rows[0]["FItemNumberCount"]);
+			int iRecordCounr = Convert.ToInt32(ds.Tables[0].Rows[0]["FItemNumberCount"]);
 			if (iRecordCounr > 0)
 			{
 				MessageBox.Show("代码重复，请重新录入代码！","系统提示",MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -468,7 +468,7 @@ namespace Framework.Rails.Gui
 			string sSql = "SELECT COUNT(fullName) AS FFullNameCount FROM ItemGroup WHERE itemClass_id = " + this._iClassTypeID;
 			sSql += " AND fullName = '" + EscapeSql(newClassFullName) + "'";
 			DataSet ds = ActiveRecordset.ExecuteDataSet(sSql);
-			int iRecordCounr = (int)(ds.Tables[0].Rows[0]["FFullNameCount"]);
+			int iRecordCounr = Convert.ToInt32(ds.Tables[0].Rows[0]["FFullNameCount"]);
 			if (iRecordCounr > 0)
 			{
 				MessageBox.Show("类别的全名重复，请重新录入类别的名称！","系统提示",MessageBoxButtons.OK, MessageBoxIcon.Warning);

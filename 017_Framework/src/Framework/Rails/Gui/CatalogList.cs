@@ -194,10 +194,8 @@ namespace Framework.Rails.Gui
             DataRow dr = e.Data as DataRow;
             if (dr != null)
             {
-                // This reads "type_id", a different key from the "typeID" used to filter in
-                // RefreshData.
                 if (Parameter.has("type_id"))
-                    dr["type_id"] = Parameter.optInt("type_id");
+                    dr["subMesType_id"] = Parameter.optInt("type_id");
             }
         }
         protected void OnSelChange(object sender, EventArgs e)
