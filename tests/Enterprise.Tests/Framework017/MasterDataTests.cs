@@ -23,8 +23,9 @@ namespace Enterprise.Tests.Framework017
     public MasterDataTests( Database.AccountSetTests.AccountSet accountSet )
     {
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/businessdataedit", "017.basedata.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" } } )
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/businessdataedit", "017.basedata.addin" }, new[] { "/Framework/Workbench/MainMenu/BaseData/BarcodeLabelDesigner", "035.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" } } )
         if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      // 基础资料 (000) with 035's item beside 017.basedata.addin's, as the print-template test looks for them.
       bench = WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
     }
