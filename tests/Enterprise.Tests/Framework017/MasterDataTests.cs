@@ -8,13 +8,17 @@ using Enterprise.Tests.BasicDataImport;
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
 using Framework.Kernel;
+using Framework.Picklist;
+using Framework.Rails.Gui.Controls;
 using Framework.Rails.Gui;
 using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 J043-J046, J052, J030: the 基础资料 catalogues of 017.basedata.addin: categories (tree menu), records through
-  // the editor form (numbers unique), a category holding records kept; 辅助资料 entries in their kind; price lists.
+  // 017 J043-J046, J052, J030, J033/J035, J037/J053/J115: the 基础资料 catalogues of 017.basedata.addin: categories (tree
+  // menu), records through the editor form (numbers unique, pickers), a category holding records kept, batch modify, the
+  // list filtered and exported; 辅助资料 entries in their kind; price lists. The tests share one account set: each keeps
+  // to its own numbers.
   [Collection( "Kernel" )]
   public class MasterDataTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -23,7 +27,7 @@ namespace Enterprise.Tests.Framework017
     public MasterDataTests( Database.AccountSetTests.AccountSet accountSet )
     {
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/businessdataedit", "017.basedata.addin" }, new[] { "/Framework/Workbench/MainMenu/BaseData/BarcodeLabelDesigner", "035.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" } } )
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/businessdataedit", "017.basedata.addin" }, new[] { "/Framework/Workbench/MainMenu/BaseData/BarcodeLabelDesigner", "035.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
         if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
       // 基础资料 (000) with 035's item beside 017.basedata.addin's, as the print-template test looks for them.
       bench = WorkbenchSingleton.InitializeWorkbench();
@@ -67,19 +71,66 @@ namespace Enterprise.Tests.Framework017
     static string[] Rows( string sql ) => ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
 
     /// <summary>New in the catalogue's tool bar opens the editor form of the category; the record typed is saved by its Save.</summary>
-    void Add( Control catalog, string number, string name )
+    static void Add( Control catalog, string number, string name ) => Add( catalog, form => { }, "TextboxNumber", number, "TextboxName", name );
+
+    /// <summary>New in the catalogue's tool bar, then the boxes named get their texts, pick does the rest, Save.</summary>
+    static void Add( Control catalog, Action<BaseDataForm> pick, params string[] boxes )
     {
       ToolStrip bar = catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First();
       bar.Items["toolStripButtonNew"].PerformClick();
       BaseDataForm form = Application.OpenForms.OfType<BaseDataForm>().Last();
       try {
-        form.Controls.Find( "TextboxNumber", true )[0].Text = number;
-        form.Controls.Find( "TextboxName", true )[0].Text = name;
+        for ( int i = 0; i < boxes.Length; i += 2 ) form.Controls.Find( boxes[i], true )[0].Text = boxes[i + 1];
         form.ValidateChildren();   // as leaving the box does: the binding takes the text
+        pick( form );
         Assert.True( Button( form.ItemDetailControl, "toolStripButtonSave" ).Enabled );
         Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
       } finally { form.Close(); }
     }
+
+    /// <summary>Runs the action answering each message box it shows Yes (OK); gives their texts.</summary>
+    static string[] Answering( Action run )
+    {
+      var texts = new System.Collections.Generic.List<string>();
+      EventHandler yes = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
+          texts.Add( (string)box.GetType().GetField( "msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( box ) );
+          box.DialogResult = DialogResult.Yes;
+        }
+      };
+      Application.Idle += yes;
+      try { run(); } finally { Application.Idle -= yes; }
+      return texts.ToArray();
+    }
+
+    /// <summary>The status bar's messages while the action runs.</summary>
+    static string[] Messages( Action run )
+    {
+      var texts = new System.Collections.Generic.List<string>();
+      ToolStripItem label = (ToolStripItem)typeof( StatusBarService ).GetField( "label", BindingFlags.NonPublic | BindingFlags.Static ).GetValue( null );
+      EventHandler changed = delegate { texts.Add( label.Text ); };
+      label.TextChanged += changed;
+      try { run(); } finally { label.TextChanged -= changed; }
+      return texts.ToArray();
+    }
+
+    /// <summary>The item catalogue with a category of that number holding the items given (number, name pairs), listed.</summary>
+    static Control Items( string category, params string[] items )
+    {
+      Control catalog = Open( "Item" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      Click( tree, tree.Nodes[0], MouseButtons.Right );
+      Menu( catalog, "NewCatalog", Category( category, category ) );
+      TreeNode node = tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == category );
+      Click( tree, node, MouseButtons.Left );
+      for ( int i = 0; i < items.Length; i += 2 ) Add( catalog, items[i], items[i + 1] );
+      Click( tree, node, MouseButtons.Left );
+      return catalog;
+    }
+
+    static ItemCatalogList List( Control catalog ) => All( catalog ).OfType<ItemCatalogList>().Single( l => l.Parent != null && l.Item != null );
+
+    static void DoubleClick( Control control ) => typeof( Control ).GetMethod( "OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( control, new object[] { EventArgs.Empty } );
 
     [Fact]
     public void ItemCategoriesAndItemsFromTheBaseDataMenu()
@@ -92,10 +143,10 @@ namespace Enterprise.Tests.Framework017
       // A category under the root and a sub-category under it (J044): the sub-category's number goes under its parent's.
       Click( tree, tree.Nodes[0], MouseButtons.Right );
       Menu( catalog, "NewCatalog", Category( "M1", "原料" ) );
-      TreeNode raw = tree.Nodes[0].Nodes.Cast<TreeNode>().Single();
+      TreeNode raw = tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "M1" );
       Click( tree, raw, MouseButtons.Right );
       Menu( catalog, "NewCatalog", Category( "S1", "钢材" ) );
-      Assert.Equal( new[] { "M1|原料|0|1", "M1.S1|钢材|" + raw.Tag + "|2" }, Rows( "SELECT number, name, parentID, level FROM itemGroup WHERE itemClass_id = 4 ORDER BY number" ) );
+      Assert.Equal( new[] { "M1|原料|0|1", "M1.S1|钢材|" + raw.Tag + "|2" }, Rows( "SELECT number, name, parentID, level FROM itemGroup WHERE itemClass_id = 4 AND number LIKE 'M1%' ORDER BY number" ) );
 
       // Two items in the sub-category; a number already there is refused (J030).
       TreeNode steel = raw.Nodes.Cast<TreeNode>().Single();
@@ -103,7 +154,7 @@ namespace Enterprise.Tests.Framework017
       Add( catalog, "P01", "圆钢" );
       Add( catalog, "P02", "方钢" );
       Add( catalog, "P01", "重复" );
-      Assert.Equal( new[] { "P01|圆钢|" + steel.Tag, "P02|方钢|" + steel.Tag }, Rows( "SELECT number, name, itemGroup_id FROM item ORDER BY number" ) );
+      Assert.Equal( new[] { "P01|圆钢|" + steel.Tag, "P02|方钢|" + steel.Tag }, Rows( "SELECT number, name, itemGroup_id FROM item WHERE number LIKE 'P0%' ORDER BY number" ) );
 
       // The parent's list holds its sub-categories' items; a category holding items is not deleted.
       Click( tree, raw, MouseButtons.Left );
@@ -117,8 +168,53 @@ namespace Enterprise.Tests.Framework017
       Application.Idle += yes;
       try { Menu( catalog, "DeleteCatalog" ); } finally { Application.Idle -= yes; }
       Assert.Equal( 1, boxes );
-      Assert.Equal( 2, Rows( "SELECT id FROM itemGroup WHERE itemClass_id = 4" ).Length );
+      Assert.Equal( 2, Rows( "SELECT id FROM itemGroup WHERE itemClass_id = 4 AND number LIKE 'M1%'" ).Length );
       Assert.Same( raw, steel.Parent );
     }
+
+    [Fact]
+    public void BatchModifyMovesTwoItemsToAnotherCategoryAndSetsTheirSupplier()
+    {
+      Control other = Items( "B2" );
+      Control catalog = Items( "B1", "B01", "长轴", "B02", "短轴" );
+      var suppliers = new ActiveRecordset( "supplier" );
+      DataRow supplier = suppliers.New();
+      supplier["number"] = "S01"; supplier["name"] = "华东钢厂";
+      suppliers.Add( supplier );
+      suppliers.Save();
+      ItemCatalogList list = List( catalog );
+      list.Grid.Select( 1, 0, 2, list.Grid.Cols.Count - 1, true );
+
+      // 来源供应商: a supplier picked from the dialog's list (J045).
+      Modify( catalog, "来源供应商", "S01" );
+      Assert.Equal( new[] { supplier["id"] + "", supplier["id"] + "" }, Rows( "SELECT srSupply_id FROM item WHERE number LIKE 'B0%'" ) );
+      // 类别: the items move to the category picked, their full numbers and names follow it.
+      List( catalog ).Grid.Select( 1, 0, 2, list.Grid.Cols.Count - 1, true );
+      Modify( catalog, "类别", "B2" );
+      Assert.Equal( new[] { "B2.B01|B2_长轴", "B2.B02|B2_短轴" }, Rows( "SELECT fullNumber, fullName FROM item WHERE number LIKE 'B0%' ORDER BY number" ) );
+      Assert.Equal( 2, Rows( "SELECT i.id FROM item i JOIN itemGroup g ON g.id = i.itemGroup_id WHERE g.number = 'B2' AND i.number LIKE 'B0%'" ).Length );
+    }
+
+    /// <summary>批改 of the selected items: the field chosen, its value picked by number from the dialog's list, OK confirmed.</summary>
+    static void Modify( Control catalog, string field, string number )
+    {
+      ToolStripItem batch = catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["BtnBatchModify"];
+      Assert.True( batch.Enabled );
+      Assert.Equal( 2, List( catalog ).SelectedIds.Count );
+      string[] told = null;
+      var modal = new Modal<BasicDataBatchModifyForm>( form => {
+        Ui.Find<ComboBox>( form, "cmbBoxFieldList" ).SelectedItem = field;
+        TextBox value = Ui.Find<TextBox>( form, "txtBoxNewVal" );
+        typeof( Control ).GetMethod( "OnClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( value, new object[] { EventArgs.Empty } );
+        System.Windows.Forms.ListView picks = Ui.Find<System.Windows.Forms.ListView>( form, "listViewSelVal" );
+        picks.Items.Cast<ListViewItem>().Single( i => i.Text == number ).Selected = true;
+        told = Answering( () => Ui.Find<Button>( form, "btnOK" ).PerformClick() );
+        Assert.Equal( DialogResult.OK, form.DialogResult );
+      } );
+      batch.PerformClick();
+      modal.Check();
+      Assert.Equal( new[] { "确定是否批量修改所选中的物料?", "全部数据修改成功！" }, told );
+    }
+
   }
 }
