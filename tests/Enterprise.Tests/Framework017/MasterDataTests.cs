@@ -216,5 +216,46 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "确定是否批量修改所选中的物料?", "全部数据修改成功！" }, told );
     }
 
+    [Fact]
+    public void TheItemListIsFilteredAndExportedToAFile()
+    {
+      Control catalog = Items( "F1", "F01", "齿轮", "F02", "链条" );
+      ToolStrip bar = catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First();
+
+      // 过滤 opens 014's filter dialog over the list's dataset (J033); its condition narrows the list.
+      var filter = new Modal<Framework.Filter.FilterDialog>( dialog => {
+        var panel = dialog.Controls.OfType<Framework.Filter.Generic.DefaultFilterPanel>().Single();
+        var rows = (DataTable)( (global::DevExpress.XtraGrid.GridControl)panel.Controls.Find( "gridWhere", true ).Single() ).DataSource;
+        rows.Rows.Add( "item.name", "=", "链条", "AND", "System.String" );
+        ( (Button)dialog.AcceptButton ).PerformClick();
+      } );
+      bar.Items["toolStripButtonFilter"].PerformClick();
+      filter.Check();
+      ItemCatalogList list = List( catalog );
+      Assert.Equal( new object[] { "F02" }, Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Select( r => list.Grid[r, "number"] ).ToArray() );
+
+      // 引出 writes the list shown to the file chosen (J040); opening it is declined.
+      string file = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString( "N" ) + ".xls" );
+      EventHandler save = null;
+      save = delegate {
+        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault( f => f.Visible && f.GetType().Name == "DialogForm" );   // Mono's SaveFileDialog
+        if ( dialog == null ) return;
+        Application.Idle -= save;
+        All( dialog ).OfType<ComboBox>().First( c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof( ComboBox ) ).Text = file;
+        All( dialog ).OfType<Button>().First( b => b.Text.Contains( "Save" ) ).PerformClick();
+      };
+      EventHandler no = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.No;
+      };
+      Application.Idle += save;
+      Application.Idle += no;
+      try { bar.Items["toolStripButtonExport"].PerformClick(); } finally { Application.Idle -= save; Application.Idle -= no; }
+      try {
+        string text = File.ReadAllText( file );
+        Assert.Contains( "链条", text );
+        Assert.DoesNotContain( "齿轮", text );
+      } finally { File.Delete( file ); }
+    }
+
   }
 }
