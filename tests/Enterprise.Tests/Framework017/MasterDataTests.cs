@@ -257,5 +257,22 @@ namespace Enterprise.Tests.Framework017
       } finally { File.Delete( file ); }
     }
 
+    [Fact]
+    public void AnItemOpenedFromTheListIsSavedWithItsChange()
+    {
+      Control catalog = Items( "E1", "E01", "螺栓" );
+      ItemCatalogList list = List( catalog );
+      list.Grid.Select( 1, 0 );
+      var modal = new Modal<BaseDataForm>( form => {
+        Assert.Equal( "E01", form.Controls.Find( "TextboxNumber", true )[0].Text );
+        form.Controls.Find( "TextboxName", true )[0].Text = "六角螺栓";
+        form.ValidateChildren();
+        Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
+      } );
+      DoubleClick( list.Grid );
+      modal.Check();
+      Assert.Equal( new[] { "六角螺栓" }, Rows( "SELECT name FROM item WHERE number = 'E01'" ) );
+    }
+
   }
 }
