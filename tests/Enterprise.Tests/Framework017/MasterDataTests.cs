@@ -274,5 +274,23 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "六角螺栓" }, Rows( "SELECT name FROM item WHERE number = 'E01'" ) );
     }
 
+    [Fact]
+    public void EachCatalogueOfTheMenuSavesANewRecord()
+    {
+      foreach ( string[] c in new[] { new[] { "Dept", "department" }, new[] { "Cust", "organization" }, new[] { "Supplier", "supplier" },
+        new[] { "Employee", "employee" }, new[] { "Stock", "stock" }, new[] { "Currency", "currency" } } ) {
+        Control catalog = Open( c[0] );
+        TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+        Click( tree, tree.Nodes[0], MouseButtons.Left );
+        Add( catalog, "C" + c[0], "名" + c[0] );
+        Assert.Equal( new[] { "名" + c[0] }, Rows( "SELECT name FROM " + c[1] + " WHERE number = 'C" + c[0] + "'" ) );
+      }
+      Control numbering = Open( "Numbering" );
+      TreeView root = (TreeView)numbering.Controls.Find( "treeView", true )[0];
+      Click( root, root.Nodes[0], MouseButtons.Left );
+      Add( numbering, form => { }, "TextboxType", "CNumbering", "TextboxName", "测试单", "TextboxPrefix", "CS" );
+      Assert.Equal( new[] { "测试单|CS" }, Rows( "SELECT name, prefix FROM numbering WHERE type = 'CNumbering'" ) );
+    }
+
   }
 }
