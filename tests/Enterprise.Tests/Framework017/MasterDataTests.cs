@@ -292,5 +292,29 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "测试单|CS" }, Rows( "SELECT name, prefix FROM numbering WHERE type = 'CNumbering'" ) );
     }
 
+    [Fact]
+    public void AuxiliaryDataKeepsTwoEntriesOfOneKind()
+    {
+      Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData", "AuxBaseData" ).PerformClick();
+      Control view = WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+      ListBox kinds = All( view ).OfType<ListBox>().Single();
+      kinds.SelectedIndex = 1;   // 地区
+      CatalogList list = All( view ).OfType<CatalogList>().Single();
+      FlexGrid grid = All( list ).OfType<FlexGrid>().Single();
+      // A row added at the end of the grid (Down on the last row) takes the kind shown; Save keeps both.
+      foreach ( string[] entry in new[] { new[] { "A1", "华东" }, new[] { "A2", "华南" } } ) {
+        grid.Select( grid.Rows.Count - 1, 1 );
+        typeof( Control ).GetMethod( "OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( grid, new object[] { new KeyEventArgs( Keys.Down ) } );
+        grid[grid.Rows.Count - 1, "number"] = entry[0];
+        grid[grid.Rows.Count - 1, "name"] = entry[1];
+      }
+      grid.Focus();
+      Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Save" ).PerformClick();
+      Assert.Equal( new[] { "A1|华东|2", "A2|华南|2" }, Rows( "SELECT number, name, subMesType_id FROM subMessage ORDER BY number" ) );
+      kinds.SelectedIndex = 0;
+      kinds.SelectedIndex = 1;
+      Assert.Equal( 3, grid.Rows.Count );
+    }
+
   }
 }

@@ -98,6 +98,8 @@ namespace Framework.Rails.Gui
                         AR.Find();
                     }
                     this.DataSource = AR.DataSet;
+                    // A row added in the grid is a new record of the kind shown (OnAdded).
+                    AR.DataSet.Tables[0].TableNewRow += delegate(object sender, DataTableNewRowEventArgs e) { OnAdded(this, new ViewEventArgs(e.Row)); };
                     if (gridList != null)
                     {
                         if (gridList.Rows.Count > 0)
