@@ -163,8 +163,18 @@ namespace Framework.Picklist
                     base.Value = null;
                 }
                 _editValue = value; 
+                if (null != this.EditValueChanged && !string.IsNullOrEmpty(Convert.ToString(value)))
+                {
+                    this.EditValueChanged(this, new EventArgs());
+                }
             }
         }
+
+        /// <summary>
+        /// Raised when a key is stored (not when it is cleared), so a binding of EditValue takes the
+        /// picked key; the binding's own empty value ("") is never sent back to a number column.
+        /// </summary>
+        public event EventHandler EditValueChanged;
 
         public string LogicCondition
         {

@@ -316,5 +316,40 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( 3, grid.Rows.Count );
     }
 
+    /// <summary>The row of that number in the drop-down's list is clicked, as the user picks it.</summary>
+    static void Pick( DropDownControl picker, string number )
+    {
+      picker.OpenDropDown();
+      C1.Win.C1FlexGrid.C1FlexGrid list = picker.DropDownForm.Controls.OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single();
+      list.Select( Enumerable.Range( 1, list.Rows.Count - 1 ).Single( r => (string)list.GetData( r, "number" ) == number ), 1 );
+      typeof( Control ).GetMethod( "OnClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( list, new object[] { EventArgs.Empty } );
+    }
+
+    static void Enter( Control box, string text )
+    {
+      box.Text = text;
+      typeof( Control ).GetMethod( "OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( box, new object[] { new KeyEventArgs( Keys.Return ) } );
+    }
+
+    [Fact]
+    public void TheItemEditorPicksUnitsByNumberByNameAndFromTheDropDown()
+    {
+      var units = new ActiveRecordset( "measureUnit" );
+      foreach ( string[] u in new[] { new[] { "KG", "千克" }, new[] { "TN", "吨" } } ) {
+        DataRow unit = units.New();
+        unit["number"] = u[0]; unit["name"] = u[1];
+        units.Add( unit );
+      }
+      units.Save();
+      string kg = Rows( "SELECT id FROM measureUnit WHERE number = 'KG'" )[0], tn = Rows( "SELECT id FROM measureUnit WHERE number = 'TN'" )[0];
+      Control catalog = Items( "U1" );
+      // 计量单位 by its number (XButtonEdit, Enter), 辅助单位 clicked in 016's drop-down list.
+      Add( catalog, form => { Enter( form.Controls.Find( "Unit", true )[0], "KG" ); Pick( (DropDownControl)form.Controls.Find( "SecUnit", true )[0], "TN" ); },
+        "TextboxNumber", "U01", "TextboxName", "钢板" );
+      // 计量单位 by its name.
+      Add( catalog, form => Enter( form.Controls.Find( "Unit", true )[0], "吨" ), "TextboxNumber", "U02", "TextboxName", "钢管" );
+      Assert.Equal( new[] { "U01|" + kg + "|" + tn, "U02|" + tn + "|" }, Rows( "SELECT number, unit_id, secUnit_id FROM item WHERE number LIKE 'U0%' ORDER BY number" ) );
+    }
+
   }
 }
