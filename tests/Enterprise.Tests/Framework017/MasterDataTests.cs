@@ -351,5 +351,16 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "U01|" + kg + "|" + tn, "U02|" + tn + "|" }, Rows( "SELECT number, unit_id, secUnit_id FROM item WHERE number LIKE 'U0%' ORDER BY number" ) );
     }
 
+    [Fact]
+    public void ADuplicateDepartmentNumberIsRefusedWithItsMessage()
+    {
+      Control catalog = Open( "Dept" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      Click( tree, tree.Nodes[0], MouseButtons.Left );
+      Add( catalog, "D01", "销售部" );
+      Assert.Contains( "1.部门代码已存在。", Messages( () => Add( catalog, "D01", "采购部" ) ) );
+      Assert.Equal( new[] { "销售部" }, Rows( "SELECT name FROM department WHERE number = 'D01'" ) );
+    }
+
   }
 }
