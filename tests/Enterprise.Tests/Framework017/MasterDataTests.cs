@@ -362,5 +362,31 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "销售部" }, Rows( "SELECT name FROM department WHERE number = 'D01'" ) );
     }
 
+    [Fact]
+    public void APurchasePriceIsAddedForAnItemAndASupplier()
+    {
+      foreach ( string table in new[] { "supplier", "item" } ) {
+        var records = new ActiveRecordset( table );
+        DataRow record = records.New();
+        record["number"] = "J01"; record["name"] = table == "item" ? "法兰" : "北方机械";
+        records.Add( record );
+        records.Save();
+      }
+      Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData/PriceData", "POPriceData" ).PerformClick();
+      Control catalog = WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      TreeNode supplier = tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "J01" );
+      Click( tree, supplier, MouseButtons.Left );
+      var modal = new Modal<BusinessDataForm>( form => {
+        Pick( (DropDownControl)form.Controls.Find( "Sup", true )[0], "J01" );
+        Pick( (DropDownControl)form.Controls.Find( "Item", true )[0], "J01" );
+        form.Controls.Find( "Price", true )[0].Text = "12.5";
+        form.ValidateChildren();
+        Button( form.BusinessDataDetailControl, "toolStripButtonSave" ).PerformClick();
+      } );
+      catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonNew"].PerformClick();
+      modal.Check();
+      Assert.Equal( new[] { "北方机械|法兰|12.500000" }, Rows( "SELECT s.name, i.name, e.FPrice FROM t_SupplyEntry e JOIN supplier s ON s.id = e.FSupID JOIN item i ON i.id = e.FItemID" ) );
+    }
   }
 }
