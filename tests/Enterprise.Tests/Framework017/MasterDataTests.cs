@@ -27,6 +27,14 @@ namespace Enterprise.Tests.Framework017
     public MasterDataTests( Database.AccountSetTests.AccountSet accountSet )
     {
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
+      AddInTreeNode menu = AddInTree.GetTreeNode( "/Framework/Workbench/MainMenu", false );
+      if ( menu != null && !menu.Codons.Exists( c => c.Id == "BaseData" ) ) {
+        // A main menu without 基础资料 (another test's): only the 基础资料 item is added to it.
+        string file = Path.GetTempFileName();
+        File.WriteAllText( file, "<AddIn><Path name='/Framework/Workbench/MainMenu'><MenuItem id='BaseData' label='${res:MainWindow.Menu.BaseData}' /></Path></AddIn>" );
+        AddInTree.Load( file );
+        File.Delete( file );
+      }
       foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/businessdataedit", "017.basedata.addin" }, new[] { "/Framework/Workbench/MainMenu/BaseData/BarcodeLabelDesigner", "035.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
         if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
       // 基础资料 (000) with 035's item beside 017.basedata.addin's, as the print-template test looks for them.
