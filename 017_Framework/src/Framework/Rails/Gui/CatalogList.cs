@@ -98,6 +98,8 @@ namespace Framework.Rails.Gui
                         AR.Find();
                     }
                     this.DataSource = AR.DataSet;
+                    // A row added in the grid is a new record of the kind shown (OnAdded).
+                    AR.DataSet.Tables[0].TableNewRow += delegate(object sender, DataTableNewRowEventArgs e) { OnAdded(this, new ViewEventArgs(e.Row)); };
                     if (gridList != null)
                     {
                         if (gridList.Rows.Count > 0)
@@ -194,10 +196,8 @@ namespace Framework.Rails.Gui
             DataRow dr = e.Data as DataRow;
             if (dr != null)
             {
-                // This reads "type_id", a different key from the "typeID" used to filter in
-                // RefreshData.
                 if (Parameter.has("type_id"))
-                    dr["type_id"] = Parameter.optInt("type_id");
+                    dr["subMesType_id"] = Parameter.optInt("type_id");
             }
         }
         protected void OnSelChange(object sender, EventArgs e)
