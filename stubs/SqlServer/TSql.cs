@@ -122,8 +122,8 @@ namespace SqlServer
       s = Regex.Replace( s, @"\bCREATE\s+TABLE\s+#", "CREATE TEMPORARY TABLE #", I );
       s = Regex.Replace( s, @"\bDROP\s+TABLE\s+(IF\s+EXISTS\s+)?#", "DROP TEMPORARY TABLE IF EXISTS #", I );
       s = Regex.Replace( s, @"(?<!\[)#(\w+)", "[#$1]" );
-      // UPDATE t SET .. FROM t a, b WHERE ..: MariaDB's multi-table UPDATE a, b SET .. WHERE ..
-      s = Regex.Replace( s, @"^UPDATE\s+\S+\s+SET\s+([\s\S]+?)\s+FROM\s+([^()]+?)\s+WHERE\s+([\s\S]*)$", "UPDATE $2 SET $1 WHERE $3", I );
+      // UPDATE t SET .. FROM t a, b WHERE .. (a FROM before any WHERE): MariaDB's multi-table UPDATE a, b SET .. WHERE ..
+      s = Regex.Replace( s, @"^UPDATE\s+\S+\s+SET\s+((?:(?!\bWHERE\b)[\s\S])+?)\s+FROM\s+([^()]+?)\s+WHERE\s+([\s\S]*)$", "UPDATE $2 SET $1 WHERE $3", I );
       // Functions and identities.
       s = Regex.Replace( s, @"SELECT\s+@(\w+)\s*=\s*(SCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY)", "SELECT LAST_INSERT_ID() AS [$1]", I );
       s = Regex.Replace( s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "LAST_INSERT_ID()", I );
