@@ -330,7 +330,7 @@ public class BatchNoRuleDetailForm : Form
             this.FPropName = new System.Windows.Forms.DataGridViewComboBoxColumn() { CellTemplate = new PropNameCell() };
             this.FFormat = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.FLength = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.FSerialNoBasis = new System.Windows.Forms.DataGridViewCheckBoxColumn();
+            this.FSerialNoBasis = new System.Windows.Forms.DataGridViewCheckBoxColumn() { CellTemplate = new SerialNoBasisCell() };
             ((System.ComponentModel.ISupportInitialize)(this.nudLevelNums)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.dgvRuleDetail)).BeginInit();
             this.SuspendLayout();
@@ -528,6 +528,18 @@ public class BatchNoRuleDetailForm : Form
         {
             DataRow row = Find("propName", formattedValue);
             return row != null ? row["id"] : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+    }
+
+    /// <summary>
+    /// Stores a tick as the column's TrueValue ("1") and a cleared box as its FalseValue ("0"), as .NET's
+    /// check cell does (Mono's stores the box's True/False).
+    /// </summary>
+    private class SerialNoBasisCell : DataGridViewCheckBoxCell
+    {
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            return formattedValue is bool ? ((bool)formattedValue ? TrueValue : FalseValue) : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
         }
     }
 

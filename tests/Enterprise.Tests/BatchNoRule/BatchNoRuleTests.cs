@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Enterprise.Tests.BasicDataImport;
 using Enterprise.Tests.Database;
@@ -45,6 +46,15 @@ namespace Enterprise.Tests.BatchNoRule
       Assert.Equal( name, levels.Rows[row].Cells["FPropName"].FormattedValue );
     }
 
+    /// <summary>Ticks the 流水号依据 box with the space bar, as the user does, and moves on to the next cell.</summary>
+    static void Tick( DataGridView levels, int row )
+    {
+      levels.CurrentCell = levels.Rows[row].Cells["FSerialNoBasis"];
+      foreach ( string key in new[] { "OnKeyDown", "OnKeyUp" } )
+        typeof( DataGridView ).GetMethod( key, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( levels, new object[] { new KeyEventArgs( Keys.Space ) } );
+      levels.CurrentCell = levels.Rows[row].Cells["FLength"];
+    }
+
     [Fact]
     public void TheBaseDataMenuSavesTheLevelsOfAMaterialGroup()
     {
@@ -57,7 +67,7 @@ namespace Enterprise.Tests.BatchNoRule
         Assert.Equal( "原材料_钢材", Ui.Find<TextBox>( d, "txtItemGroupName" ).Text );
         Ui.Find<NumericUpDown>( d, "nudLevelNums" ).Value = 2;
         DataGridView levels = Ui.Find<DataGridView>( d, "dgvRuleDetail" );
-        Pick( levels, 0, "日期" ); levels.Rows[0].Cells["FLength"].Value = 8; levels.Rows[0].Cells["FSerialNoBasis"].Value = "1";
+        Pick( levels, 0, "日期" ); levels.Rows[0].Cells["FLength"].Value = 8; Tick( levels, 0 );
         Pick( levels, 1, "流水号" ); levels.Rows[1].Cells["FLength"].Value = 4;
         Ui.Find<Button>( d, "btnOK" ).PerformClick();
       } );
