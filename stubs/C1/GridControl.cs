@@ -631,6 +631,9 @@ namespace C1.Win.C1FlexGrid
             var (xs, ws) = ColumnEdges();
             ed.Bounds = new Rectangle(xs[c], RowTop(r), ws[c], Math.Max(rowHeight, ed is ComboBox ? ed.Height : rowHeight));
             if (!(ed is ComboBox box && box.DropDownStyle == ComboBoxStyle.DropDownList)) ed.Text = typed ?? (v == null || v is DBNull ? "" : v is string s ? s : TypeDescriptor.GetConverter(v).ConvertToString(null, CultureInfo.CurrentCulture, v));
+            // A UITypeEditor's host edits the cell's value in the cell's type (an empty value cell: the type's default).
+            if (typed == null && ed is Util.UITypeEditorControl host && DataTypeOf(r, c) is Type dt)
+                host.Value = v == null || v is DBNull || "".Equals(v) ? (dt.IsValueType ? Activator.CreateInstance(dt) : null) : v is string sv ? Parse(sv, dt) : v;
             editor = ed; er = r; ec = c;
             ed.KeyDown += EditorKeyDown;
             ed.Leave += EditorLeave;
@@ -649,7 +652,7 @@ namespace C1.Win.C1FlexGrid
 
         void EditorLeave(object sender, EventArgs e) => FinishEditing(false);
 
-        // Ends the edit: the editor's text (or the picked map key) goes to the cell; text that does not
+        // Ends the edit: the editor's text (or the picked map key, or a picker's value) goes to the cell; text that does not
         // convert to the cell's type leaves the cell as it was.
         void FinishEditing(bool cancel)
         {
@@ -662,7 +665,7 @@ namespace C1.Win.C1FlexGrid
             Controls.Remove(ed);
             if (!cancel && er < rows.Count && ec < cols.Count)
             {
-                object v = ed is ComboBox cb && cb.SelectedItem is MapItem m ? m.Key : ed.Text;
+                object v = ed is ComboBox cb && cb.SelectedItem is MapItem m ? m.Key : ed is Util.UITypeEditorControl host ? host.Value : ed.Text;
                 try { if (v is string s) v = Parse(s, DataTypeOf(er, ec)); } catch (Exception) { v = null; cancel = true; }
                 if (!cancel && SetData(er, ec, v)) AfterEdit?.Invoke(this, new RowColEventArgs(er, ec));
             }

@@ -40,9 +40,9 @@ namespace C1.Win.C1FlexGrid.Util
         }
     }
 
-    // A text box with a drop-down button that runs Editor.EditValue; the editor's drop-down control or dialog is shown
-    // through IWindowsFormsEditorService, and the value it returns becomes Text.
-    public class UITypeEditorControl : TextBox, IServiceProvider, IWindowsFormsEditorService
+    // A text box with a drop-down button that runs Editor.EditValue on Value, with this control as the context; the
+    // editor's drop-down control or dialog is shown through IWindowsFormsEditorService, and the value it returns becomes Text.
+    public class UITypeEditorControl : TextBox, IServiceProvider, IWindowsFormsEditorService, ITypeDescriptorContext
     {
         readonly Button button = new Button { Text = "...", Dock = DockStyle.Right, Width = 20, TabStop = false, Cursor = Cursors.Default };
         object value;
@@ -59,19 +59,23 @@ namespace C1.Win.C1FlexGrid.Util
         public UITypeEditor Editor { get; set; }
         public bool AllowTyping { get => !ReadOnly; set => ReadOnly = !value; }
         public bool Dropped => drop != null;
+        // The value edited, of the type its editor edits (the grid hands it the cell's); typed text is its own value.
+        public object Value { get => value ?? Text; set { Text = value as string ?? (value == null ? "" : TypeDescriptor.GetConverter(value).ConvertToString(null, CultureInfo.CurrentCulture, value)); this.value = value; } }
 
         protected override void OnTextChanged(EventArgs e) { value = null; base.OnTextChanged(e); }
 
         protected virtual void OnDropDown(EventArgs e)
         {
             if (Editor == null || Dropped) return;
-            object v = Editor.EditValue(null, this, value ?? Text);
-            if (v == null) return;
-            Text = v as string ?? TypeDescriptor.GetConverter(v).ConvertToString(null, CultureInfo.CurrentCulture, v);
-            value = v;
+            object v = Editor.EditValue(this, this, Value);
+            if (v != null) Value = v;
         }
 
         object IServiceProvider.GetService(Type t) => t == typeof(IWindowsFormsEditorService) ? this : null;
+        object ITypeDescriptorContext.Instance => this;
+        PropertyDescriptor ITypeDescriptorContext.PropertyDescriptor => null;
+        bool ITypeDescriptorContext.OnComponentChanging() => true;
+        void ITypeDescriptorContext.OnComponentChanged() { }
 
         // Shows the control below this one and waits until CloseDropDown or a click elsewhere closes it.
         public void DropDownControl(Control control)

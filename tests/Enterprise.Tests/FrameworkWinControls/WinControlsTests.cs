@@ -57,7 +57,46 @@ namespace Enterprise.Tests.FrameworkWinControls
       // Esc in the list keeps the old value.
       object kept = picker.Editor.EditValue( null, new DropDown( c => Call( c, "OnKeyPress", new KeyPressEventArgs( (char)27 ) ) ), Rights.Write );
       Assert.Equal( Rights.Write, kept );
-      Assert.IsAssignableFrom<C1.Win.C1FlexGrid.Util.UITypeEditorControl>( new AnchorPicker() );
+    }
+
+    [Fact]
+    public void TheAnchorAndDockPickersEditTheirCellsInTheGrid()
+    {
+      var table = new System.Data.DataTable();
+      table.Columns.Add( "anchor", typeof( AnchorStyles ) );
+      table.Columns.Add( "dock", typeof( DockStyle ) );
+      table.Rows.Add( AnchorStyles.Top | AnchorStyles.Left, DockStyle.None );
+      var grid = new FlexGrid();
+      grid.Columns.Add( new FlexColumn { FieldName = "anchor", Editor = new AnchorPicker() } );
+      grid.Columns.Add( new FlexColumn { FieldName = "dock", Editor = new DockPicker() } );
+      using ( var form = new Form() ) {
+        form.Controls.Add( grid );
+        form.Show();
+        grid.DataSource = table;
+        // F2 on the cell, the picker's button, pick in what drops down, Enter.
+        Action<string, Action<Control>> edit = ( column, pick ) => {
+          grid.Select( 1, grid.Cols[column].Index );
+          Call( grid, "OnKeyDown", new KeyEventArgs( Keys.F2 ) );
+          var picker = grid.Controls.OfType<C1.Win.C1FlexGrid.Util.UITypeEditorControl>().Single();
+          using ( var timer = new Timer { Interval = 50 } ) {   // ticks in the drop-down's message loop
+            timer.Tick += delegate {
+              timer.Stop();
+              if ( picker.Dropped ) pick( Application.OpenForms.Cast<Form>().Last().Controls[0] );
+              picker.CloseDropDown();
+            };
+            timer.Start();
+            picker.Controls.OfType<Button>().Single().PerformClick();
+          }
+          Call( picker, "OnKeyDown", new KeyEventArgs( Keys.Enter ) );
+        };
+        edit( "anchor", selector => {   // a click on the bottom edge of the anchor picture adds Bottom
+          Cursor.Position = selector.PointToScreen( new Point( selector.Width / 2, selector.Height * 5 / 6 ) );
+          Call( selector, "OnClick", EventArgs.Empty );
+        } );
+        Assert.Equal( AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Bottom, (AnchorStyles)table.Rows[0]["anchor"] );
+        edit( "dock", dock => Call( dock.Controls.Find( "buttonBottom", true ).Single(), "OnClick", EventArgs.Empty ) );
+        Assert.Equal( DockStyle.Bottom, (DockStyle)table.Rows[0]["dock"] );
+      }
     }
 
     [Fact]
