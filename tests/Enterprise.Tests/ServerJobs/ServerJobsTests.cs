@@ -106,7 +106,6 @@ namespace Enterprise.Tests.ServerJobs
     [Fact]   // J116
     public void ReportLayoutsAreKeptPerNameAndType()
     {
-      Directory.CreateDirectory( Path.Combine( Base, "reports" ) );
       var reports = Service<IReportService>();
       string name = "入库单" + Guid.NewGuid().ToString( "N" );
       reports.Save( name, "win", "<XtraReport />" );
