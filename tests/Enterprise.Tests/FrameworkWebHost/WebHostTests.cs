@@ -127,7 +127,7 @@ namespace Enterprise.Tests.FrameworkWebHost
       Start();
       PropertyService.InitializeService( NewFolder(), "Enterprise" );
       Directory.CreateDirectory( Path.Combine( PropertyService.DataDirectory, "rails" ) );
-      File.WriteAllText( Path.Combine( PropertyService.DataDirectory, "rails", "panel.vm" ), "<div id=\"{0}\"><h3>{1}</h3>{2}|{3}{4}</div>" );
+      File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data", "rails", "panel.vm" ), Path.Combine( PropertyService.DataDirectory, "rails", "panel.vm" ) );   // the client's
 
       HtmlViewPane pane = Open( "rails://localhost/demopanel/remove" );
       Assert.True( PanelService.NotAddedPanels.ContainsKey( "demopanel" ) );
@@ -137,7 +137,8 @@ namespace Enterprise.Tests.FrameworkWebHost
       Assert.True( PanelService.AddedPanels.ContainsKey( "demopanel" ) );
 
       pane.Navigate( "rails://localhost/demopanel/save_status?position=2&index=1" );
-      Assert.Equal( "<div id=\"demopanel\"><h3>演示面板</h3><b>edit</b>|<i>show 2</i></div>", PanelService.AllPanels["demopanel"].ToString() );
+      Assert.Equal( "<div class=\"panel\" id=\"demopanel\">\n<h3>演示面板</h3>\n<div class=\"edit\"><b>edit</b></div>\n<div class=\"show\"><i>show 2</i></div>\n</div>\n",
+        PanelService.AllPanels["demopanel"].ToString() );
 
       pane.Navigate( "rails://localhost/demopanel/remove" );
       Assert.False( PanelService.IsPanelAdded( "demopanel" ) );
