@@ -105,10 +105,20 @@ namespace SqlServer
     private MySqlCommand Inner()
     {
       bool text = CommandType == CommandType.Text;
-      MySqlCommand command = new MySqlCommand( text ? TSql.Rewrite( CommandText ) : CommandText, connection.Inner, DbTransaction as MySqlTransaction ) { CommandType = CommandType, CommandTimeout = CommandTimeout };
+      MySqlCommand command = new MySqlCommand( text ? TSql.Rewrite( CommandText, Columns ) : CommandText, connection.Inner, DbTransaction as MySqlTransaction ) { CommandType = CommandType, CommandTimeout = CommandTimeout };
       foreach ( MySqlParameter p in holder.Parameters )
         if ( !text || p.Direction == ParameterDirection.Input ) command.Parameters.Add( p.Clone() );
       return command;
+    }
+
+    /// <summary>The table's columns in their order but its AUTO_INCREMENT one, as [a],[b] (null: no such table).</summary>
+    private string Columns( string table )
+    {
+      using ( MySqlCommand command = new MySqlCommand( "SELECT GROUP_CONCAT(CONCAT('[', column_name, ']') ORDER BY ordinal_position) FROM information_schema.columns"
+        + " WHERE table_schema = DATABASE() AND table_name = @table AND extra NOT LIKE '%auto_increment%'", connection.Inner, DbTransaction as MySqlTransaction ) ) {
+        command.Parameters.AddWithValue( "@table", table );
+        return command.ExecuteScalar() as string;
+      }
     }
 
     private DataTable Special() { return Backup.Run( connection.Inner, CommandText ); }

@@ -21,12 +21,14 @@ namespace SqlServer
     static readonly string TypeNames = "int|bigint|smallint|tinyint|decimal|numeric|float|real|datetime|char|nchar|varchar|nvarchar|binary|varbinary|timestamp|" + string.Join( "|", Types.Keys );
 
     private readonly List<string> literals = new List<string>();
+    /// <summary>A table's columns but its identity, as [a],[b] (null: unknown).</summary>
+    private Func<string, string> columns;
 
     /// <summary>MariaDB SQL for a T-SQL batch. Procedure scripts (from the "procedure" models) are MariaDB's already.</summary>
-    public static string Rewrite( string sql )
+    public static string Rewrite( string sql, Func<string, string> columns = null )
     {
       if ( sql == null || Regex.IsMatch( sql, @"^\s*CREATE\s+(PROCEDURE|FUNCTION|TRIGGER)\b", I ) ) return sql;
-      TSql t = new TSql();
+      TSql t = new TSql { columns = columns };
       string text = Regex.Replace( sql, @"'(?:[^']|'')*'", m => t.Literal( m.Value ) );
       text = Regex.Replace( text, @"/\*[\s\S]*?\*/|--[^\n]*", " " );
       text = Regex.Replace( text, @"\s+(SELECT\s+@\w+\s*=)", "\n$1", I );
@@ -114,6 +116,8 @@ namespace SqlServer
       s = Regex.Replace( s, @"\b(datetime\s+(?:not\s+)?null\s+default\s*\(\s*)" + L + @"(?=\s*\))", m => m.Groups[1].Value + ( Text( m, 2 ) == "" ? Literal( "'1900-01-01'" ) : m.Value.Substring( m.Groups[1].Length ) ), I );   // '' is day 0
       s = Regex.Replace( s, @"DROP\s+INDEX\s+(IF\s+EXISTS\s+)?(\[[^\]]+\])\.(\[[^\]]+\])", "DROP INDEX $1$3 ON $2", I );
       s = Regex.Replace( s, @"^SET\s+(IDENTITY_INSERT|NOCOUNT)\b[\s\S]*$", "", I );
+      // INSERT INTO t SELECT ..: SQL Server fills every column of t but its identity; MariaDB needs them named.
+      s = Regex.Replace( s, @"^INSERT\s+INTO\s+\[?(\w+)\]?\s+(?=SELECT\b)", m => columns?.Invoke( m.Groups[1].Value ) is string c ? m.Value.TrimEnd() + " (" + c + ") " : m.Value, I );
       // Procedures: EXEC p a, b is CALL p(a, b); sp_helpfile lists the two files SQL Server would have.
       s = Regex.Replace( s, @"^EXEC(?:UTE)?\s+sp_helpfile\s*$", "SELECT CONCAT(DATABASE(), '_Data.MDF') AS [filename] UNION ALL SELECT CONCAT(DATABASE(), '_Log.LDF')", I );
       s = Regex.Replace( s, @"^EXEC(?:UTE)?\s+(\[?\w+\]?)\s*([\s\S]*)$", m => "CALL " + m.Groups[1].Value + "(" + m.Groups[2].Value.Trim() + ")", I );

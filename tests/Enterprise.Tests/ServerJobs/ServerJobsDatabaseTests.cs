@@ -200,14 +200,20 @@ namespace Enterprise.Tests.ServerJobs
     }
 
     [Fact]   // J111
-    public void ChangedRowsAreDownloadedWithTheirChange()
+    public void ChangedRowsAreDownloadedWithTheirChangeAndUploadedRowsAdded()
     {
-      int id = (int)Add( "filter", "number", "F-1", "name", "我的过滤", "user_id", 1, "filter", "{where:'[qty]>0'}" )["id"];
+      string number = "F-" + Guid.NewGuid().ToString( "N" );
+      int id = (int)Add( "filter", "number", number, "name", "我的过滤", "user_id", 1, "filter", "{where:'[qty]>0'}" )["id"];
       Add( "sync", "sid", id, "changeType", "I", "tableName", "filter", "updated_at", DateTime.Now );
       DataSet changes = Service<ISyncService>().Download( 100 );
       DataRow row = changes.Tables["filter"].Rows.Cast<DataRow>().Single( r => (int)r["sid"] == id );
-      Assert.Equal( new object[] { "I", "F-1", "我的过滤" }, new[] { row["changeType"], row["number"], row["name"] } );
+      Assert.Equal( new object[] { "I", number, "我的过滤" }, new[] { row["changeType"], row["number"], row["name"] } );
       Assert.Equal( 0, changes.ExtendedProperties["TimeStamp"] );
+
+      // Another database's changes come in through tempFilter and are added to filter under new ids.
+      Service<ISyncService>().Upload( changes );
+      Assert.Equal( 2, new ActiveRecordset( "filter" ).Count( "[number]='" + number + "' AND [name]='我的过滤'" ) );
+      Assert.Equal( 0, new ActiveRecordset( "tempFilter" ).Count( "1=1" ) );
     }
 
     [Fact]   // J112: a rule whose condition holds sends one message, then waits its frequency of checks.
