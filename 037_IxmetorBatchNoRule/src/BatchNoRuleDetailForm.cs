@@ -532,11 +532,31 @@ public class BatchNoRuleDetailForm : Form
     }
 
     /// <summary>
-    /// Stores a tick as the column's TrueValue ("1") and a cleared box as its FalseValue ("0"), as .NET's
-    /// check cell does (Mono's stores the box's True/False).
+    /// Shows a value equal to the column's TrueValue (a stored 1) as ticked and stores a tick as TrueValue
+    /// ("1") and a cleared box as FalseValue ("0"), as .NET's check cell does (Mono's ticks and toggles
+    /// only a bool value, and stores the box's True/False).
     /// </summary>
     private class SerialNoBasisCell : DataGridViewCheckBoxCell
     {
+        private bool Ticked(object value)
+        {
+            return EditingCellValueChanged ? true.Equals(EditingCellFormattedValue) : Convert.ToString(value) == Convert.ToString(TrueValue);
+        }
+
+        public override void PrepareEditingCellForEdit(bool selectAll)
+        {
+            EditingCellFormattedValue = Ticked(Value);
+            EditingCellValueChanged = true;
+        }
+
+        protected override void Paint(Graphics graphics, Rectangle clipBounds, Rectangle cellBounds, int rowIndex, DataGridViewElementStates elementState, object value, object formattedValue, string errorText, DataGridViewCellStyle cellStyle, DataGridViewAdvancedBorderStyle advancedBorderStyle, DataGridViewPaintParts paintParts)
+        {
+            base.Paint(graphics, clipBounds, cellBounds, rowIndex, elementState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts & ~DataGridViewPaintParts.ContentForeground);
+            if ((paintParts & DataGridViewPaintParts.ContentForeground) != 0)
+                CheckBoxRenderer.DrawCheckBox(graphics, new Point(cellBounds.X + (cellBounds.Width - 13) / 2, cellBounds.Y + (cellBounds.Height - 13) / 2),
+                    Ticked(value) ? System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal : System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal);
+        }
+
         public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
         {
             return formattedValue is bool ? ((bool)formattedValue ? TrueValue : FalseValue) : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);

@@ -111,6 +111,8 @@ namespace Enterprise.Tests.BatchNoRule
         Assert.Equal( stored.Concat( new[] { "3|1|1|0" } ), Rows( levels, "FLevelNo", "FPropName", "FLength", "FSerialNoBasis" ) );
         count.Value = 2;
         Assert.Equal( stored, Rows( levels, "FLevelNo", "FPropName", "FLength", "FSerialNoBasis" ) );
+        Tick( levels, 0 );   // the stored basis is ticked: the space bar clears it
+        Assert.Equal( "0", levels.Rows[0].Cells["FSerialNoBasis"].Value.ToString() );
       }
     }
   }
