@@ -2,12 +2,14 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
 using Framework.Kernel;
 using Framework.Rails;
 using Framework.Rails.Gui;
+using Framework.Rails.Gui.Wizard;
 using Nii.JSON;
 using Xunit;
 
@@ -60,6 +62,34 @@ namespace Enterprise.Tests.Framework017
       Application.Idle += yes;
       try { card.DeleteRecord(); } finally { Application.Idle -= yes; }
       Assert.Equal( 0, Departments( "D99" ) );
+    }
+
+    // J090: DlgContent shows a view in a dialog of the view's caption and size (dlg_size, "800*640" by default).
+    [Fact]
+    public void ADialogContentShowsItsViewAtTheViewsCaptionAndSize()
+    {
+      var card = (DefaultView)AddInTree.BuildItem( "/Framework/Views/cardview", null );
+      card.Show( "search_department", new JSONObject() );
+      using ( var dialog = new DlgContent( card ) ) {
+        Assert.Equal( new[] { "部门", "800*640" }, new[] { dialog.Text, dialog.Size.Width + "*" + dialog.Size.Height } );
+        Assert.Same( card, dialog.Controls.Cast<Control>().Single() );
+      }
+    }
+
+    // Item 5 of issue 13: the views and forms that read their designer resources (pictures, grid styles, chart)
+    // open; their resources ship embedded under the names ComponentResourceManager asks for.
+    [Fact]
+    public void TheViewsAndFormsReadingTheirDesignerResourcesOpen()
+    {
+      Control[] forms = {
+        new BaseDataViewContent( "department", "department_list", "department_edit", "部门", 0 ).Control,
+        new BusinessDataViewContent( "department", "department_list", "department_edit", "部门", 0 ).Control,
+        new BomSLevelWhereUseCheckContent( "单级", new StringBuilder(), "", "" ).Control,
+        new BomMLevelWhereUseCheckContent( "多级", new StringBuilder(), "", "" ).Control,
+        new FlowChartRunModeView( "流程" ).Control,
+        new CatalogDetail( true ), new CatalogEditForm( "", "" ), new LinkBillForm(), new SelCheckStockForm(), new BomBatAddStep2() };
+      foreach ( Control form in forms )
+        using ( form ) Assert.NotEmpty( form.Controls );
     }
   }
 }
