@@ -130,7 +130,7 @@ namespace Framework.Rails.Gui
 
                     //绑定物料明细                    
                     string sqlGoods = " SELECT t.number AS 物料代码,t.[name] AS 物料名称,t.model AS 规格型号,t1.[name] AS 物料属性 ";
-                    sqlGoods += " FROM item t left join subMessage t1 ON(t.erpCls_id = t1.id AND t1.typeID = 210) WHERE t.id = " + catalogID;
+                    sqlGoods += " FROM item t left join subMessage t1 ON(t.erpCls_id = t1.id AND t1.subMesType_id = 210) WHERE t.id = " + catalogID;
                     DataSet dsGoodsResult = ActiveRecordset.ExecuteDataSet(sqlGoods);
                     if (dsGoodsResult != null)
                     {

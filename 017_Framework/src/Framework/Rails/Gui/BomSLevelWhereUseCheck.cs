@@ -344,7 +344,7 @@ namespace Framework.Rails.Gui
                     string Fid = e.Node.Tag.ToString();
 
                     string strSqlHead = " SELECT t.number AS 物料代码,t.[name] AS 物料名称,t.model AS 规格型号,t1.[name] AS 物料属性 ";
-                    strSqlHead += " FROM item t left join subMessage t1 ON(t.erpCls_id = t1.id AND t1.typeID = 210) WHERE t.id = " + Fid;
+                    strSqlHead += " FROM item t left join subMessage t1 ON(t.erpCls_id = t1.id AND t1.subMesType_id = 210) WHERE t.id = " + Fid;
                     DataSet dsHead = ActiveRecordset.ExecuteDataSet(strSqlHead);
 
                     if (dsHead != null)

@@ -204,10 +204,10 @@ namespace Framework.Rails.Gui.Wizard
                 strSql = strSql + " DECLARE @MarshalType	int " + Environment.NewLine;
                 // Looks up the ids of the material-type and marshal-type entries by name, so the
                 // inserts do not hard-code row ids.
-                strSql = strSql + " SELECT @TZLid = id FROM subMessage WHERE typeID = 210 AND [name] = '特征类' " + Environment.NewLine;
-                strSql = strSql + " SELECT @TZJid = id FROM subMessage WHERE typeID = 173 AND [name] = '特征件' " + Environment.NewLine;
-                strSql = strSql + " SELECT @PTJid = id FROM subMessage WHERE typeID = 173 AND [name] = '普通件' " + Environment.NewLine;
-                strSql = strSql + " SELECT @TYid = id FROM subMessage WHERE typeID = 174 AND [name] = '通用' " + Environment.NewLine;
+                strSql = strSql + " SELECT @TZLid = id FROM subMessage WHERE subMesType_id = 210 AND [name] = '特征类' " + Environment.NewLine;
+                strSql = strSql + " SELECT @TZJid = id FROM subMessage WHERE subMesType_id = 173 AND [name] = '特征件' " + Environment.NewLine;
+                strSql = strSql + " SELECT @PTJid = id FROM subMessage WHERE subMesType_id = 173 AND [name] = '普通件' " + Environment.NewLine;
+                strSql = strSql + " SELECT @TYid = id FROM subMessage WHERE subMesType_id = 174 AND [name] = '通用' " + Environment.NewLine;
 
                 strSql = strSql + " DECLARE @NewItemID int " + Environment.NewLine;
                 strSql = strSql + " SELECT @NewItemID = id FROM item WHERE number = '" + EscapeSql(_strNewAddItemNumber) + "' " + Environment.NewLine;

@@ -699,7 +699,7 @@ System.ComponentModel.IContainer components = null;
             strSql += " DECLARE @ZHid		 int " + Environment.NewLine;
             strSql += " SELECT @IsRepItemID = id FROM item WHERE number = '" + SqlQuote(_strIsRepItemNumber) + "' " + Environment.NewLine;
             strSql += " SELECT @RepItemID = id FROM item WHERE number = '" + SqlQuote(_strRepItemNumber) + "' " + Environment.NewLine;
-            strSql += " SELECT @ZHid = id FROM subMessage WHERE typeID = 210 AND [name] = '组装件' " + Environment.NewLine;//母件类别
+            strSql += " SELECT @ZHid = id FROM subMessage WHERE subMesType_id = 210 AND [name] = '组装件' " + Environment.NewLine;//母件类别
             // Drops a leftover temp table from an earlier run on the same connection, so CREATE
             // TABLE does not fail.
             strSql += " if OBJECT_ID('tempdb..#CanBatchReplaceParentItem') IS NOT NULL  " + Environment.NewLine;

@@ -1,0 +1,124 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
+using Enterprise.Tests.BasicDataImport;
+using Framework.ActiveRecord;
+using Framework.Base.Gui;
+using Framework.Kernel;
+using Framework.Rails.Gui;
+using Framework.Rails.Gui.Wizard;
+using Xunit;
+
+namespace Enterprise.Tests.Framework017
+{
+  // 017 BOM (J047-J050, J059-J062) from 基础资料 > BOM (017.bom.addin). Each test makes its own items (numbers with its own
+  // prefix) and three BOMs through the program's record layer (no BOM bill card is reachable): P1 and P2 both use the
+  // child C, and P1 is itself a child of P3. The item pickers of the dialogs and wizards (SelectBaseData) are stood in
+  // for by setting the number they return.
+  [Collection( "Kernel" )]
+  public class BomTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    readonly Form bench;
+
+    public BomTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
+      if ( AddInTree.GetTreeNode( "/Framework/Workbench/MainMenu", false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", "000.Enterprise.addin" ) );
+      bench = WorkbenchSingleton.InitializeWorkbench();
+      bench.Show();
+    }
+
+    public void Dispose() { bench.Close(); }
+
+    static int Item( string number ) => Save( "item", "number", number, "name", "物料" + number );
+
+    static int Bom( string number, int item, params int[] children )
+    {
+      int bom = Save( "ICBOM", "number", number, "item_id", item, "type", "ICBOM" );
+      for ( int i = 0; i < children.Length; i++ ) Save( "ICBOMChild", "parent_id", bom, "entryID", i + 1, "item_id", children[i], "qty", i + 1 );
+      return bom;
+    }
+
+    /// <summary>A record of the table saved through ActiveRecordset (columns and values in pairs); its id.</summary>
+    static int Save( string table, params object[] values )
+    {
+      var ar = new ActiveRecordset( table );
+      DataRow row = ar.New();
+      for ( int i = 0; i < values.Length; i += 2 ) row[(string)values[i]] = values[i + 1];
+      ar.Add( row );
+      ar.Save();
+      return Convert.ToInt32( ActiveRecordset.ExecuteScalar( "SELECT MAX(id) FROM " + table ) );
+    }
+
+    /// <summary>Items p+P1, p+P2, p+P3, p+C, p+D; BOMs p+B1 (P1: C, D), p+B2 (P2: C), p+B3 (P3: P1). Gives the items' ids.</summary>
+    static int[] ThreeBoms( string p )
+    {
+      int[] ids = new[] { "P1", "P2", "P3", "C", "D" }.Select( n => Item( p + n ) ).ToArray();
+      Bom( p + "B1", ids[0], ids[3], ids[4] );
+      Bom( p + "B2", ids[1], ids[3] );
+      Bom( p + "B3", ids[2], ids[0] );
+      return ids;
+    }
+
+    static void Run( string id ) => Ui.MenuItem( "017.bom.addin", "/Framework/Workbench/MainMenu/BaseData/BOM", id ).PerformClick();
+
+    static T Field<T>( object o, string name ) => (T)o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( o );
+
+    static void Set( object o, string name, object value ) => o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).SetValue( o, value );
+
+    static void Invoke( object o, string method, params object[] args ) =>
+      o.GetType().GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( o, args );
+
+    static string[] Rows( DataTable table, params string[] columns ) => table.Rows.Cast<DataRow>().Select( r => string.Join( "|", columns.Select( c => r[c] ) ) ).ToArray();
+
+    static string[] Rows( string sql ) => ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
+
+    /// <summary>The where-used view the menu item opens, its criteria (J049) typed: an item number range, each number
+    /// taken by Enter as the dialog does.</summary>
+    static Control WhereUsed( string id, string first, string last )
+    {
+      var modal = new Modal<BomSLevelUnQueryFilterForm>( form => {
+        foreach ( var box in new[] { new[] { "txtFirstItemNumber", first }, new[] { "txtLastItemNumber", last } } ) {
+          TextBox text = Ui.Find<TextBox>( form, box[0] );
+          text.Text = box[1];
+          Invoke( form, box[0] + "_KeyPress", text, new KeyPressEventArgs( '\r' ) );
+        }
+        Ui.Find<Button>( form, "btnOK" ).PerformClick();
+      } );
+      Run( id );
+      modal.Check();
+      return WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+    }
+
+    static DataTable Click( Control view, string number )
+    {
+      TreeView tree = Field<TreeView>( view, "treeViewLeft" );
+      TreeNode node = tree.Nodes.Find( number, true ).Single();
+      Invoke( view, "NodeItemClick", tree, new TreeNodeMouseClickEventArgs( node, MouseButtons.Left, 1, 0, 0 ) );
+      return (DataTable)Field<C1FlexGrid>( view, "c1FlexGridDetail" ).DataSource;
+    }
+
+    [Fact]
+    public void SingleLevelWhereUseListsTheBomsHoldingTheChild()
+    {
+      ThreeBoms( "SW" );
+      Control view = WhereUsed( "BomSLevelWhereUseCheck", "SWC", "SWC" );
+      Assert.IsType<BomSLevelWhereUseCheck>( view );
+      // J049: the criteria's number range leaves that item alone among the items of the tree.
+      Assert.DoesNotContain( Field<TreeView>( view, "treeViewLeft" ).Nodes.Find( "SWP1", true ), n => true );
+      Assert.Equal( new[] { "SWB1|SWP1|1.0000", "SWB2|SWP2|1.0000" }, Rows( Click( view, "SWC" ), "BOM单编号", "父项物料代码", "用量" ) );
+    }
+
+    [Fact]
+    public void MultiLevelWhereUseListsTheParentsAtAllLevels()
+    {
+      ThreeBoms( "MW" );
+      Control view = WhereUsed( "BomMLevelWhereUseCheck", "MWC", "MWC" );
+      Assert.Equal( new[] { "1|MWP1|MWB1", "1|MWP2|MWB2", "2|MWP3|MWB3" }, Rows( Click( view, "MWC" ), "层次", "父项物料代码", "BOM单编号" ).OrderBy( r => r ) );
+    }
+  }
+}
