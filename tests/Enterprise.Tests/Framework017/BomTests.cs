@@ -120,5 +120,42 @@ namespace Enterprise.Tests.Framework017
       Control view = WhereUsed( "BomMLevelWhereUseCheck", "MWC", "MWC" );
       Assert.Equal( new[] { "1|MWP1|MWB1", "1|MWP2|MWB2", "2|MWP3|MWB3" }, Rows( Click( view, "MWC" ), "层次", "父项物料代码", "BOM单编号" ).OrderBy( r => r ) );
     }
+
+    /// <summary>BOM合法性检查 with the option given: the result dialog the check shows.</summary>
+    static T Check<T>( string option, Action<T> result ) where T : Form
+    {
+      Run( "BomValidityCheck" );
+      BomValidityCheckForm form = Application.OpenForms.OfType<BomValidityCheckForm>().Last();
+      try {
+        Field<RadioButton>( form, option ).Checked = true;
+        T shown = null;
+        var modal = new Modal<T>( f => { shown = f; result( f ); } );
+        Field<Button>( form, "btnOK" ).PerformClick();
+        modal.Check();
+        return shown;
+      } finally { form.Close(); }
+    }
+
+    [Fact]
+    public void TheNestingCheckFindsABomThatContainsItselfAndTheIntegrityCheckAMissingChild()
+    {
+      int[] ids = ThreeBoms( "VC" );
+      Bom( "VCB4", ids[4], ids[4] );
+      Check<NestedCheckForm>( "rdBtnNestedCheck", form => {
+        DataGridView master = Field<DataGridView>( form, "gridMaster" ), detail = Field<DataGridView>( form, "gridDetail" );
+        DataSet ds = (DataSet)master.DataSource;
+        Assert.Equal( new[] { "VCD" }, Rows( ds.Tables[0], "物料代码" ).Where( n => n.StartsWith( "VC" ) ) );
+        Assert.Equal( "嵌套检查共找到 " + ds.Tables[0].Rows.Count + "条嵌套路径！", Field<Label>( form, "lblResultInfo" ).Text );
+        master.CurrentCell = master.Rows[Rows( ds.Tables[0], "物料代码" ).ToList().IndexOf( "VCD" )].Cells[0];
+        Assert.Equal( new[] { "0|VCD", "1|VCD" }, detail.Rows.Cast<DataGridViewRow>().Select( r => ( (DataRowView)r.DataBoundItem )["层次"] + "|" + ( (DataRowView)r.DataBoundItem )["物料代码"] ) );
+      } );
+      int gone = Item( "VCX" );
+      Bom( "VCB5", ids[3], gone );
+      ActiveRecordset.ExecuteNonQuery( "DELETE FROM item WHERE id = " + gone );
+      Check<IntegrityCheckForm>( "rdBtnIntegrityCheck", form => {
+        DataSet ds = (DataSet)Field<DataGridView>( form, "gridResult" ).DataSource;
+        Assert.Equal( new[] { "VCB5|VCC|1|" + gone }, Rows( ds.Tables[0], "BOM单编号", "父项物料代码", "分录号", "子项物料内码" ).Where( r => r.StartsWith( "VC" ) ) );
+      } );
+    }
   }
 }
