@@ -157,5 +157,26 @@ namespace Enterprise.Tests.Framework017
         Assert.Equal( new[] { "VCB5|VCC|1|" + gone }, Rows( ds.Tables[0], "BOM单编号", "父项物料代码", "分录号", "子项物料内码" ).Where( r => r.StartsWith( "VC" ) ) );
       } );
     }
+
+    [Fact]
+    public void TheCatalogueExplodesTheBomPickedAndDeletesIt()
+    {
+      ThreeBoms( "CT" );
+      Run( "BOMDataCatalog" );
+      SplitContainer split = (SplitContainer)WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+      UserControl1 top = (UserControl1)split.Panel1.Controls[0], down = (UserControl1)split.Panel2.Controls[0];
+      C1FlexGrid list = top.Grid;
+      int row = Enumerable.Range( 1, list.Rows.Count - 1 ).Single( r => (string)list.GetData( r, "number" ) == "CTB3" );
+      list.Select( row, 1 );
+      string[] tree = Enumerable.Range( 1, down.Grid.Rows.Count - 1 ).Select( r => down.Grid.GetData( r, 0 ) + "|" + down.Grid.GetData( r, 1 ) + "|" + down.Grid.Rows[r].Node.Level ).ToArray();
+      Assert.Equal( new[] { "0|CTP3|0", "1|CTP1|1", "2|CTC|2", "2|CTD|2" }, tree );
+
+      EventHandler yes = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.Yes;
+      };
+      Application.Idle += yes;
+      try { top.DeleteRecord(); } finally { Application.Idle -= yes; }
+      Assert.Equal( new string[0], Rows( "SELECT id FROM ICBOM WHERE number = 'CTB3'" ) );
+    }
   }
 }
