@@ -4,6 +4,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using MySqlConnector;
 
 namespace SqlServer
@@ -22,7 +23,23 @@ namespace SqlServer
     public override DbConnectionStringBuilder CreateConnectionStringBuilder() { return new DbConnectionStringBuilder(); }
   }
 
-  public sealed class SqlServerDataAdapter : DbDataAdapter { }
+  /// <summary>A column of a T-SQL bit (named with TSql.BitMark by the rewrite of CAST(x AS bit)) comes as a bool column.</summary>
+  public sealed class SqlServerDataAdapter : DbDataAdapter
+  {
+    protected override int Fill( DataSet dataSet, int startRecord, int maxRecords, string srcTable, IDbCommand command, CommandBehavior behavior )
+    {
+      int rows = base.Fill( dataSet, startRecord, maxRecords, srcTable, command, behavior );
+      foreach ( DataTable table in dataSet.Tables )
+        foreach ( DataColumn number in new System.Collections.Generic.List<DataColumn>( table.Columns.Cast<DataColumn>().Where( c => c.ColumnName.EndsWith( TSql.BitMark ) ) ) ) {
+          DataColumn bit = table.Columns.Add( number.ColumnName.Substring( 0, number.ColumnName.Length - TSql.BitMark.Length ), typeof( bool ) );
+          foreach ( DataRow row in table.Rows ) row[bit] = row[number] is DBNull ? (object)DBNull.Value : Convert.ToInt64( row[number] ) != 0;
+          bit.SetOrdinal( number.Ordinal );
+          table.Columns.Remove( number );
+          table.AcceptChanges();
+        }
+      return rows;
+    }
+  }
 
   public sealed class SqlServerConnection : DbConnection
   {

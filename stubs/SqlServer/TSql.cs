@@ -114,6 +114,17 @@ namespace SqlServer
       s = Regex.Replace( s, @"\b(datetime\s+(?:not\s+)?null\s+default\s*\(\s*)" + L + @"(?=\s*\))", m => m.Groups[1].Value + ( Text( m, 2 ) == "" ? Literal( "'1900-01-01'" ) : m.Value.Substring( m.Groups[1].Length ) ), I );   // '' is day 0
       s = Regex.Replace( s, @"DROP\s+INDEX\s+(IF\s+EXISTS\s+)?(\[[^\]]+\])\.(\[[^\]]+\])", "DROP INDEX $1$3 ON $2", I );
       s = Regex.Replace( s, @"^SET\s+(IDENTITY_INSERT|NOCOUNT)\b[\s\S]*$", "", I );
+      s = Regex.Replace( s, @"(?<!@)\bidentity\b(?!\s*\()", "AUTO_INCREMENT KEY", I );   // a #temp table's plain identity column
+      // Variables: DECLARE @a int, @b .. sets session variables to NULL, as T-SQL starts them; SELECT @a = x, @b = y FROM .. is
+      // SELECT x, y INTO @a, @b FROM .. (no result set; no row leaves them as they were).
+      s = Regex.Replace( s, @"^DECLARE\s+@[\s\S]*$", m => "SET " + string.Join( ", ", Regex.Matches( m.Value, @"@\w+" ).Cast<Match>().Select( v => v.Value + " = NULL" ) ), I );
+      if ( Regex.IsMatch( s, @"^SELECT\s+@\w+\s*=(?!=|\s*(SCOPE_IDENTITY|@@IDENTITY))", I ) ) s = Assign( s );
+      // CAST(x AS bit) AS name: a number, its column named name + BitMark, which the data adapter turns into a bool column name.
+      s = Regex.Replace( s, @"\bCAST\s*\(\s*([^()]+?)\s+AS\s+bit\s*\)\s+AS\s+(" + L + @"|\[[^\]]+\]|\w+)", m => "CAST(" + m.Groups[1].Value + " AS SIGNED) AS ["
+        + ( m.Groups[3].Success ? Text( m, 3 ) : m.Groups[2].Value.Trim( '[', ']' ) ) + BitMark + "]", I );
+      // CONVERT(varchar(n), date, 121): the date as yyyy-mm-dd hh:mi:ss.mmm, cut to n characters.
+      s = Regex.Replace( s, @"\bCONVERT\s*\(\s*n?varchar\s*\(\s*(\d+)\s*\)\s*,\s*([^,()]+(?:\([^()]*\))?)\s*,\s*121\s*\)",
+        m => "LEFT(DATE_FORMAT(" + m.Groups[2].Value + ", " + Literal( "'%Y-%m-%d %H:%i:%s.%f'" ) + "), " + m.Groups[1].Value + ")", I );
       // Procedures: EXEC p a, b is CALL p(a, b); sp_helpfile lists the two files SQL Server would have.
       s = Regex.Replace( s, @"^EXEC(?:UTE)?\s+sp_helpfile\s*$", "SELECT CONCAT(DATABASE(), '_Data.MDF') AS [filename] UNION ALL SELECT CONCAT(DATABASE(), '_Log.LDF')", I );
       s = Regex.Replace( s, @"^EXEC(?:UTE)?\s+(\[?\w+\]?)\s*([\s\S]*)$", m => "CALL " + m.Groups[1].Value + "(" + m.Groups[2].Value.Trim() + ")", I );
@@ -134,6 +145,29 @@ namespace SqlServer
       // 'a' + b, b + 'a': string concatenation, || under sql_mode=MSSQL (PIPES_AS_CONCAT).
       s = Regex.Replace( s, @"(\x01\d+\x02)\s*\+(?!=)|(?<!\+)\+\s*(?=\x01)", m => m.Groups[1].Success ? m.Groups[1].Value + " ||" : "|| " );
       return Top( s );
+    }
+
+    /// <summary>The end of a column's name that marks a T-SQL bit (see SqlServerDataAdapter).</summary>
+    public const string BitMark = ":bit";
+
+    /// <summary>SELECT @a = x, @b = y [FROM ..]: SELECT x, y INTO @a, @b [FROM ..] (the list ends at a FROM outside brackets).</summary>
+    private static string Assign( string s )
+    {
+      List<string> values = new List<string>(), names = new List<string>();
+      int start = 6, i = start, depth = 0;
+      for ( ; i <= s.Length; i++ ) {
+        bool end = i == s.Length || depth == 0 && Regex.IsMatch( s.Substring( i ), @"^\sFROM\b", I );
+        if ( end || depth == 0 && s[i] == ',' ) {
+          Match m = Regex.Match( s.Substring( start, i - start ), @"^\s*(@\w+)\s*=([\s\S]*)$" );
+          names.Add( m.Groups[1].Value );
+          values.Add( m.Groups[2].Value.Trim() );
+          start = i + 1;
+          if ( end ) break;
+        }
+        else if ( s[i] == '(' ) depth++;
+        else if ( s[i] == ')' ) depth--;
+      }
+      return "SELECT " + string.Join( ", ", values ) + " INTO " + string.Join( ", ", names ) + ( i < s.Length ? s.Substring( i ) : "" );
     }
 
     /// <summary>SELECT TOP n .. is SELECT .. LIMIT n; inside brackets (a sub-query) it is wrapped in a

@@ -34,7 +34,7 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { bench.Close(); }
 
-    static int Item( string number ) => Save( "item", "number", number, "name", "物料" + number );
+    static int Item( string number ) => Save( "item", "number", number, "name", "物料" + number, "erpCls_id", 0 );
 
     static int Bom( string number, int item, params int[] children )
     {
@@ -177,6 +177,36 @@ namespace Enterprise.Tests.Framework017
       Application.Idle += yes;
       try { top.DeleteRecord(); } finally { Application.Idle -= yes; }
       Assert.Equal( new string[0], Rows( "SELECT id FROM ICBOM WHERE number = 'CTB3'" ) );
+    }
+
+    /// <summary>The wizard the menu item opens; steps set up by setup (with the wizard), then Next clicked to the end.</summary>
+    static void Wizard<T>( string id, Action<T> setup, int nexts ) where T : Form
+    {
+      Run( id );
+      T wizard = Application.OpenForms.OfType<T>().Last();
+      try {
+        setup( wizard );
+        for ( int i = 0; i < nexts; i++ ) Ui.Find<Button>( wizard, "next" ).PerformClick();
+      } finally { wizard.Close(); }
+    }
+
+    static string[] Lines( string p ) => Rows( "SELECT b.number, i.number, c.qty FROM ICBOMChild c JOIN ICBOM b ON b.id = c.parent_id JOIN item i ON i.id = c.item_id WHERE b.number LIKE '" + p + "%' ORDER BY b.number, i.number" );
+
+    [Fact]
+    public void TheAddWizardAddsAChildToTwoBoms()
+    {
+      ThreeBoms( "BA" );
+      Item( "BAN" );
+      Item( "BAR" );
+      Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
+        BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
+        Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
+        Set( step, "_strFirstItemNumber", "BAP1" );
+        Set( step, "_strLastItemNumber", "BAP2" );
+        Set( step, "_strNewAddItemNumber", "BAN" );
+        Set( step, "_dQty", 2m );
+      }, 3 );
+      Assert.Equal( new[] { "BAB1|BAC|1.0000", "BAB1|BAD|2.0000", "BAB1|BAN|2.0000", "BAB2|BAC|1.0000", "BAB2|BAN|2.0000", "BAB3|BAP1|1.0000" }, Lines( "BA" ) );
     }
   }
 }
