@@ -208,5 +208,19 @@ namespace Enterprise.Tests.Framework017
       }, 3 );
       Assert.Equal( new[] { "BAB1|BAC|1.0000", "BAB1|BAD|2.0000", "BAB1|BAN|2.0000", "BAB2|BAC|1.0000", "BAB2|BAN|2.0000", "BAB3|BAP1|1.0000" }, Lines( "BA" ) );
     }
+
+    [Fact]
+    public void TheDeleteWizardDeletesAChildFromTwoBoms()
+    {
+      ThreeBoms( "BD" );
+      Wizard<BomBatDelWizardForm>( "BomBatDelItem", w => {
+        BomBatDelStep1 step = (BomBatDelStep1)w.GetStep( "BomBatDelStep1" );
+        Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
+        Set( step, "_strFirstItemNumber", "BDP1" );
+        Set( step, "_strLastItemNumber", "BDP3" );
+        Set( step, "_strDelItemNumber", "BDC" );
+      }, 3 );
+      Assert.Equal( new[] { "BDB1|BDD|2.0000", "BDB3|BDP1|1.0000" }, Lines( "BD" ) );
+    }
   }
 }
