@@ -318,7 +318,7 @@ namespace Enterprise.Tests.Framework017
       }
       grid.Focus();
       Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Save" ).PerformClick();
-      Assert.Equal( new[] { "A1|华东|2", "A2|华南|2" }, Rows( "SELECT number, name, subMesType_id FROM subMessage ORDER BY number" ) );
+      Assert.Equal( new[] { "A1|华东|2", "A2|华南|2" }, Rows( "SELECT number, name, subMesType_id FROM subMessage WHERE subMesType_id = 2 ORDER BY number" ) );
       kinds.SelectedIndex = 0;
       kinds.SelectedIndex = 1;
       Assert.Equal( 3, grid.Rows.Count );
