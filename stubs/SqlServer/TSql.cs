@@ -14,7 +14,7 @@ namespace SqlServer
     const RegexOptions I = RegexOptions.IgnoreCase;
     /// <summary>A string literal set aside: \x01 index \x02.</summary>
     const string L = @"N?\x01(\d+)\x02";
-    static readonly Regex Keyword = new Regex( @"^(INSERT|UPDATE|DELETE|SET|IF|CREATE|DROP|ALTER|EXEC|EXECUTE|DECLARE|KILL|TRUNCATE|BACKUP|RESTORE|CALL|SELECT)\b", I );
+    static readonly Regex Keyword = new Regex( @"^(INSERT|UPDATE|DELETE|SET|IF|WHILE|CREATE|DROP|ALTER|EXEC|EXECUTE|DECLARE|KILL|TRUNCATE|BACKUP|RESTORE|CALL|SELECT)\b", I );
     static readonly Dictionary<string, string> Types = new Dictionary<string, string>( StringComparer.OrdinalIgnoreCase ) {
       { "bit", "tinyint(1)" }, { "ntext", "longtext" }, { "text", "longtext" }, { "image", "longblob" }, { "uniqueidentifier", "char(38)" },
       { "money", "decimal(19,4)" }, { "smallmoney", "decimal(10,4)" }, { "smalldatetime", "datetime" } };
@@ -49,20 +49,21 @@ namespace SqlServer
       return quoted.Substring( 1, quoted.Length - 2 ).Trim( '[', ']' );
     }
 
-    /// <summary>Cuts a batch (between two ';') at lines that begin a statement outside brackets. An IF
-    /// whose condition ends its line takes the next statement as its body; INSERT .. SELECT stays one.</summary>
+    /// <summary>Cuts a batch (between two ';') at lines that begin a statement outside brackets and BEGIN .. END
+    /// lines. An IF whose condition ends its line takes the next statement as its body; INSERT .. SELECT stays one.</summary>
     private static List<string> Split( string text )
     {
       List<string> statements = new List<string>();
       StringBuilder current = new StringBuilder();
-      int depth = 0;
+      int depth = 0, blocks = 0;
       foreach ( string line in Regex.Split( text, @"\r?\n" ) ) {
         string head = line.TrimStart(), now = current.ToString().Trim();
-        bool starts = depth == 0 && Keyword.IsMatch( head ) && now.Length > 0 && Body( now ) != now.Length
+        bool starts = depth == 0 && blocks == 0 && Keyword.IsMatch( head ) && now.Length > 0 && Body( now ) != now.Length
           && !( head.StartsWith( "SELECT", StringComparison.OrdinalIgnoreCase ) && Regex.IsMatch( now, @"^INSERT\b(?![\s\S]*\b(VALUES|SELECT)\b)|\bUNION(\s+ALL)?$", I ) );
         if ( starts ) { statements.Add( now ); current.Clear(); }
         current.Append( line ).Append( '\n' );
         depth += line.Count( c => c == '(' ) - line.Count( c => c == ')' );
+        blocks += Regex.IsMatch( head, @"^BEGIN\s*$", I ) ? 1 : blocks > 0 && Regex.IsMatch( head, @"^END\s*$", I ) ? -1 : 0;
       }
       statements.Add( current.ToString().Trim() );
       return statements;
@@ -83,12 +84,38 @@ namespace SqlServer
     private string Statement( string s )
     {
       s = s.Trim();
+      if ( Regex.IsMatch( s, @"^(IF|WHILE)\b[^\n]*\n\s*BEGIN\s*\n", I ) ) return Block( s );
       int body = Body( s );
       if ( body <= 0 ) return Rules( s );
       string rest = s.Substring( body );
       // IF EXISTS (..) DROP x, IF OBJECT_ID(..) IS NOT NULL DROP x: DROP x IF EXISTS (MariaDB drops no procedure inside IF).
       if ( !Regex.IsMatch( s, @"^IF\s+NOT\b", I ) && Regex.IsMatch( rest, @"^DROP\s+\w+\s+(?!IF\b)", I ) ) return Rules( Regex.Replace( rest, @"^DROP\s+\w+", "$0 IF EXISTS", I ) );
       return Rules( s.Substring( 0, body ) ) + " THEN " + Statement( rest ) + "; END IF";
+    }
+
+    /// <summary>IF c BEGIN .. END [ELSE IF c BEGIN .. END].. [ELSE BEGIN .. END] and WHILE c BEGIN .. END (BEGIN and END on lines
+    /// of their own): MariaDB's IF c THEN ..; ELSEIF c THEN ..; ELSE ..; END IF and WHILE c DO ..; END WHILE.</summary>
+    private string Block( string s )
+    {
+      StringBuilder result = new StringBuilder(), body = new StringBuilder();
+      string head = "";
+      int depth = 0;
+      foreach ( string line in Regex.Split( s, @"\r?\n" ) ) {
+        string t = line.Trim();
+        if ( depth == 0 && !Regex.IsMatch( t, @"^BEGIN$", I ) ) { head = ( head + " " + t ).Trim(); continue; }
+        if ( Regex.IsMatch( t, @"^BEGIN$", I ) && depth++ == 0 ) continue;
+        if ( Regex.IsMatch( t, @"^END$", I ) && --depth == 0 ) {
+          Match m = Regex.Match( head, @"^(WHILE|IF|ELSE\s+IF|ELSE)\b\s*([\s\S]*)$", I );
+          string kind = Regex.Replace( m.Groups[1].Value.ToUpper(), @"\s+", "" ), condition = Rules( m.Groups[2].Value );
+          string statements = string.Join( ";\n", Split( body.ToString() ).Select( Statement ).Where( x => x.Trim().Length > 0 ) ) + ";\n";
+          result.Append( kind == "WHILE" ? "WHILE " + condition + " DO\n" + statements + "END WHILE" : kind == "ELSE" ? "ELSE\n" + statements : kind + " " + condition + " THEN\n" + statements );
+          head = "";
+          body.Clear();
+          continue;
+        }
+        body.Append( line ).Append( '\n' );
+      }
+      return result.ToString().StartsWith( "IF" ) ? result + "END IF" : result.ToString();
     }
 
     private string Rules( string s )

@@ -222,5 +222,22 @@ namespace Enterprise.Tests.Framework017
       }, 3 );
       Assert.Equal( new[] { "BDB1|BDD|2.0000", "BDB3|BDP1|1.0000" }, Lines( "BD" ) );
     }
+
+    [Fact]
+    public void TheReplaceWizardReplacesAChildInTwoBoms()
+    {
+      ThreeBoms( "BE" );
+      Item( "BER" );
+      Wizard<BomBatEditWizardForm>( "BomBatEdit", w => {
+        BomBatEditStep1 step = (BomBatEditStep1)w.GetStep( "BomBatEditStep1" );
+        Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
+        Set( step, "_strFirstItemNumber", "BEP1" );
+        Set( step, "_strLastItemNumber", "BEP3" );
+        Set( step, "_strIsRepItemNumber", "BEC" );
+        Set( step, "_strRepItemNumber", "BER" );
+        Set( step, "_dRepItemQty", 3m );
+      }, 2 );
+      Assert.Equal( new[] { "BEB1|BED|2.0000", "BEB1|BER|3.0000", "BEB2|BER|3.0000", "BEB3|BEP1|1.0000" }, Lines( "BE" ) );
+    }
   }
 }
