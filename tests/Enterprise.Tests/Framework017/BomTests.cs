@@ -177,6 +177,7 @@ namespace Enterprise.Tests.Framework017
       Application.Idle += yes;
       try { top.DeleteRecord(); } finally { Application.Idle -= yes; }
       Assert.Equal( new string[0], Rows( "SELECT id FROM ICBOM WHERE number = 'CTB3'" ) );
+      Assert.Equal( new string[0], Rows( "SELECT c.id FROM ICBOMChild c LEFT JOIN ICBOM b ON b.id = c.parent_id WHERE b.id IS NULL" ) );   // its lines with it
     }
 
     /// <summary>The wizard the menu item opens; steps set up by setup (with the wizard), then Next clicked to the end.</summary>
