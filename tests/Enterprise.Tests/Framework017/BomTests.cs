@@ -9,6 +9,7 @@ using Enterprise.Tests.BasicDataImport;
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
 using Framework.Kernel;
+using Framework.Picklist;
 using Framework.Rails.Gui;
 using Framework.Rails.Gui.Wizard;
 using Xunit;
@@ -27,7 +28,8 @@ namespace Enterprise.Tests.Framework017
     public BomTests( Database.AccountSetTests.AccountSet accountSet )
     {
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      if ( AddInTree.GetTreeNode( "/Framework/Workbench/MainMenu", false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", "000.Enterprise.addin" ) );
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" } } )
+        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
       bench = WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
     }
@@ -239,6 +241,28 @@ namespace Enterprise.Tests.Framework017
         Set( step, "_dRepItemQty", 3m );
       }, 2 );
       Assert.Equal( new[] { "BEB1|BED|2.0000", "BEB1|BER|3.0000", "BEB2|BER|3.0000", "BEB3|BEP1|1.0000" }, Lines( "BE" ) );
+    }
+
+    static void Tool( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ).PerformClick();
+
+    [Fact]
+    public void CheckingABomThroughItsCardSetsItsCheckFlagAndUncheckingClearsIt()
+    {
+      foreach ( string[] key in new[] { new[] { "Period.CurrentYear", DateTime.Today.Year.ToString() }, new[] { "Period.CurrentPeriod", DateTime.Today.Month.ToString() } } )
+        ActiveRecordset.ExecuteNonQuery( "UPDATE config SET val = '" + key[1] + "' WHERE name = '" + key[0] + "'" );
+      int item = Item( "CKP" );
+      Run( "ICBOM" );
+      CardView card = Assert.IsType<CardView>( WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control );
+      Ui.Find<TextBox>( card, "TextboxNumber" ).Text = "CKB";
+      Ui.Find<TextBox>( card, "TextboxDate" ).Text = DateTime.Today.ToString( "yyyy-MM-dd" );
+      DropDownControl picker = (DropDownControl)card.Controls.Find( "item_id", true )[0];
+      picker.EditValue = item;
+      picker.DataBindings[0].WriteValue();
+      Assert.True( card.SaveRecord() );
+      Tool( card, "ToolStripCheckBill" );
+      Assert.Equal( new[] { "CK|1" }, Rows( "SELECT status, FStatus FROM ICBOM WHERE number = 'CKB'" ) );
+      Tool( card, "ToolStripUnCheckBill" );
+      Assert.Equal( new[] { "OP|0" }, Rows( "SELECT status, FStatus FROM ICBOM WHERE number = 'CKB'" ) );
     }
   }
 }
