@@ -41,9 +41,13 @@ namespace Framework.Base.Gui.XmlForms
       return typeof( Control ).Assembly.GetType( "System.Windows.Forms." + name ) ?? AddInTree.GetType( name );
     }
 
+    /// <summary>With a view, the object is a sub-view of the owner's view (SubView(view, owner)), built from that view's model.</summary>
     public virtual object CreateObject( string name, object[] args, string view, object owner )
     {
-      return Activator.CreateInstance( GetType( name ), args );
+      if ( view == null ) return Activator.CreateInstance( GetType( name ), args );
+      object sub = Activator.CreateInstance( GetType( name ), view, owner );
+      sub.GetType().GetMethod( "Show", new[] { typeof( string ), typeof( Nii.JSON.JSONObject ) } ).Invoke( sub, new object[] { view, new Nii.JSON.JSONObject() } );
+      return sub;
     }
   }
 

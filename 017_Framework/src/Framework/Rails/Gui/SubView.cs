@@ -975,9 +975,9 @@ namespace Framework.Rails.Gui
 
                 case 8://自定义字符
                     {
-                        // Custom text is the formate value of the group's property-8 rule row,
+                        // Custom text is the format value of the group's property-8 rule row,
                         // used as it is.
-                        strSQL = " select formate as FSelfFormate from batchNoRule where itemGroup_id = " + iItemGroupID + "  and batchNoProp_id = 8 ";
+                        strSQL = " select format as FSelfFormate from batchNoRule where itemGroup_id = " + iItemGroupID + "  and batchNoProp_id = 8 ";
 
                         ds1 = ActiveRecordset.ExecuteDataSet(strSQL);
                         if (ds1 != null && ds1.Tables[0] != null && ds1.Tables[0].Rows.Count > 0)

@@ -1,0 +1,102 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
+using Framework.ActiveRecord;
+using Framework.Base.Gui;
+using Framework.Filter;
+using Framework.Kernel;
+using Framework.Picklist;
+using Framework.Rails;
+using Framework.Rails.Gui;
+using Nii.JSON;
+using Xunit;
+
+namespace Enterprise.Tests.Framework017
+{
+  // 017 stock bills (issue 15) as 017.bill.addin registers them: a purchase order from the 供应链 menu's journal, a
+  // receipt picked up from it (number by the numbering rule, biller, batch numbers by rule), checked into stock
+  // (019 WinStatusParser), its barcode labels, a sales issue refused over stock, the journal's acts, paging.
+  [Collection( "Kernel" )]
+  public class StockBillTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    static Form bench;
+
+    public StockBillTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
+        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      bench = WorkbenchSingleton.InitializeWorkbench();
+      bench.Show();
+      if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'B01'" ) > 0 ) return;
+      // Items in a group whose batch numbers are 'L' + a 3-digit serial per item (037's rule), a stock, a supplier,
+      // a customer, numbering rules for the bill types, the current period (002's start).
+      Exec( "INSERT INTO itemGroup (number, name, itemClass_id, detail) VALUES ('G1', '原料', 4, 0)" );
+      int group = Scalar( "SELECT MAX(id) FROM itemGroup" );
+      Exec( "INSERT INTO item (number, name, itemGroup_id, batchManager, unit_id, secUnit_id, secCoefficient) VALUES ('B01', '钢板', " + group + ", 1, 1, 0, 0), ('B02', '螺栓', " + group + ", 1, 1, 0, 0)" );
+      Exec( "INSERT INTO batchNoRule (levelNo, itemGroup_id, batchNoProp_id, format, length, serialNoBasis) VALUES (1, " + group + ", 8, 'L', 0, 0), (2, " + group + ", 7, '', 3, 0), (3, " + group + ", 5, '', 0, 1)" );
+      Exec( "INSERT INTO stock (number, name) VALUES ('S1', '原料仓')" );
+      Exec( "INSERT INTO supplier (number, name) VALUES ('V1', '钢厂')" );
+      Exec( "INSERT INTO organization (number, name) VALUES ('C1', '客户甲')" );
+      Exec( "INSERT INTO numbering (type, name, enable, prefix, next, length) VALUES ('POORD', '采购订单', 1, 'PO', 1, 4), ('WIN', '外购入库', 1, 'WIN', 1, 4), ('XOUT', '销售出库', 1, 'XOUT', 1, 4)" );
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+    }
+
+    public void Dispose() { bench.Close(); }
+
+    static void Exec( string sql ) => ActiveRecordset.ExecuteNonQuery( sql );
+
+    static int Scalar( string sql ) => Convert.ToInt32( ActiveRecordset.ExecuteScalar( sql ) );
+
+    static string[] Rows( string sql ) => ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
+
+    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+
+    static void Click( Control view, string name ) => ( (ToolStripItem)view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ) ).PerformClick();
+
+    /// <summary>The journal of the 供应链 menu (its filter dialog taken as it is).</summary>
+    static Journal OpenJournal( string id )
+    {
+      var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      Ui.MenuItem( "017.bill.addin", "/Framework/Workbench/MainMenu/Bill", id ).PerformClick();
+      filter.Check();
+      return Assert.IsType<Journal>( Active );
+    }
+
+    /// <summary>The status bar's text (what a refused act says).</summary>
+    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
+
+    static int Item( string number ) => Scalar( "SELECT id FROM item WHERE number = '" + number + "'" );
+
+    /// <summary>A purchase order of two rows, typed into the card the journal's 新增 opens, saved by the record tool bar.</summary>
+    static int PurchaseOrder()
+    {
+      Journal list = OpenJournal( "poordList" );
+      Click( list, "ButtonNew" );
+      CardView card = Assert.IsType<CardView>( Active );
+      Ui.Find<TextBox>( card, "TextboxDate" ).Text = DateTime.Today.ToString( "yyyy-MM-dd" );
+      ( (DropDownControl)card.Controls.Find( "supplier_id", true )[0] ).EditValue = Scalar( "SELECT id FROM supplier WHERE number = 'V1'" );
+      DataTable lines = card.DataSet.Tables["POOrderEntry"];
+      foreach ( object[] l in new[] { new object[] { 1, Item( "B01" ), 10.0, 5.0 }, new object[] { 2, Item( "B02" ), 4.0, 2.5 } } ) {
+        // A new line of the grid, as the card's SubViewNewRecord makes it: the head's record set's row under the head.
+        DataRow row = ( (ActiveRecordor)card.DataSet.ExtendedProperties["ActiveRecord"] ).New( card.DataSet.Tables["POOrder"].Rows[0], "POOrderEntry" );
+        row["entryID"] = l[0]; row["item_id"] = l[1]; row["qty"] = l[2]; row["auxQty"] = l[2]; row["auxTaxPrice"] = l[3]; row["allAmount"] = (double)l[2] * (double)l[3];
+        lines.Rows.Add( row );
+      }
+      Assert.True( card.SaveRecord(), Status );
+      return card.Id;
+    }
+
+    [Fact]
+    public void APurchaseOrderOfTwoRowsGetsItsNumberAndBiller()
+    {
+      int id = PurchaseOrder();
+      Assert.Equal( new[] { "PO0001|POORD|71|OP|Administrator" }, Rows( "SELECT number, type, tranType, status, billerName FROM POOrder WHERE id = " + id ) );
+      Assert.Equal( 2, Scalar( "SELECT COUNT(*) FROM POOrderEntry WHERE parent_id = " + id ) );
+    }
+  }
+}
