@@ -96,6 +96,9 @@ namespace Framework.ActiveRecord
         public DataSet Find(JSONObject parameter)
         {
             DataSet = ActiveRecordService.Query(DataSet, Model, parameter);
+            for (int i = 1; i < Tables.Count; i++)
+                if (DataSet.Tables.Contains(Tables[i]) && Relation(RealName(DataSet.Tables[Tables[i]]), RealName(DataSet.Tables[Tables[0]])) != null)
+                    Relate(DataSet.Tables[Tables[0]], DataSet.Tables[Tables[i]]);
             return DataSet;
         }
 
@@ -279,12 +282,18 @@ namespace Framework.ActiveRecord
         private void Link(DataRow parent, DataRow child)
         {
             JSONObject relation = Relation(RealName(child.Table), RealName(parent.Table));
-            DataColumn key = parent.Table.Columns[OutKey(relation)];
-            DataColumn foreign = child.Table.Columns[ForeignKey(relation, RealName(parent.Table))];
-            if (parent.Table.DataSet == child.Table.DataSet
-                && !child.Table.ParentRelations.Cast<DataRelation>().Any(r => r.ParentColumns[0] == key && r.ChildColumns[0] == foreign))
+            if (parent.Table.DataSet == child.Table.DataSet) Relate(parent.Table, child.Table);
+            child[ForeignKey(relation, RealName(parent.Table))] = parent[OutKey(relation)];
+        }
+
+        /// <summary>父子表间的关系（子表行读 ParentRelations[0] 找表头，如 CardView/SubView 的新行）。</summary>
+        private void Relate(DataTable parent, DataTable child)
+        {
+            JSONObject relation = Relation(RealName(child), RealName(parent));
+            DataColumn key = parent.Columns[OutKey(relation)];
+            DataColumn foreign = child.Columns[ForeignKey(relation, RealName(parent))];
+            if (!child.ParentRelations.Cast<DataRelation>().Any(r => r.ParentColumns[0] == key && r.ChildColumns[0] == foreign))
                 DataSet.Relations.Add(key, foreign);
-            child[foreign] = parent[key];
         }
 
         /// <summary>DataSet 中关联 parent 与 other 两表的中间表。</summary>

@@ -51,7 +51,10 @@ namespace C1.Win.C1FlexGrid
         public GridTree Tree { get; } = new GridTree();
         public GridPrinter PrintParameters { get; } = new GridPrinter();
         public bool AllowEditing { get; set; } = true;
-        public bool AllowAddNew { get; set; }
+        // As C1's: a bound grid that allows adding ends in an empty new-row template (counted in Rows); editing it adds an item.
+        public bool AllowAddNew { get => allowAddNew; set { allowAddNew = value; if (list != null) Resync(); } }
+        bool allowAddNew;
+        bool IsTemplate(int r) => allowAddNew && list is IBindingList b && b.AllowNew && r == rows.Count - 1 && rows[r].item == null;
         public bool AllowDelete { get; set; }
         public AllowDraggingEnum AllowDragging { get; set; } = AllowDraggingEnum.Columns;
         public AllowSortingEnum AllowSorting { get; set; } = AllowSortingEnum.SingleColumn;
@@ -125,6 +128,7 @@ namespace C1.Win.C1FlexGrid
                 DropData();
                 if (list != null)
                     foreach (object item in list) { rows.Add(new Row(this, item)); RaiseRowAdded(); }
+                if (allowAddNew && list is IBindingList nb && nb.AllowNew) rows.Add(new Row(this));
                 row = rowSel = rows.Count > fixedRows ? fixedRows : -1;
                 col = colSel = cols.Count > Cols.Fixed ? Cols.Fixed : cols.Count - 1;
                 Changed();
@@ -180,6 +184,7 @@ namespace C1.Win.C1FlexGrid
                 r.item = item;
                 rows.Add(r);
             }
+            if (allowAddNew && list is IBindingList nb && nb.AllowNew) rows.Add(new Row(this));
             if (row >= rows.Count || rowSel >= rows.Count) row = rowSel = rows.Count > fixedRows ? rows.Count - 1 : -1;
             Changed();
         }
@@ -200,7 +205,7 @@ namespace C1.Win.C1FlexGrid
             object item = rows[index].item;
             if (item is DataRowView v) v.Delete();
             else if (item != null) list.Remove(item);
-            else rows.RemoveAt(index);
+            else if (!IsTemplate(index)) rows.RemoveAt(index);
             if (item != null && !(list is IBindingList)) Resync();
             Changed();
         }
@@ -609,6 +614,7 @@ namespace C1.Win.C1FlexGrid
         void BeginEditing(int r, int c, string typed)
         {
             if (!CanEdit(r, c) || editor != null) return;
+            if (IsTemplate(r)) AddNewRow();
             string combo = Pick(r, c, s => s.ComboList);
             if (combo == "...") { CellButtonClick?.Invoke(this, new RowColEventArgs(r, c)); return; }
             if (DataTypeOf(r, c) == typeof(bool)) return;

@@ -79,7 +79,9 @@ namespace Enterprise.Tests.Framework017
       Click( list, "ButtonNew" );
       CardView card = Assert.IsType<CardView>( Active );
       Ui.Find<TextBox>( card, "TextboxDate" ).Text = DateTime.Today.ToString( "yyyy-MM-dd" );
-      ( (DropDownControl)card.Controls.Find( "supplier_id", true )[0] ).EditValue = Scalar( "SELECT id FROM supplier WHERE number = 'V1'" );
+      DropDownControl supplier = (DropDownControl)card.Controls.Find( "supplier_id", true )[0];
+      supplier.EditValue = Scalar( "SELECT id FROM supplier WHERE number = 'V1'" );
+      supplier.DataBindings[0].WriteValue(); // as leaving the box does (the control has no change event)
       DataTable lines = card.DataSet.Tables["POOrderEntry"];
       foreach ( object[] l in new[] { new object[] { 1, Item( "B01" ), 10.0, 5.0 }, new object[] { 2, Item( "B02" ), 4.0, 2.5 } } ) {
         // A new line of the grid, as the card's SubViewNewRecord makes it: the head's record set's row under the head.
@@ -97,6 +99,43 @@ namespace Enterprise.Tests.Framework017
       int id = PurchaseOrder();
       Assert.Equal( new[] { "PO0001|POORD|71|OP|Administrator" }, Rows( "SELECT number, type, tranType, status, billerName FROM POOrder WHERE id = " + id ) );
       Assert.Equal( 2, Scalar( "SELECT COUNT(*) FROM POOrderEntry WHERE parent_id = " + id ) );
+    }
+
+    /// <summary>A receipt from the 外购入库 journal's 新增, its rows picked up from the purchase order (源单类型 采购订单,
+    /// 选单: the filter, then the order's rows chosen in the source-bill list), into the stock chosen in the head.</summary>
+    static InBillCardView Receipt( int order )
+    {
+      Journal list = OpenJournal( "winList" );
+      Click( list, "ButtonNew" );
+      InBillCardView card = Assert.IsType<InBillCardView>( Active );
+      Ui.Find<TextBox>( card, "TextboxDate" ).Text = DateTime.Today.ToString( "yyyy-MM-dd" );
+      ( (DropDownControl)card.Controls.Find( "selTranType_id", true )[0] ).EditValue = 71;
+      var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      var pick = new Modal<PickupNotice>( p => {
+        NoticeList rows = AllControls( p ).OfType<NoticeList>().Single();
+        int[] lines = Enumerable.Range( 1, rows.Grid.Rows.Count - 1 ).Where( r => (int)rows.Grid[r, "parent_id"] == order ).ToArray();
+        rows.Grid.Select( lines.First(), 0, lines.Last(), 0, false );
+        rows.PickUpBill( null, EventArgs.Empty );
+      } );
+      Click( card, "ButtonPickUp" );
+      filter.Check();
+      pick.Check();
+      DropDownControl stock = (DropDownControl)card.Controls.Find( "DCStock_id", true )[0];
+      stock.EditValue = Scalar( "SELECT id FROM stock WHERE number = 'S1'" );
+      stock.Text = "原料仓";
+      Assert.True( card.SaveRecord(), Status );
+      return card;
+    }
+
+    static System.Collections.Generic.IEnumerable<Control> AllControls( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( AllControls( x ) ) );
+
+    [Fact]
+    public void AReceiptPickedUpFromTheOrderIsCheckedIntoStock()
+    {
+      int order = PurchaseOrder();
+      InBillCardView card = Receipt( order );
+      Assert.Equal( new[] { "WIN0001|WIN|1|OP|Administrator" }, Rows( "SELECT number, type, tranType, status, billerName FROM ICStockBill WHERE id = " + card.Id ) );
+      Assert.Equal( new[] { "B01|10|L000|" + order + "|1", "B02|4|L000|" + order + "|2" }, Rows( "SELECT i.number, e.qty, e.batchNo, e.sourceInterID, e.sourceEntryID FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY e.entryID" ) );
     }
   }
 }

@@ -19,13 +19,13 @@ namespace Framework.Rails.Gui
         #region Properties
 
         /// <summary>
-        /// View绑定的数据网格
+        /// View绑定的数据网格 (a sub-view without its own: its owner's, the bill card's entry grid)
         /// </summary>
         /// <value></value>
         /// <returns>数据网格</returns>
         public new C1FlexGrid Grid
         {
-            get { return base.Grid as C1FlexGrid; }
+            get { return (base.Grid ?? (Owner is DefaultView ? ((DefaultView)Owner).Grid : null)) as C1FlexGrid; }
         }
 
         /// <summary>

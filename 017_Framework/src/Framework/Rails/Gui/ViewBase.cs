@@ -48,6 +48,9 @@ namespace Framework.Rails.Gui
 
         public ViewBase(JSONObject view, IAppletList owner) : this() { modelView = view; viewName = view.optString("_name"); this.owner = owner; }
 
+        /// <summary>The view this one is a sub-view of (a control of its model), or null.</summary>
+        protected IAppletList Owner { get { return owner; } }
+
         public IRailsService RailsService { get { return ServiceRepository.Instance.GetService<IRailsService>(); } }
 
         public JSONObject ModelView { get { return modelView; } }
