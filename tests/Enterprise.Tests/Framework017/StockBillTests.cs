@@ -27,7 +27,7 @@ namespace Enterprise.Tests.Framework017
     public StockBillTests( Database.AccountSetTests.AccountSet accountSet )
     {
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Workbench/MainMenu/BaseData/BarcodeLabelDesigner", "035.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
         if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
       bench = WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
@@ -78,10 +78,10 @@ namespace Enterprise.Tests.Framework017
       Journal list = OpenJournal( "poordList" );
       Click( list, "ButtonNew" );
       CardView card = Assert.IsType<CardView>( Active );
-      Ui.Find<TextBox>( card, "TextboxDate" ).Text = DateTime.Today.ToString( "yyyy-MM-dd" );
       DropDownControl supplier = (DropDownControl)card.Controls.Find( "supplier_id", true )[0];
       supplier.EditValue = Scalar( "SELECT id FROM supplier WHERE number = 'V1'" );
       supplier.DataBindings[0].WriteValue(); // as leaving the box does (the control has no change event)
+      Ui.Find<DateTimePicker>( card, "DocDate" ).Value = DateTime.Today;
       DataTable lines = card.DataSet.Tables["POOrderEntry"];
       foreach ( object[] l in new[] { new object[] { 1, Item( "B01" ), 10.0, 5.0 }, new object[] { 2, Item( "B02" ), 4.0, 2.5 } } ) {
         // A new line of the grid, as the card's SubViewNewRecord makes it: the head's record set's row under the head.
@@ -99,6 +99,7 @@ namespace Enterprise.Tests.Framework017
       int id = PurchaseOrder();
       Assert.Equal( new[] { "PO0001|POORD|71|OP|Administrator" }, Rows( "SELECT number, type, tranType, status, billerName FROM POOrder WHERE id = " + id ) );
       Assert.Equal( 2, Scalar( "SELECT COUNT(*) FROM POOrderEntry WHERE parent_id = " + id ) );
+      Assert.Equal( DateTime.Today, Convert.ToDateTime( ActiveRecordset.ExecuteScalar( "SELECT bill_on FROM POOrder WHERE id = " + id ) ).Date ); // the date picked
     }
 
     /// <summary>A receipt from the 外购入库 journal's 新增, its rows picked up from the purchase order (源单类型 采购订单,
@@ -108,7 +109,7 @@ namespace Enterprise.Tests.Framework017
       Journal list = OpenJournal( "winList" );
       Click( list, "ButtonNew" );
       InBillCardView card = Assert.IsType<InBillCardView>( Active );
-      Ui.Find<TextBox>( card, "TextboxDate" ).Text = DateTime.Today.ToString( "yyyy-MM-dd" );
+      Ui.Find<DateTimePicker>( card, "DocDate" ).Value = DateTime.Today;
       ( (DropDownControl)card.Controls.Find( "selTranType_id", true )[0] ).EditValue = 71;
       var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
       var pick = new Modal<PickupNotice>( p => {
@@ -129,13 +130,24 @@ namespace Enterprise.Tests.Framework017
 
     static System.Collections.Generic.IEnumerable<Control> AllControls( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( AllControls( x ) ) );
 
+    /// <summary>The stock of an item in the stock S1 (the inventory rows of its batches).</summary>
+    static double Stock( string item ) => Convert.ToDouble( ActiveRecordset.ExecuteScalar( "SELECT COALESCE(SUM(v.qty), 0) FROM inventory v JOIN stock s ON s.id = v.stock_id WHERE s.number = 'S1' AND v.item_id = " + Item( item ) ) );
+
     [Fact]
     public void AReceiptPickedUpFromTheOrderIsCheckedIntoStock()
     {
       int order = PurchaseOrder();
+      double b01 = Stock( "B01" ), b02 = Stock( "B02" );
       InBillCardView card = Receipt( order );
-      Assert.Equal( new[] { "WIN0001|WIN|1|OP|Administrator" }, Rows( "SELECT number, type, tranType, status, billerName FROM ICStockBill WHERE id = " + card.Id ) );
-      Assert.Equal( new[] { "B01|10|L000|" + order + "|1", "B02|4|L000|" + order + "|2" }, Rows( "SELECT i.number, e.qty, e.batchNo, e.sourceInterID, e.sourceEntryID FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY e.entryID" ) );
+      Assert.Equal( new[] { "WIN|1|OP|Administrator" }, Rows( "SELECT type, tranType, status, billerName FROM ICStockBill WHERE id = " + card.Id ) );
+      Assert.Matches( "^WIN\\d{4}$", Rows( "SELECT number FROM ICStockBill WHERE id = " + card.Id )[0] );
+      Assert.Equal( new[] { "B01|10|L000|" + order + "|1", "B02|4|L000|" + order + "|2" }, Rows( "SELECT i.number, e.qty, e.batchNo, e.sourceInterID, e.sourceEntryID FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY i.number" ) );
+      // 审核 (019 WinStatusParser): the stock rises by the lines, the order's lines are executed and it closes.
+      Click( card, "ToolStripCheckBill" );
+      Assert.Equal( "CK", Rows( "SELECT status FROM ICStockBill WHERE id = " + card.Id )[0] );
+      Assert.Equal( new[] { b01 + 10, b02 + 4 }, new[] { Stock( "B01" ), Stock( "B02" ) } );
+      Assert.Equal( new[] { "CO|True" }, Rows( "SELECT status, children FROM POOrder WHERE id = " + order ) );
+      Assert.Equal( new[] { "10|True", "4|True" }, Rows( "SELECT commitQty, mrpClosed FROM POOrderEntry WHERE parent_id = " + order + " ORDER BY entryID" ) );
     }
   }
 }

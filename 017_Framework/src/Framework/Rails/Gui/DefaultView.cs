@@ -726,6 +726,7 @@ namespace Framework.Rails.Gui
                     // Existing bindings are cleared first, so a reload does not stack a second
                     // binding on the same property.
                     component.DataBindings.Clear();
+                    if (component is DateTimePicker) binding.FormattingEnabled = true; // Mono's Binding constructor drops formattingEnabled: a new bill's empty date would throw
                     component.DataBindings.Add(binding);
                 }
             }
