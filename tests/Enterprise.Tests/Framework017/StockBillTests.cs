@@ -149,5 +149,35 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "CO|True" }, Rows( "SELECT status, children FROM POOrder WHERE id = " + order ) );
       Assert.Equal( new[] { "10|True", "4|True" }, Rows( "SELECT commitQty, mrpClosed FROM POOrderEntry WHERE parent_id = " + order + " ORDER BY entryID" ) );
     }
+
+    [Fact]
+    public void TheReceiptsBarcodeLabelsPrintOnThePrinter()
+    {
+      InBillCardView card = Receipt( PurchaseOrder() );
+      // A label template (035): the item's number and the line's batch number.
+      string template = Path.Combine( Path.GetTempPath(), "i15-label.PrintTemplate" );
+      using ( var page = new Ixmetor.Hk.Print.PrnFormatDesigner { PageSize = new System.Drawing.SizeF( 60, 30 ) } ) {
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 2, 2, 50, 8 ) { ValueColumn = "FItemNumber" } );
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 2, 12, 50, 8 ) { ValueColumn = "FBatchNo" } );
+        Ixmetor.Hk.Print.IO.InOutPut.SaveFile( page, template );
+      }
+      // 条码: the print setting of 035 on the bill's labelled lines; 打印 sends them to the default printer (.ci/printer).
+      string pdf = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.UserProfile ), "PDF" );
+      Directory.CreateDirectory( pdf );
+      string[] before = Directory.GetFiles( pdf );
+      var setting = new Modal<Ixmetor.Hk.Print.BarCodePrintConfig>( c => {
+        c.TemplateFileConfigPath = template;
+        AllControls( c ).OfType<Button>().Single( b => b.Text == "打印" ).PerformClick();
+      } );
+      Click( card, "ToolStripBarcode" );
+      setting.Check();
+      string[] printed = null;
+      for ( int i = 0; i < 60 && ( printed == null || printed.Length == 0 ); i++ ) {
+        System.Threading.Thread.Sleep( 500 );
+        printed = Directory.GetFiles( pdf ).Except( before ).ToArray();
+      }
+      // One label a line: two pages.
+      Assert.Contains( printed, f => System.Text.RegularExpressions.Regex.Matches( File.ReadAllText( f, System.Text.Encoding.ASCII ), "/Type\\s*/Page[^s]" ).Count == 2 );
+    }
   }
 }
