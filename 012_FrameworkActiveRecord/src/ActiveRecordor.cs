@@ -99,17 +99,16 @@ namespace Framework.ActiveRecord
             for (int i = 1; i < Tables.Count; i++)
                 if (DataSet.Tables.Contains(Tables[i]) && Relation(RealName(DataSet.Tables[Tables[i]]), RealName(DataSet.Tables[Tables[0]])) != null)
                     Relate(DataSet.Tables[Tables[0]], DataSet.Tables[Tables[i]]);
-            // 新行取表模型的列默认值（def）：保存时各列都写入，数据库的默认值用不上。
+            // 新行取表模型列的默认值（表的 defaults 的 value）：保存时各列都写入，数据库的默认值用不上。
             foreach (DataTable table in DataSet.Tables)
             {
                 JSONObject model = RailsService.Get("table", RealName(table));
                 JSONObject columns = model == null ? null : model.optJSONObject("columns");
                 foreach (DataColumn column in table.Columns)
                 {
-                    JSONObject c = columns == null ? null : columns.optJSONObject(column.ColumnName);
-                    if (c != null && !string.IsNullOrEmpty(c.optString("def")) && column.ColumnName != "id")
-                        column.DefaultValue = column.DataType == typeof(bool) ? (object)(c.optString("def") == "1")
-                            : Convert.ChangeType(c.optString("def"), column.DataType, System.Globalization.CultureInfo.InvariantCulture);
+                    object value = columns == null || columns.optJSONObject(column.ColumnName) == null ? null : columns.optJSONObject(column.ColumnName).opt("default");
+                    if (value != null && !(value is JSONObject))
+                        column.DefaultValue = Convert.ChangeType(value, column.DataType, System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             return DataSet;

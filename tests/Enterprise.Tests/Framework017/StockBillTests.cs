@@ -97,7 +97,8 @@ namespace Enterprise.Tests.Framework017
     public void APurchaseOrderOfTwoRowsGetsItsNumberAndBiller()
     {
       int id = PurchaseOrder();
-      Assert.Equal( new[] { "PO0001|POORD|71|OP|Administrator" }, Rows( "SELECT number, type, tranType, status, billerName FROM POOrder WHERE id = " + id ) );
+      Assert.Equal( new[] { "POORD|71|OP|Administrator" }, Rows( "SELECT type, tranType, status, billerName FROM POOrder WHERE id = " + id ) );
+      Assert.Matches( "^PO\\d{4}$", Rows( "SELECT number FROM POOrder WHERE id = " + id )[0] ); // numbering's prefix PO, 4 digits
       Assert.Equal( 2, Scalar( "SELECT COUNT(*) FROM POOrderEntry WHERE parent_id = " + id ) );
       Assert.Equal( DateTime.Today, Convert.ToDateTime( ActiveRecordset.ExecuteScalar( "SELECT bill_on FROM POOrder WHERE id = " + id ) ).Date ); // the date picked
     }
@@ -141,7 +142,9 @@ namespace Enterprise.Tests.Framework017
       InBillCardView card = Receipt( order );
       Assert.Equal( new[] { "WIN|1|OP|Administrator" }, Rows( "SELECT type, tranType, status, billerName FROM ICStockBill WHERE id = " + card.Id ) );
       Assert.Matches( "^WIN\\d{4}$", Rows( "SELECT number FROM ICStockBill WHERE id = " + card.Id )[0] );
-      Assert.Equal( new[] { "B01|10|L000|" + order + "|1", "B02|4|L000|" + order + "|2" }, Rows( "SELECT i.number, e.qty, e.batchNo, e.sourceInterID, e.sourceEntryID FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY i.number" ) );
+      Assert.Equal( new[] { "B01|10|" + order + "|1", "B02|4|" + order + "|2" }, Rows( "SELECT i.number, e.qty, e.sourceInterID, e.sourceEntryID FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY i.number" ) );
+      // 037's rule of the items' group: 'L' and the item's serial, 3 digits.
+      Assert.All( new[] { Batch( card, "B01" ), Batch( card, "B02" ) }, b => Assert.Matches( "^L\\d{3}$", b ) );
       // 审核 (019 WinStatusParser): the stock rises by the lines, the order's lines are executed and it closes.
       Click( card, "ToolStripCheckBill" );
       Assert.Equal( "CK", Rows( "SELECT status FROM ICStockBill WHERE id = " + card.Id )[0] );
@@ -178,6 +181,84 @@ namespace Enterprise.Tests.Framework017
       }
       // One label a line: two pages.
       Assert.Contains( printed, f => System.Text.RegularExpressions.Regex.Matches( File.ReadAllText( f, System.Text.Encoding.ASCII ), "/Type\\s*/Page[^s]" ).Count == 2 );
+    }
+
+    /// <summary>A sales issue typed into the card the 销售出库 journal's 新增 opens: its lines (item, batch, quantity) out of
+    /// the stock chosen in the head, saved.</summary>
+    static OutBillCardView Issue( params object[][] lines )
+    {
+      Journal list = OpenJournal( "xoutList" );
+      Click( list, "ButtonNew" );
+      OutBillCardView card = Assert.IsType<OutBillCardView>( Active );
+      Ui.Find<DateTimePicker>( card, "DocDate" ).Value = DateTime.Today;
+      DropDownControl customer = (DropDownControl)card.Controls.Find( "organization_id", true )[0];
+      customer.EditValue = Scalar( "SELECT id FROM organization WHERE number = 'C1'" );
+      customer.DataBindings[0].WriteValue();
+      int n = 0;
+      foreach ( object[] l in lines ) {
+        DataRow row = ( (ActiveRecordor)card.DataSet.ExtendedProperties["ActiveRecord"] ).New( card.DataSet.Tables["ICStockBill"].Rows[0], "ICStockBillEntry" );
+        row["entryID"] = ++n; row["item_id"] = Item( (string)l[0] ); row["batchNo"] = l[1]; row["qty"] = row["auxQty"] = l[2];
+        row["unit_id"] = row["auxUnit_id"] = 1; row["secUnit_id"] = 0; row["secCoefficient"] = row["secQty"] = 0; row["auxTaxPrice"] = 1; row["allAmount"] = l[2];
+        card.DataSet.Tables["ICStockBillEntry"].Rows.Add( row );
+      }
+      DropDownControl stock = (DropDownControl)card.Controls.Find( "SCStock_id", true )[0];
+      stock.EditValue = Scalar( "SELECT id FROM stock WHERE number = 'S1'" );
+      stock.Text = "原料仓";
+      Assert.True( card.SaveRecord(), Status );
+      return card;
+    }
+
+    /// <summary>Runs act, closing the message boxes it shows; how many it showed.</summary>
+    static int MessageBoxes( Action act )
+    {
+      int shown = 0;
+      EventHandler idle = delegate {
+        foreach ( Form f in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) { shown++; f.Close(); }
+      };
+      Application.Idle += idle;
+      try { act(); } finally { Application.Idle -= idle; }
+      return shown;
+    }
+
+    static string Batch( CardView bill, string item ) => Rows( "SELECT batchNo FROM ICStockBillEntry WHERE parent_id = " + bill.Id + " AND item_id = " + Item( item ) )[0];
+
+    static string State( CardView bill ) => Rows( "SELECT status FROM ICStockBill WHERE id = " + bill.Id )[0];
+
+    [Fact]
+    public void ASalesIssueOverTheStockIsRefusedOnCheck()
+    {
+      InBillCardView receipt = Receipt( PurchaseOrder() );
+      Click( receipt, "ToolStripCheckBill" );
+      double b01 = Stock( "B01" ), b02 = Stock( "B02" );
+      OutBillCardView issue = Issue( new object[] { "B01", Batch( receipt, "B01" ), 6.0 } );
+      Assert.Matches( "^XOUT\\d{4}$", Rows( "SELECT number FROM ICStockBill WHERE id = " + issue.Id )[0] );
+      Click( issue, "ToolStripCheckBill" );
+      Assert.Equal( "CK", State( issue ) );
+      Assert.Equal( b01 - 6, Stock( "B01" ) );
+      // A line over its batch's stock (4 received): 019's XoutStatusParser refuses the check (no negative stock,
+      // Stock.UndownStock), the issue stays open and no stock moves.
+      OutBillCardView over = Issue( new object[] { "B01", Batch( receipt, "B01" ), 1.0 }, new object[] { "B02", Batch( receipt, "B02" ), 5.0 } );
+      Assert.Equal( 1, MessageBoxes( () => Click( over, "ToolStripCheckBill" ) ) );
+      Assert.Equal( "OP", State( over ) );
+      Assert.Equal( new[] { b01 - 6, b02 }, new[] { Stock( "B01" ), Stock( "B02" ) } );
+    }
+
+    [Fact]
+    public void AReceiptIsUncheckedOnlyWhileNoIssueUsesItsStock()
+    {
+      InBillCardView receipt = Receipt( PurchaseOrder() );
+      Click( receipt, "ToolStripCheckBill" );
+      double b01 = Stock( "B01" );
+      OutBillCardView issue = Issue( new object[] { "B01", Batch( receipt, "B01" ), 6.0 } );
+      Click( issue, "ToolStripCheckBill" );
+      // 反审核 would leave the batch below nothing: refused (WinStatusParser), the receipt stays checked.
+      Assert.Equal( 1, MessageBoxes( () => Click( receipt, "ToolStripUnCheckBill" ) ) );
+      Assert.Equal( "CK", State( receipt ) );
+      // With the issue unchecked, the receipt is: its stock goes out again and its order reopens.
+      Click( issue, "ToolStripUnCheckBill" );
+      Click( receipt, "ToolStripUnCheckBill" );
+      Assert.Equal( new[] { "OP", "OP" }, new[] { State( issue ), State( receipt ) } );
+      Assert.Equal( b01 - 10, Stock( "B01" ) );
     }
   }
 }
