@@ -260,5 +260,61 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "OP", "OP" }, new[] { State( issue ), State( receipt ) } );
       Assert.Equal( b01 - 10, Stock( "B01" ) );
     }
+
+    /// <summary>Runs act, answering its message boxes (as their button of that result does).</summary>
+    static void Answer( DialogResult answer, Action act )
+    {
+      EventHandler idle = delegate {
+        foreach ( Form f in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() )
+          f.DialogResult = answer;
+      };
+      Application.Idle += idle;
+      try { act(); } finally { Application.Idle -= idle; }
+    }
+
+    [Fact]
+    public void TheJournalFiltersByDateAndStatusAndAuditsClosesLinksAndTracksABill()
+    {
+      int order = PurchaseOrder();
+      InBillCardView receipt = Receipt( order );
+      // 外购入库序时簿 with today's bills of a status (the filter dialog's rows: field, operator, value, logic, type); the
+      // receipt's lines selected.
+      Func<string, Journal> open = status => {
+        var filter = new Modal<FilterDialog>( d => {
+          var rows = (DataTable)( (global::DevExpress.XtraGrid.GridControl)d.Controls.Find( "gridWhere", true ).Single() ).DataSource;
+          rows.Clear();
+          rows.Rows.Add( "list_win.bill_on", "TODAY", "", "AND", "System.DateTime" );
+          rows.Rows.Add( "list_win.status", "=", status, "AND", "System.String" );
+          ( (Button)d.AcceptButton ).PerformClick();
+        } );
+        Ui.MenuItem( "017.bill.addin", "/Framework/Workbench/MainMenu/Bill", "winList" ).PerformClick();
+        filter.Check();
+        Journal journal = Assert.IsType<Journal>( Active );
+        Assert.All( journal.DataSet.Tables[0].Rows.Cast<DataRow>(), r => Assert.Equal( status + "|" + DateTime.Today, r["status"] + "|" + ( (DateTime)r["bill_on"] ).Date ) );
+        int[] lines = Enumerable.Range( 1, journal.Grid.Rows.Count - 1 ).Where( r => (int)journal.Grid[r, "parent_id"] == receipt.Id ).ToArray();
+        Assert.Equal( 2, lines.Length );
+        journal.Grid.Select( lines.First(), 0, lines.Last(), 0, false );
+        return journal;
+      };
+      // 审核 and 关闭 of the selected bill (each asks first); the journal then shows it no more among the open ones.
+      Journal list = open( "OP" );
+      Answer( DialogResult.Yes, () => Click( list, "ButtonCheck" ) );
+      Assert.True( State( receipt ) == "CK", Status );
+      Assert.DoesNotContain( list.DataSet.Tables[0].Rows.Cast<DataRow>(), r => (int)r["parent_id"] == receipt.Id );
+      list = open( "CK" );
+      Answer( DialogResult.Yes, () => Click( list, "ButtonClose" ) );
+      Assert.True( State( receipt ) == "CO", Status );
+      list = open( "CO" );
+      // 联查: the linked bills' window; 跟踪: the line's way from the order (p_BillItemTracking).
+      Click( list, "ButtonLink" );
+      Form link = Application.OpenForms.OfType<LinkBillForm>().Single();
+      link.Close();
+      Click( list, "ButtonTrack" );
+      BillTrackingForm track = Application.OpenForms.OfType<BillTrackingForm>().Single();
+      var steps = (DataTable)AllControls( track ).OfType<DataGridView>().Single().DataSource;
+      track.Close();
+      Assert.Equal( new[] { Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0] },
+        steps.Rows.Cast<DataRow>().Select( r => r["单据编号"].ToString() ).ToArray() );
+    }
   }
 }
