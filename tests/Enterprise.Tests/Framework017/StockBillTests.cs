@@ -316,5 +316,35 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0] },
         steps.Rows.Cast<DataRow>().Select( r => r["单据编号"].ToString() ).ToArray() );
     }
+
+    [Fact]
+    public void ABillOpenedFromItsJournalPagesThroughTheJournalsBills()
+    {
+      int[] made = { PurchaseOrder(), PurchaseOrder(), PurchaseOrder() };
+      // The typed cards are closed first: ViewService hands an open card of the view just the id to show.
+      var workbench = (DefaultWorkbench)WorkbenchSingleton.Workbench;
+      foreach ( IViewContent open in workbench.ViewContentCollection.Where( v => v.Control is CardView ).ToArray() ) workbench.CloseWindow( (WorkbenchWindow)open.WorkbenchWindow );
+      Journal list = OpenJournal( "poordList" );
+      string[] bills = Rows( "SELECT CONCAT(id, '|', number) FROM POOrder ORDER BY number" );
+      int[] lines = Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Where( r => (int)list.Grid[r, "parent_id"] == made[1] ).ToArray();
+      list.Grid.Select( lines.First(), 0, lines.Last(), 0, false );
+      Click( list, "ButtonEdit" );
+      CardView card = Assert.IsType<CardView>( Active );
+      Func<string> shown = () => card.Id + "|" + Ui.Find<TextBox>( card, "TextboxNumber" ).Text;
+      int at = Array.IndexOf( bills, shown() );
+      Assert.Equal( made[1] + "|", shown().Substring( 0, made[1].ToString().Length + 1 ) );
+      Click( card, "ToolStripGotoNextBill" );
+      Assert.Equal( bills[at + 1], shown() );
+      Click( card, "ToolStripGotoEndBill" );
+      Assert.Equal( bills.Last(), shown() );
+      Click( card, "ToolStripGotoPreBill" );
+      Assert.Equal( bills[bills.Length - 2], shown() );
+      Click( card, "ToolStripGotoStartBill" );
+      Assert.Equal( bills.First(), shown() );
+      // Before the first there is none: the card stays and says so.
+      Click( card, "ToolStripGotoPreBill" );
+      Assert.Equal( bills.First(), shown() );
+      Assert.Equal( "当前单据已是首张单据！", Status );
+    }
   }
 }
