@@ -346,5 +346,24 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( bills.First(), shown() );
       Assert.Equal( "当前单据已是首张单据！", Status );
     }
+
+    [Fact]
+    public void AMessageIsSentFromABill()
+    {
+      int order = PurchaseOrder();
+      CardView card = Assert.IsType<CardView>( Active );
+      string subject = "采购订单 " + Rows( "SELECT number FROM POOrder WHERE id = " + order )[0] + " " + Guid.NewGuid().ToString( "N" );
+      // 消息: 033's dialog, to admin, sent.
+      var dialog = new Modal<IxmeTor.Message.MessageDialog>( d => {
+        TextBox[] boxes = d.Controls.OfType<TextBox>().ToArray();
+        boxes[0].Text = "admin@user.com";
+        boxes[1].Text = subject;
+        boxes[2].Text = "请审核";
+        d.Controls.OfType<Button>().Single( b => b.Text == "发送" ).PerformClick();
+      } );
+      Click( card, "ToolStripSendMessage" );
+      dialog.Check();
+      Assert.Equal( new[] { "admin@user.com|admin@user.com|请审核" }, Rows( "SELECT m.[to], e.owner, m.content FROM message m JOIN messageEntry e ON e.message_id = m.id WHERE m.subject = '" + subject + "'" ) );
+    }
   }
 }
