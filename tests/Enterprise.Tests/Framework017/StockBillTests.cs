@@ -365,5 +365,29 @@ namespace Enterprise.Tests.Framework017
       dialog.Check();
       Assert.Equal( new[] { "admin@user.com|admin@user.com|请审核" }, Rows( "SELECT m.[to], e.owner, m.content FROM message m JOIN messageEntry e ON e.message_id = m.id WHERE m.subject = '" + subject + "'" ) );
     }
+
+    [Fact]
+    public void TheOrdersStatusControlShowsItsStatusAndOffersItsMoves()
+    {
+      int order = PurchaseOrder();
+      CardView card = Assert.IsType<CardView>( Active );
+      var status = Ui.Find<Framework.Rails.Gui.Controls.StatusControl>( card, "status" );
+      Assert.Equal( "OP", status.Value );
+      Assert.Equal( "打开", status.ToString() );
+      // Its buttons and the popup its image opens allow an open bill's moves only: 审核 and 作废.
+      string Allowed( System.Collections.IEnumerable buttons ) => string.Join( ",", buttons.OfType<Framework.WinControls.RibbonButton>().Where( b => b.Enabled ).Select( b => b.Text ).OrderBy( t => t ) );
+      Assert.Equal( "作废,审核", Allowed( status.Controls ) );
+      Action<Control> click = c => typeof( Control ).GetMethod( "OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( c, new object[] { EventArgs.Empty } );
+      click( status.Controls.OfType<Framework.WinControls.StatusImage>().Single() );
+      Form shown = Application.OpenForms.Cast<Form>().Single( f => f.GetType().Name == "PopupForm" );
+      Assert.Equal( "作废,审核", Allowed( AllControls( shown ) ) );
+      shown.Close();
+      // 审核 asks, then the card takes the new status (OnStatusChanging saves, OnStatusChanged locks its fields).
+      Answer( DialogResult.Yes, () => click( status.Controls.OfType<Framework.WinControls.RibbonButton>().Single( b => b.Text == "审核" ) ) );
+      Assert.Equal( "CK", status.Value );
+      Assert.Equal( "CK", Rows( "SELECT status FROM POOrder WHERE id = " + order )[0] );
+      Assert.Equal( "=OP,CO", status.GetPropertyValue( "status" ) );
+      Assert.True( Ui.Find<TextBox>( card, "TextboxNumber" ).ReadOnly );
+    }
   }
 }

@@ -726,7 +726,8 @@ namespace Framework.Rails.Gui
                     // Existing bindings are cleared first, so a reload does not stack a second
                     // binding on the same property.
                     component.DataBindings.Clear();
-                    if (component is DateTimePicker) binding.FormattingEnabled = true; // Mono's Binding constructor drops formattingEnabled: a new bill's empty date would throw
+                    // Mono's Binding constructor drops formattingEnabled: an empty date or status would throw.
+                    if (component is DateTimePicker || component is Controls.StatusControl) binding.FormattingEnabled = true;
                     component.DataBindings.Add(binding);
                 }
             }

@@ -57,7 +57,11 @@ namespace Framework.Rails.Gui.Controls
             // StatusChanged is re-raised with this control as the sender. A rollback after cancel
             // also passes through here, so listeners can see two changes for one cancelled click.
             if (StatusChanged != null) StatusChanged(this, e);
+            if (ValueChanged != null) ValueChanged(this, EventArgs.Empty);
         }
+
+        /// <summary>Value changed (what a binding of Value listens for).</summary>
+        public event EventHandler ValueChanged;
 
         /// <summary>
         /// 状态是否可改变标记
