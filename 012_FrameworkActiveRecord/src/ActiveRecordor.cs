@@ -304,7 +304,8 @@ namespace Framework.ActiveRecord
             JSONObject relation = Relation(RealName(child), RealName(parent));
             DataColumn key = parent.Columns[OutKey(relation)];
             DataColumn foreign = child.Columns[ForeignKey(relation, RealName(parent))];
-            if (!child.ParentRelations.Cast<DataRelation>().Any(r => r.ParentColumns[0] == key && r.ChildColumns[0] == foreign))
+            if (key != null && foreign != null   // a query's tables may leave the key out (a search's result)
+                && !child.ParentRelations.Cast<DataRelation>().Any(r => r.ParentColumns[0] == key && r.ChildColumns[0] == foreign))
                 DataSet.Relations.Add(key, foreign);
         }
 

@@ -240,6 +240,7 @@ namespace C1.Win.C1FlexGrid
 
         public bool SetData(int row, int col, object value)
         {
+            if (IsTemplate(row) && !(row == 0 && fixedRows > 0)) AddNewRow();   // data set on the new-row template adds the item
             Row r = rows[row];
             Column c = cols[col];
             if (row == 0 && fixedRows > 0) { c.Caption = value?.ToString(); return true; }
@@ -252,6 +253,7 @@ namespace C1.Win.C1FlexGrid
 
         public bool SetData(int row, string col, object value)
         {
+            if (IsTemplate(row)) AddNewRow();
             Row r = rows[row];
             if (!Cols.Contains(col) && r.item != null && props?.Find(col, true) is PropertyDescriptor pd) return Store(r.item, pd, value);
             return SetData(row, ColIndex(col), value);
@@ -570,7 +572,7 @@ namespace C1.Win.C1FlexGrid
             {
                 case Keys.Up: r--; break;
                 case Keys.Down:
-                    if (r == rows.Count - 1 && AllowAddNew && AllowEditing) { AddNewRow(); r = rows.Count - 1; } else r++;
+                    if (r == rows.Count - 1 && AllowAddNew && AllowEditing && !IsTemplate(r)) { AddNewRow(); r = rows.Count - 1; } else r++;
                     break;
                 case Keys.PageUp: r -= page; break;
                 case Keys.PageDown: r += page; break;

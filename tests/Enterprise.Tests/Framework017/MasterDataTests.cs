@@ -309,19 +309,19 @@ namespace Enterprise.Tests.Framework017
       kinds.SelectedIndex = 1;   // 地区
       CatalogList list = All( view ).OfType<CatalogList>().Single();
       FlexGrid grid = All( list ).OfType<FlexGrid>().Single();
-      // A row added at the end of the grid (Down on the last row) takes the kind shown; Save keeps both.
+      // A row entered in the grid's new-row template (its last row) takes the kind shown; Save keeps both.
       foreach ( string[] entry in new[] { new[] { "A1", "华东" }, new[] { "A2", "华南" } } ) {
-        grid.Select( grid.Rows.Count - 1, 1 );
-        typeof( Control ).GetMethod( "OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( grid, new object[] { new KeyEventArgs( Keys.Down ) } );
-        grid[grid.Rows.Count - 1, "number"] = entry[0];
-        grid[grid.Rows.Count - 1, "name"] = entry[1];
+        int row = grid.Rows.Count - 1;
+        grid.Select( row, 1 );
+        grid[row, "number"] = entry[0];
+        grid[row, "name"] = entry[1];
       }
       grid.Focus();
       Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Save" ).PerformClick();
       Assert.Equal( new[] { "A1|华东|2", "A2|华南|2" }, Rows( "SELECT number, name, subMesType_id FROM subMessage WHERE subMesType_id = 2 ORDER BY number" ) );
       kinds.SelectedIndex = 0;
       kinds.SelectedIndex = 1;
-      Assert.Equal( 3, grid.Rows.Count );
+      Assert.Equal( 4, grid.Rows.Count );   // the caption row, the two entries, the new-row template
     }
 
     /// <summary>The row of that number in the drop-down's list is clicked, as the user picks it.</summary>
