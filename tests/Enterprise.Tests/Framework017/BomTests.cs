@@ -28,7 +28,7 @@ namespace Enterprise.Tests.Framework017
     public BomTests( Database.AccountSetTests.AccountSet accountSet )
     {
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" } } )
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" } } )
         if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
       bench = WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
@@ -160,6 +160,16 @@ namespace Enterprise.Tests.Framework017
       } );
     }
 
+    /// <summary>Runs act, answering Yes to the questions it asks.</summary>
+    static void Yes( Action act )
+    {
+      EventHandler yes = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.Yes;
+      };
+      Application.Idle += yes;
+      try { act(); } finally { Application.Idle -= yes; }
+    }
+
     [Fact]
     public void TheCatalogueExplodesTheBomPickedAndDeletesIt()
     {
@@ -173,11 +183,7 @@ namespace Enterprise.Tests.Framework017
       string[] tree = Enumerable.Range( 1, down.Grid.Rows.Count - 1 ).Select( r => down.Grid.GetData( r, 0 ) + "|" + down.Grid.GetData( r, 1 ) + "|" + down.Grid.Rows[r].Node.Level ).ToArray();
       Assert.Equal( new[] { "0|CTP3|0", "1|CTP1|1", "2|CTC|2", "2|CTD|2" }, tree );
 
-      EventHandler yes = delegate {
-        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.Yes;
-      };
-      Application.Idle += yes;
-      try { top.DeleteRecord(); } finally { Application.Idle -= yes; }
+      Yes( () => top.DeleteRecord() );
       Assert.Equal( new string[0], Rows( "SELECT id FROM ICBOM WHERE number = 'CTB3'" ) );
       Assert.Equal( new string[0], Rows( "SELECT c.id FROM ICBOMChild c LEFT JOIN ICBOM b ON b.id = c.parent_id WHERE b.id IS NULL" ) );   // its lines with it
     }
@@ -246,7 +252,7 @@ namespace Enterprise.Tests.Framework017
     static void Tool( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ).PerformClick();
 
     [Fact]
-    public void CheckingABomThroughItsCardSetsItsCheckFlagAndUncheckingClearsIt()
+    public void ABomCheckedOnItsCardIsUsedAndUnusedFromItsJournalThenUnchecked()
     {
       foreach ( string[] key in new[] { new[] { "Period.CurrentYear", DateTime.Today.Year.ToString() }, new[] { "Period.CurrentPeriod", DateTime.Today.Month.ToString() } } )
         ActiveRecordset.ExecuteNonQuery( "UPDATE config SET val = '" + key[1] + "' WHERE name = '" + key[0] + "'" );
@@ -260,9 +266,17 @@ namespace Enterprise.Tests.Framework017
       picker.DataBindings[0].WriteValue();
       Assert.True( card.SaveRecord() );
       Tool( card, "ToolStripCheckBill" );
-      Assert.Equal( new[] { "CK|1" }, Rows( "SELECT status, FStatus FROM ICBOM WHERE number = 'CKB'" ) );
+      Assert.Equal( new[] { "CK|1|False" }, Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
+      // 基础资料 > BOM > BOM单序时簿: the BOM's row selected, 使用 (which needs the check's FStatus 1), then 反使用.
+      foreach ( string[] step in new[] { new[] { "ButtonUse", "True" }, new[] { "ButtonUnUse", "False" } } ) {
+        Run( "icbomList" );
+        Journal list = Assert.IsType<Journal>( WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control );
+        list.Grid.Select( Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Single( r => (string)list.Grid[r, "number"] == "CKB" ), 0 );
+        Yes( () => Tool( list, step[0] ) );
+        Assert.Equal( new[] { "CK|1|" + step[1] }, Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
+      }
       Tool( card, "ToolStripUnCheckBill" );
-      Assert.Equal( new[] { "OP|0" }, Rows( "SELECT status, FStatus FROM ICBOM WHERE number = 'CKB'" ) );
+      Assert.Equal( new[] { "OP|0|False" }, Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
     }
   }
 }
