@@ -260,7 +260,7 @@ namespace Enterprise.Tests.Framework017
       Run( "ICBOM" );
       CardView card = Assert.IsType<CardView>( WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control );
       Ui.Find<TextBox>( card, "TextboxNumber" ).Text = "CKB";
-      Ui.Find<TextBox>( card, "TextboxDate" ).Text = DateTime.Today.ToString( "yyyy-MM-dd" );
+      Ui.Find<DateTimePicker>( card, "DocDate" ).Value = DateTime.Today;
       DropDownControl picker = (DropDownControl)card.Controls.Find( "item_id", true )[0];
       picker.EditValue = item;
       picker.DataBindings[0].WriteValue();
