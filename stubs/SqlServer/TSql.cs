@@ -117,6 +117,8 @@ namespace SqlServer
       // Procedures: EXEC p a, b is CALL p(a, b); sp_helpfile lists the two files SQL Server would have.
       s = Regex.Replace( s, @"^EXEC(?:UTE)?\s+sp_helpfile\s*$", "SELECT CONCAT(DATABASE(), '_Data.MDF') AS [filename] UNION ALL SELECT CONCAT(DATABASE(), '_Log.LDF')", I );
       s = Regex.Replace( s, @"^EXEC(?:UTE)?\s+(\[?\w+\]?)\s*([\s\S]*)$", m => "CALL " + m.Groups[1].Value + "(" + m.Groups[2].Value.Trim() + ")", I );
+      // SELECT .., c = IDENTITY(int,1,1), .. INTO #t: the row's number in the statement's order.
+      s = Regex.Replace( s, @"\b(\w+)\s*=\s*IDENTITY\s*\(\s*int\s*,\s*1\s*,\s*1\s*\)", m => "ROW_NUMBER() OVER (ORDER BY " + ( Regex.Match( s, @"\bORDER\s+BY\s+([^()]+)$", I ).Groups[1].Value.Trim() is string o && o.Length > 0 ? o : "NULL" ) + ") AS " + m.Groups[1].Value, I );
       // #temp tables are the session's temporary tables.
       s = Regex.Replace( s, @"^SELECT\s+([\s\S]*?)\bINTO\s+#(\w+)\s+(FROM\b[\s\S]*)$", "CREATE TEMPORARY TABLE [#$2] AS SELECT $1 $3", I );
       s = Regex.Replace( s, @"\bCREATE\s+TABLE\s+#", "CREATE TEMPORARY TABLE #", I );
@@ -127,7 +129,11 @@ namespace SqlServer
       // Functions and identities.
       s = Regex.Replace( s, @"SELECT\s+@(\w+)\s*=\s*(SCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY)", "SELECT LAST_INSERT_ID() AS [$1]", I );
       s = Regex.Replace( s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "LAST_INSERT_ID()", I );
+      // Local variables are the session's user variables: DECLARE @v type starts them as NULL, SELECT @v = x sets them.
+      s = Regex.Replace( s, @"^DECLARE\s+@(\w+)\s+\w+(\s*\([\d,\s]*\))?\s*$", "SET @$1 = NULL", I );
+      if ( Regex.IsMatch( s, @"^SELECT\s+@\w+\s*=" , I ) ) s = Regex.Replace( s, @"(?<=^SELECT\s+|,\s*)@(\w+)\s*=(?!=)", "@$1 :=", I );
       s = Regex.Replace( s, @"\bISNULL\s*\(", "IFNULL(", I );
+      s = Regex.Replace( s, @"\bCAST\s*\(\s*(\d+)\s+AS\s+bit\s*\)", "[bit_of]($1)", I );   // a bool column: bit_of (procedure models)
       s = Regex.Replace( s, @"\bGETDATE\s*\(\s*\)", "NOW()", I );
       s = Regex.Replace( s, @"\bNEWID\s*\(\s*\)", "UUID()", I );
       s = Regex.Replace( s, @"\bN(?=\x01)", "" );

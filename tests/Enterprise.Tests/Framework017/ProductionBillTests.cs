@@ -1,0 +1,131 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
+using Framework.ActiveRecord;
+using Framework.Base.Gui;
+using Framework.Kernel;
+using Framework.Rails.Gui;
+using Xunit;
+
+namespace Enterprise.Tests.Framework017
+{
+  // 017 production, quality and finance bills and stock-check runs (issue 16) as 017.production.addin registers them.
+  [Collection( "Kernel" )]
+  public class ProductionBillTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    static Form bench;
+
+    public ProductionBillTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
+        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      bench = WorkbenchSingleton.InitializeWorkbench();
+      bench.Show();
+      if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'P01'" ) > 0 ) return;
+      // Two items, a stock holding both (one in two batches), the current period.
+      Exec( "INSERT INTO item (number, name, unit_id, secUnit_id, secCoefficient, unitCost) VALUES ('P01', '钢管', 1, 0, 0, 2.5), ('P02', '法兰', 1, 0, 0, 4)" );
+      Exec( "INSERT INTO stock (number, name) VALUES ('K1', '成品仓'), ('K2', '空仓')" );
+      Exec( "INSERT INTO inventory (stock_id, item_id, batchNo, unit_id, qty, storeUnit_id, auxQty, secUnit_id, secQty, unitCost, amount) SELECT s.id, i.id, b.batchNo, 1, b.qty, 1, b.qty, 0, 0, 2.5, 0 FROM stock s, item i, (SELECT 'A' AS batchNo, 6 AS qty UNION ALL SELECT 'B', 4) b WHERE s.number = 'K1' AND (i.number = 'P01' OR b.batchNo = 'A')" );
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+    }
+
+    public void Dispose()
+    {
+      foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Owner == bench ).ToList() ) form.Close();
+      bench.Close();
+    }
+
+    static void Exec( string sql ) => ActiveRecordset.ExecuteNonQuery( sql );
+
+    static int Scalar( string sql ) => Convert.ToInt32( ActiveRecordset.ExecuteScalar( sql ) );
+
+    static string[] Rows( string sql ) => ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
+
+    static ToolStripItem Item( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name );
+
+    /// <summary>Clicks a tool-bar button of a view, answering yes/OK to the message boxes it shows.</summary>
+    static void Click( Control view, string name )
+    {
+      EventHandler yes = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.Yes;
+      };
+      Application.Idle += yes;
+      try { Item( view, name ).PerformClick(); }
+      finally { Application.Idle -= yes; }
+    }
+
+    /// <summary>The text of the message box the action shows (answered OK; Mono's box keeps it in msgbox_text).</summary>
+    static string Message( Action act )
+    {
+      string text = null;
+      EventHandler read = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
+          text = (string)box.GetType().GetField( "msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( box );
+          box.DialogResult = DialogResult.OK;
+        }
+      };
+      Application.Idle += read;
+      try { act(); } finally { Application.Idle -= read; }
+      return text;
+    }
+
+    /// <summary>The stock-check runs' window that 供应链 > 盘点流程 opens, and its list.</summary>
+    static CheckProcessList CheckProcess()
+    {
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "CheckProcess" ).PerformClick();
+      return Application.OpenForms.OfType<CheckProcessForm>().Last().Controls.OfType<CheckProcessList>().Single();
+    }
+
+    /// <summary>新建 of the runs' list: the stocks ticked by number in the stock dialog, then 确定 and 退出 (posted to
+    /// the dialog's own loop: Mono's idle comes before ShowDialog's loop starts); what 确定 said.</summary>
+    static string Snapshot( CheckProcessList list, params string[] stocks )
+    {
+      string said = null;
+      EventHandler idle = null;
+      idle = delegate {
+        SelCheckStockForm d = Application.OpenForms.OfType<SelCheckStockForm>().FirstOrDefault( f => f.Visible );
+        if ( d == null ) return;
+        Application.Idle -= idle;
+        d.BeginInvoke( (Action)delegate {
+          try {
+            var grid = Ui.Find<C1.Win.C1FlexGrid.C1FlexGrid>( d, "c1FlexGrid1" );
+            for ( int r = 1; r < grid.Rows.Count; r++ ) grid[r, 1] = stocks.Contains( grid[r, 3].ToString() );
+            said = Message( () => Ui.Find<Button>( d, "btnOK" ).PerformClick() );
+          } catch ( Exception e ) { said = e.ToString(); }
+          Ui.Find<Button>( d, "btnExit" ).PerformClick();
+        } );
+      };
+      Application.Idle += idle;
+      Item( list, "ButtonNew" ).PerformClick();
+      Assert.NotNull( said );
+      return said;
+    }
+
+    [Fact]
+    public void AStockCheckRunSnapshotsTheStocksInventoryPerItemAndBatchAndIsDeletedWithItsLines()
+    {
+      CheckProcessList list = CheckProcess();
+      Assert.Contains( "仓库备份已完成", Snapshot( list, "K1" ) );
+      int run = Scalar( "SELECT MAX(id) FROM ICCheckBill" );
+      Assert.Equal( new[] { run + "|K1(成品仓)|OP|CHECK|1004|False|False" }, Rows( "SELECT billNo, processName, status, type, tranType, PYFlag, PKFlag FROM ICCheckBill WHERE id = " + run ) );
+      Assert.Equal( new[] { "P01|A|6|2.5", "P01|B|4|2.5", "P02|A|6|4" },
+        Rows( "SELECT i.number, e.batchNo, e.actQty, e.unitCost FROM ICCheckBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + run + " ORDER BY i.number, e.batchNo" ) );
+      Assert.Equal( new[] { "1", "2", "3" }, Rows( "SELECT entryID FROM ICCheckBillEntry WHERE parent_id = " + run + " ORDER BY entryID" ) );
+      Assert.Contains( list.DataSet.Tables["ICCheckBill"].Rows.Cast<DataRow>(), r => (int)r["id"] == run );
+
+      // A stock without inventory makes no run.
+      Assert.Contains( "K2(空仓)", Snapshot( list, "K2" ) );
+      Assert.Equal( run, Scalar( "SELECT MAX(id) FROM ICCheckBill" ) );
+
+      var grid = list.Grid;
+      grid.Row = Enumerable.Range( 1, grid.Rows.Count - 1 ).Single( r => Convert.ToInt32( grid[r, "billNo"] ) == run );
+      Click( list, "ButtonDelete" );
+      Assert.Equal( 0, Scalar( "SELECT COUNT(*) FROM ICCheckBill WHERE id = " + run ) + Scalar( "SELECT COUNT(*) FROM ICCheckBillEntry WHERE parent_id = " + run ) );
+    }
+  }
+}
