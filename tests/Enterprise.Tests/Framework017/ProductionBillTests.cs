@@ -21,7 +21,7 @@ namespace Enterprise.Tests.Framework017
     public ProductionBillTests( Database.AccountSetTests.AccountSet accountSet )
     {
       Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
         if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
       bench = WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
@@ -30,6 +30,11 @@ namespace Enterprise.Tests.Framework017
       Exec( "INSERT INTO item (number, name, unit_id, secUnit_id, secCoefficient, unitCost) VALUES ('P01', '钢管', 1, 0, 0, 2.5), ('P02', '法兰', 1, 0, 0, 4)" );
       Exec( "INSERT INTO stock (number, name) VALUES ('K1', '成品仓'), ('K2', '空仓')" );
       Exec( "INSERT INTO inventory (stock_id, item_id, batchNo, unit_id, qty, storeUnit_id, auxQty, secUnit_id, secQty, unitCost, amount) SELECT s.id, i.id, b.batchNo, 1, b.qty, 1, b.qty, 0, 0, 2.5, 0 FROM stock s, item i, (SELECT 'A' AS batchNo, 6 AS qty UNION ALL SELECT 'B', 4) b WHERE s.number = 'K1' AND (i.number = 'P01' OR b.batchNo = 'A')" );
+      // A product made of two P01 and one P02 per piece (its BOM) and a planned task of 5 pieces.
+      Exec( "INSERT INTO item (number, name, unit_id, secUnit_id, secCoefficient) VALUES ('P03', '支架', 1, 0, 0)" );
+      Exec( "INSERT INTO ICBOM (number, type, item_id, useStatus, checkStatus, status, FStatus) SELECT 'BOM1', 'ICBOM', id, 1, 1, 'CK', 1 FROM item WHERE number = 'P03'" );
+      Exec( "INSERT INTO ICBOMChild (parent_id, entryID, item_id, qty, unit_id, stock_id) SELECT b.id, IF(i.number = 'P01', 1, 2), i.id, IF(i.number = 'P01', 2, 1), 1, s.id FROM ICBOM b, item i, stock s WHERE b.number = 'BOM1' AND i.number IN ('P01', 'P02') AND s.number = 'K1'" );
+      Exec( "INSERT INTO ICMO (number, bill_on, type, tranType, status, FStatus, checkStatus, children, rubric, cancellation, item_id, qty, auxQty, icbom_id) SELECT 'MO1', CURDATE(), 'ICMO', 85, 'OP', 1, 0, 0, 0, 0, i.id, 5, 5, b.id FROM item i, ICBOM b WHERE i.number = 'P03' AND b.number = 'BOM1'" );
       Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
       Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
     }
@@ -46,7 +51,9 @@ namespace Enterprise.Tests.Framework017
 
     static string[] Rows( string sql ) => ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
 
-    static ToolStripItem Item( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name );
+    /// <summary>A tool-bar item of a view, or an item of a split button's drop-down.</summary>
+    static ToolStripItem Item( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() )
+      .SelectMany( i => new[] { i }.Concat( ( i as ToolStripDropDownItem )?.DropDownItems.Cast<ToolStripItem>() ?? new ToolStripItem[0] ) ).Single( i => i.Name == name );
 
     /// <summary>Clicks a tool-bar button of a view, answering yes/OK to the message boxes it shows.</summary>
     static void Click( Control view, string name )
@@ -126,6 +133,66 @@ namespace Enterprise.Tests.Framework017
       grid.Row = Enumerable.Range( 1, grid.Rows.Count - 1 ).Single( r => Convert.ToInt32( grid[r, "billNo"] ) == run );
       Click( list, "ButtonDelete" );
       Assert.Equal( 0, Scalar( "SELECT COUNT(*) FROM ICCheckBill WHERE id = " + run ) + Scalar( "SELECT COUNT(*) FROM ICCheckBillEntry WHERE parent_id = " + run ) );
+    }
+
+    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
+
+    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+
+    /// <summary>The task MO1 picked in the journal of 供应链 > 生产任务 and one of its acts clicked (answered yes).</summary>
+    static void Task( string act )
+    {
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
+      IcmoJournal journal = Assert.IsType<IcmoJournal>( Active );
+      var grid = (C1.Win.C1FlexGrid.C1FlexGrid)journal.Grid;
+      grid.Row = Enumerable.Range( 1, grid.Rows.Count - 1 ).Single( r => (string)grid[r, "number"] == "MO1" );
+      Click( journal, act );
+    }
+
+    static string Mo1( string columns ) => Rows( "SELECT " + columns + " FROM ICMO WHERE number = 'MO1'" ).Single();
+
+    /// <summary>Confirmed, released and picked from its journal: the task makes its picking list and the picking bill opens.</summary>
+    static ScoutCardView ConfirmedReleasedAndPicked()
+    {
+      Exec( "DELETE e, b FROM ICStockBill b JOIN ICStockBillEntry e ON e.parent_id = b.id WHERE b.selBillNo = 'MO1'" );
+      if ( Mo1( "FStatus" ) == "1" ) Task( "ToolStripConfirm" );
+      if ( Mo1( "FStatus" ) == "2" ) Task( "ToolStripReleased" );
+      Task( "ToolStripPickItem" );
+      return Assert.IsType<ScoutCardView>( Active );
+    }
+
+    [Fact]
+    public void AProductionTaskIsConfirmedReleasedAndPickedThroughItsPickingList()
+    {
+      Task( "ToolStripReleased" );
+      Assert.Contains( "只能下达处于“确认”状态", Status );
+      Task( "ToolStripConfirm" );
+      Assert.Equal( "2|1", Mo1( "FStatus, checkStatus" ) );
+      Assert.Equal( new[] { "1|OP|P01|10", "2|OP|P02|5" }, Rows( "SELECT e.entryID, b.status, i.number, e.auxQtyMust FROM PPBOM b JOIN PPBOMEntry e ON e.parent_id = b.id JOIN item i ON i.id = e.item_id JOIN ICMO m ON m.id = b.ICMO_id WHERE m.number = 'MO1' ORDER BY e.entryID" ) );
+      Task( "ToolStripReleased" );
+      Assert.Equal( "3", Mo1( "FStatus" ) );
+      Assert.Equal( "CK", Rows( "SELECT b.status FROM PPBOM b JOIN ICMO m ON m.id = b.ICMO_id WHERE m.number = 'MO1'" ).Single() );
+
+      ScoutCardView scout = ConfirmedReleasedAndPicked();
+      Assert.Equal( new[] { "SCOUT|24|85|MO1|P01|10|10", "SCOUT|24|85|MO1|P02|5|5" }, Rows( "SELECT b.type, b.tranType, b.selTranType_id, b.selBillNo, i.number, e.auxQtyMust, e.auxQty FROM ICStockBill b JOIN ICStockBillEntry e ON e.parent_id = b.id JOIN item i ON i.id = e.item_id WHERE b.id = " + scout.Id + " ORDER BY e.entryID" ) );
+      // Unconfirming is refused while the task has a picking bill.
+      Task( "ToolStripUnReleased" );
+      Task( "ToolStripUnConfirm" );
+      Assert.Contains( "还存在关联的生产领料单", Status );
+    }
+
+    [Fact]
+    public void APickingBillOverTheTasksListIsRefusedWhileTheSettingForbidsOverPicking()
+    {
+      ScoutCardView scout = ConfirmedReleasedAndPicked();
+      DataRow line = scout.DataSet.Tables["ICStockBillEntry"].Select( "entryID = 1" ).Single();
+      line["auxQty"] = Convert.ToDouble( line["auxQtyMust"] ) + 1;
+      Assert.False( scout.SaveRecord() );
+      Assert.Contains( "第 1行的实发数量大于申请数量", Status );
+      Exec( "UPDATE config SET val = 'True' WHERE name = 'Stock.AllowOverPickItem'" );
+      try { Assert.True( scout.SaveRecord(), Status ); }
+      finally { Exec( "UPDATE config SET val = 'False' WHERE name = 'Stock.AllowOverPickItem'" ); }
+      Assert.Equal( Convert.ToDouble( line["auxQtyMust"] ) + 1, Convert.ToDouble( ActiveRecordset.ExecuteScalar( "SELECT auxQty FROM ICStockBillEntry WHERE entryID = 1 AND parent_id = " + scout.Id ) ) );
     }
   }
 }
