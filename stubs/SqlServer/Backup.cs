@@ -56,8 +56,8 @@ namespace SqlServer
           while ( reader.Read() )
             dump.Append( "INSERT INTO [" + table + "] VALUES (" + string.Join( ",", Enumerable.Range( 0, reader.FieldCount ).Select( i => Literal( reader.GetValue( i ) ) ) ) + ")" ).Append( Go );
       }
-      foreach ( string procedure in Column( connection, "SELECT routine_name FROM information_schema.routines WHERE routine_schema = DATABASE()" ) )
-        dump.Append( Column( connection, "SHOW CREATE PROCEDURE [" + procedure + "]", 2 )[0] ).Append( Go );
+      foreach ( string routine in Column( connection, "SELECT CONCAT(routine_type, ' [', routine_name, ']') FROM information_schema.routines WHERE routine_schema = DATABASE()" ) )
+        dump.Append( Column( connection, "SHOW CREATE " + routine, 2 )[0] ).Append( Go );   // PROCEDURE [p] or FUNCTION [f]
       return dump.ToString();
     }
 
