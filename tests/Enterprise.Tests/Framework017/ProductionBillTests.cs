@@ -164,6 +164,10 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void AProductionTaskIsConfirmedReleasedAndPickedThroughItsPickingList()
     {
+      // MO1 planned again, without its picking list and bills (the class's tests run in any order).
+      Exec( "DELETE e, b FROM ICStockBill b JOIN ICStockBillEntry e ON e.parent_id = b.id WHERE b.selBillNo = 'MO1'" );
+      Exec( "DELETE e, b FROM PPBOM b JOIN PPBOMEntry e ON e.parent_id = b.id JOIN ICMO m ON m.id = b.ICMO_id WHERE m.number = 'MO1'" );
+      Exec( "UPDATE ICMO SET FStatus = 1, checkStatus = 0 WHERE number = 'MO1'" );
       Task( "ToolStripReleased" );
       Assert.Contains( "只能下达处于“确认”状态", Status );
       Task( "ToolStripConfirm" );
@@ -193,6 +197,29 @@ namespace Enterprise.Tests.Framework017
       try { Assert.True( scout.SaveRecord(), Status ); }
       finally { Exec( "UPDATE config SET val = 'False' WHERE name = 'Stock.AllowOverPickItem'" ); }
       Assert.Equal( Convert.ToDouble( line["auxQtyMust"] ) + 1, Convert.ToDouble( ActiveRecordset.ExecuteScalar( "SELECT auxQty FROM ICStockBillEntry WHERE entryID = 1 AND parent_id = " + scout.Id ) ) );
+    }
+
+    static string[] Stock() => Rows( "SELECT i.number, v.batchNo, v.qty FROM inventory v JOIN item i ON i.id = v.item_id JOIN stock s ON s.id = v.stock_id WHERE s.number = 'K1' ORDER BY i.number, v.batchNo" );
+
+    static string[] PickingList() => Rows( "SELECT b.status, e.auxQty, e.mrpClosed, m.finishPickItem FROM PPBOM b JOIN PPBOMEntry e ON e.parent_id = b.id JOIN ICMO m ON m.id = b.ICMO_id WHERE m.number = 'MO1' ORDER BY e.entryID" );
+
+    [Fact]
+    public void ACheckedPickingBillTakesItsLinesOutOfStockOntoTheTasksListAndUncheckingPutsThemBack()
+    {
+      ScoutCardView scout = ConfirmedReleasedAndPicked();
+      string[] stock = Stock(), list = PickingList();
+      foreach ( DataRow line in scout.DataSet.Tables["ICStockBillEntry"].Rows ) {
+        line["batchNo"] = "A";
+        line["qty"] = line["auxQty"] = (int)line["entryID"] == 1 ? 6 : 5;
+      }
+      Assert.True( scout.SaveRecord(), Status );
+      Assert.Null( Message( () => Click( scout, "ToolStripCheckBill" ) ) );
+      Assert.Equal( new[] { "P01|A|0", "P01|B|4", "P02|A|1" }, Stock() );
+      Assert.Equal( new[] { "CK|6|False|False", "CK|5|True|False" }, PickingList() );
+      Assert.Null( Message( () => Click( scout, "ToolStripUnCheckBill" ) ) );
+      Assert.Equal( stock, Stock() );
+      Assert.Equal( new[] { "CK|0|False|False", "CK|0|False|False" }, PickingList() );
+      Assert.Equal( "OP", Rows( "SELECT status FROM ICStockBill WHERE id = " + scout.Id ).Single() );
     }
   }
 }
