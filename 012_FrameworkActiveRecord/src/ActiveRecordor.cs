@@ -96,7 +96,23 @@ namespace Framework.ActiveRecord
         public DataSet Find(JSONObject parameter)
         {
             DataSet = ActiveRecordService.Query(DataSet, Model, parameter);
+            Relate();
             return DataSet;
+        }
+
+        /// <summary>表头与 belongs_to 它的子表间的关系（新单据尚无子行时也有），表体的新行由它找到表头。</summary>
+        private void Relate()
+        {
+            DataTable head = DataSet.Tables[Tables[0]];
+            for (int i = 1; head != null && i < Tables.Count; i++)
+            {
+                DataTable child = DataSet.Tables[Tables[i]];
+                JSONObject relation = child == null ? null : Relation(RealName(child), RealName(head));
+                if (relation == null) continue;
+                DataColumn key = head.Columns[OutKey(relation)], foreign = child.Columns[ForeignKey(relation, RealName(head))];
+                if (key != null && foreign != null && !child.ParentRelations.Cast<DataRelation>().Any(r => r.ParentColumns[0] == key && r.ChildColumns[0] == foreign))
+                    DataSet.Relations.Add(key, foreign);
+            }
         }
 
         public DataSet FindBySql(string sql)

@@ -137,6 +137,7 @@ namespace SqlServer
       s = Regex.Replace( s, @"\bGETDATE\s*\(\s*\)", "NOW()", I );
       s = Regex.Replace( s, @"\bNEWID\s*\(\s*\)", "UUID()", I );
       s = Regex.Replace( s, @"\bN(?=\x01)", "" );
+      s = Regex.Replace( s, @"([<>!])\s+=", "$1=" );   // T-SQL reads "> =" as ">="
       // 'a' + b, b + 'a': string concatenation, || under sql_mode=MSSQL (PIPES_AS_CONCAT).
       s = Regex.Replace( s, @"(\x01\d+\x02)\s*\+(?!=)|(?<!\+)\+\s*(?=\x01)", m => m.Groups[1].Success ? m.Groups[1].Value + " ||" : "|| " );
       return Top( s );

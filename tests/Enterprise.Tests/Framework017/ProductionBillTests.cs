@@ -221,5 +221,59 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "CK|0|False|False", "CK|0|False|False" }, PickingList() );
       Assert.Equal( "OP", Rows( "SELECT status FROM ICStockBill WHERE id = " + scout.Id ).Single() );
     }
+
+    /// <summary>The row of that name in the drop-down's list is clicked, as the user picks it.</summary>
+    static void Pick( Control card, string picker, string name )
+    {
+      var drop = (Framework.Picklist.DropDownControl)card.Controls.Find( picker, true )[0];
+      drop.OpenDropDown();
+      var list = drop.DropDownForm.Controls.OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single();
+      list.Select( Enumerable.Range( 1, list.Rows.Count - 1 ).Single( r => (string)list.GetData( r, "name" ) == name ), 1 );
+      typeof( Control ).GetMethod( "OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( list, new object[] { EventArgs.Empty } );
+    }
+
+    static Framework.Rails.Gui.Controls.XCalcEdit Calc( Control card, string name ) => (Framework.Rails.Gui.Controls.XCalcEdit)card.Controls.Find( name, true )[0];
+
+    [Fact]
+    public void APurchaseInspectionTakesItsItemsFromTheSchemeItsSampleFromTheStandardAndItsQuantitiesFromTheResult()
+    {
+      if ( Scalar( "SELECT COUNT(*) FROM ICQCScheme" ) == 0 ) {
+        // A scheme of two inspection items (subMessage kinds: 10012 item, 10013 method, 10014 instrument, 10015 analysis)
+        // and a sampling standard of three lot sizes.
+        Exec( "INSERT INTO subMessage (subMesType_id, number, name) VALUES (10012, 'Q1', '外径'), (10012, 'Q2', '壁厚'), (10013, 'Q3', '抽检'), (10014, 'Q4', '卡尺'), (10015, 'Q5', '计量')" );
+        Exec( "INSERT INTO ICQCScheme (number, name) VALUES ('S1', '钢管检验')" );
+        Exec( "INSERT INTO ICQCSchemeEntry (parent_id, entryID, QCItem_id, QCMethod_id, QCInstrument_id, analysisMethod_id, targetValue) SELECT s.id, i.id, i.id, m.id, t.id, a.id, 20 FROM ICQCScheme s, subMessage i, subMessage m, subMessage t, subMessage a WHERE i.subMesType_id = 10012 AND m.number = 'Q3' AND t.number = 'Q4' AND a.number = 'Q5'" );
+        Exec( "INSERT INTO QMSampStd (number, name, AQLValue) VALUES ('A1', 'GB2828', 0.65)" );
+        Exec( "INSERT INTO QMSampStdEntry (parent_id, entryID, LotSize, SampQty, AcQty, ReQty) SELECT id, 1, 50, 8, 0, 1 FROM QMSampStd UNION ALL SELECT id, 2, 90, 13, 1, 2 FROM QMSampStd UNION ALL SELECT id, 3, 150, 20, 1, 2 FROM QMSampStd" );
+      }
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "qcpurList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      QCBillCardView card = Assert.IsType<QCBillCardView>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "QC01";
+      Calc( card, "checkQty" ).Value = 80;
+      Pick( card, "QCScheme_id", "钢管检验" );
+      DataTable lines = card.DataSet.Tables["ICQCBillEntry"];
+      Assert.Equal( new[] { "1|外径|抽检|卡尺|计量", "2|壁厚|抽检|卡尺|计量" }, lines.Rows.Cast<DataRow>().Select( r => string.Join( "|", r["entryID"], r["QCItem_name"], r["QCMethod_name"], r["QCInstrument_name"], r["analysisMethod_name"] ) ) );
+      // 80 checked: the lot size 90 is the smallest that covers it.
+      Pick( card, "sampStd_id", "GB2828" );
+      Assert.Equal( new[] { 0.65m, 1, 2, 13 }, new[] { "AQL", "AcQty", "ReQty", "sampleQty" }.Select( c => Calc( card, c ).Value ) );
+      Assert.All( lines.Rows.Cast<DataRow>(), r => Assert.Equal( 13m, Convert.ToDecimal( r["sampleQty"] ) ) );
+      // 不合格: the unbroken units all fail; passed units then take theirs from the failed.
+      Calc( card, "sampleBreakQty" ).Value = 2;
+      Pick( card, "checkResult_id", "不合格" );
+      Assert.Equal( new[] { 0m, 78m }, new[] { Calc( card, "passQty" ).Value, Calc( card, "notPassQty" ).Value } );
+      Calc( card, "passQty" ).Value = 8;
+      Assert.Equal( 70m, Calc( card, "notPassQty" ).Value );
+      lines.Rows[0]["checkResult_name"] = "不合格";
+      lines.Rows[1]["checkResult_name"] = "合格";
+      // Checked must equal passed + failed + broken.
+      Calc( card, "checkQty" ).Value = 90;
+      Assert.False( card.SaveRecord() );
+      Assert.Contains( "检验数量与合格数量+不合格数量+样本破坏数量之和不相等", Status );
+      Calc( card, "checkQty" ).Value = 80;
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { "QCPUR|80|2|8|70|2|13" }, Rows( "SELECT type, checkQty, sampleBreakQty, passQty, notPassQty, checkResult_id, sampleQty FROM ICQCBill WHERE number = 'QC01'" ).Select( r => string.Join( "|", r.Split( '|' ).Select( v => decimal.TryParse( v, out decimal d ) ? d.ToString( "0.##" ) : v ) ) ) );
+      Assert.Equal( 2, Scalar( "SELECT COUNT(*) FROM ICQCBillEntry e JOIN ICQCBill b ON b.id = e.parent_id WHERE b.number = 'QC01'" ) );
+    }
   }
 }
