@@ -275,5 +275,44 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "QCPUR|80|2|8|70|2|13" }, Rows( "SELECT type, checkQty, sampleBreakQty, passQty, notPassQty, checkResult_id, sampleQty FROM ICQCBill WHERE number = 'QC01'" ).Select( r => string.Join( "|", r.Split( '|' ).Select( v => decimal.TryParse( v, out decimal d ) ? d.ToString( "0.##" ) : v ) ) ) );
       Assert.Equal( 2, Scalar( "SELECT COUNT(*) FROM ICQCBillEntry e JOIN ICQCBill b ON b.id = e.parent_id WHERE b.number = 'QC01'" ) );
     }
+
+    [Fact]
+    public void AJobPayBillPaysTheProcessReportLinesPickedAndCheckingMarksThemPaid()
+    {
+      Exec( "DELETE FROM SHProcRptEntry" );
+      Exec( "INSERT INTO employee (number, name) SELECT 'E1', '张三' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM employee WHERE number = 'E1')" );
+      Exec( "INSERT INTO SHProcRpt (number, bill_on) VALUES ('GX01', CURDATE())" );
+      Exec( "INSERT INTO SHProcRptEntry (parent_id, entryID, employee_id, item_id, processName, qty, price, serial) SELECT r.id, 1, e.id, i.id, '切割', 10, 1.5, 0 FROM SHProcRpt r, employee e, item i WHERE r.number = 'GX01' AND e.number = 'E1' AND i.number = 'P01' UNION ALL SELECT r.id, 2, e.id, i.id, '焊接', 4, 3, 0 FROM SHProcRpt r, employee e, item i WHERE r.number = 'GX01' AND e.number = 'E1' AND i.number = 'P01'" );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "jobpyList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      JOBPYCardView card = Assert.IsType<JOBPYCardView>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "JP01";
+      card.Controls.Find( "TextboxDate", true )[0].Text = DateTime.Today.ToString( "yyyy-MM-dd" );
+      // 选单: both unpaid lines picked in the dialog of the procedure's view (posted to its own loop).
+      int listed = 0;
+      EventHandler idle = null;
+      idle = delegate {
+        PickupNotice d = Application.OpenForms.OfType<PickupNotice>().FirstOrDefault( f => f.Visible );
+        if ( d == null ) return;
+        Application.Idle -= idle;
+        d.BeginInvoke( (Action)delegate {
+          NoticeList list = d.Controls.Find( "panel", true )[0].Controls.OfType<NoticeList>().Single();
+          var grid = (C1.Win.C1FlexGrid.C1FlexGrid)list.Grid;
+          listed = grid.Rows.Count - 1;
+          grid.Select( 1, 1, grid.Rows.Count - 1, 1, false );
+          list.PickUpBill( list, EventArgs.Empty );
+        } );
+      };
+      Application.Idle += idle;
+      Click( card, "ButtonPickUp" );
+      Assert.Equal( 2, listed );
+      Assert.Equal( new[] { "1|GX01|切割|10|1.5|15", "2|GX01|焊接|4|3|12" }, card.DataSet.Tables["ICJobPayEntry"].Rows.Cast<DataRow>().Select( r => string.Join( "|", r["entryID"], r["procRtpNo"], r["processName"], Convert.ToDecimal( r["qty"] ).ToString( "0.##" ), Convert.ToDecimal( r["price"] ).ToString( "0.##" ), Convert.ToDecimal( r["amount"] ).ToString( "0.##" ) ) ) );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Null( Message( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( new[] { "1", "1" }, Rows( "SELECT serial FROM SHProcRptEntry ORDER BY entryID" ) );
+      Assert.Empty( ActiveRecordset.ExecuteDataSet( "EXEC p_MakeJOBPYBillByProcRptBillProc" ).Tables[0].Rows );
+      Assert.Null( Message( () => Click( card, "ToolStripUnCheckBill" ) ) );
+      Assert.Equal( new[] { "0", "0" }, Rows( "SELECT serial FROM SHProcRptEntry ORDER BY entryID" ) );
+    }
   }
 }
