@@ -30,8 +30,44 @@ namespace SqlServer
       string text = Regex.Replace( sql, @"'(?:[^']|'')*'", m => t.Literal( m.Value ) );
       text = Regex.Replace( text, @"/\*[\s\S]*?\*/|--[^\n]*", " " );
       text = Regex.Replace( text, @"\s+(SELECT\s+@\w+\s*=)", "\n$1", I );
-      text = string.Join( ";\n", text.Split( ';' ).SelectMany( Split ).Select( t.Statement ).Where( s => s.Trim().Length > 0 ) );
+      text = Regex.IsMatch( text, @"^\s*WHILE\b", I | RegexOptions.Multiline ) ? t.Block( text ) : t.Statements( text );
       return Regex.Replace( text, @"\x01(\d+)\x02", m => t.literals[int.Parse( m.Groups[1].Value )].Replace( "\\", "\\\\" ) );   // '\' is no escape in T-SQL
+    }
+
+    private string Statements( string text )
+    {
+      return string.Join( ";\n", text.Split( ';' ).SelectMany( Split ).Select( Statement ).Where( s => s.Trim().Length > 0 ) );
+    }
+
+    /// <summary>A batch with WHILE/IF .. BEGIN .. END blocks (its own lines) is one compound statement: @variables are
+    /// user variables (no DECLARE), WHILE c BEGIN .. END is WHILE c DO .. END WHILE, IF c BEGIN .. END [ELSE IF ..] is
+    /// IF c THEN .. [ELSEIF ..] END IF.</summary>
+    private string Block( string text )
+    {
+      List<string> lines = Regex.Split( text, @"\r?\n" ).Where( l => l.Trim().Length > 0 && !Regex.IsMatch( l, @"^\s*DECLARE\s+@", I ) ).ToList();
+      StringBuilder sql = new StringBuilder( "BEGIN NOT ATOMIC\n" ), plain = new StringBuilder();
+      Stack<string> open = new Stack<string>();
+      Action flush = () => { string s = Statements( plain.ToString() ); if ( s.Trim().Length > 0 ) sql.Append( s ).Append( ";\n" ); plain.Clear(); };
+      for ( int i = 0; i < lines.Count; i++ ) {
+        string line = lines[i].Trim();
+        bool begins = i + 1 < lines.Count && Regex.IsMatch( lines[i + 1], @"^\s*BEGIN\s*$", I );
+        Match head = Regex.Match( line, @"^(WHILE|ELSE\s+IF|IF)\s+([\s\S]+)$", I );
+        if ( head.Success && begins ) {
+          flush();
+          string kind = Regex.Replace( head.Groups[1].Value.ToUpper(), @"\s+", " " );
+          sql.Append( kind == "WHILE" ? "WHILE " : kind == "IF" ? "IF " : "ELSEIF " ).Append( Rules( head.Groups[2].Value ) ).Append( kind == "WHILE" ? " DO\n" : " THEN\n" );
+          if ( kind != "ELSE IF" ) open.Push( kind );
+          i++;
+        } else if ( Regex.IsMatch( line, @"^END$", I ) && open.Count > 0 ) {
+          flush();
+          if ( open.Peek() == "WHILE" ) sql.Append( "END WHILE;\n" );
+          else if ( i + 1 >= lines.Count || !Regex.IsMatch( lines[i + 1], @"^\s*ELSE\b", I ) ) sql.Append( "END IF;\n" );
+          else continue;
+          open.Pop();
+        } else plain.Append( line ).Append( '\n' );
+      }
+      flush();
+      return sql.Append( "END" ).ToString();
     }
 
     private string Literal( string quoted )
@@ -126,6 +162,12 @@ namespace SqlServer
       s = Regex.Replace( s, @"^UPDATE\s+\S+\s+SET\s+([\s\S]+?)\s+FROM\s+([^()]+?)\s+WHERE\s+([\s\S]*)$", "UPDATE $2 SET $1 WHERE $3", I );
       // Functions and identities.
       s = Regex.Replace( s, @"SELECT\s+@(\w+)\s*=\s*(SCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY)", "SELECT LAST_INSERT_ID() AS [$1]", I );
+      s = Regex.Replace( s, @"^SELECT\s+(@\w+\s*=[^,]+?(?:,\s*@\w+\s*=[^,]+?)*)\s+(FROM\b[\s\S]*)$", m => {   // SELECT @a = x, @b = y FROM ..
+        string[] pairs = m.Groups[1].Value.Split( ',' );
+        return "SELECT " + string.Join( ", ", pairs.Select( p => p.Substring( p.IndexOf( '=' ) + 1 ).Trim() ) ) + " INTO "
+          + string.Join( ", ", pairs.Select( p => p.Substring( 0, p.IndexOf( '=' ) ).Trim() ) ) + " " + m.Groups[2].Value;
+      }, I );
+      s = Regex.Replace( s, @"\bint\s+IDENTITY\b(?!\s*\()", "int AUTO_INCREMENT PRIMARY KEY", I );
       s = Regex.Replace( s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "LAST_INSERT_ID()", I );
       s = Regex.Replace( s, @"\bISNULL\s*\(", "IFNULL(", I );
       s = Regex.Replace( s, @"\bGETDATE\s*\(\s*\)", "NOW()", I );

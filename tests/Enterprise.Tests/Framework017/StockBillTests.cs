@@ -389,5 +389,34 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "=OP,CO", status.GetPropertyValue( "status" ) );
       Assert.True( Ui.Find<TextBox>( card, "TextboxNumber" ).ReadOnly );
     }
+
+    [Fact]
+    public void TheEmailFormOfABillTakesItsSchemesRecipientsAndFillsItsTemplates()
+    {
+      int order = PurchaseOrder();
+      CardView card = Assert.IsType<CardView>( Active );
+      // The signed-in user's employee with a mail account (邮件设置 keeps the password encrypted), the supplier's address,
+      // and the user's scheme for purchase orders: title and body templates naming bill fields, the supplier to mail.
+      int admin = Scalar( "SELECT id FROM [user] WHERE number = 'admin'" ), supplier = Scalar( "SELECT id FROM supplier WHERE number = 'V1'" );
+      string number = Rows( "SELECT number FROM POOrder WHERE id = " + order )[0];
+      if ( Scalar( "SELECT COUNT(*) FROM employee WHERE user_id = " + admin ) == 0 )
+        Exec( "INSERT INTO employee (number, name, user_id, email1, mailServer, mailPort, mailPassword, mailDisplayName) VALUES ('E1', '采购员', " + admin + ", 'buyer@example.com', '127.0.0.1', 25, '" + Framework.Stringencrypt.EncryptString( "secret" ) + "', '采购员')" );
+      Exec( "UPDATE supplier SET email = 'steel@example.com' WHERE id = " + supplier );
+      Exec( "DELETE FROM t_MessageSchemeDetail" );
+      Exec( "DELETE FROM t_MessageScheme" );
+      Exec( "INSERT INTO t_MessageScheme (user_id, billTypeID, emailTitle, emailContent) VALUES (" + admin + ", 71, '采购订单 [单据头.单据编号]', '[单据体.物料代码]: [单据体.数量]')" );
+      Exec( "INSERT INTO t_MessageSchemeDetail (schemeID, linkManType, linkManID, isSelect) VALUES (" + Scalar( "SELECT MAX(id) FROM t_MessageScheme" ) + ", 'S', " + supplier + ", 1)" );
+      // 邮件: 039's form (its recipients come from a T-SQL batch of DECLARE/WHILE/IF blocks, which the SQL Server
+      // replacement runs as one compound statement).
+      string[] recipients = null, text = null;
+      var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => {
+        recipients = ( (DataTable)AllControls( f ).OfType<DataGridView>().Single( g => g.Name == "dgvReceiveDetail" ).DataSource ).Rows.Cast<DataRow>().Select( r => r["FReceiveManType"] + "|" + r["FName"] + "|" + r["FEmail"] ).ToArray();
+        text = new[] { "txtTitle", "txtContent" }.Select( n => AllControls( f ).OfType<TextBox>().Single( t => t.Name == n ).Text.Trim() ).ToArray();
+      } );
+      Click( card, "ToolStripSendEMail" );
+      form.Check();
+      Assert.Equal( new[] { "供应商|钢厂|steel@example.com" }, recipients );
+      Assert.Equal( new[] { "采购订单 " + number, "B01: 10" + Environment.NewLine + "B02: 4" }, text );
+    }
   }
 }
