@@ -32,7 +32,7 @@ namespace SqlServer
       string text = Regex.Replace( sql, @"'(?:[^']|'')*'", m => t.Literal( m.Value ) );
       text = Regex.Replace( text, @"/\*[\s\S]*?\*/|--[^\n]*", " " );
       text = Regex.Replace( text, @"\s+(SELECT\s+@\w+\s*=)", "\n$1", I );
-      text = Regex.IsMatch( text, @"^\s*WHILE\b", I | RegexOptions.Multiline ) ? t.Block( text ) : t.Statements( text );
+      text = Regex.IsMatch( text, @"^\s*WHILE\b", I | RegexOptions.Multiline ) ? t.Compound( text ) : t.Statements( text );
       return Regex.Replace( text, @"\x01(\d+)\x02", m => t.literals[int.Parse( m.Groups[1].Value )].Replace( "\\", "\\\\" ) );   // '\' is no escape in T-SQL
     }
 
@@ -44,7 +44,7 @@ namespace SqlServer
     /// <summary>A batch with WHILE/IF .. BEGIN .. END blocks (its own lines) is one compound statement: @variables are
     /// user variables (no DECLARE), WHILE c BEGIN .. END is WHILE c DO .. END WHILE, IF c BEGIN .. END [ELSE IF ..] is
     /// IF c THEN .. [ELSEIF ..] END IF.</summary>
-    private string Block( string text )
+    private string Compound( string text )
     {
       List<string> lines = Regex.Split( text, @"\r?\n" ).Where( l => l.Trim().Length > 0 && !Regex.IsMatch( l, @"^\s*DECLARE\s+@", I ) ).ToList();
       StringBuilder sql = new StringBuilder( "BEGIN NOT ATOMIC\n" ), plain = new StringBuilder();
