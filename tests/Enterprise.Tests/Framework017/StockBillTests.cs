@@ -313,8 +313,8 @@ namespace Enterprise.Tests.Framework017
       BillTrackingForm track = Application.OpenForms.OfType<BillTrackingForm>().Single();
       var steps = (DataTable)AllControls( track ).OfType<DataGridView>().Single().DataSource;
       track.Close();
-      Assert.Equal( new[] { Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0] },
-        steps.Rows.Cast<DataRow>().Select( r => r["单据编号"].ToString() ).ToArray() );
+      Assert.Equal( new[] { Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0] }.OrderBy( n => n ),
+        steps.Rows.Cast<DataRow>().Select( r => r["单据编号"].ToString() ).OrderBy( n => n ) );   // the procedure's rows in no set order
     }
 
     [Fact]
