@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Runtime.ExceptionServices;
@@ -55,5 +56,16 @@ namespace Enterprise.Tests.BasicDataImport
 
     /// <summary>The control of that name on the form or its children.</summary>
     public static T Find<T>( Control parent, string name ) where T : Control => (T)parent.Controls.Find( name, true ).Single();
+  }
+
+  /// <summary>SQL on the signed-in account set, as the tests of its bills and master data set up and read their rows.</summary>
+  public static class Db
+  {
+    public static void Exec( string sql ) => Framework.ActiveRecord.ActiveRecordset.ExecuteNonQuery( sql );
+
+    public static int Scalar( string sql ) => Convert.ToInt32( Framework.ActiveRecord.ActiveRecordset.ExecuteScalar( sql ) );
+
+    /// <summary>Each row of the query as its values joined by "|".</summary>
+    public static string[] Rows( string sql ) => Framework.ActiveRecord.ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
   }
 }

@@ -77,7 +77,6 @@ namespace Enterprise.Tests.Framework017
 
     static string[] Rows( DataTable table, params string[] columns ) => table.Rows.Cast<DataRow>().Select( r => string.Join( "|", columns.Select( c => r[c] ) ) ).ToArray();
 
-    static string[] Rows( string sql ) => ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
 
     /// <summary>The where-used view the menu item opens, its criteria (J049) typed: an item number range, each number
     /// taken by Enter as the dialog does.</summary>
@@ -184,8 +183,8 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "0|CTP3|0", "1|CTP1|1", "2|CTC|2", "2|CTD|2" }, tree );
 
       Yes( () => top.DeleteRecord() );
-      Assert.Equal( new string[0], Rows( "SELECT id FROM ICBOM WHERE number = 'CTB3'" ) );
-      Assert.Equal( new string[0], Rows( "SELECT c.id FROM ICBOMChild c LEFT JOIN ICBOM b ON b.id = c.parent_id WHERE b.id IS NULL" ) );   // its lines with it
+      Assert.Equal( new string[0], Db.Rows( "SELECT id FROM ICBOM WHERE number = 'CTB3'" ) );
+      Assert.Equal( new string[0], Db.Rows( "SELECT c.id FROM ICBOMChild c LEFT JOIN ICBOM b ON b.id = c.parent_id WHERE b.id IS NULL" ) );   // its lines with it
     }
 
     /// <summary>The wizard the menu item opens; steps set up by setup (with the wizard), then Next clicked to the end.</summary>
@@ -199,7 +198,7 @@ namespace Enterprise.Tests.Framework017
       } finally { wizard.Close(); }
     }
 
-    static string[] Lines( string p ) => Rows( "SELECT b.number, i.number, c.qty FROM ICBOMChild c JOIN ICBOM b ON b.id = c.parent_id JOIN item i ON i.id = c.item_id WHERE b.number LIKE '" + p + "%' ORDER BY b.number, i.number" );
+    static string[] Lines( string p ) => Db.Rows( "SELECT b.number, i.number, c.qty FROM ICBOMChild c JOIN ICBOM b ON b.id = c.parent_id JOIN item i ON i.id = c.item_id WHERE b.number LIKE '" + p + "%' ORDER BY b.number, i.number" );
 
     [Fact]
     public void TheAddWizardAddsAChildToTwoBoms()
@@ -266,17 +265,17 @@ namespace Enterprise.Tests.Framework017
       picker.DataBindings[0].WriteValue();
       Assert.True( card.SaveRecord() );
       Tool( card, "ToolStripCheckBill" );
-      Assert.Equal( new[] { "CK|1|False" }, Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
+      Assert.Equal( new[] { "CK|1|False" }, Db.Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
       // 基础资料 > BOM > BOM单序时簿: the BOM's row selected, 使用 (which needs the check's FStatus 1), then 反使用.
       foreach ( string[] step in new[] { new[] { "ButtonUse", "True" }, new[] { "ButtonUnUse", "False" } } ) {
         Run( "icbomList" );
         Journal list = Assert.IsType<Journal>( WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control );
         list.Grid.Select( Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Single( r => (string)list.Grid[r, "number"] == "CKB" ), 0 );
         Yes( () => Tool( list, step[0] ) );
-        Assert.Equal( new[] { "CK|1|" + step[1] }, Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
+        Assert.Equal( new[] { "CK|1|" + step[1] }, Db.Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
       }
       Tool( card, "ToolStripUnCheckBill" );
-      Assert.Equal( new[] { "OP|0|False" }, Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
+      Assert.Equal( new[] { "OP|0|False" }, Db.Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
     }
   }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Enterprise.Tests.BasicDataImport;
+using static Enterprise.Tests.BasicDataImport.Db;
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
 using Framework.Kernel;
@@ -76,7 +77,6 @@ namespace Enterprise.Tests.Framework017
 
     static System.Collections.Generic.IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
 
-    static string[] Rows( string sql ) => ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
 
     /// <summary>New in the catalogue's tool bar opens the editor form of the category; the record typed is saved by its Save.</summary>
     static void Add( Control catalog, string number, string name ) => Add( catalog, form => { }, "TextboxNumber", number, "TextboxName", name );

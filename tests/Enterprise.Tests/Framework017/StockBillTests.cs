@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Enterprise.Tests.BasicDataImport;
+using static Enterprise.Tests.BasicDataImport.Db;
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
 using Framework.Filter;
@@ -48,11 +49,6 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { bench.Close(); }
 
-    static void Exec( string sql ) => ActiveRecordset.ExecuteNonQuery( sql );
-
-    static int Scalar( string sql ) => Convert.ToInt32( ActiveRecordset.ExecuteScalar( sql ) );
-
-    static string[] Rows( string sql ) => ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
 
     static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
 
