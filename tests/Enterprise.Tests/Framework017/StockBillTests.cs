@@ -99,6 +99,20 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( DateTime.Today, Convert.ToDateTime( ActiveRecordset.ExecuteScalar( "SELECT bill_on FROM POOrder WHERE id = " + id ) ).Date ); // the date picked
     }
 
+    [Fact]
+    public void CheckingAPurchaseOrderGivesItsPricesToTheItemAndTheSuppliersQuote()
+    {
+      int order = PurchaseOrder();
+      int supplier = Scalar( "SELECT id FROM supplier WHERE number = 'V1'" );
+      Exec( "DELETE FROM t_SupplyEntry" );
+      Exec( "INSERT INTO t_SupplyEntry (FSupID, FItemID, FPType, FPrice, FStartQty, FEndQty, FUsed) VALUES (" + supplier + ", " + Item( "B01" ) + ", 1, 4, 0, 0, 1), (" + supplier + ", " + Item( "B02" ) + ", 1, 3, 5, 9, 1)" );
+      // 审核 (019 PoordStatusParser): each line's price becomes its item's order price and the supplier's quote that holds its quantity.
+      Assert.Empty( MessageBoxes( () => Click( Active as CardView, "ToolStripCheckBill" ) ) );
+      Assert.Equal( "CK", Rows( "SELECT status FROM POOrder WHERE id = " + order )[0] );
+      Assert.Equal( new[] { "B01|5.000000", "B02|2.500000" }, Rows( "SELECT number, orderPrice FROM item WHERE number IN ('B01', 'B02') ORDER BY number" ) );
+      Assert.Equal( new[] { "5.000000", "3.000000" }, Rows( "SELECT FPrice FROM t_SupplyEntry ORDER BY FItemID" ) );   // B02's 4 is outside its quote's 5..9
+    }
+
     /// <summary>A receipt from the 外购入库 journal's 新增, its rows picked up from the purchase order (源单类型 采购订单,
     /// 选单: the filter, then the order's rows chosen in the source-bill list), into the stock chosen in the head.</summary>
     static InBillCardView Receipt( int order )
@@ -204,16 +218,19 @@ namespace Enterprise.Tests.Framework017
       return card;
     }
 
-    /// <summary>Runs act, closing the message boxes it shows; how many it showed.</summary>
-    static int MessageBoxes( Action act )
+    /// <summary>Runs act, closing the message boxes it shows; their texts.</summary>
+    static System.Collections.Generic.List<string> MessageBoxes( Action act )
     {
-      int shown = 0;
+      var texts = new System.Collections.Generic.List<string>();
       EventHandler idle = delegate {
-        foreach ( Form f in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) { shown++; f.Close(); }
+        foreach ( Form f in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
+          texts.Add( (string)f.GetType().GetField( "msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( f ) );
+          f.Close();
+        }
       };
       Application.Idle += idle;
       try { act(); } finally { Application.Idle -= idle; }
-      return shown;
+      return texts;
     }
 
     static string Batch( CardView bill, string item ) => Rows( "SELECT batchNo FROM ICStockBillEntry WHERE parent_id = " + bill.Id + " AND item_id = " + Item( item ) )[0];
@@ -234,7 +251,7 @@ namespace Enterprise.Tests.Framework017
       // A line over its batch's stock (4 received): 019's XoutStatusParser refuses the check (no negative stock,
       // Stock.UndownStock), the issue stays open and no stock moves.
       OutBillCardView over = Issue( new object[] { "B01", Batch( receipt, "B01" ), 1.0 }, new object[] { "B02", Batch( receipt, "B02" ), 5.0 } );
-      Assert.Equal( 1, MessageBoxes( () => Click( over, "ToolStripCheckBill" ) ) );
+      Assert.Single( MessageBoxes( () => Click( over, "ToolStripCheckBill" ) ) );
       Assert.Equal( "OP", State( over ) );
       Assert.Equal( new[] { b01 - 6, b02 }, new[] { Stock( "B01" ), Stock( "B02" ) } );
     }
@@ -248,7 +265,7 @@ namespace Enterprise.Tests.Framework017
       OutBillCardView issue = Issue( new object[] { "B01", Batch( receipt, "B01" ), 6.0 } );
       Click( issue, "ToolStripCheckBill" );
       // 反审核 would leave the batch below nothing: refused (WinStatusParser), the receipt stays checked.
-      Assert.Equal( 1, MessageBoxes( () => Click( receipt, "ToolStripUnCheckBill" ) ) );
+      Assert.Single( MessageBoxes( () => Click( receipt, "ToolStripUnCheckBill" ) ) );
       Assert.Equal( "CK", State( receipt ) );
       // With the issue unchecked, the receipt is: its stock goes out again and its order reopens.
       Click( issue, "ToolStripUnCheckBill" );
@@ -387,7 +404,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
-    public void TheEmailFormOfABillTakesItsSchemesRecipientsAndFillsItsTemplates()
+    public void TheEmailFormOfABillTakesItsSchemesRecipientsFillsItsTemplatesAndSendsIt()
     {
       int order = PurchaseOrder();
       CardView card = Assert.IsType<CardView>( Active );
@@ -396,7 +413,7 @@ namespace Enterprise.Tests.Framework017
       int admin = Scalar( "SELECT id FROM [user] WHERE number = 'admin'" ), supplier = Scalar( "SELECT id FROM supplier WHERE number = 'V1'" );
       string number = Rows( "SELECT number FROM POOrder WHERE id = " + order )[0];
       if ( Scalar( "SELECT COUNT(*) FROM employee WHERE user_id = " + admin ) == 0 )
-        Exec( "INSERT INTO employee (number, name, user_id, email1, mailServer, mailPort, mailPassword, mailDisplayName) VALUES ('E1', '采购员', " + admin + ", 'buyer@example.com', '127.0.0.1', 25, '" + Framework.Stringencrypt.EncryptString( "secret" ) + "', '采购员')" );
+        Exec( "INSERT INTO employee (number, name, user_id, email1, mailServer, mailPort, mailPassword, mailDisplayName) VALUES ('E1', '采购员', " + admin + ", 'buyer@example.com', 'localhost', 25, '" + Framework.Stringencrypt.EncryptString( "secret" ) + "', '采购员')" );
       Exec( "UPDATE supplier SET email = 'steel@example.com' WHERE id = " + supplier );
       Exec( "DELETE FROM t_MessageSchemeDetail" );
       Exec( "DELETE FROM t_MessageScheme" );
@@ -405,14 +422,26 @@ namespace Enterprise.Tests.Framework017
       // 邮件: 039's form (its recipients come from a T-SQL batch of DECLARE/WHILE/IF blocks, which the SQL Server
       // replacement runs as one compound statement).
       string[] recipients = null, text = null;
+      string mail = null, mailbox = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "../../../../../bin/smtp/mail/new" );
+      string[] before = Directory.GetFiles( mailbox );
       var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => {
         recipients = ( (DataTable)AllControls( f ).OfType<DataGridView>().Single( g => g.Name == "dgvReceiveDetail" ).DataSource ).Rows.Cast<DataRow>().Select( r => r["FReceiveManType"] + "|" + r["FName"] + "|" + r["FEmail"] ).ToArray();
         text = new[] { "txtTitle", "txtContent" }.Select( n => AllControls( f ).OfType<TextBox>().Single( t => t.Name == n ).Text.Trim() ).ToArray();
+        // 发送: the form's worker sends it over SSL with the employee's login to .ci/smtp.
+        AllControls( f ).OfType<Button>().Single( b => b.Name == "btnSend" ).PerformClick();
+        for ( int i = 0; i < 300 && mail == null; i++, System.Threading.Thread.Sleep( 100 ) ) {
+          Application.DoEvents();
+          mail = Directory.GetFiles( mailbox ).Except( before ).Select( File.ReadAllText ).FirstOrDefault( m => m.Contains( "steel@example.com" ) );
+        }
       } );
-      Click( card, "ToolStripSendEMail" );
+      var boxes = MessageBoxes( () => Click( card, "ToolStripSendEMail" ) );
       form.Check();
       Assert.Equal( new[] { "供应商|钢厂|steel@example.com" }, recipients );
       Assert.Equal( new[] { "采购订单 " + number, "B01: 10" + Environment.NewLine + "B02: 4" }, text );
+      Assert.True( mail != null, string.Join( "; ", boxes ) );
+      Assert.Contains( "<buyer@example.com>\nTo: steel@example.com\n", mail );
+      Assert.EndsWith( "B01: 10\nB02: 4", mail.Replace( "\r", "" ).Trim() );
+      Assert.Contains( "邮件发送成功！", boxes );
     }
   }
 }
