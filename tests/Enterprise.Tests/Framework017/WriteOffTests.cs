@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
+using static Enterprise.Tests.BasicDataImport.Db;
+using Framework.Base.Gui;
+using Framework.Filter;
+using Framework.Kernel;
+using Framework.Rails.Gui;
+using Xunit;
+
+namespace Enterprise.Tests.Framework017
+{
+  // 017 write-off of open receivable and payable bills (J088, issue 16) as 017.production.addin registers it.
+  [Collection( "Kernel" )]
+  public class WriteOffTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    static Form bench;
+
+    public WriteOffTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/wlhxdcardview", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
+        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      bench = WorkbenchSingleton.InitializeWorkbench();
+      bench.Show();
+      if ( Scalar( "SELECT COUNT(*) FROM organization WHERE number = 'C1'" ) > 0 ) return;
+      // A customer's checked advance receipt of 100 (预收款单 1013) and two other receivables of 60 and 70 (其他应收 1008).
+      Exec( "INSERT INTO organization (number, name) VALUES ('C1', '华南商贸')" );
+      Exec( "INSERT INTO currency (number, name, exchangeRate) VALUES ('RMB', '人民币', 1)" );
+      Exec( "INSERT INTO ARAPBill (number, bill_on, type, tranType, extFlag, status, organization_id, supplier_id, currency_id, amount, checkAmount) SELECT b.number, CURDATE(), b.type, b.tranType, 0, 'CK', o.id, 0, c.id, b.amount, 0 FROM organization o, currency c, (SELECT 'YS01' AS number, 'RPYSK' AS type, 1013 AS tranType, 100 AS amount UNION ALL SELECT 'QT01', 'OTHAR', 1008, 60 UNION ALL SELECT 'QT02', 'OTHAR', 1008, 70) b WHERE o.number = 'C1' AND c.number = 'RMB'" );
+    }
+
+    public void Dispose()
+    {
+      foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Owner == bench ).ToList() ) form.Close();
+      bench.Close();
+    }
+
+    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+
+    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
+
+    static void Click( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ).PerformClick();
+
+    /// <summary>The text of the message box the action shows (answered OK; Mono's box keeps it in msgbox_text).</summary>
+    static string Message( Action act )
+    {
+      string text = null;
+      EventHandler read = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
+          text = (string)box.GetType().GetField( "msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( box );
+          box.DialogResult = DialogResult.OK;
+        }
+      };
+      Application.Idle += read;
+      try { act(); } finally { Application.Idle -= read; }
+      return text;
+    }
+
+    /// <summary>The row of that name in the drop-down's list is clicked, as the user picks it.</summary>
+    static void Pick( Control card, string picker, string name )
+    {
+      var drop = (Framework.Picklist.DropDownControl)card.Controls.Find( picker, true )[0];
+      drop.OpenDropDown();
+      var list = drop.DropDownForm.Controls.OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single();
+      list.Select( Enumerable.Range( 1, list.Rows.Count - 1 ).Single( r => (string)list.GetData( r, "name" ) == name ), 1 );
+      typeof( Control ).GetMethod( "OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( list, new object[] { EventArgs.Empty } );
+    }
+
+    static System.Collections.Generic.IEnumerable<Control> AllControls( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( AllControls( x ) ) );
+
+    /// <summary>选单 into one grid: the grid and the bill kind chosen in the type dialog (the grid first: ticking it selects
+    /// its first kind), the filter taken as it is, every open bill listed picked; the bills listed.</summary>
+    static string[] PickUp( WLHXDCardView card, string grid, string kind )
+    {
+      string[] listed = null;
+      var type = new Modal<WLHXSelectBillTypeForm>( f => { Ui.Find<CheckBox>( f, grid ).Checked = true; Ui.Find<RadioButton>( f, kind ).Checked = true; Ui.Find<Button>( f, "btnOK" ).PerformClick(); } );
+      var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      var pick = new Modal<PickupNotice>( p => {
+        NoticeList rows = AllControls( p ).OfType<NoticeList>().Single();
+        listed = Enumerable.Range( 1, rows.Grid.Rows.Count - 1 ).Select( r => (string)rows.Grid[r, "number"] ).ToArray();
+        rows.Grid.Select( 1, 0, rows.Grid.Rows.Count - 1, 0, false );
+        rows.PickUpBill( null, EventArgs.Empty );
+      } );
+      Click( card, "ToolStripPickupBill" );
+      type.Check(); filter.Check(); pick.Check();
+      return listed;
+    }
+
+    static string[] Lines( C1.Win.C1FlexGrid.C1FlexGrid grid ) => Enumerable.Range( 1, grid.Rows.Count - 1 )
+      .Select( r => grid[r, "sourceBillNo"] + "|" + Convert.ToDecimal( grid[r, "FUnCheckAmount"] ).ToString( "0.##" ) + "|" + Convert.ToDecimal( grid[r, "FCurrentCheckAmount"] is DBNull ? 0 : grid[r, "FCurrentCheckAmount"] ).ToString( "0.##" ) ).ToArray();
+
+    static string[] Bills() => Rows( "SELECT number, checkAmount FROM ARAPBill ORDER BY number" ).Select( r => r.Split( '|' )[0] + "|" + decimal.Parse( r.Split( '|' )[1] ).ToString( "0.##" ) ).ToArray();
+
+    [Fact]
+    public void AnAdvanceReceiptWritesOffTheCustomersReceivablesSmallestFirstAndCheckingPostsItOnTheBills()
+    {
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "wlhxdList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      WLHXDCardView card = Assert.IsType<WLHXDCardView>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "HX01";
+      Ui.Find<DateTimePicker>( card, "DocDate" ).Value = DateTime.Today;
+      Ui.Find<ComboBox>( card, "classTypeID" ).SelectedIndex = 0;
+      Assert.Equal( new[] { "预收单据", "应收单据" }, new[] { "TabPage0", "TabPage1" }.Select( t => Ui.Find<TabPage>( card, t ).Text ) );
+      Assert.False( card.Controls.Find( "supplier_id", true )[0].Enabled );
+      Pick( card, "organization_id", "华南商贸" );
+      Pick( card, "currency_id", "人民币" );
+
+      // 预收款单 into the upper grid, 其他应收 into the lower: only the customer's open bills of that kind are listed.
+      Assert.Equal( new[] { "YS01" }, PickUp( card, "chkTopGridBill", "rdoTop2" ) );
+      Assert.Equal( new[] { "QT01", "QT02" }, PickUp( card, "chkDownGridBill", "rdoDown4" ) );
+      foreach ( var grid in new[] { card.TopC1Grid, card.DownC1Grid } )
+        for ( int r = 1; r < grid.Rows.Count; r++ ) grid.SetData( r, 0, true );   // each line ticked
+      Assert.Equal( "自动核销完成！", Message( card.AutoCheck ) );
+      Assert.Equal( new[] { "YS01|100|100" }, Lines( card.TopC1Grid ) );
+      Assert.Equal( new[] { "QT01|60|60", "QT02|70|40" }, Lines( card.DownC1Grid ) );
+
+      // Saved only while both grids write off the same total.
+      card.DownC1Grid.SetData( 2, "FCurrentCheckAmount", 30m );
+      Assert.Contains( "上下表体中本次核销金额的合计数必须相等", Message( () => Assert.False( card.SaveRecord() ) ) );
+      card.DownC1Grid.SetData( 2, "FCurrentCheckAmount", 40m );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { "OP|0|1012|1|2" }, Rows( "SELECT b.status, b.classTypeID, b.tranType, (SELECT COUNT(*) FROM WLHXDEntry e WHERE e.parent_id = b.id), (SELECT COUNT(*) FROM WLHXDEntry2 e WHERE e.parent_id = b.id) FROM WLHXD b WHERE b.id = " + card.Id ) );
+
+      Click( card, "ToolStripCheckBill" );
+      Assert.Equal( "CK", Rows( "SELECT status FROM WLHXD WHERE id = " + card.Id ).Single() );
+      Assert.Equal( new[] { "QT01|60", "QT02|40", "YS01|100" }, Bills() );
+      // Only QT02's 30 is still open.
+      Assert.Equal( new[] { "QT02|30" }, Rows( "SELECT number, amount - checkAmount FROM ARAPBill WHERE amount <> checkAmount" ).Select( r => r.Split( '|' )[0] + "|" + decimal.Parse( r.Split( '|' )[1] ).ToString( "0.##" ) ) );
+      Click( card, "ToolStripUnCheckBill" );
+      Assert.Equal( "OP", Rows( "SELECT status FROM WLHXD WHERE id = " + card.Id ).Single() );
+      Assert.Equal( new[] { "QT01|0", "QT02|0", "YS01|0" }, Bills() );
+    }
+  }
+}
