@@ -48,11 +48,11 @@ namespace Enterprise.Tests.Framework017
 
 
     /// <summary>A tool-bar item of a view, or an item of a split button's drop-down.</summary>
-    static ToolStripItem Item( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() )
+    internal static ToolStripItem Item( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() )
       .SelectMany( i => new[] { i }.Concat( ( i as ToolStripDropDownItem )?.DropDownItems.Cast<ToolStripItem>() ?? new ToolStripItem[0] ) ).Single( i => i.Name == name );
 
     /// <summary>Clicks a tool-bar button of a view, answering yes/OK to the message boxes it shows.</summary>
-    static void Click( Control view, string name )
+    internal static void Click( Control view, string name )
     {
       EventHandler yes = delegate {
         foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.Yes;
@@ -63,7 +63,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The text of the message box the action shows (answered OK; Mono's box keeps it in msgbox_text).</summary>
-    static string Message( Action act )
+    internal static string Message( Action act )
     {
       string text = null;
       EventHandler read = delegate {
@@ -78,7 +78,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The stock-check runs' window that 供应链 > 盘点流程 opens, and its list.</summary>
-    static CheckProcessList CheckProcess()
+    internal static CheckProcessList CheckProcess()
     {
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "CheckProcess" ).PerformClick();
       return Application.OpenForms.OfType<CheckProcessForm>().Last().Controls.OfType<CheckProcessList>().Single();
@@ -86,7 +86,7 @@ namespace Enterprise.Tests.Framework017
 
     /// <summary>新建 of the runs' list: the stocks ticked by number in the stock dialog, then 确定 and 退出 (posted to
     /// the dialog's own loop: Mono's idle comes before ShowDialog's loop starts); what 确定 said.</summary>
-    static string Snapshot( CheckProcessList list, params string[] stocks )
+    internal static string Snapshot( CheckProcessList list, params string[] stocks )
     {
       string said = null;
       EventHandler idle = null;
@@ -219,7 +219,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The row of that name in the drop-down's list is clicked, as the user picks it.</summary>
-    static void Pick( Control card, string picker, string name )
+    internal static void Pick( Control card, string picker, string name )
     {
       var drop = (Framework.Picklist.DropDownControl)card.Controls.Find( picker, true )[0];
       drop.OpenDropDown();
@@ -228,7 +228,7 @@ namespace Enterprise.Tests.Framework017
       typeof( Control ).GetMethod( "OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( list, new object[] { EventArgs.Empty } );
     }
 
-    static Framework.Rails.Gui.Controls.XCalcEdit Calc( Control card, string name ) => (Framework.Rails.Gui.Controls.XCalcEdit)card.Controls.Find( name, true )[0];
+    internal static Framework.Rails.Gui.Controls.XCalcEdit Calc( Control card, string name ) => (Framework.Rails.Gui.Controls.XCalcEdit)card.Controls.Find( name, true )[0];
 
     [Fact]
     public void APurchaseInspectionTakesItsItemsFromTheSchemeItsSampleFromTheStandardAndItsQuantitiesFromTheResult()
