@@ -1,0 +1,138 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
+using static Enterprise.Tests.BasicDataImport.Db;
+using Framework.Base.Gui;
+using Framework.Filter;
+using Framework.Kernel;
+using Framework.Picklist;
+using Framework.Rails.Gui;
+using Framework.Rails.Gui.Controls;
+using Xunit;
+
+namespace Enterprise.Tests.Framework017
+{
+  // 017 finance bills (issue 16) as 017.production.addin registers them: a receipt spread over open sales issues and a
+  // cost-sharing bill spreading its fees over production-costing lines, both posted on 审核 through 019's parsers.
+  [Collection( "Kernel" )]
+  public class FinanceBillTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    static Form bench;
+    static readonly System.Collections.Generic.List<string> said = new System.Collections.Generic.List<string>();
+
+    /// <summary>Answers yes to the message boxes shown (Mono's box keeps its text in msgbox_text), noting what they said.</summary>
+    static void Answer( object sender, EventArgs e )
+    {
+      foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
+        said.Add( (string)box.GetType().GetField( "msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( box ) );
+        box.DialogResult = DialogResult.Yes;
+      }
+    }
+
+    public FinanceBillTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
+      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
+        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      bench = WorkbenchSingleton.InitializeWorkbench();
+      bench.Show();
+      said.Clear();
+      // The current period (checking refuses bills of closed ones).
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+      Application.Idle += Answer;
+    }
+
+    public void Dispose()
+    {
+      Application.Idle -= Answer;
+      bench.Close();
+    }
+
+    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+
+    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
+
+    static void Click( Control view, string name ) => ( (ToolStripItem)view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ) ).PerformClick();
+
+    static System.Collections.Generic.IEnumerable<Control> AllControls( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( AllControls( x ) ) );
+
+    /// <summary>供应链's journal of the menu item, its 新增, the new card numbered and dated, and 选单 from the source type
+    /// (the filter as it is, every listed row picked).</summary>
+    static T NewBill<T>( string list, string number, int sourceType ) where T : CardView
+    {
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", list ).PerformClick();
+      Click( Active, "ButtonNew" );
+      T card = Assert.IsType<T>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = number;
+      Ui.Find<DateTimePicker>( card, "DocDate" ).Value = DateTime.Today;
+      ( (DropDownControl)card.Controls.Find( "selTranType_id", true )[0] ).EditValue = sourceType;
+      var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      var pick = new Modal<PickupNotice>( p => {
+        NoticeList rows = AllControls( p ).OfType<NoticeList>().Single();
+        rows.Grid.Select( 1, 0, rows.Grid.Rows.Count - 1, 0, false );
+        rows.PickUpBill( null, EventArgs.Empty );
+      } );
+      Click( card, "ButtonPickUp" );
+      filter.Check();
+      pick.Check();
+      return card;
+    }
+
+    static string[] Lines( CardView card, string table, params string[] columns ) =>
+      card.DataSet.Tables[table].Rows.Cast<DataRow>().Select( r => string.Join( "|", columns.Select( c => r[c] is decimal d ? d.ToString( "0.##" ) : r[c].ToString() ) ) ).ToArray();
+
+    static string[] Written() => Rows( "SELECT number, COALESCE(checkAmount, 0) FROM ICStockBill WHERE type = 'XOUT' ORDER BY number" ).Select( r => r.Replace( ".00", "" ) ).ToArray();
+
+    [Fact]
+    public void AReceiptSpreadOverTwoOpenSalesIssuesWritesThemOffOnCheck()
+    {
+      // Two checked sales issues of 500 and 300 in 人民币.
+      Exec( "INSERT INTO currency (number, name, exchangeRate) VALUES ('RMB', '人民币', 1)" );
+      int rmb = Scalar( "SELECT MAX(id) FROM currency" );
+      Exec( "INSERT INTO ICStockBill (number, bill_on, status, type, tranType, checkStatus, rubric, children, currency_id) VALUES ('XS1', CURDATE(), 'CK', 'XOUT', 21, 1, 0, 0, " + rmb + "), ('XS2', CURDATE(), 'CK', 'XOUT', 21, 1, 0, 0, " + rmb + ")" );
+      Exec( "INSERT INTO ICStockBillEntry (parent_id, entryID, allAmount) SELECT id, 1, IF(number = 'XS1', 500, 300) FROM ICStockBill WHERE type = 'XOUT'" );
+      RPBillCardView card = NewBill<RPBillCardView>( "rpskdList", "SK01", 21 );
+      Assert.Equal( new[] { "1|XS1|500", "2|XS2|300" }, Lines( card, "RPBillEntry", "entryID", "sourceBillNo", "FSrcUnCheckAmount" ) );
+      var currency = (DropDownControl)card.Controls.Find( "currency_id", true )[0];
+      currency.EditValue = rmb;
+      currency.DataBindings[0].WriteValue();
+      // 600 received in full (收款比例 100%), spread smallest open amount first: 300 to XS2, the other 300 to XS1.
+      Ui.Find<XSpinEdit>( card, "FAmount" ).Value = 600;
+      Assert.Equal( new[] { 600m, 0m }, new[] { "FReceiveAmount", "FDiscountAmount" }.Select( c => Ui.Find<XSpinEdit>( card, c ).Value ) );
+      Click( card, "ToolStripShare" );
+      Assert.Equal( new[] { "XS1|300|300", "XS2|300|300" }, Lines( card, "RPBillEntry", "sourceBillNo", "FCurrentCheckAmount", "FCurrentCheckAmountFor" ) );
+      Assert.True( card.SaveRecord(), Status + string.Join( ";", said ) );
+      Click( card, "ToolStripCheckBill" );
+      Assert.Empty( said );
+      Assert.Equal( new[] { "XS1|300", "XS2|300" }, Written() );
+      Click( card, "ToolStripUnCheckBill" );
+      Assert.Equal( new[] { "XS1|0", "XS2|0" }, Written() );
+    }
+
+    static string[] Costs() => Rows( "SELECT entryID, ROUND(costPrice, 2), ROUND(costAuxPrice, 2), ROUND(costAmount, 2), fydSelbillFlag FROM MOTransactionEntry ORDER BY entryID" );
+
+    [Fact]
+    public void ACostSharingBillSpreadsItsFeesByQuantityAndCheckingCostsTheCostingLines()
+    {
+      // A checked production-costing bill of two lines: quantities 10 and 30, material costs 100 and 200.
+      Exec( "INSERT INTO MOTransaction (number, bill_on, type, tranType, status) VALUES ('HS01', CURDATE(), 'MOTRAN', 721, 'CK')" );
+      Exec( "INSERT INTO MOTransactionEntry (parent_id, entryID, item_id, qty, auxCoefficient, materialCost, workTime, fydSelbillFlag) SELECT id, 1, 0, 10, 2, 100, 5, 0 FROM MOTransaction UNION ALL SELECT id, 2, 0, 30, 2, 200, 5, 0 FROM MOTransaction" );
+      FYFTDCardView card = NewBill<FYFTDCardView>( "fyftdList", "FT01", 721 );
+      Ui.Find<ComboBox>( card, "shareType" ).Text = "按产品数量";
+      Ui.Find<XSpinEdit>( card, "totalWorkerFee" ).Value = 400;
+      Ui.Find<XSpinEdit>( card, "totalOtherFee" ).Value = 80;
+      Click( card, "ToolStripShare" );
+      Assert.Equal( new[] { "1|100|20|220|22", "2|300|60|560|18.67" }, Lines( card, "FYFTDEntry", "entryID", "workFee", "otherFee", "productCost", "productUnitCost" ) );
+      Assert.True( card.SaveRecord(), Status + string.Join( ";", said ) );
+      Click( card, "ToolStripCheckBill" );
+      Assert.Empty( said );
+      Assert.Equal( new[] { "1|22.00|44.00|220.00|1", "2|18.67|37.33|560.00|1" }, Costs() );
+      Click( card, "ToolStripUnCheckBill" );
+      Assert.Equal( new[] { "1|0.00|0.00|0.00|0", "2|0.00|0.00|0.00|0" }, Costs() );
+    }
+  }
+}
