@@ -112,7 +112,8 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "YS01" }, PickUp( card, "chkTopGridBill", "rdoTop2" ) );
       Assert.Equal( new[] { "QT01", "QT02" }, PickUp( card, "chkDownGridBill", "rdoDown4" ) );
       foreach ( var grid in new[] { card.TopC1Grid, card.DownC1Grid } )
-        for ( int r = 1; r < grid.Rows.Count; r++ ) grid.SetData( r, 0, true );   // each line ticked
+        for ( int r = 1; r < grid.Rows.Count; r++ )   // each line ticked: a click on its 选择 box (column 0)
+          typeof( Control ).GetMethod( "OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( grid, new object[] { new MouseEventArgs( MouseButtons.Left, 1, 5, r * grid.Rows.DefaultSize + 9, 0 ) } );
       Assert.Equal( "自动核销完成！", Message( card.AutoCheck ) );
       Assert.Equal( new[] { "YS01|100|100" }, Lines( card.TopC1Grid ) );
       Assert.Equal( new[] { "QT01|60|60", "QT02|70|40" }, Lines( card.DownC1Grid ) );
