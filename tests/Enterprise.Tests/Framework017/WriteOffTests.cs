@@ -26,10 +26,12 @@ namespace Enterprise.Tests.Framework017
       bench = WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
       if ( Scalar( "SELECT COUNT(*) FROM organization WHERE number = 'C1'" ) > 0 ) return;
-      // A customer's checked advance receipt of 100 (预收款单 1013) and two other receivables of 60 and 70 (其他应收 1008).
+      // A customer, a currency, the bills' numbering rules, the current period (审核 refuses closed periods).
       Exec( "INSERT INTO organization (number, name) VALUES ('C1', '华南商贸')" );
       Exec( "INSERT INTO currency (number, name, exchangeRate) VALUES ('RMB', '人民币', 1)" );
-      Exec( "INSERT INTO ARAPBill (number, bill_on, type, tranType, extFlag, status, organization_id, supplier_id, currency_id, amount, checkAmount) SELECT b.number, CURDATE(), b.type, b.tranType, 0, 'CK', o.id, 0, c.id, b.amount, 0 FROM organization o, currency c, (SELECT 'YS01' AS number, 'RPYSK' AS type, 1013 AS tranType, 100 AS amount UNION ALL SELECT 'QT01', 'OTHAR', 1008, 60 UNION ALL SELECT 'QT02', 'OTHAR', 1008, 70) b WHERE o.number = 'C1' AND c.number = 'RMB'" );
+      Exec( "INSERT INTO numbering (type, name, enable, prefix, next, length) VALUES ('RPYSK', '预收款单', 1, 'YS', 1, 2), ('OTHAR', '其他应收单', 1, 'QT', 1, 2)" );
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
     }
 
     public void Dispose()
@@ -94,9 +96,29 @@ namespace Enterprise.Tests.Framework017
 
     static string[] Bills() => Rows( "SELECT number, checkAmount FROM ARAPBill ORDER BY number" ).Select( r => r.Split( '|' )[0] + "|" + decimal.Parse( r.Split( '|' )[1] ).ToString( "0.##" ) ).ToArray();
 
+    /// <summary>A bill of the customer in 人民币 made on the card its journal's 新增 opens, saved and checked (019's parser
+    /// posts nothing: 审核 only sets the status).</summary>
+    static void Bill( string journal, string amount )
+    {
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", journal ).PerformClick();
+      Click( Active, "ButtonNew" );
+      CardView card = Assert.IsType<CardView>( Active );
+      Ui.Find<DateTimePicker>( card, "DocDate" ).Value = DateTime.Today;
+      Pick( card, "organization_id", "华南商贸" );
+      Pick( card, "currency_id", "人民币" );
+      Ui.Find<TextBox>( card, "amount" ).Text = amount;
+      Assert.True( card.SaveRecord(), Status );
+      Click( card, "ToolStripCheckBill" );
+      Assert.Equal( "CK", Rows( "SELECT status FROM ARAPBill WHERE id = " + card.Id ).Single() );
+    }
+
     [Fact]
     public void AnAdvanceReceiptWritesOffTheCustomersReceivablesSmallestFirstAndCheckingPostsItOnTheBills()
     {
+      // The customer's advance receipt of 100 (预收款单) and two other receivables of 60 and 70 (其他应收单).
+      Bill( "rpyskList", "100" );
+      Bill( "otharList", "60" );
+      Bill( "otharList", "70" );
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "wlhxdList" ).PerformClick();
       Click( Active, "ButtonNew" );
       WLHXDCardView card = Assert.IsType<WLHXDCardView>( Active );
