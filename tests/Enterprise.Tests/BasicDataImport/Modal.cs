@@ -54,6 +54,18 @@ namespace Enterprise.Tests.BasicDataImport
       throw new ArgumentException( path + "/" + id + " is not in " + addIn );
     }
 
+    /// <summary>The client's main window for admin signed in to the account set, with the add-in files { path, file } it
+    /// needs loaded, each unless its path is in the tree already.</summary>
+    public static Form Bench( string accountSet, params string[][] addIns )
+    {
+      Assert.Null( Client.LoginDialog.SignIn( accountSet, "admin", "admin" ) );
+      foreach ( string[] file in addIns )
+        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      Form bench = Framework.Base.Gui.WorkbenchSingleton.InitializeWorkbench();
+      bench.Show();
+      return bench;
+    }
+
     /// <summary>The control of that name on the form or its children.</summary>
     public static T Find<T>( Control parent, string name ) where T : Control => (T)parent.Controls.Find( name, true ).Single();
   }

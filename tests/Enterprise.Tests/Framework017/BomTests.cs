@@ -27,11 +27,7 @@ namespace Enterprise.Tests.Framework017
 
     public BomTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" } } )
-        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
-      bench = WorkbenchSingleton.InitializeWorkbench();
-      bench.Show();
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" } );
     }
 
     public void Dispose() { bench.Close(); }

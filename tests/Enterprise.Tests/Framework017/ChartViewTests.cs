@@ -26,12 +26,7 @@ namespace Enterprise.Tests.Framework017
     public ChartViewTests( Database.AccountSetTests.AccountSet accountSet )
     {
       number = accountSet.Number;
-      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Workbench/ToolBar/Record", "017.addin" },
-        new[] { "/Framework/Workbench/MainMenu/Report", "017.report.addin" } } )
-        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
-      bench = WorkbenchSingleton.InitializeWorkbench();
-      bench.Show();
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Workbench/ToolBar/Record", "017.addin" }, new[] { "/Framework/Workbench/MainMenu/Report", "017.report.addin" } );
       ReportTests.Bills();
     }
 

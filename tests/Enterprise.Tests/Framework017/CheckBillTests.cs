@@ -24,11 +24,7 @@ namespace Enterprise.Tests.Framework017
 
     public CheckBillTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
-        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
-      bench = WorkbenchSingleton.InitializeWorkbench();
-      bench.Show();
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
       if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'C01'" ) > 0 ) return;
       // Two items in one stock, a batch each, the current period.
       Exec( "INSERT INTO item (number, name, unit_id, secUnit_id, secCoefficient, unitCost) VALUES ('C01', '螺母', 1, 0, 0, 2), ('C02', '垫片', 1, 0, 0, 3)" );

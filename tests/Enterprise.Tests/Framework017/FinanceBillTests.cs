@@ -34,11 +34,7 @@ namespace Enterprise.Tests.Framework017
 
     public FinanceBillTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } } )
-        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
-      bench = WorkbenchSingleton.InitializeWorkbench();
-      bench.Show();
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
       said.Clear();
       // The current period (checking refuses bills of closed ones).
       Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );

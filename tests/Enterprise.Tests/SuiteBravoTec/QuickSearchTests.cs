@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
 using Framework;
 using Framework.ActiveRecord;
 using Framework.Base.Gui;
@@ -26,11 +27,7 @@ namespace Enterprise.Tests.SuiteBravoTec
 
     public QuickSearchTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      foreach ( string[] file in new[] { new[] { "/Framework/Workbench/Pads", "030.addin" }, new[] { "/Framework/ExportFilter", "017.addin" } } )
-        if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
-      bench = WorkbenchSingleton.InitializeWorkbench();
-      bench.Show();
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/Pads", "030.addin" }, new[] { "/Framework/ExportFilter", "017.addin" } );
     }
 
     public void Dispose() { bench.Close(); }
