@@ -85,32 +85,46 @@ namespace Enterprise.Tests.Framework017
     static string[] Lines( CardView card, string table, params string[] columns ) =>
       card.DataSet.Tables[table].Rows.Cast<DataRow>().Select( r => string.Join( "|", columns.Select( c => r[c] is decimal d ? d.ToString( "0.##" ) : r[c].ToString() ) ) ).ToArray();
 
+    /// <summary>The card's 币别 picked (written to its bill as leaving the box does).</summary>
+    static void Currency( CardView card, int id )
+    {
+      var currency = (DropDownControl)card.Controls.Find( "currency_id", true )[0];
+      currency.EditValue = id;
+      currency.DataBindings[0].WriteValue();
+    }
+
     static string[] Written() => Rows( "SELECT number, COALESCE(checkAmount, 0) FROM ICStockBill WHERE type = 'XOUT' ORDER BY number" ).Select( r => r.Replace( ".00", "" ) ).ToArray();
 
     [Fact]
     public void AReceiptSpreadOverTwoOpenSalesIssuesWritesThemOffOnCheck()
     {
-      // Two checked sales issues of 500 and 300 in 人民币.
+      // Two sales issues of 5 and 3 (at 1 a piece) typed on the 销售出库 card out of a receipt's stock, in 人民币 (币别 on
+      // the card, saved again), checked.
       Exec( "INSERT INTO currency (number, name, exchangeRate) VALUES ('RMB', '人民币', 1)" );
       int rmb = Scalar( "SELECT MAX(id) FROM currency" );
-      Exec( "INSERT INTO ICStockBill (number, bill_on, status, type, tranType, checkStatus, rubric, children, currency_id) VALUES ('XS1', CURDATE(), 'CK', 'XOUT', 21, 1, 0, 0, " + rmb + "), ('XS2', CURDATE(), 'CK', 'XOUT', 21, 1, 0, 0, " + rmb + ")" );
-      Exec( "INSERT INTO ICStockBillEntry (parent_id, entryID, allAmount) SELECT id, 1, IF(number = 'XS1', 500, 300) FROM ICStockBill WHERE type = 'XOUT'" );
+      StockBillTests.Data();
+      InBillCardView receipt = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
+      Click( receipt, "ToolStripCheckBill" );
+      foreach ( double qty in new[] { 5.0, 3.0 } ) {
+        OutBillCardView issue = StockBillTests.Issue( new object[] { "B01", StockBillTests.Batch( receipt, "B01" ), qty } );
+        Currency( issue, rmb );
+        Assert.True( issue.SaveRecord(), Status );
+        Click( issue, "ToolStripCheckBill" );
+      }
       RPBillCardView card = NewBill<RPBillCardView>( "rpskdList", "SK01", 21 );
-      Assert.Equal( new[] { "1|XS1|500", "2|XS2|300" }, Lines( card, "RPBillEntry", "entryID", "sourceBillNo", "FSrcUnCheckAmount" ) );
-      var currency = (DropDownControl)card.Controls.Find( "currency_id", true )[0];
-      currency.EditValue = rmb;
-      currency.DataBindings[0].WriteValue();
-      // 600 received in full (收款比例 100%), spread smallest open amount first: 300 to XS2, the other 300 to XS1.
-      Ui.Find<XSpinEdit>( card, "FAmount" ).Value = 600;
-      Assert.Equal( new[] { 600m, 0m }, new[] { "FReceiveAmount", "FDiscountAmount" }.Select( c => Ui.Find<XSpinEdit>( card, c ).Value ) );
+      Assert.Equal( new[] { "1|XOUT0001|5|" + rmb, "2|XOUT0002|3|" + rmb }, Lines( card, "RPBillEntry", "entryID", "sourceBillNo", "FSrcUnCheckAmount", "InvCry_id" ) );
+      Currency( card, rmb );
+      // 6 received in full (收款比例 100%), spread smallest open amount first: 3 to XOUT0002, the other 3 to XOUT0001.
+      Ui.Find<XSpinEdit>( card, "FAmount" ).Value = 6;
+      Assert.Equal( new[] { 6m, 0m }, new[] { "FReceiveAmount", "FDiscountAmount" }.Select( c => Ui.Find<XSpinEdit>( card, c ).Value ) );
       Click( card, "ToolStripShare" );
-      Assert.Equal( new[] { "XS1|300|300", "XS2|300|300" }, Lines( card, "RPBillEntry", "sourceBillNo", "FCurrentCheckAmount", "FCurrentCheckAmountFor" ) );
+      Assert.Equal( new[] { "XOUT0001|3|3", "XOUT0002|3|3" }, Lines( card, "RPBillEntry", "sourceBillNo", "FCurrentCheckAmount", "FCurrentCheckAmountFor" ) );
       Assert.True( card.SaveRecord(), Status + string.Join( ";", said ) );
       Click( card, "ToolStripCheckBill" );
       Assert.Empty( said );
-      Assert.Equal( new[] { "XS1|300", "XS2|300" }, Written() );
+      Assert.Equal( new[] { "XOUT0001|3", "XOUT0002|3" }, Written() );
       Click( card, "ToolStripUnCheckBill" );
-      Assert.Equal( new[] { "XS1|0", "XS2|0" }, Written() );
+      Assert.Equal( new[] { "XOUT0001|0", "XOUT0002|0" }, Written() );
     }
 
     static string[] Costs() => Rows( "SELECT entryID, ROUND(costPrice, 2), ROUND(costAuxPrice, 2), ROUND(costAmount, 2), fydSelbillFlag FROM MOTransactionEntry ORDER BY entryID" );

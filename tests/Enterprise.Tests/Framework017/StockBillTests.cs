@@ -32,9 +32,14 @@ namespace Enterprise.Tests.Framework017
         if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
       bench = WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
+      Data();
+    }
+
+    /// <summary>Items in a group whose batch numbers are 'L' + a 3-digit serial per item (037's rule), a stock, a supplier,
+    /// a customer, numbering rules for the bill types, the current period (002's start); once an account set.</summary>
+    internal static void Data()
+    {
       if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'B01'" ) > 0 ) return;
-      // Items in a group whose batch numbers are 'L' + a 3-digit serial per item (037's rule), a stock, a supplier,
-      // a customer, numbering rules for the bill types, the current period (002's start).
       Exec( "INSERT INTO itemGroup (number, name, itemClass_id, detail) VALUES ('G1', '原料', 4, 0)" );
       int group = Scalar( "SELECT MAX(id) FROM itemGroup" );
       Exec( "INSERT INTO item (number, name, itemGroup_id, batchManager, unit_id, secUnit_id, secCoefficient) VALUES ('B01', '钢板', " + group + ", 1, 1, 0, 0), ('B02', '螺栓', " + group + ", 1, 1, 0, 0)" );
@@ -64,12 +69,12 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The status bar's text (what a refused act says).</summary>
-    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
+    static string Status => WorkbenchSingleton.MainForm.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
 
     static int Item( string number ) => Scalar( "SELECT id FROM item WHERE number = '" + number + "'" );
 
     /// <summary>A purchase order of two rows, typed into the card the journal's 新增 opens, saved by the record tool bar.</summary>
-    static int PurchaseOrder()
+    internal static int PurchaseOrder()
     {
       Journal list = OpenJournal( "poordList" );
       Click( list, "ButtonNew" );
@@ -115,7 +120,7 @@ namespace Enterprise.Tests.Framework017
 
     /// <summary>A receipt from the 外购入库 journal's 新增, its rows picked up from the purchase order (源单类型 采购订单,
     /// 选单: the filter, then the order's rows chosen in the source-bill list), into the stock chosen in the head.</summary>
-    static InBillCardView Receipt( int order )
+    internal static InBillCardView Receipt( int order )
     {
       Journal list = OpenJournal( "winList" );
       Click( list, "ButtonNew" );
@@ -195,7 +200,7 @@ namespace Enterprise.Tests.Framework017
 
     /// <summary>A sales issue typed into the card the 销售出库 journal's 新增 opens: its lines (item, batch, quantity) out of
     /// the stock chosen in the head, saved.</summary>
-    static OutBillCardView Issue( params object[][] lines )
+    internal static OutBillCardView Issue( params object[][] lines )
     {
       Journal list = OpenJournal( "xoutList" );
       Click( list, "ButtonNew" );
@@ -233,7 +238,7 @@ namespace Enterprise.Tests.Framework017
       return texts;
     }
 
-    static string Batch( CardView bill, string item ) => Rows( "SELECT batchNo FROM ICStockBillEntry WHERE parent_id = " + bill.Id + " AND item_id = " + Item( item ) )[0];
+    internal static string Batch( CardView bill, string item ) => Rows( "SELECT batchNo FROM ICStockBillEntry WHERE parent_id = " + bill.Id + " AND item_id = " + Item( item ) )[0];
 
     static string State( CardView bill ) => Rows( "SELECT status FROM ICStockBill WHERE id = " + bill.Id )[0];
 
