@@ -57,8 +57,8 @@ namespace Enterprise.Tests.Framework017
     static System.Collections.Generic.IEnumerable<Control> AllControls( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( AllControls( x ) ) );
 
     /// <summary>供应链's journal of the menu item, its 新增, the new card numbered and dated, and 选单 from the source type
-    /// (the filter as it is, every listed row picked).</summary>
-    static T NewBill<T>( string list, string number, int sourceType ) where T : CardView
+    /// (the filter as it is, every listed row picked, or the source bill numbered only).</summary>
+    static T NewBill<T>( string list, string number, int sourceType, string only = null ) where T : CardView
     {
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", list ).PerformClick();
       Click( Active, "ButtonNew" );
@@ -69,7 +69,8 @@ namespace Enterprise.Tests.Framework017
       var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
       var pick = new Modal<PickupNotice>( p => {
         NoticeList rows = AllControls( p ).OfType<NoticeList>().Single();
-        rows.Grid.Select( 1, 0, rows.Grid.Rows.Count - 1, 0, false );
+        int[] picked = Enumerable.Range( 1, rows.Grid.Rows.Count - 1 ).Where( r => only == null || (string)rows.Grid[r, "number"] == only ).ToArray();
+        rows.Grid.Select( picked.First(), 0, picked.Last(), 0, false );
         rows.PickUpBill( null, EventArgs.Empty );
       } );
       Click( card, "ButtonPickUp" );
@@ -121,6 +122,32 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "XOUT0001|3", "XOUT0002|3" }, Written() );
       Click( card, "ToolStripUnCheckBill" );
       Assert.Equal( new[] { "XOUT0001|0", "XOUT0002|0" }, Written() );
+    }
+
+    [Fact]
+    public void APaymentSpreadOverACheckedPurchaseReceiptWritesItOffOnCheck()
+    {
+      // A purchase receipt of 60 (10 at 5, 4 at 2.5) picked up on the 外购入库 card, in 人民币 (币别 on the card), checked.
+      Exec( "INSERT INTO currency (number, name, exchangeRate) VALUES ('RMB', '人民币', 1)" );
+      int rmb = Scalar( "SELECT MAX(id) FROM currency" );
+      StockBillTests.Data();
+      InBillCardView receipt = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
+      Currency( receipt, rmb );
+      Assert.True( receipt.SaveRecord(), Status );
+      Click( receipt, "ToolStripCheckBill" );
+      string win = (string)receipt.DataSet.Tables["ICStockBill"].Rows[0]["number"];
+      RPBillCardView card = NewBill<RPBillCardView>( "rpfkdList", "FK01", 1, win );
+      Assert.Equal( new[] { win + "|60|" + rmb }, Lines( card, "RPBillEntry", "sourceBillNo", "FSrcUnCheckAmount", "InvCry_id" ) );
+      Currency( card, rmb );
+      Ui.Find<XSpinEdit>( card, "FAmount" ).Value = 40;
+      Click( card, "ToolStripShare" );
+      Assert.True( card.SaveRecord(), Status + string.Join( ";", said ) );
+      Click( card, "ToolStripCheckBill" );
+      Assert.Empty( said );
+      string[] paid() => Rows( "SELECT number, checkAmount FROM ICStockBill WHERE COALESCE(checkAmount, 0) <> 0" );
+      Assert.Equal( new[] { win + "|40.00" }, paid() );
+      Click( card, "ToolStripUnCheckBill" );
+      Assert.Empty( paid() );
     }
 
     static string[] Costs() => Rows( "SELECT entryID, ROUND(costPrice, 2), ROUND(costAuxPrice, 2), ROUND(costAmount, 2), fydSelbillFlag FROM MOTransactionEntry ORDER BY entryID" );
