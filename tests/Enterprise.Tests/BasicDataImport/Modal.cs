@@ -66,6 +66,22 @@ namespace Enterprise.Tests.BasicDataImport
       return bench;
     }
 
+    /// <summary>Runs act, answering each message box it shows (Mono's MessageBoxForm, its text in msgbox_text) with answer,
+    /// which also closes a box of OK alone; their texts.</summary>
+    public static string[] Boxes( Action act, DialogResult answer = DialogResult.Yes )
+    {
+      var texts = new System.Collections.Generic.List<string>();
+      EventHandler idle = delegate {
+        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
+          texts.Add( (string)box.GetType().GetField( "msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( box ) );
+          box.DialogResult = answer;
+        }
+      };
+      Application.Idle += idle;
+      try { act(); } finally { Application.Idle -= idle; }
+      return texts.ToArray();
+    }
+
     /// <summary>The control of that name on the form or its children.</summary>
     public static T Find<T>( Control parent, string name ) where T : Control => (T)parent.Controls.Find( name, true ).Single();
   }

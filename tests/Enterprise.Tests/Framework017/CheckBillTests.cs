@@ -92,18 +92,18 @@ namespace Enterprise.Tests.Framework017
       CardView gain = GainOrLoss( "pyinList", "PY01" );
       Assert.Equal( new[] { "PYIN|1041|" + Scalar( "SELECT id FROM stock WHERE number = 'K3'" ) }, Rows( "SELECT type, tranType, DCStock_id FROM ICStockBill WHERE number = 'PY01'" ) );
       Assert.Equal( new[] { "C01|A|2|1004|" + run + "|1" }, Rows( "SELECT i.number, e.batchNo, e.qty, e.sourceTranType, e.sourceInterID, e.sourceEntryID FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + gain.Id ) );
-      Assert.Null( Message( () => Click( gain, "ToolStripCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( gain, "ToolStripCheckBill" ) ) );
       Assert.Equal( new[] { "C01|8", "C02|6" }, Stock() );
       // 盘亏毁损 picks the line under it (2 of C02 out of the stock).
       CardView loss = GainOrLoss( "pkoutList", "PK01" );
       Assert.Equal( new[] { "C02|A|2" }, Rows( "SELECT i.number, e.batchNo, e.qty FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + loss.Id ) );
-      Assert.Null( Message( () => Click( loss, "ToolStripCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( loss, "ToolStripCheckBill" ) ) );
       Assert.Equal( new[] { "C01|8", "C02|4" }, Stock() );
       Assert.Equal( new[] { "True|True" }, Rows( "SELECT PYFlag, PKFlag FROM ICCheckBill WHERE id = " + run ) );
 
       // 反审核 of either puts its stock back and clears its flag.
-      Assert.Null( Message( () => Click( gain, "ToolStripUnCheckBill" ) ) );
-      Assert.Null( Message( () => Click( loss, "ToolStripUnCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( gain, "ToolStripUnCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( loss, "ToolStripUnCheckBill" ) ) );
       Assert.Equal( new[] { "C01|6", "C02|6" }, Stock() );
       Assert.Equal( new[] { "False|False" }, Rows( "SELECT PYFlag, PKFlag FROM ICCheckBill WHERE id = " + run ) );
     }
@@ -125,9 +125,9 @@ namespace Enterprise.Tests.Framework017
       Calc( card, "notPassQty" ).Value = 10;
       Assert.True( card.SaveRecord(), Status );
       string lines = "SELECT i.number, e.auxQCheckQty, e.auxUnQCheckQty, e.auxPassQty, e.auxNotPassQty FROM POInStockEntry e JOIN item i ON i.id = e.item_id ORDER BY i.number";
-      Assert.Null( Message( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
       Assert.Equal( new[] { "C01|80|20|70|10", "C02|0|0|0|0" }, Rows( lines ) );
-      Assert.Null( Message( () => Click( card, "ToolStripUnCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripUnCheckBill" ) ) );
       Assert.Equal( new[] { "C01|0|100|0|0", "C02|0|0|0|0" }, Rows( lines ) );
     }
   }

@@ -96,21 +96,6 @@ namespace Enterprise.Tests.Framework017
       } finally { form.Close(); }
     }
 
-    /// <summary>Runs the action answering each message box it shows Yes (OK); gives their texts.</summary>
-    static string[] Answering( Action run )
-    {
-      var texts = new System.Collections.Generic.List<string>();
-      EventHandler yes = delegate {
-        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
-          texts.Add( (string)box.GetType().GetField( "msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( box ) );
-          box.DialogResult = DialogResult.Yes;
-        }
-      };
-      Application.Idle += yes;
-      try { run(); } finally { Application.Idle -= yes; }
-      return texts.ToArray();
-    }
-
     /// <summary>The status bar's messages while the action runs.</summary>
     static string[] Messages( Action run )
     {
@@ -216,7 +201,7 @@ namespace Enterprise.Tests.Framework017
         typeof( Control ).GetMethod( "OnClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( value, new object[] { EventArgs.Empty } );
         System.Windows.Forms.ListView picks = Ui.Find<System.Windows.Forms.ListView>( form, "listViewSelVal" );
         picks.Items.Cast<ListViewItem>().Single( i => i.Text == number ).Selected = true;
-        told = Answering( () => Ui.Find<Button>( form, "btnOK" ).PerformClick() );
+        told = Ui.Boxes( () => Ui.Find<Button>( form, "btnOK" ).PerformClick() );
         Assert.Equal( DialogResult.OK, form.DialogResult );
       } );
       batch.PerformClick();

@@ -58,21 +58,6 @@ namespace Enterprise.Tests.Framework017
       finally { Application.Idle -= yes; }
     }
 
-    /// <summary>The text of the message box the action shows (answered OK; Mono's box keeps it in msgbox_text).</summary>
-    internal static string Message( Action act )
-    {
-      string text = null;
-      EventHandler read = delegate {
-        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
-          text = (string)box.GetType().GetField( "msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( box );
-          box.DialogResult = DialogResult.OK;
-        }
-      };
-      Application.Idle += read;
-      try { act(); } finally { Application.Idle -= read; }
-      return text;
-    }
-
     /// <summary>The stock-check runs' window that 供应链 > 盘点流程 opens, and its list.</summary>
     internal static CheckProcessList CheckProcess()
     {
@@ -94,7 +79,7 @@ namespace Enterprise.Tests.Framework017
           try {
             var grid = Ui.Find<C1.Win.C1FlexGrid.C1FlexGrid>( d, "c1FlexGrid1" );
             for ( int r = 1; r < grid.Rows.Count; r++ ) grid[r, 1] = stocks.Contains( grid[r, 3].ToString() );
-            said = Message( () => Ui.Find<Button>( d, "btnOK" ).PerformClick() );
+            said = Ui.Boxes( () => Ui.Find<Button>( d, "btnOK" ).PerformClick() ).LastOrDefault();
           } catch ( Exception e ) { said = e.ToString(); }
           Ui.Find<Button>( d, "btnExit" ).PerformClick();
         } );
@@ -205,10 +190,10 @@ namespace Enterprise.Tests.Framework017
         line["qty"] = line["auxQty"] = (int)line["entryID"] == 1 ? 6 : 5;
       }
       Assert.True( scout.SaveRecord(), Status );
-      Assert.Null( Message( () => Click( scout, "ToolStripCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripCheckBill" ) ) );
       Assert.Equal( new[] { "P01|A|0", "P01|B|4", "P02|A|1" }, Stock() );
       Assert.Equal( new[] { "CK|6|False|False", "CK|5|True|False" }, PickingList() );
-      Assert.Null( Message( () => Click( scout, "ToolStripUnCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripUnCheckBill" ) ) );
       Assert.Equal( stock, Stock() );
       Assert.Equal( new[] { "CK|0|False|False", "CK|0|False|False" }, PickingList() );
       Assert.Equal( "OP", Rows( "SELECT status FROM ICStockBill WHERE id = " + scout.Id ).Single() );
@@ -300,10 +285,10 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( 2, listed );
       Assert.Equal( new[] { "1|GX01|切割|10|1.5|15", "2|GX01|焊接|4|3|12" }, card.DataSet.Tables["ICJobPayEntry"].Rows.Cast<DataRow>().Select( r => string.Join( "|", r["entryID"], r["procRtpNo"], r["processName"], Convert.ToDecimal( r["qty"] ).ToString( "0.##" ), Convert.ToDecimal( r["price"] ).ToString( "0.##" ), Convert.ToDecimal( r["amount"] ).ToString( "0.##" ) ) ) );
       Assert.True( card.SaveRecord(), Status );
-      Assert.Null( Message( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
       Assert.Equal( new[] { "1", "1" }, Rows( "SELECT serial FROM SHProcRptEntry ORDER BY entryID" ) );
       Assert.Empty( ActiveRecordset.ExecuteDataSet( "EXEC p_MakeJOBPYBillByProcRptBillProc" ).Tables[0].Rows );
-      Assert.Null( Message( () => Click( card, "ToolStripUnCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripUnCheckBill" ) ) );
       Assert.Equal( new[] { "0", "0" }, Rows( "SELECT serial FROM SHProcRptEntry ORDER BY entryID" ) );
     }
   }

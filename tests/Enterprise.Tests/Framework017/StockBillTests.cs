@@ -108,7 +108,7 @@ namespace Enterprise.Tests.Framework017
       Exec( "DELETE FROM t_SupplyEntry" );
       Exec( "INSERT INTO t_SupplyEntry (FSupID, FItemID, FPType, FPrice, FStartQty, FEndQty, FUsed) VALUES (" + supplier + ", " + Item( "B01" ) + ", 1, 4, 0, 0, 1), (" + supplier + ", " + Item( "B02" ) + ", 1, 3, 5, 9, 1)" );
       // 审核 (019 PoordStatusParser): each line's price becomes its item's order price and the supplier's quote that holds its quantity.
-      Assert.Empty( MessageBoxes( () => Click( Active as CardView, "ToolStripCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( Active as CardView, "ToolStripCheckBill" ) ) );
       Assert.Equal( "CK", Rows( "SELECT status FROM POOrder WHERE id = " + order )[0] );
       Assert.Equal( new[] { "B01|5.000000", "B02|2.500000" }, Rows( "SELECT number, orderPrice FROM item WHERE number IN ('B01', 'B02') ORDER BY number" ) );
       Assert.Equal( new[] { "5.000000", "3.000000" }, Rows( "SELECT FPrice FROM t_SupplyEntry ORDER BY FItemID" ) );   // B02's 4 is outside its quote's 5..9
@@ -219,21 +219,6 @@ namespace Enterprise.Tests.Framework017
       return card;
     }
 
-    /// <summary>Runs act, closing the message boxes it shows; their texts.</summary>
-    static System.Collections.Generic.List<string> MessageBoxes( Action act )
-    {
-      var texts = new System.Collections.Generic.List<string>();
-      EventHandler idle = delegate {
-        foreach ( Form f in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
-          texts.Add( (string)f.GetType().GetField( "msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( f ) );
-          f.Close();
-        }
-      };
-      Application.Idle += idle;
-      try { act(); } finally { Application.Idle -= idle; }
-      return texts;
-    }
-
     internal static string Batch( CardView bill, string item ) => Rows( "SELECT batchNo FROM ICStockBillEntry WHERE parent_id = " + bill.Id + " AND item_id = " + Item( item ) )[0];
 
     static string State( CardView bill ) => Rows( "SELECT status FROM ICStockBill WHERE id = " + bill.Id )[0];
@@ -252,7 +237,7 @@ namespace Enterprise.Tests.Framework017
       // A line over its batch's stock (4 received): 019's XoutStatusParser refuses the check (no negative stock,
       // Stock.UndownStock), the issue stays open and no stock moves.
       OutBillCardView over = Issue( new object[] { "B01", Batch( receipt, "B01" ), 1.0 }, new object[] { "B02", Batch( receipt, "B02" ), 5.0 } );
-      Assert.Single( MessageBoxes( () => Click( over, "ToolStripCheckBill" ) ) );
+      Assert.Single( Ui.Boxes( () => Click( over, "ToolStripCheckBill" ) ) );
       Assert.Equal( "OP", State( over ) );
       Assert.Equal( new[] { b01 - 6, b02 }, new[] { Stock( "B01" ), Stock( "B02" ) } );
     }
@@ -266,24 +251,13 @@ namespace Enterprise.Tests.Framework017
       OutBillCardView issue = Issue( new object[] { "B01", Batch( receipt, "B01" ), 6.0 } );
       Click( issue, "ToolStripCheckBill" );
       // 反审核 would leave the batch below nothing: refused (WinStatusParser), the receipt stays checked.
-      Assert.Single( MessageBoxes( () => Click( receipt, "ToolStripUnCheckBill" ) ) );
+      Assert.Single( Ui.Boxes( () => Click( receipt, "ToolStripUnCheckBill" ) ) );
       Assert.Equal( "CK", State( receipt ) );
       // With the issue unchecked, the receipt is: its stock goes out again and its order reopens.
       Click( issue, "ToolStripUnCheckBill" );
       Click( receipt, "ToolStripUnCheckBill" );
       Assert.Equal( new[] { "OP", "OP" }, new[] { State( issue ), State( receipt ) } );
       Assert.Equal( b01 - 10, Stock( "B01" ) );
-    }
-
-    /// <summary>Runs act, answering its message boxes (as their button of that result does).</summary>
-    static void Answer( DialogResult answer, Action act )
-    {
-      EventHandler idle = delegate {
-        foreach ( Form f in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() )
-          f.DialogResult = answer;
-      };
-      Application.Idle += idle;
-      try { act(); } finally { Application.Idle -= idle; }
     }
 
     [Fact]
@@ -312,11 +286,11 @@ namespace Enterprise.Tests.Framework017
       };
       // 审核 and 关闭 of the selected bill (each asks first); the journal then shows it no more among the open ones.
       Journal list = open( "OP" );
-      Answer( DialogResult.Yes, () => Click( list, "ButtonCheck" ) );
+      Ui.Boxes( () => Click( list, "ButtonCheck" ) );
       Assert.True( State( receipt ) == "CK", Status );
       Assert.DoesNotContain( list.DataSet.Tables[0].Rows.Cast<DataRow>(), r => (int)r["parent_id"] == receipt.Id );
       list = open( "CK" );
-      Answer( DialogResult.Yes, () => Click( list, "ButtonClose" ) );
+      Ui.Boxes( () => Click( list, "ButtonClose" ) );
       Assert.True( State( receipt ) == "CO", Status );
       list = open( "CO" );
       // 联查: the linked bills' window; 跟踪: the line's way from the order (p_BillItemTracking).
@@ -397,7 +371,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "作废,审核", Allowed( AllControls( shown ) ) );
       shown.Close();
       // 审核 asks, then the card takes the new status (OnStatusChanging saves, OnStatusChanged locks its fields).
-      Answer( DialogResult.Yes, () => click( status.Controls.OfType<Framework.WinControls.RibbonButton>().Single( b => b.Text == "审核" ) ) );
+      Ui.Boxes( () => click( status.Controls.OfType<Framework.WinControls.RibbonButton>().Single( b => b.Text == "审核" ) ) );
       Assert.Equal( "CK", status.Value );
       Assert.Equal( "CK", Rows( "SELECT status FROM POOrder WHERE id = " + order )[0] );
       Assert.Equal( "=OP,CO", status.GetPropertyValue( "status" ) );
@@ -435,7 +409,7 @@ namespace Enterprise.Tests.Framework017
           mail = Directory.GetFiles( mailbox ).Except( before ).Select( File.ReadAllText ).FirstOrDefault( m => m.Contains( "steel@example.com" ) );
         }
       } );
-      var boxes = MessageBoxes( () => Click( card, "ToolStripSendEMail" ) );
+      var boxes = Ui.Boxes( () => Click( card, "ToolStripSendEMail" ) );
       form.Check();
       Assert.Equal( new[] { "供应商|钢厂|steel@example.com" }, recipients );
       Assert.Equal( new[] { "采购订单 " + number, "B01: 10" + Environment.NewLine + "B02: 4" }, text );

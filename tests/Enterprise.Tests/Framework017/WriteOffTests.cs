@@ -42,21 +42,6 @@ namespace Enterprise.Tests.Framework017
 
     static void Click( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ).PerformClick();
 
-    /// <summary>The text of the message box the action shows (answered OK; Mono's box keeps it in msgbox_text).</summary>
-    static string Message( Action act )
-    {
-      string text = null;
-      EventHandler read = delegate {
-        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) {
-          text = (string)box.GetType().GetField( "msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).GetValue( box );
-          box.DialogResult = DialogResult.OK;
-        }
-      };
-      Application.Idle += read;
-      try { act(); } finally { Application.Idle -= read; }
-      return text;
-    }
-
     /// <summary>The row of that name in the drop-down's list is clicked, as the user picks it.</summary>
     static void Pick( Control card, string picker, string name )
     {
@@ -132,13 +117,13 @@ namespace Enterprise.Tests.Framework017
       foreach ( var grid in new[] { card.TopC1Grid, card.DownC1Grid } )
         for ( int r = 1; r < grid.Rows.Count; r++ )   // each line ticked: a click on its 选择 box (column 0)
           typeof( Control ).GetMethod( "OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( grid, new object[] { new MouseEventArgs( MouseButtons.Left, 1, 5, r * grid.Rows.DefaultSize + 9, 0 ) } );
-      Assert.Equal( "自动核销完成！", Message( card.AutoCheck ) );
+      Assert.Equal( new[] { "自动核销完成！" }, Ui.Boxes( card.AutoCheck ) );
       Assert.Equal( new[] { "YS01|100|100" }, Lines( card.TopC1Grid ) );
       Assert.Equal( new[] { "QT01|60|60", "QT02|70|40" }, Lines( card.DownC1Grid ) );
 
       // Saved only while both grids write off the same total.
       card.DownC1Grid.SetData( 2, "FCurrentCheckAmount", 30m );
-      Assert.Contains( "上下表体中本次核销金额的合计数必须相等", Message( () => Assert.False( card.SaveRecord() ) ) );
+      Assert.Contains( "上下表体中本次核销金额的合计数必须相等", Ui.Boxes( () => Assert.False( card.SaveRecord() ) ).Single() );
       card.DownC1Grid.SetData( 2, "FCurrentCheckAmount", 40m );
       Assert.True( card.SaveRecord(), Status );
       Assert.Equal( new[] { "OP|0|1012|1|2" }, Rows( "SELECT b.status, b.classTypeID, b.tranType, (SELECT COUNT(*) FROM WLHXDEntry e WHERE e.parent_id = b.id), (SELECT COUNT(*) FROM WLHXDEntry2 e WHERE e.parent_id = b.id) FROM WLHXD b WHERE b.id = " + card.Id ) );
