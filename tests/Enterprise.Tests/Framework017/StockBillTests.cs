@@ -321,6 +321,7 @@ namespace Enterprise.Tests.Framework017
       Func<string> shown = () => card.Id + "|" + Ui.Find<TextBox>( card, "TextboxNumber" ).Text;
       int at = Array.IndexOf( bills, shown() );
       Assert.Equal( made[1] + "|", shown().Substring( 0, made[1].ToString().Length + 1 ) );
+      Assert.Equal( "钢厂", Ui.Find<DropDownControl>( card, "supplier_id" ).Text );   // the picker shows its supplier_name
       Click( card, "ToolStripGotoNextBill" );
       Assert.Equal( bills[at + 1], shown() );
       Click( card, "ToolStripGotoEndBill" );
