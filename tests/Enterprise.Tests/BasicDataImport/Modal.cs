@@ -82,6 +82,26 @@ namespace Enterprise.Tests.BasicDataImport
       return texts.ToArray();
     }
 
+    /// <summary>The control of the main window's active view.</summary>
+    public static Control Active => Framework.Base.Gui.WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+
+    /// <summary>The main window's status bar text.</summary>
+    public static string Status => Framework.Base.Gui.WorkbenchSingleton.MainForm.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
+
+    /// <summary>A tool-bar item of a view, or an item of a split button's drop-down.</summary>
+    public static ToolStripItem Item( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() )
+      .SelectMany( i => new[] { i }.Concat( ( i as ToolStripDropDownItem )?.DropDownItems.Cast<ToolStripItem>() ?? new ToolStripItem[0] ) ).Single( i => i.Name == name );
+
+    /// <summary>Clicks a tool-bar item of a view.</summary>
+    public static void Click( Control view, string name ) => Item( view, name ).PerformClick();
+
+    /// <summary>Closes the main window and the windows it owns.</summary>
+    public static void Close( Form bench )
+    {
+      foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Owner == bench ).ToList() ) form.Close();
+      bench.Close();
+    }
+
     /// <summary>The control of that name on the form or its children.</summary>
     public static T Find<T>( Control parent, string name ) where T : Control => (T)parent.Controls.Find( name, true ).Single();
   }
@@ -95,5 +115,12 @@ namespace Enterprise.Tests.BasicDataImport
 
     /// <summary>Each row of the query as its values joined by "|".</summary>
     public static string[] Rows( string sql ) => Framework.ActiveRecord.ActiveRecordset.ExecuteDataSet( sql ).Tables[0].Rows.Cast<DataRow>().Select( r => string.Join( "|", r.ItemArray ) ).ToArray();
+
+    /// <summary>Today's year and month as the current period (checking refuses bills of other periods).</summary>
+    public static void TodaysPeriod()
+    {
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
+      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+    }
   }
 }

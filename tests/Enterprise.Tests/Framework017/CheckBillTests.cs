@@ -30,24 +30,17 @@ namespace Enterprise.Tests.Framework017
       Exec( "INSERT INTO item (number, name, unit_id, secUnit_id, secCoefficient, unitCost) VALUES ('C01', '螺母', 1, 0, 0, 2), ('C02', '垫片', 1, 0, 0, 3)" );
       Exec( "INSERT INTO stock (number, name) VALUES ('K3', '五金仓')" );
       Exec( "INSERT INTO inventory (stock_id, item_id, batchNo, unit_id, qty, storeUnit_id, auxQty, secUnit_id, secQty, unitCost, amount) SELECT s.id, i.id, 'A', 1, 6, 1, 6, 0, 0, i.unitCost, 6 * i.unitCost FROM stock s, item i WHERE s.number = 'K3'" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+      TodaysPeriod();
     }
 
-    public void Dispose()
-    {
-      foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Owner == bench ).ToList() ) form.Close();
-      bench.Close();
-    }
+    public void Dispose() { Ui.Close( bench ); }
 
-    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
 
-    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
 
     static Journal Journal( string id )
     {
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", id ).PerformClick();
-      return Assert.IsType<Journal>( Active );
+      return Assert.IsType<Journal>( Ui.Active );
     }
 
     static string[] Stock() => Rows( "SELECT i.number, v.qty FROM inventory v JOIN item i ON i.id = v.item_id JOIN stock s ON s.id = v.stock_id WHERE s.number = 'K3' ORDER BY i.number" );
@@ -57,7 +50,7 @@ namespace Enterprise.Tests.Framework017
     static CardView GainOrLoss( string list, string number )
     {
       Click( Journal( list ), "ButtonNew" );
-      CardView card = (CardView)Active;
+      CardView card = (CardView)Ui.Active;
       card.Controls.Find( "TextboxNumber", true )[0].Text = number;
       Ui.Find<DateTimePicker>( card, "DocDate" ).Value = DateTime.Today;
       ( (DropDownControl)card.Controls.Find( "selTranType_id", true )[0] ).EditValue = 1004;
@@ -70,7 +63,7 @@ namespace Enterprise.Tests.Framework017
       Click( card, "ButtonPickUp" );
       filter.Check();
       pick.Check();
-      Assert.True( card.SaveRecord(), Status );
+      Assert.True( card.SaveRecord(), Ui.Status );
       return card;
     }
 
@@ -83,9 +76,9 @@ namespace Enterprise.Tests.Framework017
       Journal checks = Journal( "checkList" );
       checks.Grid.Row = Enumerable.Range( 1, checks.Grid.Rows.Count - 1 ).Single( r => Convert.ToInt32( checks.Grid[r, "id"] ) == run );
       Click( checks, "ButtonEdit" );
-      CardView count = Assert.IsType<CardView>( Active );
+      CardView count = Assert.IsType<CardView>( Ui.Active );
       foreach ( DataRow line in count.DataSet.Tables["ICCheckBillEntry"].Rows ) line["checkQty"] = Convert.ToInt32( line["item_id"] ) == Scalar( "SELECT id FROM item WHERE number = 'C01'" ) ? 8 : 4;
-      Assert.True( count.SaveRecord(), Status );
+      Assert.True( count.SaveRecord(), Ui.Status );
       Assert.Equal( new[] { "C01|6|8", "C02|6|4" }, Rows( "SELECT i.number, e.actQty, e.checkQty FROM ICCheckBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + run + " ORDER BY i.number" ) );
 
       // 盘盈入库 picks the line over the snapshot (2 of C01 into the run's stock); 审核 posts it and flags the run.
@@ -114,8 +107,8 @@ namespace Enterprise.Tests.Framework017
       Exec( "INSERT INTO POInStock (number) VALUES ('PI01')" );
       Exec( "INSERT INTO POInStockEntry (parent_id, item_id, auxQty) SELECT p.id, i.id, 100 FROM POInStock p, item i WHERE p.number = 'PI01'" );
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "qcpurList" ).PerformClick();
-      Click( Active, "ButtonNew" );
-      QCBillCardView card = Assert.IsType<QCBillCardView>( Active );
+      Click( Ui.Active, "ButtonNew" );
+      QCBillCardView card = Assert.IsType<QCBillCardView>( Ui.Active );
       card.Controls.Find( "TextboxNumber", true )[0].Text = "QC11";
       card.Controls.Find( "TextboxDate", true )[0].Text = DateTime.Today.ToString( "yyyy-MM-dd" );
       card.Controls.Find( "TextboxSelBillNo", true )[0].Text = "PI01";
@@ -123,7 +116,7 @@ namespace Enterprise.Tests.Framework017
       Calc( card, "checkQty" ).Value = 80;
       Calc( card, "passQty" ).Value = 70;
       Calc( card, "notPassQty" ).Value = 10;
-      Assert.True( card.SaveRecord(), Status );
+      Assert.True( card.SaveRecord(), Ui.Status );
       string lines = "SELECT i.number, e.auxQCheckQty, e.auxUnQCheckQty, e.auxPassQty, e.auxNotPassQty FROM POInStockEntry e JOIN item i ON i.id = e.item_id ORDER BY i.number";
       Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
       Assert.Equal( new[] { "C01|80|20|70|10", "C02|0|0|0|0" }, Rows( lines ) );

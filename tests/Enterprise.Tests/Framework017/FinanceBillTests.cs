@@ -12,6 +12,7 @@ using Framework.Picklist;
 using Framework.Rails.Gui;
 using Framework.Rails.Gui.Controls;
 using Xunit;
+using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
@@ -37,8 +38,7 @@ namespace Enterprise.Tests.Framework017
       bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
       said.Clear();
       // The current period (checking refuses bills of closed ones).
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+      TodaysPeriod();
       Application.Idle += Answer;
     }
 
@@ -48,11 +48,8 @@ namespace Enterprise.Tests.Framework017
       bench.Close();
     }
 
-    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
 
-    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
 
-    static void Click( Control view, string name ) => ( (ToolStripItem)view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ) ).PerformClick();
 
     static System.Collections.Generic.IEnumerable<Control> AllControls( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( AllControls( x ) ) );
 

@@ -19,17 +19,10 @@ namespace Enterprise.Tests.Framework017
 
     public PluginFormTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      Assert.Null( Client.LoginDialog.SignIn( accountSet.Number, "admin", "admin" ) );
-      if ( AddInTree.GetTreeNode( "/Framework/Workbench/MainMenu", false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", "000.Enterprise.addin" ) );
-      bench = WorkbenchSingleton.InitializeWorkbench();
-      bench.Show();
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" } );
     }
 
-    public void Dispose()
-    {
-      foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Owner == bench ).ToList() ) form.Close();
-      bench.Close();
-    }
+    public void Dispose() { Ui.Close( bench ); }
 
     /// <summary>Runs the menu item and answers yes/OK to the message boxes it shows; the form it opened.</summary>
     static T Run<T>( string path, string id ) where T : Form

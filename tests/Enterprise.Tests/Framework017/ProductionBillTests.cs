@@ -10,6 +10,7 @@ using Framework.Base.Gui;
 using Framework.Kernel;
 using Framework.Rails.Gui;
 using Xunit;
+using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
@@ -32,31 +33,13 @@ namespace Enterprise.Tests.Framework017
       Exec( "INSERT INTO ICBOM (number, type, item_id, useStatus, checkStatus, status, FStatus) SELECT 'BOM1', 'ICBOM', id, 1, 1, 'CK', 1 FROM item WHERE number = 'P03'" );
       Exec( "INSERT INTO ICBOMChild (parent_id, entryID, item_id, qty, unit_id, stock_id) SELECT b.id, IF(i.number = 'P01', 1, 2), i.id, IF(i.number = 'P01', 2, 1), 1, s.id FROM ICBOM b, item i, stock s WHERE b.number = 'BOM1' AND i.number IN ('P01', 'P02') AND s.number = 'K1'" );
       Exec( "INSERT INTO ICMO (number, bill_on, type, tranType, status, FStatus, checkStatus, children, rubric, cancellation, item_id, qty, auxQty, icbom_id) SELECT 'MO1', CURDATE(), 'ICMO', 85, 'OP', 1, 0, 0, 0, 0, i.id, 5, 5, b.id FROM item i, ICBOM b WHERE i.number = 'P03' AND b.number = 'BOM1'" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+      TodaysPeriod();
     }
 
-    public void Dispose()
-    {
-      foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Owner == bench ).ToList() ) form.Close();
-      bench.Close();
-    }
-
-
-    /// <summary>A tool-bar item of a view, or an item of a split button's drop-down.</summary>
-    internal static ToolStripItem Item( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() )
-      .SelectMany( i => new[] { i }.Concat( ( i as ToolStripDropDownItem )?.DropDownItems.Cast<ToolStripItem>() ?? new ToolStripItem[0] ) ).Single( i => i.Name == name );
+    public void Dispose() { Ui.Close( bench ); }
 
     /// <summary>Clicks a tool-bar button of a view, answering yes/OK to the message boxes it shows.</summary>
-    internal static void Click( Control view, string name )
-    {
-      EventHandler yes = delegate {
-        foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.Yes;
-      };
-      Application.Idle += yes;
-      try { Item( view, name ).PerformClick(); }
-      finally { Application.Idle -= yes; }
-    }
+    internal static void Click( Control view, string name ) => Ui.Boxes( () => Item( view, name ).PerformClick() );
 
     /// <summary>The stock-check runs' window that 供应链 > 盘点流程 opens, and its list.</summary>
     internal static CheckProcessList CheckProcess()
@@ -112,9 +95,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( 0, Scalar( "SELECT COUNT(*) FROM ICCheckBill WHERE id = " + run ) + Scalar( "SELECT COUNT(*) FROM ICCheckBillEntry WHERE parent_id = " + run ) );
     }
 
-    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
 
-    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
 
     /// <summary>The task MO1 picked in the journal of 供应链 > 生产任务 and one of its acts clicked (answered yes).</summary>
     static void Task( string act )

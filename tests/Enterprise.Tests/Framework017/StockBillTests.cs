@@ -14,6 +14,7 @@ using Framework.Rails;
 using Framework.Rails.Gui;
 using Nii.JSON;
 using Xunit;
+using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
@@ -44,16 +45,11 @@ namespace Enterprise.Tests.Framework017
       Exec( "INSERT INTO supplier (number, name) VALUES ('V1', '钢厂')" );
       Exec( "INSERT INTO organization (number, name) VALUES ('C1', '客户甲')" );
       Exec( "INSERT INTO numbering (type, name, enable, prefix, next, length) VALUES ('POORD', '采购订单', 1, 'PO', 1, 4), ('WIN', '外购入库', 1, 'WIN', 1, 4), ('XOUT', '销售出库', 1, 'XOUT', 1, 4)" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+      TodaysPeriod();
     }
 
     public void Dispose() { bench.Close(); }
 
-
-    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
-
-    static void Click( Control view, string name ) => ( (ToolStripItem)view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ) ).PerformClick();
 
     /// <summary>The journal of the 供应链 menu (its filter dialog taken as it is).</summary>
     static Journal OpenJournal( string id )
@@ -65,7 +61,6 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The status bar's text (what a refused act says).</summary>
-    static string Status => WorkbenchSingleton.MainForm.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
 
     static int Item( string number ) => Scalar( "SELECT id FROM item WHERE number = '" + number + "'" );
 

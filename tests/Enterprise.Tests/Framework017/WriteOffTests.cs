@@ -9,6 +9,7 @@ using Framework.Filter;
 using Framework.Kernel;
 using Framework.Rails.Gui;
 using Xunit;
+using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
@@ -26,21 +27,13 @@ namespace Enterprise.Tests.Framework017
       Exec( "INSERT INTO organization (number, name) VALUES ('C1', '华南商贸')" );
       Exec( "INSERT INTO currency (number, name, exchangeRate) VALUES ('RMB', '人民币', 1)" );
       Exec( "INSERT INTO numbering (type, name, enable, prefix, next, length) VALUES ('RPYSK', '预收款单', 1, 'YS', 1, 2), ('OTHAR', '其他应收单', 1, 'QT', 1, 2)" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Year + "' WHERE name = 'Period.CurrentYear'" );
-      Exec( "UPDATE config SET val = '" + DateTime.Today.Month + "' WHERE name = 'Period.CurrentPeriod'" );
+      TodaysPeriod();
     }
 
-    public void Dispose()
-    {
-      foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Owner == bench ).ToList() ) form.Close();
-      bench.Close();
-    }
+    public void Dispose() { Ui.Close( bench ); }
 
-    static Control Active => WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
 
-    static string Status => bench.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().First().Text;
 
-    static void Click( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ).PerformClick();
 
     /// <summary>The row of that name in the drop-down's list is clicked, as the user picks it.</summary>
     static void Pick( Control card, string picker, string name )
