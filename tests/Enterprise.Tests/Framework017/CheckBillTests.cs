@@ -24,7 +24,7 @@ namespace Enterprise.Tests.Framework017
 
     public CheckBillTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
+      bench = Ui.Bench( accountSet.Number, ProductionBillTests.AddIns );
       if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'C01'" ) > 0 ) return;
       // Two items in one stock, a batch each, the current period.
       Exec( "INSERT INTO item (number, name, unit_id, secUnit_id, secCoefficient, unitCost) VALUES ('C01', '螺母', 1, 0, 0, 2), ('C02', '垫片', 1, 0, 0, 3)" );

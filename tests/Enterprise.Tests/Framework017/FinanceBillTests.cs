@@ -35,7 +35,7 @@ namespace Enterprise.Tests.Framework017
 
     public FinanceBillTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
+      bench = Ui.Bench( accountSet.Number, ProductionBillTests.AddIns );
       said.Clear();
       // The current period (checking refuses bills of closed ones).
       TodaysPeriod();

@@ -20,9 +20,12 @@ namespace Enterprise.Tests.Framework017
   {
     static Form bench;
 
+    /// <summary>The add-in files of the bill views: the main menu, 017's views, its stock and production bills, validators, filters.</summary>
+    internal static readonly string[][] AddIns = { new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } };
+
     public ProductionBillTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/icmojournal", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
+      bench = Ui.Bench( accountSet.Number, AddIns );
       if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'P01'" ) > 0 ) return;
       // Two items, a stock holding both (one in two batches), the current period.
       Exec( "INSERT INTO item (number, name, unit_id, secUnit_id, secCoefficient, unitCost) VALUES ('P01', '钢管', 1, 0, 0, 2.5), ('P02', '法兰', 1, 0, 0, 4)" );

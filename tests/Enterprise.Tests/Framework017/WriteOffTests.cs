@@ -21,7 +21,7 @@ namespace Enterprise.Tests.Framework017
 
     public WriteOffTests( Database.AccountSetTests.AccountSet accountSet )
     {
-      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Views/wlhxdcardview", "017.production.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
+      bench = Ui.Bench( accountSet.Number, ProductionBillTests.AddIns );
       if ( Scalar( "SELECT COUNT(*) FROM organization WHERE number = 'C1'" ) > 0 ) return;
       // A customer, a currency, the bills' numbering rules, the current period (审核 refuses closed periods).
       Exec( "INSERT INTO organization (number, name) VALUES ('C1', '华南商贸')" );
