@@ -206,16 +206,7 @@ namespace SqlServer
       s = Regex.Replace( s, @"^UPDATE\s+\S+\s+SET\s+((?:(?!\bWHERE\b)[\s\S])+?)\s+FROM\s+([^()]+?)\s+WHERE\s+([\s\S]*)$", "UPDATE $2 SET $1 WHERE $3", I );
       // Functions and identities.
       s = Regex.Replace( s, @"SELECT\s+@(\w+)\s*=\s*(SCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY)", "SELECT LAST_INSERT_ID() AS [$1]", I );
-      s = Regex.Replace( s, @"^SELECT\s+(@\w+\s*=[^,]+?(?:,\s*@\w+\s*=[^,]+?)*)\s+(FROM\b[\s\S]*)$", m => {   // SELECT @a = x, @b = y FROM ..
-        string[] pairs = m.Groups[1].Value.Split( ',' );
-        return "SELECT " + string.Join( ", ", pairs.Select( p => p.Substring( p.IndexOf( '=' ) + 1 ).Trim() ) ) + " INTO "
-          + string.Join( ", ", pairs.Select( p => p.Substring( 0, p.IndexOf( '=' ) ).Trim() ) ) + " " + m.Groups[2].Value;
-      }, I );
-      s = Regex.Replace( s, @"\bint\s+IDENTITY\b(?!\s*\()", "int AUTO_INCREMENT PRIMARY KEY", I );
       s = Regex.Replace( s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "LAST_INSERT_ID()", I );
-      // Local variables are the session's user variables: DECLARE @v type starts them as NULL, SELECT @v = x sets them.
-      s = Regex.Replace( s, @"^DECLARE\s+@(\w+)\s+\w+(\s*\([\d,\s]*\))?\s*$", "SET @$1 = NULL", I );
-      if ( Regex.IsMatch( s, @"^SELECT\s+@\w+\s*=" , I ) ) s = Regex.Replace( s, @"(?<=^SELECT\s+|,\s*)@(\w+)\s*=(?!=)", "@$1 :=", I );
       s = Regex.Replace( s, @"\bISNULL\s*\(", "IFNULL(", I );
       s = Regex.Replace( s, @"\bCAST\s*\(\s*(\d+)\s+AS\s+bit\s*\)", "[bit_of]($1)", I );   // a bool column: bit_of (procedure models)
       s = Regex.Replace( s, @"\bGETDATE\s*\(\s*\)", "NOW()", I );
