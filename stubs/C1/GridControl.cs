@@ -54,7 +54,8 @@ namespace C1.Win.C1FlexGrid
         // As C1's: a bound grid that allows adding ends in an empty new-row template (counted in Rows); editing it adds an item.
         public bool AllowAddNew { get => allowAddNew; set { allowAddNew = value; if (list != null) Resync(); } }
         bool allowAddNew;
-        bool IsTemplate(int r) => allowAddNew && list is IBindingList b && b.AllowNew && r == rows.Count - 1 && rows[r].item == null;
+        bool HasTemplate => allowAddNew && list is IBindingList b && b.AllowNew;
+        bool IsTemplate(int r) => HasTemplate && r == rows.Count - 1 && rows[r].item == null;
         public bool AllowDelete { get; set; }
         public AllowDraggingEnum AllowDragging { get; set; } = AllowDraggingEnum.Columns;
         public AllowSortingEnum AllowSorting { get; set; } = AllowSortingEnum.SingleColumn;
@@ -128,7 +129,7 @@ namespace C1.Win.C1FlexGrid
                 DropData();
                 if (list != null)
                     foreach (object item in list) { rows.Add(new Row(this, item)); RaiseRowAdded(); }
-                if (allowAddNew && list is IBindingList nb && nb.AllowNew) rows.Add(new Row(this));
+                if (HasTemplate) rows.Add(new Row(this));
                 row = rowSel = rows.Count > fixedRows ? fixedRows : -1;
                 col = colSel = cols.Count > Cols.Fixed ? Cols.Fixed : cols.Count - 1;
                 Changed();
@@ -184,7 +185,7 @@ namespace C1.Win.C1FlexGrid
                 r.item = item;
                 rows.Add(r);
             }
-            if (allowAddNew && list is IBindingList nb && nb.AllowNew) rows.Add(new Row(this));
+            if (HasTemplate) rows.Add(new Row(this));
             if (row >= rows.Count || rowSel >= rows.Count) row = rowSel = rows.Count > fixedRows ? rows.Count - 1 : -1;
             Changed();
         }
