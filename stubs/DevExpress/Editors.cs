@@ -179,9 +179,11 @@ namespace DevExpress.XtraEditors {
 		}
 		void IEditValue.Load(object value) => Load(value);
 		void Load(object value) { this.value = value; showing = true; Text = props.GetDisplayText(value); showing = false; }
+		// The typed value is stored before TextChanged is raised, so its handlers read it.
 		protected override void OnTextChanged(EventArgs e) {
+			if (!showing) value = props.ParseText(Text);
 			base.OnTextChanged(e);
-			if (!showing) { value = props.ParseText(Text); Changed(); }
+			if (!showing) Changed();
 		}
 		void Changed() { EditValueChanged?.Invoke(this, EventArgs.Empty); props.OnEditValueChanged(this); }
 		protected override void OnEnter(EventArgs e) { base.OnEnter(e); props.OnEnter(this); }

@@ -41,8 +41,8 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { Ui.Close( bench ); }
 
-    /// <summary>Clicks a tool-bar button of a view, answering yes/OK to the message boxes it shows.</summary>
-    internal static void Click( Control view, string name ) => Ui.Boxes( () => Item( view, name ).PerformClick() );
+    /// <summary>Clicks a tool-bar button of a view (a split button on its button part), answering yes/OK to the message boxes it shows.</summary>
+    internal static void Click( Control view, string name ) => Ui.Boxes( () => { if ( Item( view, name ) is ToolStripSplitButton split ) split.PerformButtonClick(); else Item( view, name ).PerformClick(); } );
 
     /// <summary>The stock-check runs' window that 供应链 > 盘点流程 opens, and its list.</summary>
     internal static CheckProcessList CheckProcess()

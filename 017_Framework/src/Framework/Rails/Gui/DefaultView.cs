@@ -726,8 +726,9 @@ namespace Framework.Rails.Gui
                     // Existing bindings are cleared first, so a reload does not stack a second
                     // binding on the same property.
                     component.DataBindings.Clear();
-                    // Mono's Binding constructor drops formattingEnabled: an empty date or status would throw.
-                    if (component is DateTimePicker || component is Controls.StatusControl) binding.FormattingEnabled = true;
+                    // Mono's Binding constructor drops formattingEnabled: an empty date or status would throw, and so would
+                    // each keystroke of a date typed into a text box before the date is whole.
+                    if (component is DateTimePicker || component is Controls.StatusControl || component.GetType() == typeof(TextBox)) binding.FormattingEnabled = true;
                     component.DataBindings.Add(binding);
                 }
             }

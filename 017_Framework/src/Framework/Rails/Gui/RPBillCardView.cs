@@ -199,7 +199,7 @@ namespace Framework.Rails.Gui
                     XSpinEdit xsp = xmlLoader.Get("FAmount") as XSpinEdit;
                     // Without an FAmount control the amount stays 0 and every written field
                     // becomes 0.
-                    amount = decimal.Parse(xsp.Text);
+                    amount = xsp.Value; // a new bill's empty amount is 0
                 }
                 // The discount rate is a percentage of the bill amount that is received; the rest
                 // becomes the discount. For example, an amount of 1000 at 95 gives 950 received
@@ -234,7 +234,7 @@ namespace Framework.Rails.Gui
                 if (xmlLoader.Exist("FDiscountRate"))
                 {
                     XSpinEdit xsp = xmlLoader.Get("FDiscountRate") as XSpinEdit;
-                    discountRate = decimal.Parse(xsp.Text);
+                    discountRate = xsp.Value; // an empty rate is 0
                 }
                 // Same split as the discount-rate handler, but driven by the edited amount. If
                 // there is no FDiscountRate control, the rate is 0 and the whole amount becomes
