@@ -43,6 +43,7 @@ namespace DevExpress.XtraGrid {
 		public List<BaseView> ViewCollection { get; } = new();
 		public void BeginInit() { }
 		public void EndInit() { }
+		internal void RaiseDoubleClick() => OnDoubleClick(EventArgs.Empty);
 	}
 }
 namespace DevExpress.XtraGrid.Columns {
@@ -130,7 +131,7 @@ namespace DevExpress.XtraGrid.Views.Grid {
 		readonly GridViewInfo info;
 		CurrencyManager cm;
 		int focused = -1;
-		public GridView() { info = new GridViewInfo(this); Columns = new GridColumnCollection(this); }
+		public GridView() { info = new GridViewInfo(this); Columns = new GridColumnCollection(this); info.DoubleClick += (s, e) => GridControl?.RaiseDoubleClick(); }
 		public GridColumnCollection Columns { get; }
 		public List<StyleFormatCondition> FormatConditions { get; } = new();
 		public GridViewAppearances Appearance { get; } = new();
@@ -164,8 +165,11 @@ namespace DevExpress.XtraGrid.Views.Grid {
 			if (cm != null) cm.PositionChanged -= PositionChanged;
 			cm = source == null ? null : (CurrencyManager)grid.BindingContext[source];
 			if (cm != null) cm.PositionChanged += PositionChanged;
+			int prev = focused;
 			focused = cm?.Position ?? -1;
 			info.DataSource = source;
+			// Rows bound move the focus to the first, as a user's move does.
+			if (prev != focused) FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(focused));
 		}
 		void PositionChanged(object sender, EventArgs e) {
 			int prev = focused; focused = cm.Position;

@@ -62,7 +62,7 @@ namespace Enterprise.Tests.Framework017
       return ids;
     }
 
-    static void Run( string id ) => Ui.MenuItem( "017.bom.addin", "/Framework/Workbench/MainMenu/BaseData/BOM", id ).PerformClick();
+    internal static void Run( string id ) => Ui.MenuItem( "017.bom.addin", "/Framework/Workbench/MainMenu/BaseData/BOM", id ).PerformClick();
 
     static T Field<T>( object o, string name ) => (T)o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( o );
 

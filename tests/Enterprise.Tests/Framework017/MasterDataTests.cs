@@ -75,14 +75,14 @@ namespace Enterprise.Tests.Framework017
 
     static ToolStripItem Button( Control owner, string name ) => owner.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name );
 
-    static System.Collections.Generic.IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
+    internal static System.Collections.Generic.IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
 
 
     /// <summary>New in the catalogue's tool bar opens the editor form of the category; the record typed is saved by its Save.</summary>
     static void Add( Control catalog, string number, string name ) => Add( catalog, form => { }, "TextboxNumber", number, "TextboxName", name );
 
     /// <summary>New in the catalogue's tool bar, then the boxes named get their texts, pick does the rest, Save.</summary>
-    static void Add( Control catalog, Action<BaseDataForm> pick, params string[] boxes )
+    internal static void Add( Control catalog, Action<BaseDataForm> pick, params string[] boxes )
     {
       ToolStrip bar = catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First();
       bar.Items["toolStripButtonNew"].PerformClick();
@@ -108,7 +108,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The item catalogue with a category of that number holding the items given (number, name pairs), listed.</summary>
-    static Control Items( string category, params string[] items )
+    internal static Control Items( string category, params string[] items )
     {
       Control catalog = Open( "Item" );
       TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
@@ -318,7 +318,7 @@ namespace Enterprise.Tests.Framework017
       typeof( Control ).GetMethod( "OnClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( list, new object[] { EventArgs.Empty } );
     }
 
-    static void Enter( Control box, string text )
+    internal static void Enter( Control box, string text )
     {
       box.Text = text;
       typeof( Control ).GetMethod( "OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( box, new object[] { new KeyEventArgs( Keys.Return ) } );

@@ -5,6 +5,7 @@ using Nii.JSON;
 using Framework.Rails.Gui.Controls;
 using Framework.ActiveRecord;
 using C1.Win.C1FlexGrid;
+using Framework.WinControls;
 
 namespace Framework.Rails.Gui
 {
@@ -123,7 +124,7 @@ namespace Framework.Rails.Gui
                             // An itemGroup_id of 0 means no group filter, and only the caller's
                             // condition applies.
                             if (Parameter.optInt("itemGroup_id") == 0)
-                                AR.Find(Parameter.optString("condition"));
+                                Load(Parameter.optString("condition"));
                             else
                             {
                                 // Matches the group itself and every group whose number extends it
@@ -136,13 +137,11 @@ namespace Framework.Rails.Gui
                                 // empty.
                                 string condition = String.Format("{0} {1} ", categoryCondition, 
                                     (string.IsNullOrEmpty(Parameter.optString("condition", string.Empty)) ? string.Empty : " AND " + Parameter.optString("condition")));
-                                AR.Find(condition);
+                                Load(condition);
                             }
                         }
                         else
-                            AR.Find();
-
-                        this.DataSource = AR.DataSet;
+                            Load(string.Empty);
 
                         // Clamps to the last row. If row 7 was selected and the new data has 5
                         // rows, row 4 is selected.
@@ -154,6 +153,38 @@ namespace Framework.Rails.Gui
                         }
                     }
                 }
+        }
+
+        /// <summary>Lists the records of the condition a page at a time through the view's Pager.</summary>
+        void Load(string condition)
+        {
+            Pager pager = xmlLoader.Get("Pager") as Pager;
+            pager.PageCurrent = 1;
+            pager.SqlConditionForCount = condition;
+            pager.SqlCondition = condition.Replace("'", "''");
+            pager.Bind();
+        }
+
+        /// <summary>The Pager's page: loaded into the list; gives the count of all pages' records.</summary>
+        protected int OnEventPaging(EventPagingArg e)
+        {
+            Pager pager = xmlLoader.Get("Pager") as Pager;
+            JSONObject pagerParameter = ModelView.optJSONObject("PagerParameter");
+            PageData pageData = new PageData();
+            pageData.TableName = pagerParameter.optString("PagerTableName");
+            pageData.PrimaryKey = pagerParameter.optString("PagerPrimaryKey");
+            pageData.OrderStr = pagerParameter.optString("PagerOrderStr");
+            pageData.PageIndex = e.PageIndex;
+            pageData.PageSize = pager.PageSize;
+            pageData.QueryCondition = pager.SqlCondition;
+            pageData.QueryConditionForCount = pager.SqlConditionForCount;
+            pageData.QueryFieldName = "*";
+            DataSet ds = pageData.QueryDataTable();
+            this.DataSource = ds;
+            FlexGrid grid = xmlLoader.Get("List") as FlexGrid;
+            if (grid != null)
+                grid.DataSource = ds.Tables[0];
+            return pageData.TotalCount;
         }
 
         protected override void OnDoubleClick(object sender, EventArgs e)

@@ -4,10 +4,11 @@ using Nii.JSON;
 
 namespace Framework.Rails.Gui
 {
-    /// <summary>The list of one kind of base data to pick from; a double-click picks and closes.</summary>
+    /// <summary>The list of one kind of base data to pick from, paged, searched by number or name; a double-click picks and closes.</summary>
     public class BaseDataSelectView : UserControl
     {
         readonly BaseDataSelectList list;
+        readonly TextBox txtFind = new TextBox { Name = "txtFind", Dock = DockStyle.Fill };
 
         public event EventHandler ExitBtnClicked;
 
@@ -15,8 +16,23 @@ namespace Framework.Rails.Gui
         {
             Text = caption;
             list = new BaseDataSelectList(this) { Dock = DockStyle.Fill };
+            Button btnFind = new Button { Name = "btnFind", Text = "查找", Dock = DockStyle.Right };
+            Panel top = new Panel { Dock = DockStyle.Top, Height = 24 };
+            top.Controls.Add(txtFind);
+            top.Controls.Add(btnFind);
+            btnFind.Click += delegate { Find(classTypeID); };
+            txtFind.KeyDown += delegate(object s, KeyEventArgs e) { if (e.KeyCode == Keys.Return) Find(classTypeID); };
             Controls.Add(list);
+            Controls.Add(top);
             list.Show(listView, new JSONObject().put("itemClass_id", classTypeID));
+        }
+
+        /// <summary>Lists the records whose number or name holds the text typed (all of them for none).</summary>
+        void Find(int classTypeID)
+        {
+            string text = txtFind.Text.Trim().Replace("'", "''");
+            list.Item = new JSONObject().put("itemClass_id", classTypeID).put("itemGroup_id", 0)
+                .put("condition", text.Length == 0 ? string.Empty : string.Format("([number] LIKE N'%{0}%' OR [name] LIKE N'%{0}%')", text));
         }
 
         public void OnExitBtnClicked()
@@ -39,6 +55,9 @@ namespace Framework.Rails.Gui
             view.Dock = DockStyle.Fill;
             view.ExitBtnClicked += delegate { DialogResult = DialogResult.OK; };
             Controls.Add(view);
+            // Escape closes it with nothing picked.
+            KeyPreview = true;
+            KeyDown += delegate(object s, KeyEventArgs e) { if (e.KeyCode == Keys.Escape) DialogResult = DialogResult.Cancel; };
         }
     }
 }

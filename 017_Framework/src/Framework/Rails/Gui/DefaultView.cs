@@ -700,11 +700,11 @@ namespace Framework.Rails.Gui
                             }
                             else if (component is XButtonEdit)
                             {
-                                // Only used when loadedfield has a "table.column" form and the
-                                // column exists. The text comes from the first row.
+                                // The text comes from the first row's loadedfield ("table.column")
+                                // where that column exists; else the box starts empty (a new record).
                                 string[] flds = ctl.optString("loadedfield").Split('.');
-                                if (flds.Length > 1 && DataSet.Tables[arr[0]].Columns.Contains(flds[1]))
-                                    xmlLoader.SetValue(component, "Text", DataSet.Tables[arr[0]].Rows[0][flds[1]]);
+                                xmlLoader.SetValue(component, "Text", flds.Length > 1 && DataSet.Tables[arr[0]].Columns.Contains(flds[1])
+                                    ? DataSet.Tables[arr[0]].Rows[0][flds[1]] : string.Empty);
                             }
                         }
                         // Updates on every property change, with null values formatted as an empty

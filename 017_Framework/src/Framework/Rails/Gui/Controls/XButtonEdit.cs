@@ -153,9 +153,8 @@ namespace Framework.Rails.Gui.Controls {
             // Single quotes are doubled and spaces removed before the text goes into the filter,
             // so "O'Neil 1" becomes "O''Neil1". Empty text leaves only the view condition.
             string condition = string.Format("{0} AND {1}", string.IsNullOrEmpty(this.Text) ? string.Empty : string.Format(patten, this.Text.Replace(" ", string.Empty).Replace("'", "''")), View.optString("viewcondition"));
-            // Trim takes a character set, so it removes any leading or trailing run of 'A', 'N'
-            // and 'D' characters.
-            DataSet dataset = this.XActiveRecordor.Find(condition.Trim("AND".ToCharArray()));
+            // The spaces go first, so that the AND left by an empty side is trimmed with them.
+            DataSet dataset = this.XActiveRecordor.Find(condition.Trim().Trim("AND".ToCharArray()));
             if (dataset != null) {
                 int count = dataset.Tables[0].Rows.Count;
                 DataRow row = null;

@@ -11,6 +11,13 @@ namespace Framework.Rails.Gui.Controls
 
         public GridView View { get { return (GridView)MainView; } }
 
+        /// <summary>The view's FocusedRowChanged (its sender the GridView), for a model's "events".</summary>
+        public event DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventHandler FocusedRowChanged
+        {
+            add { View.FocusedRowChanged += value; }
+            remove { View.FocusedRowChanged -= value; }
+        }
+
         public int FocusedRowHandle { get { return View.FocusedRowHandle; } }
 
         public DataRow GetDataRow(int rowHandle) { return View.GetDataRow(rowHandle); }

@@ -14,6 +14,10 @@ namespace Framework.Rails.Gui.Wizard
     {
         public BomBatEditWizardForm()
         {
+            // Scaled with the font as its step is, as the add and delete wizards are.
+            this.SuspendLayout();
+            this.AutoScaleDimensions = new SizeF(6F, 12F);
+            this.AutoScaleMode = AutoScaleMode.Font;
             this.ClientSize = new Size(543, 431);
             this.FirstStepName = "BomBatEditStep1";
             this.MaximizeBox = false;
@@ -24,6 +28,7 @@ namespace Framework.Rails.Gui.Wizard
             this.Icon = ResourceService.GetIcon("Icons.16x16.Main");
             this.Logo = ResourceService.GetBitmap("Icon.48x48.UpdateDatabase");
             this.LoadSteps += new EventHandler(this.BomBatEditWizardForm_LoadSteps);
+            this.ResumeLayout(false);
         }
 
         private void BomBatEditWizardForm_LoadSteps(object sender, EventArgs e)
