@@ -124,7 +124,7 @@ namespace Framework.Rails.Gui
                             // An itemGroup_id of 0 means no group filter, and only the caller's
                             // condition applies.
                             if (Parameter.optInt("itemGroup_id") == 0)
-                                Load(Parameter.optString("condition"));
+                                ListPages(Parameter.optString("condition"));
                             else
                             {
                                 // Matches the group itself and every group whose number extends it
@@ -137,11 +137,11 @@ namespace Framework.Rails.Gui
                                 // empty.
                                 string condition = String.Format("{0} {1} ", categoryCondition, 
                                     (string.IsNullOrEmpty(Parameter.optString("condition", string.Empty)) ? string.Empty : " AND " + Parameter.optString("condition")));
-                                Load(condition);
+                                ListPages(condition);
                             }
                         }
                         else
-                            Load(string.Empty);
+                            ListPages(string.Empty);
 
                         // Clamps to the last row. If row 7 was selected and the new data has 5
                         // rows, row 4 is selected.
@@ -156,7 +156,7 @@ namespace Framework.Rails.Gui
         }
 
         /// <summary>Lists the records of the condition a page at a time through the view's Pager.</summary>
-        void Load(string condition)
+        void ListPages(string condition)
         {
             Pager pager = xmlLoader.Get("Pager") as Pager;
             pager.PageCurrent = 1;
