@@ -27,12 +27,12 @@ namespace Framework.Rails.Gui
             list.Show(listView, new JSONObject().put("itemClass_id", classTypeID));
         }
 
-        /// <summary>Lists the records whose number or name holds the text typed (all of them for none).</summary>
+        /// <summary>Lists the records whose number or name holds the text typed (all of them for none), as the look-up's fuzzy search.</summary>
         void Find(int classTypeID)
         {
             string text = txtFind.Text.Trim().Replace("'", "''");
             list.Item = new JSONObject().put("itemClass_id", classTypeID).put("itemGroup_id", 0)
-                .put("condition", text.Length == 0 ? string.Empty : string.Format("([number] LIKE N'%{0}%' OR [name] LIKE N'%{0}%')", text));
+                .put("condition", text.Length == 0 ? string.Empty : string.Format(Framework.Rails.Gui.Controls.XButtonEdit.FindFuzzyPatten, text));
         }
 
         public void OnExitBtnClicked()

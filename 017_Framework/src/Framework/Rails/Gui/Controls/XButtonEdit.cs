@@ -16,7 +16,7 @@ namespace Framework.Rails.Gui.Controls {
     /// 自定义单号输入框
     /// </summary>
     public class XButtonEdit : ButtonEdit {
-        private const string FindFuzzyPatten = @"([name] like '%{0}%' OR [number] like '%{0}%')";
+        internal const string FindFuzzyPatten = @"([name] like '%{0}%' OR [number] like '%{0}%')";
         private const string FindCertainPatten = @"([number] = '{0}')";
         private string displayMember;
         private string valueMember;
