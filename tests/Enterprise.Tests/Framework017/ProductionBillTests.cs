@@ -26,6 +26,12 @@ namespace Enterprise.Tests.Framework017
     public ProductionBillTests( Database.AccountSetTests.AccountSet accountSet )
     {
       bench = Ui.Bench( accountSet.Number, AddIns );
+      Seed();
+    }
+
+    /// <summary>The items, stocks, BOM and planned task MO1 the production tests start from, once per account set.</summary>
+    internal static void Seed()
+    {
       if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'P01'" ) > 0 ) return;
       // Two items, a stock holding both (one in two batches), the current period.
       Exec( "INSERT INTO item (number, name, unit_id, secUnit_id, secCoefficient, unitCost) VALUES ('P01', '钢管', 1, 0, 0, 2.5), ('P02', '法兰', 1, 0, 0, 4)" );
@@ -101,7 +107,7 @@ namespace Enterprise.Tests.Framework017
 
 
     /// <summary>The task MO1 picked in the journal of 供应链 > 生产任务 and one of its acts clicked (answered yes).</summary>
-    static void Task( string act )
+    internal static void Task( string act )
     {
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
       IcmoJournal journal = Assert.IsType<IcmoJournal>( Active );
@@ -113,7 +119,7 @@ namespace Enterprise.Tests.Framework017
     static string Mo1( string columns ) => Rows( "SELECT " + columns + " FROM ICMO WHERE number = 'MO1'" ).Single();
 
     /// <summary>Confirmed, released and picked from its journal: the task makes its picking list and the picking bill opens.</summary>
-    static ScoutCardView ConfirmedReleasedAndPicked()
+    internal static ScoutCardView ConfirmedReleasedAndPicked()
     {
       Exec( "DELETE e, b FROM ICStockBill b JOIN ICStockBillEntry e ON e.parent_id = b.id WHERE b.selBillNo = 'MO1'" );
       if ( Mo1( "FStatus" ) == "1" ) Task( "ToolStripConfirm" );
@@ -268,6 +274,7 @@ namespace Enterprise.Tests.Framework017
       Click( card, "ButtonPickUp" );
       Assert.Equal( 2, listed );
       Assert.Equal( new[] { "1|GX01|切割|10|1.5|15", "2|GX01|焊接|4|3|12" }, card.DataSet.Tables["ICJobPayEntry"].Rows.Cast<DataRow>().Select( r => string.Join( "|", r["entryID"], r["procRtpNo"], r["processName"], Convert.ToDecimal( r["qty"] ).ToString( "0.##" ), Convert.ToDecimal( r["price"] ).ToString( "0.##" ), Convert.ToDecimal( r["amount"] ).ToString( "0.##" ) ) ) );
+      Assert.Equal( "张三", ( (C1.Win.C1FlexGrid.C1FlexGrid)card.Grid ).GetDataDisplay( 1, ( (C1.Win.C1FlexGrid.C1FlexGrid)card.Grid ).Cols["employee_name"].Index ) );
       Assert.True( card.SaveRecord(), Status );
       Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
       Assert.Equal( new[] { "1", "1" }, Rows( "SELECT serial FROM SHProcRptEntry ORDER BY entryID" ) );

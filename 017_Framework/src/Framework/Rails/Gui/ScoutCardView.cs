@@ -60,9 +60,9 @@ namespace Framework.Rails.Gui
                     // number; other bills skip the per-row quantity check.
                     if (iTranType == 85 && !string.IsNullOrEmpty(strSource))
                     {
-                        // Grid row 0 is the header and the last row is left out, so only rows 1 to
-                        // Count-2 are checked.
-                        for (int i = 1; i < c1Grid.Rows.Count - 1; i++)
+                        // Grid row 0 is the header; this grid has no new-row template, so every
+                        // line, the last too, is checked.
+                        for (int i = 1; i < c1Grid.Rows.Count; i++)
                         {
                             decimal AuxQtyMust = Convert.ToDecimal(c1Grid.Rows[i]["auxQtyMust"]);
                             decimal AuxQty = Convert.ToDecimal(c1Grid.Rows[i]["auxQty"]);
@@ -79,6 +79,9 @@ namespace Framework.Rails.Gui
                 }
                 
                 
+                // 实发 is typed as auxQty; a line's unit is its aux unit (p_ICMOMakeSCOUT), so qty,
+                // which the posting takes out of stock, is the same.
+                foreach (DataRow line in DataSet.Tables["ICStockBillEntry"].Select()) line["qty"] = line["auxQty"];
                 // The base save runs only after all checks pass; exceptions from any step are
                 // reported on the status bar and return false.
                 return base.SaveRecord();
@@ -103,7 +106,7 @@ namespace Framework.Rails.Gui
           if (bColsBatchNo) {
             // Every row missing a batch number is checked before returning, so one warning lists
             // all failing rows instead of stopping at the first.
-            for (int i = 1; i < c1Grid.Rows.Count - 1; i++) {
+            for (int i = 1; i < c1Grid.Rows.Count; i++) {
               if (string.IsNullOrEmpty(c1Grid.GetData(i, "batchNo").ToString())) {
                 iId = int.Parse(c1Grid.GetData(i, "item_id").ToString());
                 strName = c1Grid.GetData(i, "item_name").ToString();

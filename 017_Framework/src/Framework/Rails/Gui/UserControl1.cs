@@ -264,6 +264,9 @@ namespace Framework.Rails.Gui
 						StatusBarService.SetMessage("${res:MainWindow.StatusBar.DeleteSuccess}", MessageType.Error);
 						// 重新查询
 						base.RefreshData();
+						// The lower grid explodes the BOM now selected, or none once the list is empty.
+						if (Grid.RowSel > 0) OnSelChange(this, EventArgs.Empty);
+						else if (bu != null) bu(this, new CommonEventArgs<int>(0));
 					}
 					catch (Exception x)
 					{
