@@ -230,7 +230,11 @@ namespace Framework.Service
                             IStatus status = GetStatusPaser(newParentDataRow["type"].ToString());
                             if (status.Changeable(newParentDataRow, "OP", "CK"))
                             {
-                                status.OperateBill(opOrCk);
+                                // Only a bill going from or to OP/CK is checked or unchecked; 结案/作废 and their undoing
+                                // (CK -> CO, OP -> CA, CO -> CK, ...) post nothing.
+                                newStatus = newParentDataRow["status"].ToString().Trim();
+                                if ((oldStatus.Trim() == "OP" || oldStatus.Trim() == "CK") && (newStatus == "OP" || newStatus == "CK"))
+                                    status.OperateBill(opOrCk);
                             }
                             else
                             {

@@ -70,7 +70,7 @@ namespace Framework.Rails {
                 // With a record id and CurrentWindow, the open view reloads that record and is
                 // brought to the front instead of opening a second window.
                 if (type == ViewOpenType.CurrentWindow && newParam.optInt("id") != 0) {
-                    ((viewContent.Control) as IDataBoundable).RefreshData(newParam.optInt("id", 0));
+                    ((DefaultView)viewContent.Control).Show(name, newParam); // as a new tab takes it: OpenType, status, the journal's bills
                     viewContent.WorkbenchWindow.SelectWindow();
                 }
                 else if (parameter.optInt("id") == 0){

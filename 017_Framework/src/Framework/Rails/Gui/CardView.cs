@@ -645,9 +645,9 @@ namespace Framework.Rails.Gui
             ToolStripSplitButton btnPrint = xmlLoader.Get("ToolStripPrint") as ToolStripSplitButton;
             ToolStripMenuItem btnPrintSet = xmlLoader.Get("ToolStripPrintDialog") as ToolStripMenuItem;
 
-            // View mode disables check, uncheck and delete. Print and preview depend only on the
-            // record having been saved (id > 0).
-            bool boolView = string.Equals(this.ModifyType, "View");
+            // A bill opened to view (read-only) disables check, uncheck and delete; one saved and still
+            // editable keeps them. Print and preview depend only on the record having been saved (id > 0).
+            bool boolView = string.Equals(this.ModifyType, "View") && ReadOnly;
             if (checkBillButton != null)
             {
                 if (boolView)
@@ -2167,6 +2167,25 @@ namespace Framework.Rails.Gui
 
         internal void ShowItemQtyMessage()
         {
+            // The stock in hand of the item on the grid's current line, per stock and in all.
+            object item = c1Grid == null || c1Grid.Row < 1 ? null : c1Grid.Rows[c1Grid.Row]["item_id"];
+            if (item == null || item == DBNull.Value)
+            {
+                StatusBarService.SetMessage("请先选择有物料的分录行！", MessageType.Warning);
+                return;
+            }
+            DataTable stocks = ActiveRecordset.ExecuteDataSet("SELECT i.[number], i.[name], s.[name] AS [stock], SUM(v.[qty]) AS [qty] FROM [item] i LEFT JOIN [inventory] v ON v.[item_id] = i.[id] "
+                + "LEFT JOIN [stock] s ON s.[id] = v.[stock_id] WHERE i.[id] = @item GROUP BY i.[number], i.[name], s.[name]", CalcProductCostForm.Param("@item", item)).Tables[0];
+            if (stocks.Rows.Count == 0) return;
+            StringBuilder text = new StringBuilder(string.Format("物料 {0} {1} 的库存数量：", stocks.Rows[0]["number"], stocks.Rows[0]["name"]));
+            double total = 0;
+            foreach (DataRow row in stocks.Rows)
+            {
+                if (row["stock"] == DBNull.Value) continue;
+                text.AppendFormat("{0}{1}: {2}", Environment.NewLine, row["stock"], Convert.ToDouble(row["qty"]));
+                total += Convert.ToDouble(row["qty"]);
+            }
+            MessageService.ShowMessage(text.AppendFormat("{0}合计: {1}", Environment.NewLine, total).ToString());
         }
         #endregion
         #region 打印方法

@@ -412,6 +412,8 @@ namespace Framework.Rails.Gui
 
             if (resetControl != null)
                 resetControl(sender, e);
+            // the controls OnSettingControl shows or hides by the mode (the bill's status control once saved)
+            OnUpdateStaus(sender, e);
 
             LoggingService.InfoFormatted("ResetControl {0}...", ViewName);
         }

@@ -1375,7 +1375,7 @@ namespace Framework.Rails.Gui {
 					destID = ds.Tables[0].Rows[0]["id"] == DBNull.Value ? 0 : Convert.ToInt32(ds.Tables[0].Rows[0]["id"]);
 				}
 				// When no target bill is found, destID stays 0 and the filter asks for id 0.
-				condition = headTable + ".[id] = " + destID;
+				condition = "[parent_id] = " + destID;   // the bill id of the journal's rows
 
 				return new JSONObject().put("condition", condition);
 			}
@@ -1412,7 +1412,7 @@ namespace Framework.Rails.Gui {
 			}
 		
 			// billID is 0 when the source id column is null, so the filter then asks for id 0.
-			condition = headTable + ".[id] = " + billID;
+			condition = "[parent_id] = " + billID;   // the bill id of the journal's rows
 
 			return new JSONObject().put("condition", condition);
 		}
