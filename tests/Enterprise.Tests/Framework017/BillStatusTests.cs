@@ -44,6 +44,7 @@ namespace Enterprise.Tests.Framework017
         var where = (DataTable)( (global::DevExpress.XtraGrid.GridControl)d.Controls.Find( "gridWhere", true ).Single() ).DataSource;
         where.Clear();
         foreach ( object[] row in rows ) where.Rows.Add( row );
+        foreach ( RadioButton all in AllControls( d ).OfType<RadioButton>().Where( r => r.Text == "全部" ) ) all.Checked = true;
         ( (Button)d.AcceptButton ).PerformClick();
       } );
       Ui.MenuItem( "017.bill.addin", "/Framework/Workbench/MainMenu/Bill", id ).PerformClick();
@@ -139,15 +140,14 @@ namespace Enterprise.Tests.Framework017
       int open = PurchaseOrder();
       int check = PurchaseOrder();
       Ui.Boxes( () => Click( Active, "ToolStripCheckBill" ) );
-      // 过滤: the field list offers 状态; its rows as the user picks them: 状态 等于 CK.
+      // 过滤: the status field is offered (the field list, and the dialog's 单据状态 choice over it); 已审核 chosen.
       var filter = new Modal<FilterDialog>( d => {
         var grid = (global::DevExpress.XtraGrid.GridControl)d.Controls.Find( "gridWhere", true ).Single();
         var fields = ( (global::DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView ).Columns.Cast<global::DevExpress.XtraGrid.Columns.GridColumn>()
           .Select( c => c.ColumnEdit ).OfType<global::DevExpress.XtraEditors.Repository.RepositoryItemLookUpEdit>().First().DataSource as IEnumerable<ItemData<Nii.JSON.JSONObject>>;
-        Assert.Contains( "日期", fields.Select( f => f.Caption ) );
-        var rows = (DataTable)grid.DataSource;
-        rows.Clear();
-        rows.Rows.Add( fields.Single( f => f.Caption == "状态" ).Number, "=", "CK", "AND", "System.String" );
+        Assert.Contains( "状态", fields.Select( f => f.Caption ) );
+        ( (DataTable)grid.DataSource ).Clear();
+        AllControls( d ).OfType<RadioButton>().Single( r => r.Text == "已审核" ).PerformClick();
         ( (Button)d.AcceptButton ).PerformClick();
       } );
       Ui.MenuItem( "017.bill.addin", "/Framework/Workbench/MainMenu/Bill", "poordList" ).PerformClick();
@@ -157,7 +157,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Contains( check, bills );
       Assert.DoesNotContain( open, bills );
       Assert.All( list.DataSet.Tables[0].Rows.Cast<DataRow>(), r => Assert.Equal( "CK", r["status"] ) );
-      Open( "poordList" );   // the dialog's next rows: none
+      Open( "poordList" );   // the dialog next shows all bills again
     }
 
     [Fact]
