@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Runtime.Serialization;
+using Framework.Print;
 
 namespace Ixmetor.DrawShapeLib.ShapeItem
 {
@@ -42,7 +43,7 @@ namespace Ixmetor.DrawShapeLib.ShapeItem
             using (Font f = new Font("宋体", 10))
             {
                 // The text wraps within rect. The font is created and disposed on every draw.
-                g.DrawString(this.Text, f, Brushes.Black, rect);
+                GdiText.DrawString(g, this.Text, f, Brushes.Black, rect);
             }
         }
         private string _text;

@@ -62,14 +62,14 @@ namespace Framework.Print
           while ( data != null && table < data.Tables.Count ) {
             DataTable t = data.Tables[table];
             float w = e.MarginBounds.Width / (float)Math.Max( 1, t.Columns.Count );
-            if ( row < 0 ) { e.Graphics.DrawString( t.TableName, font, Brushes.Black, e.MarginBounds.Left, y ); y += h; row = 0; }
+            if ( row < 0 ) { GdiText.DrawString( e.Graphics, t.TableName, font, Brushes.Black, new RectangleF( e.MarginBounds.Left, y, 0, 0 ) ); y += h; row = 0; }
             for ( int c = 0; c < t.Columns.Count; c++ )
-              e.Graphics.DrawString( t.Columns[c].Caption, font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
+              GdiText.DrawString( e.Graphics, t.Columns[c].Caption, font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
             y += h;
             for ( ; row < t.Rows.Count; row++, y += h ) {
               if ( y + h > e.MarginBounds.Bottom ) { e.HasMorePages = true; return; }
               for ( int c = 0; c < t.Columns.Count; c++ )
-                e.Graphics.DrawString( Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
+                GdiText.DrawString( e.Graphics, Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
             }
             table++; row = -1; y += h;
           }

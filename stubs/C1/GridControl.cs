@@ -14,6 +14,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using Framework.Print;
 
 namespace C1.Win.C1FlexGrid
 {
@@ -757,7 +758,7 @@ namespace C1.Win.C1FlexGrid
                 if (!string.IsNullOrEmpty(PrintParameters.Header))
                 {
                     Font hf = PrintParameters.HeaderFont ?? Font;
-                    e.Graphics.DrawString(PrintParameters.Header, hf, Brushes.Black, m.Left, y);
+                    GdiText.DrawString(e.Graphics, PrintParameters.Header, hf, Brushes.Black, new RectangleF(m.Left, y, 0, 0));
                     y += (int)hf.GetHeight(e.Graphics) + 4;
                 }
                 void Line(int r)
@@ -767,7 +768,7 @@ namespace C1.Win.C1FlexGrid
                     {
                         var rc = new RectangleF(x, y, cols[c].WidthDisplay * scale, h);
                         e.Graphics.DrawRectangle(Pens.Gray, rc.X, rc.Y, rc.Width, rc.Height);
-                        e.Graphics.DrawString(GetDataDisplay(r, c), Font, Brushes.Black, rc, new StringFormat(StringFormatFlags.NoWrap) { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter });
+                        GdiText.DrawString(e.Graphics, GetDataDisplay(r, c), Font, Brushes.Black, rc, new StringFormat(StringFormatFlags.NoWrap) { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter });
                         x += rc.Width;
                     }
                     y += h;

@@ -21,6 +21,7 @@ using DevExpress.XtraExport;
 using DevExpress.XtraPivotGrid.Data;
 using DevExpress.XtraPrinting.Localization;
 using DevExpress.XtraPrintingLinks;
+using Framework.Print;
 
 namespace DevExpress.XtraPivotGrid {
 	public enum PivotGroupInterval { Default, Date, DateDayOfWeek, DateMonth, DateQuarter, DateYear }
@@ -172,7 +173,7 @@ namespace DevExpress.XtraPrintingLinks {
 		protected override void OnPrintPage(PrintPageEventArgs e) {
 			var font = SystemFonts.DefaultFont;
 			float h = font.GetHeight(e.Graphics) + 2, y = e.MarginBounds.Top, w = e.MarginBounds.Width / (float)Math.Max(header.Count, 1);
-			void Line(IList<string> cells) { for (int i = 0; i < cells.Count; i++) e.Graphics.DrawString(cells[i], font, Brushes.Black, new RectangleF(e.MarginBounds.Left + i * w, y, w, h)); y += h; }
+			void Line(IList<string> cells) { for (int i = 0; i < cells.Count; i++) GdiText.DrawString(e.Graphics, cells[i], font, Brushes.Black, new RectangleF(e.MarginBounds.Left + i * w, y, w, h)); y += h; }
 			Line(header);
 			while (next < rows.Count && y + h <= e.MarginBounds.Bottom) Line(rows[next++]);
 			e.HasMorePages = next < rows.Count;

@@ -5,6 +5,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Runtime.Serialization;
+    using Framework.Print;
 
     /// <summary>
     /// Writes a bound amount in Chinese capital numerals, either on every page or only on the last
@@ -81,7 +82,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
                     f.Alignment = this.VAlignment;
                     // The text is always black. LineColor is not used here, unlike in the base
                     // class.
-                    g.DrawString(ACCFunc.BigMoney(this.GetDataFromDataSource()), this.TextFont, Brushes.Black, this.TextRectangle, f);
+                    GdiText.DrawString(g, ACCFunc.BigMoney(this.GetDataFromDataSource()), this.TextFont, Brushes.Black, this.TextRectangle, f);
                 }
             }
             

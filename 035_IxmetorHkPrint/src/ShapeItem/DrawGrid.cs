@@ -8,6 +8,7 @@ using System.Drawing ;
 using System.Drawing.Drawing2D ;
 using System.ComponentModel ;
 using Ixmetor.Hk.Print ;
+using Framework.Print ;
 
 namespace Ixmetor.Hk.Print.ShapeItem
 {
@@ -408,7 +409,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
             {
                 _rf.Width = col.Width ;
                 sf.Alignment = col.TextAlignFix ;
-                g.DrawString( col.Caption , this.FrontFont , mybr , _rf , sf ) ;
+                GdiText.DrawString( g, col.Caption , this.FrontFont , mybr , _rf , sf ) ;
                 _rf.X = _rf.X + col.Width ;
             }
             #region 释放资源
@@ -559,7 +560,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
                         _out = this.Cols[j].FormatToString( _o ) ;
                     }
 
-                    g.DrawString( _out , this.FrontFont , mybr , _rf , sf ) ;
+                    GdiText.DrawString( g, _out , this.FrontFont , mybr , _rf , sf ) ;
                     _rf.X = _rf.X + m_Cols[j].Width ;
                 }
 
@@ -612,7 +613,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
 
                 sf.Alignment = StringAlignment.Center ;
                 sf.LineAlignment = StringAlignment.Center ;
-                g.DrawString( SummationText , FrontFont , mybr , _rf , sf ) ;
+                GdiText.DrawString( g, SummationText , FrontFont , mybr , _rf , sf ) ;
                 
                 // _rf.X still starts at 0 here, so the summed values line up with their own
                 // columns and may share a cell with the caption span.
@@ -630,7 +631,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
                         _rf.Width = m_Cols[i].Width ;
                         // Empty formatted text is skipped instead of drawn.
                         if(_out!="")
-                        g.DrawString( _out , this.FrontFont , mybr , _rf , sf ) ;
+                        GdiText.DrawString( g, _out , this.FrontFont , mybr , _rf , sf ) ;
                     }
 
                     _rf.X = _rf.X + m_Cols[i].Width ;

@@ -5,6 +5,7 @@ using System.Runtime.Serialization ;
 using System.Data ;
 using System.Drawing ;
 using System.ComponentModel ;
+using Framework.Print ;
 
 namespace Ixmetor.Hk.Print.ShapeItem
 {
@@ -181,7 +182,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
 
                 sf.Alignment = StringAlignment.Center ;
                 sf.LineAlignment = StringAlignment.Center ;
-                g.DrawString( PageSummationText , FrontFont , mybr , _rf , sf ) ;
+                GdiText.DrawString( g, PageSummationText , FrontFont , mybr , _rf , sf ) ;
 
                 for (int i = 0 ; i < m_Cols.Count ; i++)
                 {
@@ -196,7 +197,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
 
                         _rf.Width = m_Cols[i].Width ;
                         if (_out != "")
-                            g.DrawString( _out , this.FrontFont , mybr , _rf , sf ) ;
+                            GdiText.DrawString( g, _out , this.FrontFont , mybr , _rf , sf ) ;
                     }
 
                     _rf.X = _rf.X + m_Cols[i].Width ;
@@ -225,7 +226,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
 
                 sf.Alignment = StringAlignment.Center ;
                 sf.LineAlignment = StringAlignment.Center ;
-                g.DrawString( SummationText , FrontFont , mybr , _rf , sf ) ;
+                GdiText.DrawString( g, SummationText , FrontFont , mybr , _rf , sf ) ;
                 //画合计列
                 for (int i = 0 ; i < m_Cols.Count ; i++)
                 {
@@ -240,7 +241,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
 
                         _rf.Width = m_Cols[i].Width ;
                         if (_out != "")
-                            g.DrawString( _out , this.FrontFont , mybr , _rf , sf ) ;
+                            GdiText.DrawString( g, _out , this.FrontFont , mybr , _rf , sf ) ;
                     }
 
                     _rf.X = _rf.X + m_Cols[i].Width ;

@@ -8,6 +8,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
     using System.Drawing.Drawing2D;
     using System.Runtime.Serialization;
     using System.Text;
+    using Framework.Print;
 
     /// <summary>
     /// Text item: fixed text, or the values of one or more bound columns, formatted per column and
@@ -219,7 +220,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
                         f.LineAlignment = this._hAlignment;
                         f.Alignment = this._vAlignment;
 
-                        g.DrawString(this.GetTextFromDataSource(), this.textFont, brush,this.TextRectangle,f);
+                        GdiText.DrawString(g, this.GetTextFromDataSource(), this.textFont, brush,this.TextRectangle,f);
                     }
                 }
                 else
@@ -235,7 +236,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
                             string txt = (string.IsNullOrEmpty(this.ValueColumn)) ?
                                 "请输入文本内容!" : "列：" + this.ValueColumn;
 
-                            g.DrawString(txt, this.textFont, brush,
+                            GdiText.DrawString(g, txt, this.textFont, brush,
                                 new RectangleF(this.TextRectangle.X, this.TextRectangle.Y,
                                     this.TextRectangle.Width, this.TextRectangle.Height),
                                 f);
@@ -251,7 +252,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
                         }
                         else
                         {
-                            g.DrawString(this.textValue, this.textFont, brush,
+                            GdiText.DrawString(g, this.textValue, this.textFont, brush,
                                 new RectangleF(this.TextRectangle.X, this.TextRectangle.Y,
                                     this.TextRectangle.Width, this.TextRectangle.Height),
                                 f);

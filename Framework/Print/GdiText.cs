@@ -1,0 +1,53 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace Framework.Print
+{
+  /// <summary>
+  /// Graphics.DrawString into a rectangle (a point is a rectangle of no size), as GDI+ draws it. Mono's libgdiplus
+  /// places text in the surface's own unit (pixels; points on a printer), leaving the page unit out, but clips it to
+  /// the rectangle where the page unit puts it, so text in a rectangle in any other unit lands off it and is cut away.
+  /// Here the rectangle and the world transform's offset are turned into that unit first. Also compiled into
+  /// stubs/C1 and stubs/DevExpress, whose printing draws the same way.
+  /// </summary>
+  internal static class GdiText
+  {
+    static readonly bool mono = Type.GetType( "Mono.Runtime" ) != null;
+
+    public static void DrawString( Graphics g, string s, Font font, Brush brush, RectangleF r, StringFormat format = null )
+    {
+      // A printer's graphics has no visible bounds under Mono.
+      bool printer = mono && g.VisibleClipBounds.IsEmpty;
+      float dpi = Dpi( g ), k = mono ? g.PageScale * ( printer ? 72 : dpi ) / PerInch( g.PageUnit, printer ? 100 : dpi, dpi ) : 1;
+      GraphicsState state = g.Save();
+      if ( k != 1 ) {
+        float[] m = g.Transform.Elements;
+        g.PageUnit = printer ? GraphicsUnit.Point : GraphicsUnit.Pixel;
+        g.PageScale = 1;
+        g.Transform = new Matrix( m[0], m[1], m[2], m[3], m[4] * k, m[5] * k );
+        r = new RectangleF( r.X * k, r.Y * k, r.Width * k, r.Height * k );
+      }
+      g.DrawString( s, font, brush, r, format );
+      g.Restore( state );
+    }
+
+    static float PerInch( GraphicsUnit unit, float display, float dpi )
+    {
+      switch ( unit ) {
+        case GraphicsUnit.Display: return display;
+        case GraphicsUnit.Point: return 72;
+        case GraphicsUnit.Inch: return 1;
+        case GraphicsUnit.Document: return 300;
+        case GraphicsUnit.Millimeter: return 25.4f;
+        default: return dpi;
+      }
+    }
+
+    // A bitmap made without a resolution has none under Mono (DpiX throws); libgdiplus takes the screen's 96 for it.
+    static float Dpi( Graphics g )
+    {
+      try { return g.DpiX; } catch ( ArgumentException ) { return 96; }
+    }
+  }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
+using Framework.Base.Gui;
+using Framework.Filter;
+using Framework.Rails;
+using Framework.Rails.Gui;
+using Ixmetor.Hk.Print;
+using Nii.JSON;
+using Xunit;
+using static Enterprise.Tests.BasicDataImport.Db;
+
+namespace Enterprise.Tests.Framework017
+{
+  // Issue 25: printouts and previews carry their text (read back from the stand-in printer's PDFs), page setup's
+  // landscape reaches the preview, the pivot report's headers and totals, the template designer's property grid.
+  [Collection( "Kernel" )]
+  public class PrintoutTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    readonly Form bench;
+
+    public PrintoutTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" },
+        new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Workbench/MainMenu/Report", "017.report.addin" },
+        new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
+      StockBillTests.Data();
+    }
+
+    public void Dispose() { Ui.Close( bench ); }
+
+    static ToolStripSplitButton Print => (ToolStripSplitButton)WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items["Print"];
+
+    /// <summary>The text of the stand-in printer's (.ci/printer) new PDF that holds marker, as pdftotext reads it; other
+    /// sessions print into the same folder. With none, the texts of all new files, for the message.</summary>
+    static string Printed( string marker, Action print )
+    {
+      string folder = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.UserProfile ), "PDF" );
+      Directory.CreateDirectory( folder );
+      var before = new HashSet<string>( Directory.GetFiles( folder ) );
+      print();
+      string[] texts = new string[0];
+      for ( int i = 0; i < 60 && !texts.Any( t => t.Contains( marker ) ); i++ ) {
+        Thread.Sleep( 500 );
+        texts = Directory.GetFiles( folder ).Where( f => !before.Contains( f ) ).Select( f => {
+          var p = Process.Start( new ProcessStartInfo( "pdftotext", "-layout \"" + f + "\" -" ) { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 } );
+          string text = p.StandardOutput.ReadToEnd();
+          p.WaitForExit();
+          return text;
+        } ).ToArray();
+      }
+      return texts.FirstOrDefault( t => t.Contains( marker ) ) ?? string.Join( "\n", texts );
+    }
+
+    /// <summary>Runs open, answering Mono's page setup dialog it shows (Landscape ticked if asked) with OK.</summary>
+    static void PageSetup( Action open, bool landscape = false )
+    {
+      bool shown = false;
+      EventHandler idle = delegate {
+        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault( f => f.Visible && f.Text == "Page Setup" );
+        if ( dialog == null ) return;
+        shown = true;
+        if ( landscape ) All( dialog ).OfType<RadioButton>().Single( r => r.Text.Contains( "Landscape" ) ).Checked = true;
+        All( dialog ).OfType<Button>().Single( b => b.Text == "OK" ).PerformClick();
+      };
+      Application.Idle += idle;
+      try { open(); } finally { Application.Idle -= idle; }
+      Assert.True( shown, "no page setup" );
+    }
+
+    static IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
+
+    [Fact]
+    public void ACardAndAJournalPrintTheirCaptionsAndValues()
+    {
+      Exec( "INSERT INTO department (number, name) VALUES ('Q25', '打样部')" );
+      ViewService.Show( "search_department", new JSONObject().put( "id", Scalar( "SELECT id FROM department WHERE number = 'Q25'" ) ), ViewOpenType.NewWindow );
+      string card = Printed( "Q25", () => Print.PerformButtonClick() );
+      Assert.Contains( "打样部", card );
+      Assert.Contains( "number", card );
+
+      // The purchase orders' journal prints its grid (the C1 replacement) after the page setup.
+      string number = Rows( "SELECT number FROM POOrder WHERE id = " + StockBillTests.PurchaseOrder() )[0];
+      var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      Ui.MenuItem( "017.bill.addin", "/Framework/Workbench/MainMenu/Bill", "poordList" ).PerformClick();
+      filter.Check();
+      string journal = Printed( number, () => PageSetup( () => Print.PerformButtonClick() ) );
+      Assert.Contains( "钢厂", journal );
+    }
+  }
+}
