@@ -95,5 +95,41 @@ namespace Enterprise.Tests.Framework017
       string journal = Printed( number, () => PageSetup( () => Print.PerformButtonClick() ) );
       Assert.Contains( "钢厂", journal );
     }
+
+    [Fact]
+    public void EachBarcodeLabelReadsItsItemAndBatchAndAFlowChartsBoxShowsItsText()
+    {
+      InBillCardView receipt = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
+      string template = Path.Combine( Path.GetTempPath(), "issue25.PrintTemplate" );
+      using ( var page = new PrnFormatDesigner { PageSize = new SizeF( 60, 30 ) } ) {
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 3, 50, 10 ) { ValueColumn = "FItemNumber" } );
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 15, 50, 10 ) { ValueColumn = "FBatchNo" } );
+        Ixmetor.Hk.Print.IO.InOutPut.SaveFile( page, template );
+      }
+      string b01 = StockBillTests.Batch( receipt, "B01" ), b02 = StockBillTests.Batch( receipt, "B02" );
+      var setting = new Modal<BarCodePrintConfig>( c => {
+        c.TemplateFileConfigPath = template;
+        All( c ).OfType<Button>().Single( b => b.Text == "打印" ).PerformClick();
+      } );
+      string[] labels = Printed( b02, () => Ui.Click( receipt, "ToolStripBarcode" ) ).Split( '\f' ).Where( t => t.Trim() != "" ).ToArray();
+      setting.Check();
+      Assert.Equal( 2, labels.Length );
+      Assert.Contains( "B01", labels[0] );
+      Assert.Contains( b01, labels[0] );
+      Assert.Contains( "B02", labels[1] );
+      Assert.Contains( b02, labels[1] );
+
+      // 038's box on a surface in millimetres, as the flow chart draws it: its text is inside the box.
+      using ( var surface = new Bitmap( 300, 200 ) )
+      using ( Graphics g = Graphics.FromImage( surface ) ) {
+        g.Clear( Color.White );
+        g.PageUnit = GraphicsUnit.Millimeter;
+        new Ixmetor.DrawShapeLib.ShapeItem.RelationRectangle( 10, 10, 40, 15 ) { Text = "采购" }.Draw( g );
+        // 10..50 mm across, 10..25 mm down at 96 dpi; the border aside.
+        int ink = 0;
+        for ( int x = 42; x < 185; x++ ) for ( int y = 42; y < 90; y++ ) if ( surface.GetPixel( x, y ).R < 128 ) ink++;
+        Assert.True( ink > 20, ink + " dark pixels in the box" );
+      }
+    }
   }
 }
