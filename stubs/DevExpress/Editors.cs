@@ -20,8 +20,12 @@ namespace DevExpress.Utils {
 	public enum FormatType { None, Numeric }
 	public enum HorzAlignment { Default }
 	public class FormatInfo {
-		public FormatType FormatType { get; set; }
-		public string FormatString { get; set; } = "";
+		FormatType formatType;
+		string formatString = "";
+		// A pivot grid shows its field's values again when their format changes.
+		internal event Action Changed;
+		public FormatType FormatType { get => formatType; set { formatType = value; Changed?.Invoke(); } }
+		public string FormatString { get => formatString; set { formatString = value; Changed?.Invoke(); } }
 		public string Format(object v) {
 			if (v == null || v is DBNull) return "";
 			if (FormatType == FormatType.None || string.IsNullOrEmpty(FormatString)) return v.ToString();

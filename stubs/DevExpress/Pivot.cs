@@ -2,8 +2,8 @@
 // The pivot grid: shows the rows of its DataSource, one column per field (all columns when it has
 // no fields), each value grouped by the field's interval and formatted by its ValueFormat; with
 // fields in the data area it shows their sums instead, a row per value of the row-area fields and
-// a column per value of the column-area fields; it exports that table to files and prints or
-// previews it.
+// a column per value of the column-area fields, with grand totals (总计) of each row and column; it
+// exports that table to files and prints or previews it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,6 +42,7 @@ namespace DevExpress.XtraPivotGrid {
 		public PivotGroupInterval GroupInterval { get => groupInterval; set { groupInterval = value; PivotGrid?.Bind(); } }
 		public PivotArea Area { get => area; set { area = value; PivotGrid?.Bind(); } }
 		public FormatInfo ValueFormat { get; } = new();
+		public PivotGridField() { ValueFormat.Changed += () => PivotGrid?.Bind(); }
 		public PivotGridControl PivotGrid { get; internal set; }
 		internal object Group(object v) => v is DateTime d
 			? GroupInterval switch {
@@ -97,9 +98,13 @@ namespace DevExpress.XtraPivotGrid {
 					return o;
 				}
 				var cols = Sorted(rows, colFields).Select(r => Key(colFields, r)).Distinct().ToList();
-				return (rowFields.Select(f => f.Caption ?? f.FieldName).Concat(cols.SelectMany(c => data.Select(d => (c + " " + (d.Caption ?? d.FieldName)).Trim()))).ToList(),
-					Sorted(rows, rowFields).GroupBy(r => Key(rowFields, r)).Select(g => (IList<string>)rowFields.Select(f => Text(f, g.First()))
-						.Concat(cols.SelectMany(c => data.Select(d => d.ValueFormat.Format(Sum(g.Where(r => Key(colFields, r) == c), d))))).ToList()).ToList());
+				// The sums under each column value, then the row's grand totals; a grand-total row closes the table.
+				IEnumerable<string> Sums(IEnumerable<object> rs) => cols.SelectMany(c => data.Select(d => d.ValueFormat.Format(Sum(rs.Where(r => Key(colFields, r) == c), d))))
+					.Concat(data.Select(d => d.ValueFormat.Format(Sum(rs, d))));
+				return (rowFields.Select(f => f.Caption ?? f.FieldName).Concat(cols.SelectMany(c => data.Select(d => (c + " " + (d.Caption ?? d.FieldName)).Trim())))
+						.Concat(data.Select(d => "总计 " + (d.Caption ?? d.FieldName))).ToList(),
+					Sorted(rows, rowFields).GroupBy(r => Key(rowFields, r)).Select(g => (IList<string>)rowFields.Select(f => Text(f, g.First())).Concat(Sums(g)).ToList())
+						.Append(rowFields.Select((f, i) => i == 0 ? "总计" : "").Concat(Sums(rows)).ToList()).ToList());
 			}
 			return (fields.Select(f => f.Caption ?? f.FieldName).ToList(),
 				rows.Select(r => (IList<string>)fields.Select(f => Text(f, r)).ToList()).ToList());
@@ -112,6 +117,11 @@ namespace DevExpress.XtraPivotGrid {
 		TableLink Link() { var (h, r) = Table(); return new TableLink(Name, h, r); }
 		public void ShowPrintPreview() {
 			using var dialog = new PrintPreviewDialog { Document = Link(), Text = PreviewLocalizer.Active.GetLocalizedString(XtraPrinting.Localization.PreviewStringId.PreviewForm_Caption) };
+			// Mono's preview dialog leaves its print button undone: the grid prints itself.
+			foreach (var bar in dialog.Controls.OfType<ToolBar>()) {
+				var print = bar.Buttons.Cast<ToolBarButton>().FirstOrDefault(b => b.ToolTipText == "Print");
+				bar.ButtonClick += (s, e) => { if (e.Button == print) Print(); };
+			}
 			Localize(dialog);
 			dialog.ShowDialog();
 		}

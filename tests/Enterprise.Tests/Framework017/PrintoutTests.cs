@@ -131,5 +131,41 @@ namespace Enterprise.Tests.Framework017
         Assert.True( ink > 20, ink + " dark pixels in the box" );
       }
     }
+
+    [Fact]
+    public void ThePivotReportHeadsItsQuartersAtOnceSumsItsRowsAndColumnsAndPrintsThem()
+    {
+      ReportTests.Bills();
+      var filter = new Modal<FilterDialog>( d => {
+        var asked = (System.Data.DataTable)Ui.Find<C1.Win.C1FlexGrid.C1FlexGrid>( d, "flexGrid" ).DataSource;
+        asked.Rows[1]["values"] = "2031-01-01";
+        asked.Rows[2]["values"] = "2031-12-31";
+        ( (Button)d.AcceptButton ).PerformClick();
+      } );
+      Ui.MenuItem( "017.report.addin", "/Framework/Workbench/MainMenu/Report", "report_stockbill" ).PerformClick();
+      filter.Check();
+      var report = (Report)Ui.Active;
+      ToolStrip bar = Ui.Find<ToolStrip>( report, "ToolBar" );
+      DataGridView grid = report.PivotGrid.Controls.OfType<DataGridView>().Single();
+      bar.Items["ByQuarter"].PerformClick();
+      string[] heads = grid.Columns.Cast<DataGridViewColumn>().Select( c => c.HeaderText ).ToArray();
+      Assert.Equal( new[] { "物料代码", "物料名称", "第 1 季度 数量", "第 1 季度 金额", "总计 数量", "总计 金额" }, heads.Where( h => !h.StartsWith( "第" ) || h.StartsWith( "第 1 " ) ) );
+      Assert.Contains( "R01 螺丝 17 94", ReportTests.Shown( report )[0] );
+      Assert.StartsWith( "总计", ReportTests.Shown( report ).Last() );
+      bar.Items["ByYear"].PerformClick();
+      Assert.Contains( "2031 数量", grid.Columns.Cast<DataGridViewColumn>().Select( c => c.HeaderText ) );
+
+      // 打印 of the record tool bar, and the preview's own print button.
+      string printed = Printed( "2031", () => Print.PerformButtonClick() );
+      Assert.Contains( "R01", printed );
+      Assert.Contains( "总计", printed );
+      Assert.Contains( "94", printed );
+      var preview = new Modal<PrintPreviewDialog>( d => {
+        ToolBar tools = d.Controls.OfType<ToolBar>().Single();
+        typeof( ToolBar ).GetMethod( "OnButtonClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( tools, new object[] { new ToolBarButtonClickEventArgs( tools.Buttons[0] ) } );
+      } );
+      Assert.Contains( "R02", Printed( "2031", () => Print.DropDownItems["Preview"].PerformClick() ) );
+      preview.Check();
+    }
   }
 }

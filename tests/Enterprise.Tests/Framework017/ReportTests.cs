@@ -37,7 +37,7 @@ namespace Enterprise.Tests.Framework017
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, amount) VALUES (901, 901, 10, 50), (901, 902, 4, 8), (902, 901, 5, 30), (903, 901, 2, 14)" );
     }
 
-    static string[] Shown( Report report ) =>
+    internal static string[] Shown( Report report ) =>
       report.PivotGrid.Controls.OfType<DataGridView>().Single().Rows.Cast<DataGridViewRow>()
         .Select( r => string.Join( " ", r.Cells.Cast<DataGridViewCell>().Select( c => c.Value ) ) ).ToArray();
 
@@ -55,13 +55,13 @@ namespace Enterprise.Tests.Framework017
       Ui.MenuItem( "017.report.addin", "/Framework/Workbench/MainMenu/Report", "report_stockbill" ).PerformClick();
       filter.Check();
       var report = (Report)WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
-      Assert.Equal( new[] { "R01 螺丝 15 80", "R02 螺母 4 8" }, Shown( report ) );
+      Assert.Equal( new[] { "R01 螺丝 15 80 15 80", "R02 螺母 4 8 4 8", "总计  19 88 19 88" }, Shown( report ) );
 
       // The tool bar regroups the dates; all the bills of 2031 in one year.
       report.RefreshData( "", "[bill_on]" );
-      Assert.Equal( new[] { "R01 螺丝 15 80 2 14", "R02 螺母 4 8 0 0" }, Shown( report ) );
+      Assert.Equal( new[] { "R01 螺丝 15 80 2 14 17 94", "R02 螺母 4 8 0 0 4 8", "总计  19 88 2 14 21 102" }, Shown( report ) );
       ( (ToolStrip)report.Controls.Find( "ToolBar", true ).Single() ).Items["ByYear"].PerformClick();
-      Assert.Equal( new[] { "R01 螺丝 17 94", "R02 螺母 4 8" }, Shown( report ) );
+      Assert.Equal( new[] { "R01 螺丝 17 94 17 94", "R02 螺母 4 8 4 8", "总计  21 102 21 102" }, Shown( report ) );
     }
   }
 }
