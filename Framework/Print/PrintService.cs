@@ -29,6 +29,13 @@ namespace Framework.Print
       }
       PrintDocument doc = CreateDocument( data, type );
       if ( mode == PrintMode.Preview || mode == PrintMode.PreviewDialog ) {
+        // Mono's preview draws each page on a sheet of the paper's own size, whatever Landscape says: it gets the paper turned.
+        if ( pageSettings.Landscape && Type.GetType( "Mono.Runtime" ) != null ) {
+          PaperSize paper = pageSettings.PaperSize;
+          doc.DefaultPageSettings = (PageSettings)pageSettings.Clone();
+          doc.DefaultPageSettings.Landscape = false;
+          doc.DefaultPageSettings.PaperSize = new PaperSize( paper.PaperName, paper.Height, paper.Width );
+        }
         using ( PrintPreviewDialog dlg = new PrintPreviewDialog { Document = doc, Width = 800, Height = 600 } ) dlg.ShowDialog( WorkbenchSingleton.Workbench );
       } else if ( mode == PrintMode.PrintDialog ) {
         using ( PrintDialog dlg = new PrintDialog { Document = doc } )

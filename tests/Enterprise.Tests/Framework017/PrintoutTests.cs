@@ -60,15 +60,15 @@ namespace Enterprise.Tests.Framework017
       return texts.FirstOrDefault( t => t.Contains( marker ) ) ?? string.Join( "\n", texts );
     }
 
-    /// <summary>Runs open, answering Mono's page setup dialog it shows (Landscape ticked if asked) with OK.</summary>
-    static void PageSetup( Action open, bool landscape = false )
+    /// <summary>Runs open, answering Mono's page setup dialog it shows (Landscape or Portrait ticked if asked) with OK.</summary>
+    static void PageSetup( Action open, string orientation = null )
     {
       bool shown = false;
       EventHandler idle = delegate {
         Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault( f => f.Visible && f.Text == "Page Setup" );
         if ( dialog == null ) return;
         shown = true;
-        if ( landscape ) All( dialog ).OfType<RadioButton>().Single( r => r.Text.Contains( "Landscape" ) ).Checked = true;
+        if ( orientation != null ) All( dialog ).OfType<RadioButton>().Single( r => r.Text.Replace( "&", "" ) == orientation ).Checked = true;
         All( dialog ).OfType<Button>().Single( b => b.Text == "OK" ).PerformClick();
       };
       Application.Idle += idle;
@@ -166,6 +166,27 @@ namespace Enterprise.Tests.Framework017
       } );
       Assert.Contains( "R02", Printed( "2031", () => Print.DropDownItems["Preview"].PerformClick() ) );
       preview.Check();
+    }
+
+    [Fact]
+    public void ALandscapePageSetupTurnsTheNextPreviewsSheet()
+    {
+      Exec( "INSERT INTO department (number, name) VALUES ('L25', '横排部')" );
+      ViewService.Show( "search_department", new JSONObject().put( "id", Scalar( "SELECT id FROM department WHERE number = 'L25'" ) ), ViewOpenType.NewWindow );
+      PageSetup( () => Print.DropDownItems["PrintOptions"].PerformClick(), "Landscape" );
+      try {
+        Size sheet = Size.Empty;
+        // The sheet the preview draws its page on, as its control does.
+        var preview = new Modal<PrintPreviewDialog>( d => {
+          var pages = new PreviewPrintController();
+          d.Document.PrintController = pages;
+          d.Document.Print();
+          sheet = pages.GetPreviewPageInfo()[0].Image.Size;
+        } );
+        Print.DropDownItems["Preview"].PerformClick();
+        preview.Check();
+        Assert.True( sheet.Width > sheet.Height, sheet.ToString() );
+      } finally { PageSetup( () => Print.DropDownItems["PrintOptions"].PerformClick(), "Portrait" ); }
     }
   }
 }
