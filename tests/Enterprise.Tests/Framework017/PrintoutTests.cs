@@ -188,5 +188,36 @@ namespace Enterprise.Tests.Framework017
         Assert.True( sheet.Width > sheet.Height, sheet.ToString() );
       } finally { PageSetup( () => Print.DropDownItems["PrintOptions"].PerformClick(), "Portrait" ); }
     }
+
+    [Fact]
+    public void TheDesignersPropertyGridShowsTheShapeDrawnAndClicked()
+    {
+      Exec( "INSERT INTO department (number, name) VALUES ('D25', '设计部')" );
+      ViewService.Show( "search_department", new JSONObject().put( "id", Scalar( "SELECT id FROM department WHERE number = 'D25'" ) ), ViewOpenType.NewWindow );
+      Print.DropDownItems["Design"].PerformClick();
+      PrintTemplateDesign designer = Application.OpenForms.OfType<PrintTemplateDesign>().Single();
+      try {
+        Application.DoEvents();
+        var page = Ui.Find<PrnFormatDesigner>( designer, "prnDesigner" );
+        PropertyGrid grid = Ui.Find<PropertyGrid>( designer, "propertyGrid1" );
+        // The 文本 tool, then a drag on the page; a click away and a click on the shape again.
+        Ui.Find<ToolStrip>( designer, "drawToolBox1" ).Items.Cast<ToolStripItem>().Single( i => i.ToolTipText == "文本" ).PerformClick();
+        Mouse( page, "OnMouseDown", 40, 40 );
+        Mouse( page, "OnMouseMove", 200, 80 );
+        Mouse( page, "OnMouseUp", 200, 80 );
+        Mouse( page, "OnMouseDown", 300, 300 );
+        Mouse( page, "OnMouseUp", 300, 300 );
+        Mouse( page, "OnMouseDown", 60, 50 );
+        Mouse( page, "OnMouseUp", 60, 50 );
+        Application.DoEvents();
+        Assert.IsType<Ixmetor.Hk.Print.ShapeItem.DrawText>( grid.SelectedObject );
+        GridItem root = grid.SelectedGridItem;
+        while ( root.Parent != null ) root = root.Parent;
+        Assert.Contains( "文本", root.GridItems.Cast<GridItem>().SelectMany( c => c.GridItems.Cast<GridItem>() ).Select( i => i.Label ) );
+      } finally { designer.Close(); }
+    }
+
+    static void Mouse( Control c, string what, int x, int y ) =>
+      typeof( Control ).GetMethod( what, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( c, new object[] { new MouseEventArgs( MouseButtons.Left, 1, x, y, 0 ) } );
   }
 }
