@@ -100,10 +100,11 @@ namespace Enterprise.Tests.Framework017
     public void EachBarcodeLabelReadsItsItemAndBatchAndAFlowChartsBoxShowsItsText()
     {
       InBillCardView receipt = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
-      string template = Path.Combine( Path.GetTempPath(), "issue25.PrintTemplate" );
+      string template = Path.Combine( Path.GetTempPath(), "issue25.PrintTemplate" ), run = "run" + DateTime.Now.Ticks;
       using ( var page = new PrnFormatDesigner { PageSize = new SizeF( 60, 30 ) } ) {
         page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 3, 50, 10 ) { ValueColumn = "FItemNumber" } );
         page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 15, 50, 10 ) { ValueColumn = "FBatchNo" } );
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 25, 50, 5 ) { TextValue = run } );
         Ixmetor.Hk.Print.IO.InOutPut.SaveFile( page, template );
       }
       string b01 = StockBillTests.Batch( receipt, "B01" ), b02 = StockBillTests.Batch( receipt, "B02" );
@@ -111,7 +112,7 @@ namespace Enterprise.Tests.Framework017
         c.TemplateFileConfigPath = template;
         All( c ).OfType<Button>().Single( b => b.Text == "打印" ).PerformClick();
       } );
-      string[] labels = Printed( b02, () => Ui.Click( receipt, "ToolStripBarcode" ) ).Split( '\f' ).Where( t => t.Trim() != "" ).ToArray();
+      string[] labels = Printed( run, () => Ui.Click( receipt, "ToolStripBarcode" ) ).Split( '\f' ).Where( t => t.Trim() != "" ).ToArray();
       setting.Check();
       Assert.Equal( 2, labels.Length );
       Assert.Contains( "B01", labels[0] );
