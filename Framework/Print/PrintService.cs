@@ -29,6 +29,13 @@ namespace Framework.Print
       }
       PrintDocument doc = CreateDocument( data, type );
       if ( mode == PrintMode.Preview || mode == PrintMode.PreviewDialog ) {
+        // Mono's preview draws each page on a sheet of the paper's own size, whatever Landscape says: it gets the paper turned.
+        if ( pageSettings.Landscape && Type.GetType( "Mono.Runtime" ) != null ) {
+          PaperSize paper = pageSettings.PaperSize;
+          doc.DefaultPageSettings = (PageSettings)pageSettings.Clone();
+          doc.DefaultPageSettings.Landscape = false;
+          doc.DefaultPageSettings.PaperSize = new PaperSize( paper.PaperName, paper.Height, paper.Width );
+        }
         using ( PrintPreviewDialog dlg = new PrintPreviewDialog { Document = doc, Width = 800, Height = 600 } ) dlg.ShowDialog( WorkbenchSingleton.Workbench );
       } else if ( mode == PrintMode.PrintDialog ) {
         using ( PrintDialog dlg = new PrintDialog { Document = doc } )
@@ -62,14 +69,14 @@ namespace Framework.Print
           while ( data != null && table < data.Tables.Count ) {
             DataTable t = data.Tables[table];
             float w = e.MarginBounds.Width / (float)Math.Max( 1, t.Columns.Count );
-            if ( row < 0 ) { e.Graphics.DrawString( t.TableName, font, Brushes.Black, e.MarginBounds.Left, y ); y += h; row = 0; }
+            if ( row < 0 ) { GdiText.DrawString( e.Graphics, t.TableName, font, Brushes.Black, new RectangleF( e.MarginBounds.Left, y, 0, 0 ) ); y += h; row = 0; }
             for ( int c = 0; c < t.Columns.Count; c++ )
-              e.Graphics.DrawString( t.Columns[c].Caption, font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
+              GdiText.DrawString( e.Graphics, t.Columns[c].Caption, font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
             y += h;
             for ( ; row < t.Rows.Count; row++, y += h ) {
               if ( y + h > e.MarginBounds.Bottom ) { e.HasMorePages = true; return; }
               for ( int c = 0; c < t.Columns.Count; c++ )
-                e.Graphics.DrawString( Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
+                GdiText.DrawString( e.Graphics, Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
             }
             table++; row = -1; y += h;
           }

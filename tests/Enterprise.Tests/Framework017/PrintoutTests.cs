@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
+using Framework.Base.Gui;
+using Framework.Filter;
+using Framework.Rails;
+using Framework.Rails.Gui;
+using Ixmetor.Hk.Print;
+using Nii.JSON;
+using Xunit;
+using static Enterprise.Tests.BasicDataImport.Db;
+
+namespace Enterprise.Tests.Framework017
+{
+  // Issue 25: printouts and previews carry their text (read back from the stand-in printer's PDFs), page setup's
+  // landscape reaches the preview, the pivot report's headers and totals, the template designer's property grid.
+  [Collection( "Kernel" )]
+  public class PrintoutTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    readonly Form bench;
+
+    public PrintoutTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" },
+        new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/Workbench/MainMenu/Report", "017.report.addin" },
+        new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
+      StockBillTests.Data();
+    }
+
+    public void Dispose() { Ui.Close( bench ); }
+
+    static ToolStripSplitButton Print => (ToolStripSplitButton)WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items["Print"];
+
+    /// <summary>The text of the stand-in printer's (.ci/printer) new PDF that holds marker, as pdftotext reads it; other
+    /// sessions print into the same folder. With none, the texts of all new files, for the message.</summary>
+    static string Printed( string marker, Action print )
+    {
+      string folder = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.UserProfile ), "PDF" );
+      Directory.CreateDirectory( folder );
+      var before = new HashSet<string>( Directory.GetFiles( folder ) );
+      print();
+      string[] texts = new string[0];
+      for ( int i = 0; i < 60 && !texts.Any( t => t.Contains( marker ) ); i++ ) {
+        Thread.Sleep( 500 );
+        texts = Directory.GetFiles( folder ).Where( f => !before.Contains( f ) ).Select( f => {
+          var p = Process.Start( new ProcessStartInfo( "pdftotext", "-layout \"" + f + "\" -" ) { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 } );
+          string text = p.StandardOutput.ReadToEnd();
+          p.WaitForExit();
+          return text;
+        } ).ToArray();
+      }
+      return texts.FirstOrDefault( t => t.Contains( marker ) ) ?? string.Join( "\n", texts );
+    }
+
+    /// <summary>Runs open, answering Mono's page setup dialog it shows (Landscape or Portrait ticked if asked) with OK.</summary>
+    static void PageSetup( Action open, string orientation = null )
+    {
+      bool shown = false;
+      EventHandler idle = delegate {
+        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault( f => f.Visible && f.Text == "Page Setup" );
+        if ( dialog == null ) return;
+        shown = true;
+        if ( orientation != null ) All( dialog ).OfType<RadioButton>().Single( r => r.Text.Replace( "&", "" ) == orientation ).Checked = true;
+        All( dialog ).OfType<Button>().Single( b => b.Text == "OK" ).PerformClick();
+      };
+      Application.Idle += idle;
+      try { open(); } finally { Application.Idle -= idle; }
+      Assert.True( shown, "no page setup" );
+    }
+
+    static IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
+
+    [Fact]
+    public void ACardAndAJournalPrintTheirCaptionsAndValues()
+    {
+      Exec( "INSERT INTO department (number, name) VALUES ('Q25', '打样部')" );
+      ViewService.Show( "search_department", new JSONObject().put( "id", Scalar( "SELECT id FROM department WHERE number = 'Q25'" ) ), ViewOpenType.NewWindow );
+      string card = Printed( "Q25", () => Print.PerformButtonClick() );
+      Assert.Contains( "打样部", card );
+      Assert.Contains( "number", card );
+
+      // The purchase orders' journal prints its grid (the C1 replacement) after the page setup.
+      string number = Rows( "SELECT number FROM POOrder WHERE id = " + StockBillTests.PurchaseOrder() )[0];
+      var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      Ui.MenuItem( "017.bill.addin", "/Framework/Workbench/MainMenu/Bill", "poordList" ).PerformClick();
+      filter.Check();
+      string journal = Printed( number, () => PageSetup( () => Print.PerformButtonClick() ) );
+      Assert.Contains( "钢厂", journal );
+    }
+
+    [Fact]
+    public void EachBarcodeLabelReadsItsItemAndBatchAndAFlowChartsBoxShowsItsText()
+    {
+      InBillCardView receipt = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
+      string template = Path.Combine( Path.GetTempPath(), "issue25.PrintTemplate" ), run = "run" + DateTime.Now.Ticks;
+      using ( var page = new PrnFormatDesigner { PageSize = new SizeF( 60, 30 ) } ) {
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 3, 50, 10 ) { ValueColumn = "FItemNumber" } );
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 15, 50, 10 ) { ValueColumn = "FBatchNo" } );
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 25, 50, 5 ) { TextValue = run } );
+        Ixmetor.Hk.Print.IO.InOutPut.SaveFile( page, template );
+      }
+      string b01 = StockBillTests.Batch( receipt, "B01" ), b02 = StockBillTests.Batch( receipt, "B02" );
+      var setting = new Modal<BarCodePrintConfig>( c => {
+        c.TemplateFileConfigPath = template;
+        All( c ).OfType<Button>().Single( b => b.Text == "打印" ).PerformClick();
+      } );
+      string[] labels = Printed( run, () => Ui.Click( receipt, "ToolStripBarcode" ) ).Split( '\f' ).Where( t => t.Trim() != "" ).ToArray();
+      setting.Check();
+      Assert.Equal( 2, labels.Length );
+      Assert.Contains( "B01", labels[0] );
+      Assert.Contains( b01, labels[0] );
+      Assert.Contains( "B02", labels[1] );
+      Assert.Contains( b02, labels[1] );
+
+      // 038's box on a surface in millimetres, as the flow chart draws it: its text is inside the box.
+      using ( var surface = new Bitmap( 300, 200 ) )
+      using ( Graphics g = Graphics.FromImage( surface ) ) {
+        g.Clear( Color.White );
+        g.PageUnit = GraphicsUnit.Millimeter;
+        new Ixmetor.DrawShapeLib.ShapeItem.RelationRectangle( 10, 10, 40, 15 ) { Text = "采购" }.Draw( g );
+        // 10..50 mm across, 10..25 mm down at 96 dpi; the border aside.
+        int ink = 0;
+        for ( int x = 42; x < 185; x++ ) for ( int y = 42; y < 90; y++ ) if ( surface.GetPixel( x, y ).R < 128 ) ink++;
+        Assert.True( ink > 20, ink + " dark pixels in the box" );
+      }
+    }
+
+    [Fact]
+    public void ThePivotReportHeadsItsQuartersAtOnceSumsItsRowsAndColumnsAndPrintsThem()
+    {
+      ReportTests.Bills();
+      var filter = new Modal<FilterDialog>( d => {
+        var asked = (System.Data.DataTable)Ui.Find<C1.Win.C1FlexGrid.C1FlexGrid>( d, "flexGrid" ).DataSource;
+        asked.Rows[1]["values"] = "2031-01-01";
+        asked.Rows[2]["values"] = "2031-12-31";
+        ( (Button)d.AcceptButton ).PerformClick();
+      } );
+      Ui.MenuItem( "017.report.addin", "/Framework/Workbench/MainMenu/Report", "report_stockbill" ).PerformClick();
+      filter.Check();
+      var report = (Report)Ui.Active;
+      ToolStrip bar = Ui.Find<ToolStrip>( report, "ToolBar" );
+      DataGridView grid = report.PivotGrid.Controls.OfType<DataGridView>().Single();
+      bar.Items["ByQuarter"].PerformClick();
+      string[] heads = grid.Columns.Cast<DataGridViewColumn>().Select( c => c.HeaderText ).ToArray();
+      Assert.Equal( new[] { "物料代码", "物料名称", "第 1 季度 数量", "第 1 季度 金额", "总计 数量", "总计 金额" }, heads.Where( h => !h.StartsWith( "第" ) || h.StartsWith( "第 1 " ) ) );
+      Assert.Contains( "R01 螺丝 17 94", ReportTests.Shown( report )[0] );
+      Assert.StartsWith( "总计", ReportTests.Shown( report ).Last() );
+      bar.Items["ByYear"].PerformClick();
+      Assert.Contains( "2031 数量", grid.Columns.Cast<DataGridViewColumn>().Select( c => c.HeaderText ) );
+
+      // 打印 of the record tool bar, and the preview's own print button.
+      string printed = Printed( "2031", () => Print.PerformButtonClick() );
+      Assert.Contains( "R01", printed );
+      Assert.Contains( "总计", printed );
+      Assert.Contains( "94", printed );
+      var preview = new Modal<PrintPreviewDialog>( d => {
+        ToolBar tools = d.Controls.OfType<ToolBar>().Single();
+        typeof( ToolBar ).GetMethod( "OnButtonClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( tools, new object[] { new ToolBarButtonClickEventArgs( tools.Buttons[0] ) } );
+      } );
+      Assert.Contains( "R02", Printed( "2031", () => Print.DropDownItems["Preview"].PerformClick() ) );
+      preview.Check();
+    }
+
+    [Fact]
+    public void ALandscapePageSetupTurnsTheNextPreviewsSheet()
+    {
+      Exec( "INSERT INTO department (number, name) VALUES ('L25', '横排部')" );
+      ViewService.Show( "search_department", new JSONObject().put( "id", Scalar( "SELECT id FROM department WHERE number = 'L25'" ) ), ViewOpenType.NewWindow );
+      PageSetup( () => Print.DropDownItems["PrintOptions"].PerformClick(), "Landscape" );
+      try {
+        Size sheet = Size.Empty;
+        // The sheet the preview draws its page on, as its control does.
+        var preview = new Modal<PrintPreviewDialog>( d => {
+          var pages = new PreviewPrintController();
+          d.Document.PrintController = pages;
+          d.Document.Print();
+          sheet = pages.GetPreviewPageInfo()[0].Image.Size;
+        } );
+        Print.DropDownItems["Preview"].PerformClick();
+        preview.Check();
+        Assert.True( sheet.Width > sheet.Height, sheet.ToString() );
+      } finally { PageSetup( () => Print.DropDownItems["PrintOptions"].PerformClick(), "Portrait" ); }
+    }
+
+    [Fact]
+    public void TheDesignersPropertyGridShowsTheShapeDrawnAndClicked()
+    {
+      Exec( "INSERT INTO department (number, name) VALUES ('D25', '设计部')" );
+      ViewService.Show( "search_department", new JSONObject().put( "id", Scalar( "SELECT id FROM department WHERE number = 'D25'" ) ), ViewOpenType.NewWindow );
+      Print.DropDownItems["Design"].PerformClick();
+      PrintTemplateDesign designer = Application.OpenForms.OfType<PrintTemplateDesign>().Single();
+      try {
+        Application.DoEvents();
+        var page = Ui.Find<PrnFormatDesigner>( designer, "prnDesigner" );
+        PropertyGrid grid = Ui.Find<PropertyGrid>( designer, "propertyGrid1" );
+        // The 文本 tool, then a drag on the page; a click away and a click on the shape again.
+        Ui.Find<ToolStrip>( designer, "drawToolBox1" ).Items.Cast<ToolStripItem>().Single( i => i.ToolTipText == "文本" ).PerformClick();
+        Mouse( page, "OnMouseDown", 40, 40 );
+        Mouse( page, "OnMouseMove", 200, 80 );
+        Mouse( page, "OnMouseUp", 200, 80 );
+        Mouse( page, "OnMouseDown", 300, 300 );
+        Mouse( page, "OnMouseUp", 300, 300 );
+        Mouse( page, "OnMouseDown", 60, 50 );
+        Mouse( page, "OnMouseUp", 60, 50 );
+        Application.DoEvents();
+        Assert.IsType<Ixmetor.Hk.Print.ShapeItem.DrawText>( grid.SelectedObject );
+        GridItem root = grid.SelectedGridItem;
+        while ( root.Parent != null ) root = root.Parent;
+        Assert.Contains( "文本", root.GridItems.Cast<GridItem>().SelectMany( c => c.GridItems.Cast<GridItem>() ).Select( i => i.Label ) );
+      } finally { designer.Close(); }
+    }
+
+    static void Mouse( Control c, string what, int x, int y ) =>
+      typeof( Control ).GetMethod( what, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( c, new object[] { new MouseEventArgs( MouseButtons.Left, 1, x, y, 0 ) } );
+  }
+}
