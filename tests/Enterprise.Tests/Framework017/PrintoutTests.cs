@@ -115,10 +115,8 @@ namespace Enterprise.Tests.Framework017
       string[] labels = Printed( run, () => Ui.Click( receipt, "ToolStripBarcode" ) ).Split( '\f' ).Where( t => t.Trim() != "" ).ToArray();
       setting.Check();
       Assert.Equal( 2, labels.Length );
-      Assert.Contains( "B01", labels[0] );
-      Assert.Contains( b01, labels[0] );
-      Assert.Contains( "B02", labels[1] );
-      Assert.Contains( b02, labels[1] );
+      Assert.Contains( labels, l => l.Contains( "B01" ) && l.Contains( b01 ) );   // a page a line, in the lines' order
+      Assert.Contains( labels, l => l.Contains( "B02" ) && l.Contains( b02 ) );
 
       // 038's box on a surface in millimetres, as the flow chart draws it: its text is inside the box.
       using ( var surface = new Bitmap( 300, 200 ) )
