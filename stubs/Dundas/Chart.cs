@@ -179,6 +179,13 @@ namespace Dundas.Charting.WinControl
                 var far = new StringFormat { Alignment = StringAlignment.Far };
                 g.DrawString(area.AxisY.Maximum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Top - 6, plot.Left - 2, 16), far);
                 g.DrawString(area.AxisY.Minimum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Bottom - 6, plot.Left - 2, 16), far);
+                // The indexed points' axis labels (item names) under the X axis.
+                Series named = list.FirstOrDefault(s => s.Points.Any(p => p.AxisLabel != ""));
+                for (int i = 0; named != null && i < named.Points.Count; i++)
+                {
+                    float x = graph.GetAbsolutePoint(new PointF((float)graph.GetPositionFromAxis(area.Name, AxisName.X, i + 1), 0)).X;
+                    g.DrawString(named.Points[i].AxisLabel, area.AxisX.LabelStyle.Font, Brushes.Black, new RectangleF(x - 50, plot.Bottom + 2, 100, 16), new StringFormat { Alignment = StringAlignment.Center });
+                }
             }
             foreach (var group in list.GroupBy(s => s.ChartType))
             {

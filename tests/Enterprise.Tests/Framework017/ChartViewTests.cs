@@ -51,6 +51,15 @@ namespace Enterprise.Tests.Framework017
       fired.DynamicInvoke( chart, args );
     }
 
+    /// <summary>业务员销售图（连接） opens the connection DundasChart of the program's config, here to the account set's database.</summary>
+    internal static void Connect( string number )
+    {
+      ConnectionStringSettingsCollection settings = ConfigurationManager.ConnectionStrings;
+      typeof( ConfigurationElement ).GetField( "readOnly", BindingFlags.NonPublic | BindingFlags.Instance ).SetValue( settings, false );   // Mono's
+      settings.Remove( "DundasChart" );
+      settings.Add( new ConnectionStringSettings( "DundasChart", Framework.CommunicationContext.DefaultHttpApplication.Container.Resolve<Framework.Service.DaoServiceEx>().MakeConnectionString( number ), "SqlServer" ) );
+    }
+
     [Fact]
     public void TheSingleSeriesChartShowsTheAmountPerItemAndItsDialogRenamesIt()
     {
@@ -96,11 +105,7 @@ namespace Enterprise.Tests.Framework017
       var zed = Open( "chart_employee_sales_zedgraph" ).Controls.OfType<ZedGraph.ZedGraphControl>().Single();
       Assert.Equal( 150, ( (ZedGraph.PieItem)zed.GraphPane.CurveList.Single() ).Value );
 
-      // 业务员销售图（连接） opens the connection DundasChart of the program's config, here to the account set's database.
-      ConnectionStringSettingsCollection settings = ConfigurationManager.ConnectionStrings;
-      typeof( ConfigurationElement ).GetField( "readOnly", BindingFlags.NonPublic | BindingFlags.Instance ).SetValue( settings, false );   // Mono's
-      settings.Remove( "DundasChart" );
-      settings.Add( new ConnectionStringSettings( "DundasChart", Framework.CommunicationContext.DefaultHttpApplication.Container.Resolve<Framework.Service.DaoServiceEx>().MakeConnectionString( number ), "SqlServer" ) );
+      Connect( number );
       Assert.Equal( new[] { "王五=150" }, Points( Chart( Open( "chart_employee_sales_oledb" ) ).Series["Default"] ) );
     }
   }

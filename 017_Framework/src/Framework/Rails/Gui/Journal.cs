@@ -406,9 +406,11 @@ namespace Framework.Rails.Gui {
 				}
 
 				// The totals are rebuilt after every reload because the subtotal rows are dropped
-				// along with the old data.
-				SetSubTotalRowStyle(Grid);
-				UpdateTotals(Grid);
+				// along with the old data. A journal without a grid (the chart views) has none.
+				if(Grid != null) {
+					SetSubTotalRowStyle(Grid);
+					UpdateTotals(Grid);
+				}
 			}
 			catch(Exception errMsg) {
 				StatusBarService.SetMessage(errMsg.Message, MessageType.Error);

@@ -105,6 +105,7 @@ namespace Framework.Rails.src.Gui.Views
             legend1.Font = new System.Drawing.Font("Trebuchet MS", 8.25F, System.Drawing.FontStyle.Bold);
             legend1.Name = "Default";
             this.Chart1.Legends.Add(((Dundas.Charting.WinControl.Legend)(legend1)));
+            this.Chart1.Dock = System.Windows.Forms.DockStyle.Fill;   // below the model's title pane, beside panel1
             this.Chart1.Location = new System.Drawing.Point(19, 476);
             this.Chart1.Name = "Chart1";
             this.Chart1.Palette = Dundas.Charting.WinControl.ChartColorPalette.Pastel;
@@ -144,6 +145,7 @@ namespace Framework.Rails.src.Gui.Views
             this.panel1.Controls.Add(this.lblTopNum);
             this.panel1.Controls.Add(this.topNum);
             this.panel1.Controls.Add(this.topNumber);
+            this.panel1.Dock = System.Windows.Forms.DockStyle.Right;
             this.panel1.Location = new System.Drawing.Point(891, 476);
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(159, 296);
@@ -199,8 +201,8 @@ namespace Framework.Rails.src.Gui.Views
             //
             // DundasChart
             // 
-            this.Controls.Add(this.panel1);
             this.Controls.Add(this.Chart1);
+            this.Controls.Add(this.panel1);
             this.Font = new System.Drawing.Font("Verdana", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.Name = "DundasChart";
             this.Size = new System.Drawing.Size(1079, 803);

@@ -52,6 +52,7 @@ namespace Framework.Rails.src.Gui.Views
 			this.chart1.ChartAreas.Add(chartArea1);
 			legend1.Name = "Default";
 			this.chart1.Legends.Add(legend1);
+			this.chart1.Dock = System.Windows.Forms.DockStyle.Fill;   // below the model's title pane
 			this.chart1.Location = new System.Drawing.Point(25, 361);
 			this.chart1.Name = "chart1";
 			this.chart1.Palette = Dundas.Charting.WinControl.ChartColorPalette.Pastel;

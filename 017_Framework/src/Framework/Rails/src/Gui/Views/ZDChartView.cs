@@ -265,6 +265,7 @@ namespace Framework.Rails.src.Gui.Views
 			// 
 			// zedGraphControl1
 			// 
+			this.zedGraphControl1.Dock = System.Windows.Forms.DockStyle.Fill;   // below the model's title pane
 			this.zedGraphControl1.Location = new System.Drawing.Point(17, 412);
 			this.zedGraphControl1.Name = "zedGraphControl1";
 			this.zedGraphControl1.ScrollGrace = 0;
