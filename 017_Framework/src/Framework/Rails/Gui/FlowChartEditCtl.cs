@@ -18,6 +18,7 @@ namespace Framework.Rails.Gui
 
         public FlowChartEditCtl()
         {
+            boxText.Control.MinimumSize = new System.Drawing.Size(120, 0);   // Mono sizes the box by its text: 1 pixel when empty
             tools.Items.Add(boxText);
             tools.Items.Add("方框", null, delegate { AddBox(); });
             tools.Items.Add("箭头", null, delegate { AddArrow(); });
@@ -32,7 +33,7 @@ namespace Framework.Rails.Gui
         void AddBox()
         {
             string text = boxText.Text;
-            if (text.Length == 0) return;
+            if (text.Length == 0) { MessageBox.Show("请输入方框的文字"); boxText.Focus(); return; }
             vectShapesEdit.FuncShape.Insert(0, new RelationRectangle(10 + vectShapesEdit.FuncShape.Count * 5, 10 + vectShapesEdit.FuncShape.Count * 5, 40, 15) { Text = text });
             vectShapesEdit.redraw(false);
         }
