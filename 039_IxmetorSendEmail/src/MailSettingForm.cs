@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.Windows.Forms;
 using Framework.ActiveRecord;
 
@@ -43,7 +42,7 @@ namespace Ixmetor.SendEmail
         void LoadSetting()
         {
             DataSet ds = ActiveRecordset.ExecuteDataSet("SELECT isnull(email1,'') as FEmailAddress,isnull(mailPassword,'') as FPassword,isnull(mailServer,'') as FMailServer,"
-                + "isnull(mailPort,0) as FPortNumber,isnull(mailDisplayName,'') as FDisplayName FROM employee WHERE [user_id] = @user_id", new SqlParameter("@user_id", userID));
+                + "isnull(mailPort,0) as FPortNumber,isnull(mailDisplayName,'') as FDisplayName FROM employee WHERE [user_id] = @user_id", Framework.Rails.Gui.CalcProductCostForm.Param("@user_id", userID));
             if (ds == null || ds.Tables[0].Rows.Count == 0) return;
             DataRow row = ds.Tables[0].Rows[0];
             txtAddress.Text = row["FEmailAddress"].ToString();
@@ -57,9 +56,9 @@ namespace Ixmetor.SendEmail
         {
             ActiveRecordset.ExecuteNonQuery("UPDATE employee SET email1 = @email1, mailPassword = @mailPassword, mailServer = @mailServer,"
                 + " mailPort = @mailPort, mailDisplayName = @mailDisplayName WHERE [user_id] = @user_id",
-                new SqlParameter("@email1", txtAddress.Text), new SqlParameter("@mailPassword", Framework.Stringencrypt.EncryptString(txtPassword.Text)),
-                new SqlParameter("@mailServer", txtServer.Text), new SqlParameter("@mailPort", (int)numPort.Value),
-                new SqlParameter("@mailDisplayName", txtDisplayName.Text), new SqlParameter("@user_id", userID));
+                Framework.Rails.Gui.CalcProductCostForm.Param("@email1", txtAddress.Text), Framework.Rails.Gui.CalcProductCostForm.Param("@mailPassword", Framework.Stringencrypt.EncryptString(txtPassword.Text)),
+                Framework.Rails.Gui.CalcProductCostForm.Param("@mailServer", txtServer.Text), Framework.Rails.Gui.CalcProductCostForm.Param("@mailPort", (int)numPort.Value),
+                Framework.Rails.Gui.CalcProductCostForm.Param("@mailDisplayName", txtDisplayName.Text), Framework.Rails.Gui.CalcProductCostForm.Param("@user_id", userID));
         }
     }
 }

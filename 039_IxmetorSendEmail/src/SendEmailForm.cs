@@ -485,11 +485,11 @@ namespace Ixmetor.SendEmail
         /// </summary>
         private void btnDelete_Click(object sender, EventArgs e)
         {
-            // The grid is bound to _dtMessageDetail, so removing grid rows removes the bound data
-            // rows. AcceptChanges then commits those deletions in the table.
+            // The selected grid rows' data rows are deleted from _dtMessageDetail, which the grid is
+            // bound to. AcceptChanges then commits those deletions in the table.
             foreach (DataGridViewRow drow in dgvReceiveDetail.SelectedRows)
             {
-                dgvReceiveDetail.Rows.Remove(drow);
+                ((DataRowView)drow.DataBoundItem).Row.Delete();
             }
             //更新
             _dtMessageDetail.AcceptChanges();
@@ -1016,9 +1016,8 @@ namespace Ixmetor.SendEmail
                 //收件人
                 for (int i = 0; i < _dtMessageDetail.Rows.Count; i++)
                 {
-                    // Every row with a non-empty email becomes a recipient, whatever its check
-                    // state.
-                    if (!string.IsNullOrEmpty(_dtMessageDetail.Rows[i]["FEmail"].ToString()))
+                    // Every ticked row with a non-empty email becomes a recipient.
+                    if ((bool)_dtMessageDetail.Rows[i]["FIsSelect"] && !string.IsNullOrEmpty(_dtMessageDetail.Rows[i]["FEmail"].ToString()))
                     {
                         Message.To.Add(_dtMessageDetail.Rows[i]["FEmail"].ToString());
                     }
