@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using System.Data.Common;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -16,18 +16,21 @@ namespace IxmeTor.ConfigWizard
 		private System.Windows.Forms.Button Cancel;
 		private System.Windows.Forms.TreeView remoteDirTreeView;
 		private string connectString;
-		private SqlConnection sqlConn;
+		private DbConnection sqlConn;
+		// The SQL Server provider the program's config registers as "SqlServer".
+		private static readonly DbProviderFactory Provider = DbProviderFactories.GetFactory("SqlServer");
 
 		/// <summary>
 		/// Created on first use and then reused, so the connection string is read once.
 		/// </summary>
-		public SqlConnection SqlConn
+		public DbConnection SqlConn
 		{
 			get 
 			{
 				if(sqlConn == null)
 				{
-					sqlConn = new SqlConnection(this.connectString);
+					sqlConn = Provider.CreateConnection();
+					sqlConn.ConnectionString = this.connectString;
 				}
 				return sqlConn; 
 			}
@@ -115,11 +118,12 @@ namespace IxmeTor.ConfigWizard
 		{
 			// xp_fixeddrives returns one row per drive letter on the database server, not on this
 			// machine.
-			SqlCommand selectCmd = new SqlCommand("xp_fixeddrives", SqlConn);
+			DbCommand selectCmd = SqlConn.CreateCommand();
+			selectCmd.CommandText = "xp_fixeddrives";
 			selectCmd.CommandTimeout = 300;
 			selectCmd.CommandType = CommandType.StoredProcedure;
 
-			SqlDataAdapter sqlAdapter = new SqlDataAdapter(selectCmd);
+			DbDataAdapter sqlAdapter = Provider.CreateDataAdapter();
 			sqlAdapter.SelectCommand = selectCmd;
 
 			// The connection is opened here and closed after Fill so it is not held while the form
@@ -151,11 +155,11 @@ namespace IxmeTor.ConfigWizard
 				// at most once.
 				if (currentNode.Nodes.Count == 0)
 				{
-					SqlCommand selectCmd = new SqlCommand();
+					DbCommand selectCmd = Provider.CreateCommand();
 					selectCmd.CommandTimeout = 300;
 					selectCmd.Connection = SqlConn;
 
-					SqlDataAdapter sqlAdapter = new SqlDataAdapter(selectCmd);
+					DbDataAdapter sqlAdapter = Provider.CreateDataAdapter();
 					sqlAdapter.SelectCommand = selectCmd;
 
 					// Depth 1 and file flag 1 list only the direct entries; rows with file = 0 are
@@ -163,7 +167,10 @@ namespace IxmeTor.ConfigWizard
 					selectCmd.CommandText = "exec master..xp_dirtree @path,1,1";
 					// Node FullPath joins with the TreeView's default backslash, e.g.
 					// "C:\Windows".
-					selectCmd.Parameters.AddWithValue("@path", currentNode.FullPath);
+					DbParameter path = selectCmd.CreateParameter();
+					path.ParameterName = "@path";
+					path.Value = currentNode.FullPath;
+					selectCmd.Parameters.Add(path);
 					DataSet ds = new DataSet();
 					sqlAdapter.Fill(ds);
 					SqlConn.Close();
@@ -204,7 +211,8 @@ namespace IxmeTor.ConfigWizard
 		}
 
 		/// <summary>
-		/// The selected node's server-side path, or empty when nothing is selected.
+		/// The selected node's server-side path; once the dialog is closed (Mono drops the tree's selection
+		/// then), the one chosen with OK; empty when nothing was.
 		/// </summary>
 		public string FullPath
 		{
@@ -213,12 +221,14 @@ namespace IxmeTor.ConfigWizard
 				if (remoteDirTreeView.SelectedNode != null)
 					return remoteDirTreeView.SelectedNode.FullPath;
 				else
-					return string.Empty;
+					return chosenPath;
 			}
 		}
+		private string chosenPath = string.Empty;
 
 		private void OK_Click(object sender, EventArgs e)
 		{
+			chosenPath = FullPath;
 			this.DialogResult = DialogResult.OK;
 		}
 

@@ -207,9 +207,9 @@ namespace IxmeTor.ConfigWizard
             string serverName = string.Empty;
             if (!string.IsNullOrEmpty(comboBoxServerName.Text))
                 serverName = comboBoxServerName.Text;
-            // Only the host part before a backslash counts, so "MYPC\SQLEXPRESS" is compared by
-            // "MYPC".
-            string[] splitArr = serverName.Split('\\');
+            // Only the host part before a backslash or a comma (the port) counts, so "MYPC\SQLEXPRESS"
+            // is compared by "MYPC" and "(local),3306" by "(local)".
+            string[] splitArr = serverName.Split('\\', ',');
 
             if (splitArr != null && splitArr.Length > 0)
             {

@@ -1,6 +1,7 @@
 // Replaces SQL Server and its ADO.NET provider (System.Data.SqlClient), which this machine can't serve:
 // a provider factory whose connections hand on to MySqlConnector (MariaDB) and whose commands send
-// the T-SQL the code writes through TSql.Rewrite; BACKUP and RESTORE DATABASE go to Backup.
+// the T-SQL the code writes through TSql.Rewrite; BACKUP and RESTORE DATABASE go to Backup,
+// xp_fixeddrives and xp_dirtree to Folders.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -138,7 +139,7 @@ namespace SqlServer
       }
     }
 
-    private DataTable Special() { return Backup.Run( connection.Inner, CommandText ); }
+    private DataTable Special() { return Backup.Run( connection.Inner, CommandText ) ?? Folders.Run( CommandText, holder.Parameters ); }
 
     public override int ExecuteNonQuery()
     {
