@@ -42,7 +42,16 @@ namespace Ixmetor.DrawShapeLib.ShapeItem
             using (Font f = new Font("宋体", 10))
             {
                 // The text wraps within rect. The font is created and disposed on every draw.
-                g.DrawString(this.Text, f, Brushes.Black, rect);
+                // libgdiplus places text in pixels whatever the page unit: the box is carried to pixels
+                // through the page's transform and unit, and the text drawn there.
+                float mm = g.PageUnit == GraphicsUnit.Millimeter ? g.DpiX / 25.4f : 1;
+                PointF[] corners = { rect.Location, new PointF(rect.Right, rect.Bottom) };
+                using (System.Drawing.Drawing2D.Matrix m = g.Transform) { m.Scale(mm, mm, System.Drawing.Drawing2D.MatrixOrder.Append); m.TransformPoints(corners); }
+                System.Drawing.Drawing2D.GraphicsState state = g.Save();
+                g.ResetTransform();
+                g.PageUnit = GraphicsUnit.Pixel;
+                g.DrawString(this.Text, f, Brushes.Black, RectangleF.FromLTRB(corners[0].X, corners[0].Y, corners[1].X, corners[1].Y));
+                g.Restore(state);
             }
         }
         private string _text;

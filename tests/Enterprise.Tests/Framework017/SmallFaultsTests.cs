@@ -86,7 +86,15 @@ namespace Enterprise.Tests.Framework017
         text.Text = name;
         tools.Items.Cast<ToolStripItem>().Single( i => i.Text == "方框" ).PerformClick();
       }
-      Assert.Equal( new[] { "入库", "采购" }, editor.Controls.OfType<vectShapes>().Single().FuncShape.OfType<Ixmetor.DrawShapeLib.ShapeItem.RelationRectangle>().Select( b => b.Text ) );
+      vectShapes chart = editor.Controls.OfType<vectShapes>().Single();
+      var boxes = chart.FuncShape.OfType<Ixmetor.DrawShapeLib.ShapeItem.RelationRectangle>().ToList();
+      Assert.Equal( new[] { "入库", "采购" }, boxes.Select( b => b.Text ) );
+      // The names are drawn in their boxes.
+      Func<Bitmap> draw = () => { var p = new Bitmap( chart.Width, chart.Height ); chart.DrawToBitmap( p, new Rectangle( Point.Empty, p.Size ) ); return p; };
+      Bitmap named = draw();
+      boxes.ForEach( b => b.Text = "" );
+      Bitmap bare = draw();
+      Assert.Contains( Enumerable.Range( 0, 300 ), x => named.GetPixel( x, 50 ) != bare.GetPixel( x, 50 ) || named.GetPixel( x, 65 ) != bare.GetPixel( x, 65 ) );
     }
 
     [Fact]
