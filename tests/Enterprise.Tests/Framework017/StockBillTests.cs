@@ -52,7 +52,7 @@ namespace Enterprise.Tests.Framework017
 
 
     /// <summary>The journal of the 供应链 menu (its filter dialog taken as it is).</summary>
-    static Journal OpenJournal( string id )
+    internal static Journal OpenJournal( string id )
     {
       var filter = new Modal<FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
       Ui.MenuItem( "017.bill.addin", "/Framework/Workbench/MainMenu/Bill", id ).PerformClick();

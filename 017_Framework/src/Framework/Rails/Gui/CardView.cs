@@ -119,6 +119,8 @@ namespace Framework.Rails.Gui
                     DefaultView.oStock = (DropDownControl)xmlLoader.Get("stock_id");
                     DefaultView.oDepartment = (DropDownControl)xmlLoader.Get("department_id");
                     DefaultView.oBillDate = (DateTimePicker)xmlLoader.Get("DocDate");
+                    SubView entry = xmlLoader.Get("TransBillXApplet") as SubView;   // the entry grid's rules (J080)
+                    if (entry != null) entry.Show(entry.ViewName, null);
                 }
                 string strType = def.optString("type").ToUpper();
                 if (strType == "ICMO" || strType == "ECNRQ" || strType == "QMRJT" || strType=="GXZYD")
@@ -2117,6 +2119,28 @@ namespace Framework.Rails.Gui
             row = ar.New(parentRow, ModelView.optString("billEntryTable"));
             DataSet.Tables[ModelView.optString("billEntryTable")].Rows.Add(row);
             return row;
+        }
+
+        protected override void OnLoaded(object sender, ViewEventArgs e)
+        {
+            base.OnLoaded(sender, e);
+            DataTable entry = DataSet == null ? null : DataSet.Tables[ModelView.optString("billEntryTable")];
+            if (entry != null && entry.ParentRelations.Count > 0)
+            {
+                entry.TableNewRow -= OnEntryNewRow;
+                entry.TableNewRow += OnEntryNewRow;
+            }
+        }
+
+        // A line the user adds in the entry grid belongs to the head and is numbered, as a picked-up line.
+        private void OnEntryNewRow(object sender, DataTableNewRowEventArgs e)
+        {
+            DataRelation relation = e.Row.Table.ParentRelations[0];
+            if (relation.ParentTable.Rows.Count == 0) return;
+            for (int i = 0; i < relation.ChildColumns.Length; i++)
+                e.Row[relation.ChildColumns[i]] = relation.ParentTable.Rows[0][relation.ParentColumns[i]];
+            if (e.Row.Table.Columns.Contains("entryID"))
+                e.Row["entryID"] = e.Row.Table.Select().Length + 1;
         }
 
         protected DataRow SubViewNewRecordForChkInv()

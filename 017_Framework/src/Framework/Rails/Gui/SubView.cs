@@ -180,6 +180,13 @@ namespace Framework.Rails.Gui
 
         #region Methods
 
+        /// <summary>The rules run as the user edits a line of the owner's entry grid.</summary>
+        protected override void OnInitialized(object sender, EventArgs e)
+        {
+            base.OnInitialized(sender, e);
+            if (Grid != null) Grid.AfterEdit += AfterEditValueChanged;
+        }
+
         /// <summary>
         /// 从表删除的关联处理， 删除缓存表的数据
         /// </summary>
@@ -411,6 +418,15 @@ namespace Framework.Rails.Gui
             {
                 int billTranType = ModelView.optInt("billTranType");//单据类型
                 string colName = Grid.Cols[e.Col].Name; //当前触发修改的列名
+                DataRow line = ((DataRowView)Grid.Rows[e.Row].DataSource).Row;
+                // An item typed by its id gets the item's columns, then the rules of its number.
+                if (colName == "item_id")
+                {
+                    DataRow item = new ActiveRecordset("item").Find(itemID).Tables[0].Rows[0];
+                    foreach (string[] c in new[] { new[] { "item_number", "number" }, new[] { "item_name", "name" }, new[] { "unit_id", "unit_id" }, new[] { "auxUnit_id", "unit_id" }, new[] { "secUnit_id", "secUnit_id" }, new[] { "secCoefficient", "secCoefficient" } })
+                        if (line.Table.Columns.Contains(c[0])) line[c[0]] = c[0].StartsWith("item_") || item[c[1]] != DBNull.Value ? item[c[1]] : (object)0;
+                    colName = "item_number";
+                }
 
                 //取当前主表的库存
                 int DCStock_id = 0;
@@ -634,6 +650,11 @@ namespace Framework.Rails.Gui
 
                         break;
                 }
+                // The quantity typed is the line's in both units (the item's unit is both); 金额 = 数量 × 单价.
+                if ((colName == "qty" || colName == "auxQty") && line.Table.Columns.Contains("qty") && line.Table.Columns.Contains("auxQty"))
+                    line[colName == "qty" ? "auxQty" : "qty"] = line[colName];
+                if (line.Table.Columns.Contains("allAmount") && line.Table.Columns.Contains("auxTaxPrice") && line["auxQty"] != DBNull.Value && line["auxTaxPrice"] != DBNull.Value)
+                    line["allAmount"] = Convert.ToDouble(line["auxQty"]) * Convert.ToDouble(line["auxTaxPrice"]);
             }
             catch (Exception ex)
             {
