@@ -128,7 +128,9 @@ namespace Framework.Picklist
                     //设置字段值
                     if (!string.IsNullOrEmpty(param) && !string.IsNullOrEmpty(other))
                     {
-                        base.Value = dt.Rows[0][param];
+                        // A row saved since the pick has no name yet (read, never written): the picked name stays.
+                        if (dt.Rows[0][param] != DBNull.Value || Convert.ToString(dt.Rows[0][other]) != Convert.ToString(_editValue))
+                            base.Value = dt.Rows[0][param];
                         EditValue = dt.Rows[0][other];
                     }
                 }

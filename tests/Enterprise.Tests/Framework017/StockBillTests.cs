@@ -135,7 +135,7 @@ namespace Enterprise.Tests.Framework017
       return card;
     }
 
-    static System.Collections.Generic.IEnumerable<Control> AllControls( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( AllControls( x ) ) );
+    internal static System.Collections.Generic.IEnumerable<Control> AllControls( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( AllControls( x ) ) );
 
     /// <summary>The stock of an item in the stock S1 (the inventory rows of its batches).</summary>
     static double Stock( string item ) => Convert.ToDouble( ActiveRecordset.ExecuteScalar( "SELECT COALESCE(SUM(v.qty), 0) FROM inventory v JOIN stock s ON s.id = v.stock_id WHERE s.number = 'S1' AND v.item_id = " + Item( item ) ) );

@@ -61,11 +61,98 @@ namespace Enterprise.Tests.Framework017
       return card;
     }
 
+    static string Line( CardView card, int row, string cols ) => string.Join( "|", cols.Split( ',' ).Select( c => Convert.ToString( Ui.Find<C1FlexGrid>( card, "List" )[row, c] ) ) );
+
     [Fact]
     public void LinesTypedIntoTheGridAreTheBillsAndNumbered()
     {
       CardView card = Order();
-      Assert.Equal( new[] { "1|B01", "2|B02" }, Rows( "SELECT e.entryID, i.number FROM POOrderEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY e.entryID" ) );
+      Assert.Equal( new[] { "1|B01|10", "2|B02|4" }, Rows( "SELECT e.entryID, i.number, e.qty FROM POOrderEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY e.entryID" ) );
+      Assert.Contains( StockBillTests.OpenJournal( "poordList" ).DataSet.Tables[0].Rows.Cast<DataRow>(), r => (int)r["parent_id"] == card.Id );
+    }
+
+    [Fact]
+    public void TypingALinesItemFillsItsColumnsPriceAndAmount()
+    {
+      Exec( "UPDATE item SET orderPrice = 2.5 WHERE number = 'B02'" );
+      Exec( "UPDATE config SET val = '物料基本资料' WHERE name = 'Purchase.POPriceSource'" );
+      Exec( "INSERT INTO currency (id, number, name, exchangeRate) SELECT 1, 'RMB', '人民币', 1 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM currency WHERE id = 1)" );
+      CardView card = New( "poordList" );
+      Type( card, 1, "item_id", Item( "B02" ).ToString() );
+      Type( card, 1, "auxQty", "4" );
+      // The item's number and name, its order price (in currency 1), 金额 = 数量 × 单价.
+      Assert.Equal( "B02|螺栓|4|4|2.5|10", Line( card, 1, "item_number,item_name,qty,auxQty,auxTaxPrice,allAmount" ) );
+      Type( card, 1, "auxTaxPrice", "3" );
+      Assert.Equal( "12", Line( card, 1, "allAmount" ) );
+    }
+
+    [Fact]
+    public void ANewBillsDateIsTheDayShownAndABomTypedOnItsCardIsChecked()
+    {
+      Ui.MenuItem( "017.bom.addin", "/Framework/Workbench/MainMenu/BaseData/BOM", "ICBOM" ).PerformClick();
+      CardView card = Assert.IsType<CardView>( Active );
+      string number = "TB" + Guid.NewGuid().ToString( "N" ).Substring( 0, 6 );
+      Ui.Find<TextBox>( card, "TextboxNumber" ).Text = number;
+      ProductionBillTests.Pick( card, "item_id", "钢板" );
+      Type( card, 1, "item_id", Item( "B02" ).ToString() );
+      Type( card, 1, "qty", "4" );
+      Type( card, 2, "item_id", Item( "B01" ).ToString() );
+      Type( card, 2, "qty", "1" );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { DateTime.Today.ToString( "yyyy-MM-dd" ) + "|2" }, Rows( "SELECT DATE_FORMAT(b.bill_on, '%Y-%m-%d'), COUNT(c.id) FROM ICBOM b JOIN ICBOMChild c ON c.parent_id = b.id WHERE b.number = '" + number + "' GROUP BY b.id" ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( new[] { "CK|1" }, Rows( "SELECT status, FStatus FROM ICBOM WHERE number = '" + number + "'" ) );
+    }
+
+    static double Stock( string item ) => Convert.ToDouble( Framework.ActiveRecord.ActiveRecordset.ExecuteScalar( "SELECT COALESCE(SUM(v.qty), 0) FROM inventory v JOIN stock s ON s.id = v.stock_id WHERE s.number = 'S1' AND v.item_id = " + Item( item ) ) );
+
+    [Fact]
+    public void TheStockPickedInTheHeadReachesTheReceiptsLinesAndTheReceiptIsChecked()
+    {
+      int order = Order().Id;
+      double b01 = Stock( "B01" );
+      CardView card = New( "winList" );
+      ProductionBillTests.Pick( card, "DCStock_id", "原料仓" );
+      ProductionBillTests.Pick( card, "selTranType_id", "采购订单" );
+      var filter = new Modal<Framework.Filter.FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      var pick = new Modal<PickupNotice>( p => {
+        NoticeList rows = StockBillTests.AllControls( p ).OfType<NoticeList>().Single();
+        int[] lines = Enumerable.Range( 1, rows.Grid.Rows.Count - 1 ).Where( r => (int)rows.Grid[r, "parent_id"] == order ).ToArray();
+        rows.Grid.Select( lines.First(), 0, lines.Last(), 0, false );
+        rows.PickUpBill( null, EventArgs.Empty );
+      } );
+      Click( card, "ButtonPickUp" );
+      filter.Check();
+      pick.Check();
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { "原料仓|10", "原料仓|4" }, Rows( "SELECT s.name, e.qty FROM ICStockBillEntry e JOIN stock s ON s.id = e.DCStock_id WHERE e.parent_id = " + card.Id + " ORDER BY e.entryID" ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( b01 + 10, Stock( "B01" ) );
+    }
+
+    [Fact]
+    public void ASalesIssueOfATypedLineGetsTheItemsUnitsAndIsChecked()
+    {
+      Exec( "DELETE FROM inventory WHERE batchNo = 'T5'" );
+      Exec( "INSERT INTO inventory (stock_id, item_id, batchNo, unit_id, qty, storeUnit_id, auxQty, secUnit_id, secQty, unitCost, amount) SELECT s.id, i.id, 'T5', 1, 20, 1, 20, 0, 0, 1, 20 FROM stock s, item i WHERE s.number = 'S1' AND i.number = 'B01'" );
+      double b01 = Stock( "B01" );
+      CardView card = New( "xoutList" );
+      ProductionBillTests.Pick( card, "organization_id", "客户甲" );
+      ProductionBillTests.Pick( card, "SCStock_id", "原料仓" );
+      Type( card, 1, "item_id", Item( "B01" ).ToString() );
+      Type( card, 1, "batchNo", "T5" );
+      Type( card, 1, "auxQty", "3" );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { "1|1|0|0|3|3" }, Rows( "SELECT unit_id, auxUnit_id, secUnit_id, secCoefficient, qty, auxQty FROM ICStockBillEntry WHERE parent_id = " + card.Id ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( b01 - 3, Stock( "B01" ) );
+    }
+
+    [Fact]
+    public void ThePickedSupplierStaysShownAfterSaving()
+    {
+      CardView card = Order();
+      Assert.Equal( "钢厂", Ui.Find<Framework.Picklist.DropDownControl>( card, "supplier_id" ).Text );
     }
   }
 }

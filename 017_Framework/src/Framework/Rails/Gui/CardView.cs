@@ -119,8 +119,6 @@ namespace Framework.Rails.Gui
                     DefaultView.oStock = (DropDownControl)xmlLoader.Get("stock_id");
                     DefaultView.oDepartment = (DropDownControl)xmlLoader.Get("department_id");
                     DefaultView.oBillDate = (DateTimePicker)xmlLoader.Get("DocDate");
-                    SubView entry = xmlLoader.Get("TransBillXApplet") as SubView;   // the entry grid's rules (J080)
-                    if (entry != null) entry.Show(entry.ViewName, null);
                 }
                 string strType = def.optString("type").ToUpper();
                 if (strType == "ICMO" || strType == "ECNRQ" || strType == "QMRJT" || strType=="GXZYD")
@@ -1973,6 +1971,8 @@ namespace Framework.Rails.Gui
                                         if (pickupNotice.ShowDialog() == DialogResult.OK)
                                         {
                                             SetValueToDstBill(control, pickupNotice.SelectedRows, newDt);
+                                            DCStock_OnTextChanged(this, EventArgs.Empty);   // the head's stock reaches the picked lines
+                                            SCStock_OnTextChanged(this, EventArgs.Empty);
                                         }
                                     }
                                 }

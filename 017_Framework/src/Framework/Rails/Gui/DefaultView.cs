@@ -791,6 +791,10 @@ namespace Framework.Rails.Gui
                         row[key] = def.opt(key);
                     }
                 }
+                // A new bill is of the day its date picker shows, which can't show none.
+                string date = xmlLoader.Get("DocDate") is DateTimePicker ? ModelView.optJSONObject("controls").optJSONObject("DocDate").optString("field") : "";
+                if (date.StartsWith(row.Table.TableName + "."))
+                    row[date.Substring(row.Table.TableName.Length + 1)] = DateTime.Today;
             }
         }
         /// <summary>
