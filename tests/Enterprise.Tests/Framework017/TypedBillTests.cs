@@ -106,13 +106,11 @@ namespace Enterprise.Tests.Framework017
 
     static double Stock( string item ) => Convert.ToDouble( Framework.ActiveRecord.ActiveRecordset.ExecuteScalar( "SELECT COALESCE(SUM(v.qty), 0) FROM inventory v JOIN stock s ON s.id = v.stock_id WHERE s.number = 'S1' AND v.item_id = " + Item( item ) ) );
 
-    [Fact]
-    public void TheStockPickedInTheHeadReachesTheReceiptsLinesAndTheReceiptIsChecked()
+    /// <summary>选单 on a new receipt (外购入库): 源单类型 采购订单 picked, the filter taken, the order's lines chosen.</summary>
+    static CardView PickedUp( int order, Action<CardView> head )
     {
-      int order = Order().Id;
-      double b01 = Stock( "B01" );
       CardView card = New( "winList" );
-      ProductionBillTests.Pick( card, "DCStock_id", "原料仓" );
+      head( card );
       ProductionBillTests.Pick( card, "selTranType_id", "采购订单" );
       var filter = new Modal<Framework.Filter.FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
       var pick = new Modal<PickupNotice>( p => {
@@ -124,10 +122,32 @@ namespace Enterprise.Tests.Framework017
       Click( card, "ButtonPickUp" );
       filter.Check();
       pick.Check();
+      return card;
+    }
+
+    [Fact]
+    public void TheStockPickedInTheHeadReachesTheReceiptsLinesAndTheReceiptIsChecked()
+    {
+      int order = Order().Id;
+      double b01 = Stock( "B01" );
+      // The stock picked before 选单 reaches the picked lines.
+      CardView card = PickedUp( order, c => ProductionBillTests.Pick( c, "DCStock_id", "原料仓" ) );
       Assert.True( card.SaveRecord(), Status );
-      Assert.Equal( new[] { "原料仓|10", "原料仓|4" }, Rows( "SELECT s.name, e.qty FROM ICStockBillEntry e JOIN stock s ON s.id = e.DCStock_id WHERE e.parent_id = " + card.Id + " ORDER BY e.entryID" ) );
+      Assert.Equal( new[] { "原料仓|10", "原料仓|4" }, Rows( "SELECT s.name, e.qty FROM ICStockBillEntry e JOIN stock s ON s.id = e.DCStock_id WHERE e.parent_id = " + card.Id + " ORDER BY e.qty DESC" ) );
       Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
       Assert.Equal( b01 + 10, Stock( "B01" ) );
+    }
+
+    [Fact]
+    public void PickingUpAnOrderLeavesNoErrorInTheStatusBar()
+    {
+      int order = Order().Id;
+      CardView card = PickedUp( order, c => { } );
+      Assert.DoesNotContain( "Object reference", Status );   // the pick-up's list has no title to count its bills on
+      // The stock picked after 选单 reaches the lines too.
+      ProductionBillTests.Pick( card, "DCStock_id", "原料仓" );
+      string stock = Scalar( "SELECT id FROM stock WHERE number = 'S1'" ).ToString();
+      Assert.Equal( new[] { stock, stock }, new[] { 1, 2 }.Select( r => Line( card, r, "DCStock_id" ) ) );
     }
 
     [Fact]

@@ -728,6 +728,8 @@ namespace Framework.Rails.Gui
                     component.DataBindings.Clear();
                     // Mono's Binding constructor drops formattingEnabled: an empty date or status would throw.
                     if (component is DateTimePicker || component is Controls.StatusControl) binding.FormattingEnabled = true;
+                    // Mono's drop-down calendar draws no day whose text is taller than its cell (8.25pt DejaVu Sans): 8pt fits.
+                    if (component is DateTimePicker) ((DateTimePicker)component).CalendarFont = new System.Drawing.Font(((DateTimePicker)component).CalendarFont.FontFamily, 8f);
                     component.DataBindings.Add(binding);
                 }
             }

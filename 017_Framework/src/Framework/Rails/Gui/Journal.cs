@@ -664,7 +664,8 @@ namespace Framework.Rails.Gui {
 			Framework.WinControls.PaneControl.TitlePane title = xmlLoader.Get("Title") as Framework.WinControls.PaneControl.TitlePane;
 			// Bills are counted as distinct parent_id values and records as table rows. For
 			// example, 3 bills with 7 entry lines show "合计:3张单据,7条记录".
-			title.RecordInfo = string.Format("合计:{0}张单据,{1}条记录", ListAllbillIds.Count, DataSet.Tables[0].Rows.Count);
+			if(title != null)   // a pick-up's list (NoticeList) has no title
+				title.RecordInfo = string.Format("合计:{0}张单据,{1}条记录", ListAllbillIds.Count, DataSet.Tables[0].Rows.Count);
 		}
 
 		protected int OnEventPaging(EventPagingArg e) {
