@@ -76,7 +76,7 @@ namespace Enterprise.Tests.Framework017
     {
       Exec( "UPDATE item SET orderPrice = 2.5 WHERE number = 'B02'" );
       Exec( "UPDATE config SET val = '物料基本资料' WHERE name = 'Purchase.POPriceSource'" );
-      Exec( "INSERT INTO currency (id, number, name, exchangeRate) SELECT 1, 'RMB', '人民币', 1 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM currency WHERE id = 1)" );
+      Currency();
       CardView card = New( "poordList" );
       Type( card, 1, "item_id", Item( "B02" ).ToString() );
       Type( card, 1, "auxQty", "4" );
@@ -168,11 +168,29 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( b01 - 3, Stock( "B01" ) );
     }
 
+    /// <summary>The currency of id 1 (the price look-up's default), made when missing; its name.</summary>
+    static string Currency()
+    {
+      Exec( "INSERT INTO currency (id, number, name, exchangeRate) SELECT 1, 'BWB', '本位币', 1 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM currency WHERE id = 1)" );
+      return Rows( "SELECT name FROM currency WHERE id = 1" ).Single();
+    }
+
     [Fact]
-    public void ThePickedSupplierStaysShownAfterSaving()
+    public void ThePickedNamesStayShownAfterSaving()
     {
       CardView card = Order();
       Assert.Equal( "钢厂", Ui.Find<Framework.Picklist.DropDownControl>( card, "supplier_id" ).Text );
+      // An advance receipt (预收款单, the generic card): its customer and currency too.
+      string currency = Currency();
+      Exec( "INSERT INTO numbering (type, name, enable, prefix, next, length) SELECT 'RPYSK', '预收款单', 1, 'YS', 1, 2 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM numbering WHERE type = 'RPYSK')" );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "rpyskList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      card = Assert.IsType<CardView>( Active );
+      ProductionBillTests.Pick( card, "organization_id", "客户甲" );
+      ProductionBillTests.Pick( card, "currency_id", currency );
+      Ui.Find<TextBox>( card, "amount" ).Text = "5";
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( "客户甲|" + currency, string.Join( "|", new[] { "organization_id", "currency_id" }.Select( n => Ui.Find<Framework.Picklist.DropDownControl>( card, n ).Text ) ) );
     }
   }
 }
