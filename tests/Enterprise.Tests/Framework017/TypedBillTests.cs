@@ -94,6 +94,7 @@ namespace Enterprise.Tests.Framework017
       string number = "TB" + Guid.NewGuid().ToString( "N" ).Substring( 0, 6 );
       Ui.Find<TextBox>( card, "TextboxNumber" ).Text = number;
       ProductionBillTests.Pick( card, "item_id", "钢板" );
+      Assert.True( Ui.Find<C1FlexGrid>( card, "List" ).Top >= Ui.Find<Panel>( card, "Head" ).Bottom );   // the lines below the head
       Type( card, 1, "item_id", Item( "B02" ).ToString() );
       Type( card, 1, "qty", "4" );
       Type( card, 2, "item_id", Item( "B01" ).ToString() );
