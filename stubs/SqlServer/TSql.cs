@@ -32,7 +32,7 @@ namespace SqlServer
       string text = Regex.Replace( sql, @"'(?:[^']|'')*'", m => t.Literal( m.Value ) );
       text = Regex.Replace( text, @"/\*[\s\S]*?\*/|--[^\n]*", " " );
       text = Regex.Replace( text, @"\s+(SELECT\s+@\w+\s*=)", "\n$1", I );
-      // .. and so does a SELECT after it outside brackets (SELECT @a = x FROM t WHERE .. SELECT ..).
+      // A SELECT after an assignment SELECT on its line, outside brackets, starts a statement (SELECT @a = x FROM t WHERE .. SELECT ..).
       text = Regex.Replace( text, @"^(SELECT\s+@\w+\s*=(?:[^()\n]|(?<o>\()|(?<-o>\)))*?(?(o)(?!)))\s+(SELECT\b)", "$1\n$2", I | RegexOptions.Multiline );
       text = Regex.IsMatch( text, @"^\s*WHILE\b", I | RegexOptions.Multiline ) ? t.Compound( text ) : t.Statements( text );
       return Regex.Replace( text, @"\x01(\d+)\x02", m => t.literals[int.Parse( m.Groups[1].Value )].Replace( "\\", "\\\\" ) );   // '\' is no escape in T-SQL

@@ -161,6 +161,7 @@ namespace Enterprise.Tests.Framework017
       ProductionBillTests.Pick( card, "organization_id", "客户甲" );
       ProductionBillTests.Pick( card, "SCStock_id", "原料仓" );
       Type( card, 1, "item_id", Item( "B01" ).ToString() );
+      Assert.Equal( "原料仓", Line( card, 1, "SCStock_name" ) );   // the head's stock
       Type( card, 1, "batchNo", "T5" );
       Type( card, 1, "auxQty", "3" );
       Assert.True( card.SaveRecord(), Status );
