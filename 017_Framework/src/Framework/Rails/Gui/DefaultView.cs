@@ -731,6 +731,8 @@ namespace Framework.Rails.Gui
                     // Mono's Binding constructor drops formattingEnabled: an empty date or status would throw, and so would
                     // each keystroke of a date typed into a text box before the date is whole.
                     if (component is DateTimePicker || component is Controls.StatusControl || component.GetType() == typeof(TextBox)) binding.FormattingEnabled = true;
+                    // Mono's drop-down calendar draws no day whose text is taller than its cell (8.25pt DejaVu Sans): 8pt fits.
+                    if (component is DateTimePicker) ((DateTimePicker)component).CalendarFont = new System.Drawing.Font(((DateTimePicker)component).CalendarFont.FontFamily, 8f);
                     component.DataBindings.Add(binding);
                 }
             }
@@ -794,6 +796,10 @@ namespace Framework.Rails.Gui
                         row[key] = def.opt(key);
                     }
                 }
+                // A new bill is of the day its date picker shows, which can't show none.
+                string date = xmlLoader.Get("DocDate") is DateTimePicker ? ModelView.optJSONObject("controls").optJSONObject("DocDate").optString("field") : "";
+                if (date.StartsWith(row.Table.TableName + "."))
+                    row[date.Substring(row.Table.TableName.Length + 1)] = DateTime.Today;
             }
         }
         /// <summary>

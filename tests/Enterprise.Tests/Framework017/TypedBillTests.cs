@@ -1,0 +1,198 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
+using Enterprise.Tests.BasicDataImport;
+using static Enterprise.Tests.BasicDataImport.Db;
+using Framework.Rails.Gui;
+using Xunit;
+using static Enterprise.Tests.BasicDataImport.Ui;
+
+namespace Enterprise.Tests.Framework017
+{
+  // Bills typed by hand on their cards (issue 22): lines typed into the card's entry grid, pickers picked as the user does.
+  [Collection( "Kernel" )]
+  public class TypedBillTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    static Form bench;
+
+    public TypedBillTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      bench = Ui.Bench( accountSet.Number, ProductionBillTests.AddIns );
+      StockBillTests.Data();
+    }
+
+    public void Dispose() { Ui.Close( bench ); }
+
+    static void Call( Control c, string method, EventArgs e ) => typeof( Control ).GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( c, new object[] { e } );
+
+    /// <summary>Text typed into a cell of the card's grid and taken with Enter.</summary>
+    static void Type( CardView card, int row, string col, string text )
+    {
+      var grid = Ui.Find<C1FlexGrid>( card, "List" );
+      grid.Select( row, grid.Cols[col].Index );
+      Call( grid, "OnKeyPress", new KeyPressEventArgs( text[0] ) );
+      TextBox box = grid.Controls.OfType<TextBox>().Single();
+      box.Text = text;
+      Call( box, "OnKeyDown", new KeyEventArgs( Keys.Enter ) );
+    }
+
+    static int Item( string number ) => Scalar( "SELECT id FROM item WHERE number = '" + number + "'" );
+
+    /// <summary>新增 in the journal of the 供应链 menu: the bill's card.</summary>
+    static CardView New( string journal )
+    {
+      Click( StockBillTests.OpenJournal( journal ), "ButtonNew" );
+      return Assert.IsAssignableFrom<CardView>( Active );
+    }
+
+    /// <summary>A purchase order whose two lines are typed into its grid (物料ID, 数量), its supplier picked, saved.</summary>
+    static CardView Order()
+    {
+      CardView card = New( "poordList" );
+      ProductionBillTests.Pick( card, "supplier_id", "钢厂" );
+      Type( card, 1, "item_id", Item( "B01" ).ToString() );
+      Type( card, 1, "auxQty", "10" );
+      Type( card, 2, "item_id", Item( "B02" ).ToString() );
+      Type( card, 2, "auxQty", "4" );
+      Assert.True( card.SaveRecord(), Status );
+      return card;
+    }
+
+    static string Line( CardView card, int row, string cols ) => string.Join( "|", cols.Split( ',' ).Select( c => Convert.ToString( Ui.Find<C1FlexGrid>( card, "List" )[row, c] ) ) );
+
+    [Fact]
+    public void LinesTypedIntoTheGridAreTheBillsAndNumbered()
+    {
+      CardView card = Order();
+      Assert.Equal( new[] { "1|B01|10", "2|B02|4" }, Rows( "SELECT e.entryID, i.number, e.qty FROM POOrderEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY e.entryID" ) );
+      Assert.Contains( StockBillTests.OpenJournal( "poordList" ).DataSet.Tables[0].Rows.Cast<DataRow>(), r => (int)r["parent_id"] == card.Id );
+    }
+
+    [Fact]
+    public void TypingALinesItemFillsItsColumnsPriceAndAmount()
+    {
+      Exec( "UPDATE item SET orderPrice = 2.5 WHERE number = 'B02'" );
+      Exec( "UPDATE config SET val = '物料基本资料' WHERE name = 'Purchase.POPriceSource'" );
+      Currency();
+      CardView card = New( "poordList" );
+      Type( card, 1, "item_id", Item( "B02" ).ToString() );
+      Type( card, 1, "auxQty", "4" );
+      // The item's number and name, its order price (in currency 1), 金额 = 数量 × 单价.
+      Assert.Equal( "B02|螺栓|4|4|2.5|10", Line( card, 1, "item_number,item_name,qty,auxQty,auxTaxPrice,allAmount" ) );
+      Type( card, 1, "auxTaxPrice", "3" );
+      Assert.Equal( "12", Line( card, 1, "allAmount" ) );
+    }
+
+    [Fact]
+    public void ANewBillsDateIsTheDayShownAndABomTypedOnItsCardIsChecked()
+    {
+      Ui.MenuItem( "017.bom.addin", "/Framework/Workbench/MainMenu/BaseData/BOM", "ICBOM" ).PerformClick();
+      CardView card = Assert.IsType<CardView>( Active );
+      string number = "TB" + Guid.NewGuid().ToString( "N" ).Substring( 0, 6 );
+      Ui.Find<TextBox>( card, "TextboxNumber" ).Text = number;
+      ProductionBillTests.Pick( card, "item_id", "钢板" );
+      Assert.True( Ui.Find<C1FlexGrid>( card, "List" ).Top >= Ui.Find<Panel>( card, "Head" ).Bottom );   // the lines below the head
+      Type( card, 1, "item_id", Item( "B02" ).ToString() );
+      Type( card, 1, "qty", "4" );
+      Type( card, 2, "item_id", Item( "B01" ).ToString() );
+      Type( card, 2, "qty", "1" );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { DateTime.Today.ToString( "yyyy-MM-dd" ) + "|2" }, Rows( "SELECT DATE_FORMAT(b.bill_on, '%Y-%m-%d'), COUNT(c.id) FROM ICBOM b JOIN ICBOMChild c ON c.parent_id = b.id WHERE b.number = '" + number + "' GROUP BY b.id" ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( new[] { "CK|1" }, Rows( "SELECT status, FStatus FROM ICBOM WHERE number = '" + number + "'" ) );
+    }
+
+    static double Stock( string item ) => Convert.ToDouble( Framework.ActiveRecord.ActiveRecordset.ExecuteScalar( "SELECT COALESCE(SUM(v.qty), 0) FROM inventory v JOIN stock s ON s.id = v.stock_id WHERE s.number = 'S1' AND v.item_id = " + Item( item ) ) );
+
+    /// <summary>选单 on a new receipt (外购入库): 源单类型 采购订单 picked, the filter taken, the order's lines chosen.</summary>
+    static CardView PickedUp( int order, Action<CardView> head )
+    {
+      CardView card = New( "winList" );
+      head( card );
+      ProductionBillTests.Pick( card, "selTranType_id", "采购订单" );
+      var filter = new Modal<Framework.Filter.FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      var pick = new Modal<PickupNotice>( p => {
+        NoticeList rows = StockBillTests.AllControls( p ).OfType<NoticeList>().Single();
+        int[] lines = Enumerable.Range( 1, rows.Grid.Rows.Count - 1 ).Where( r => (int)rows.Grid[r, "parent_id"] == order ).ToArray();
+        rows.Grid.Select( lines.First(), 0, lines.Last(), 0, false );
+        rows.PickUpBill( null, EventArgs.Empty );
+      } );
+      Click( card, "ButtonPickUp" );
+      filter.Check();
+      pick.Check();
+      return card;
+    }
+
+    [Fact]
+    public void TheStockPickedInTheHeadReachesTheReceiptsLinesAndTheReceiptIsChecked()
+    {
+      int order = Order().Id;
+      double b01 = Stock( "B01" );
+      // The stock picked before 选单 reaches the picked lines.
+      CardView card = PickedUp( order, c => ProductionBillTests.Pick( c, "DCStock_id", "原料仓" ) );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { "原料仓|10", "原料仓|4" }, Rows( "SELECT s.name, e.qty FROM ICStockBillEntry e JOIN stock s ON s.id = e.DCStock_id WHERE e.parent_id = " + card.Id + " ORDER BY e.qty DESC" ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( b01 + 10, Stock( "B01" ) );
+    }
+
+    [Fact]
+    public void PickingUpAnOrderLeavesNoErrorInTheStatusBar()
+    {
+      int order = Order().Id;
+      CardView card = PickedUp( order, c => { } );
+      Assert.DoesNotContain( "Object reference", Status );   // the pick-up's list has no title to count its bills on
+      // The stock picked after 选单 reaches the lines too.
+      ProductionBillTests.Pick( card, "DCStock_id", "原料仓" );
+      string stock = Scalar( "SELECT id FROM stock WHERE number = 'S1'" ).ToString();
+      Assert.Equal( new[] { stock, stock }, new[] { 1, 2 }.Select( r => Line( card, r, "DCStock_id" ) ) );
+    }
+
+    [Fact]
+    public void ASalesIssueOfATypedLineGetsTheItemsUnitsAndIsChecked()
+    {
+      Exec( "DELETE FROM inventory WHERE batchNo = 'T5'" );
+      Exec( "INSERT INTO inventory (stock_id, item_id, batchNo, unit_id, qty, storeUnit_id, auxQty, secUnit_id, secQty, unitCost, amount) SELECT s.id, i.id, 'T5', 1, 20, 1, 20, 0, 0, 1, 20 FROM stock s, item i WHERE s.number = 'S1' AND i.number = 'B01'" );
+      double b01 = Stock( "B01" );
+      CardView card = New( "xoutList" );
+      ProductionBillTests.Pick( card, "organization_id", "客户甲" );
+      ProductionBillTests.Pick( card, "SCStock_id", "原料仓" );
+      Type( card, 1, "item_id", Item( "B01" ).ToString() );
+      Assert.Equal( "原料仓", Line( card, 1, "SCStock_name" ) );   // the head's stock
+      Type( card, 1, "batchNo", "T5" );
+      Type( card, 1, "auxQty", "3" );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { "1|1|0|0|3|3" }, Rows( "SELECT unit_id, auxUnit_id, secUnit_id, secCoefficient, qty, auxQty FROM ICStockBillEntry WHERE parent_id = " + card.Id ) );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( b01 - 3, Stock( "B01" ) );
+    }
+
+    /// <summary>The currency of id 1 (the price look-up's default), made when missing; its name.</summary>
+    static string Currency()
+    {
+      Exec( "INSERT INTO currency (id, number, name, exchangeRate) SELECT 1, 'BWB', '本位币', 1 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM currency WHERE id = 1)" );
+      return Rows( "SELECT name FROM currency WHERE id = 1" ).Single();
+    }
+
+    [Fact]
+    public void ThePickedNamesStayShownAfterSaving()
+    {
+      CardView card = Order();
+      Assert.Equal( "钢厂", Ui.Find<Framework.Picklist.DropDownControl>( card, "supplier_id" ).Text );
+      // An advance receipt (预收款单, the generic card): its customer and currency too.
+      string currency = Currency();
+      Exec( "INSERT INTO numbering (type, name, enable, prefix, next, length) SELECT 'RPYSK', '预收款单', 1, 'YS', 1, 2 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM numbering WHERE type = 'RPYSK')" );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "rpyskList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      card = Assert.IsType<CardView>( Active );
+      ProductionBillTests.Pick( card, "organization_id", "客户甲" );
+      ProductionBillTests.Pick( card, "currency_id", currency );
+      Ui.Find<TextBox>( card, "amount" ).Text = "5";
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( "客户甲|" + currency, string.Join( "|", new[] { "organization_id", "currency_id" }.Select( n => Ui.Find<Framework.Picklist.DropDownControl>( card, n ).Text ) ) );
+    }
+  }
+}
