@@ -45,13 +45,13 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { bench.Close(); }
 
-    static Control Open( string id )
+    internal static Control Open( string id )
     {
       Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData", id ).PerformClick();
       return WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
     }
 
-    static void Click( TreeView tree, TreeNode node, MouseButtons button )
+    internal static void Click( TreeView tree, TreeNode node, MouseButtons button )
     {
       tree.SelectedNode = node;
       typeof( TreeView ).GetMethod( "OnNodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( tree, new object[] { new TreeNodeMouseClickEventArgs( node, button, 1, 0, 0 ) } );
@@ -73,13 +73,13 @@ namespace Enterprise.Tests.Framework017
       Ui.Find<Button>( form, "btnOK" ).PerformClick();
     };
 
-    static ToolStripItem Button( Control owner, string name ) => owner.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name );
+    internal static ToolStripItem Button( Control owner, string name ) => owner.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name );
 
-    static System.Collections.Generic.IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
+    internal static System.Collections.Generic.IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
 
 
     /// <summary>New in the catalogue's tool bar opens the editor form of the category; the record typed is saved by its Save.</summary>
-    static void Add( Control catalog, string number, string name ) => Add( catalog, form => { }, "TextboxNumber", number, "TextboxName", name );
+    internal static void Add( Control catalog, string number, string name ) => Add( catalog, form => { }, "TextboxNumber", number, "TextboxName", name );
 
     /// <summary>New in the catalogue's tool bar, then the boxes named get their texts, pick does the rest, Save.</summary>
     static void Add( Control catalog, Action<BaseDataForm> pick, params string[] boxes )
@@ -97,7 +97,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The status bar's messages while the action runs.</summary>
-    static string[] Messages( Action run )
+    internal static string[] Messages( Action run )
     {
       var texts = new System.Collections.Generic.List<string>();
       ToolStripItem label = (ToolStripItem)typeof( StatusBarService ).GetField( "label", BindingFlags.NonPublic | BindingFlags.Static ).GetValue( null );
@@ -121,7 +121,7 @@ namespace Enterprise.Tests.Framework017
       return catalog;
     }
 
-    static ItemCatalogList List( Control catalog ) => All( catalog ).OfType<ItemCatalogList>().Single( l => l.Parent != null && l.Item != null );
+    internal static ItemCatalogList List( Control catalog ) => All( catalog ).OfType<ItemCatalogList>().Single( l => l.Parent != null && l.Item != null );
 
     static void DoubleClick( Control control ) => typeof( Control ).GetMethod( "OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( control, new object[] { EventArgs.Empty } );
 
@@ -310,7 +310,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The row of that number in the drop-down's list is clicked, as the user picks it.</summary>
-    static void Pick( DropDownControl picker, string number )
+    internal static void Pick( DropDownControl picker, string number )
     {
       picker.OpenDropDown();
       C1.Win.C1FlexGrid.C1FlexGrid list = picker.DropDownForm.Controls.OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single();

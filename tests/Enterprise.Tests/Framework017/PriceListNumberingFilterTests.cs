@@ -1,0 +1,74 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
+using static Enterprise.Tests.BasicDataImport.Db;
+using Framework.ActiveRecord;
+using Framework.Base.Gui;
+using Framework.Picklist;
+using Framework.Rails.Gui;
+using Xunit;
+using M = Enterprise.Tests.Framework017.MasterDataTests;
+
+namespace Enterprise.Tests.Framework017
+{
+  // Issue 24, items 6-10: the price lists (J046), a numbering rule made in 单据编码 (J028), the filter dialog's sort
+  // (J033/J035), a refused duplicate number's message (J030/J043), the calculator of XCalcEdit (J058).
+  [Collection( "Kernel" )]
+  public class PriceListNumberingFilterTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    readonly M bench;
+
+    public PriceListNumberingFilterTests( Database.AccountSetTests.AccountSet accountSet ) { bench = new M( accountSet ); }
+
+    public void Dispose() { bench.Dispose(); }
+
+    static string Record( string table, string number, string name )
+    {
+      var records = new ActiveRecordset( table );
+      DataRow record = records.New();
+      record["number"] = number; record["name"] = name;
+      records.Add( record );
+      records.Save();
+      return record["id"] + "";
+    }
+
+    [Fact]
+    public void EachSuppliersPricesAreListedUnderItWithNamesAndFullPrices()
+    {
+      Record( "supplier", "K61", "东方机械" );
+      Record( "supplier", "K62", "西部钢厂" );
+      Record( "item", "K61", "轴承" );
+      Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData/PriceData", "POPriceData" ).PerformClick();
+      Control catalog = WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      foreach ( string[] price in new[] { new[] { "K61", "12.5" }, new[] { "K62", "20" } } ) {
+        M.Click( tree, tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == price[0] ), MouseButtons.Left );
+        var modal = new Modal<BusinessDataForm>( form => {
+          M.Pick( (DropDownControl)form.Controls.Find( "Sup", true )[0], price[0] );
+          M.Pick( (DropDownControl)form.Controls.Find( "Item", true )[0], "K61" );
+          form.Controls.Find( "Price", true )[0].Text = price[1];
+          form.ValidateChildren();
+          M.Button( form.BusinessDataDetailControl, "toolStripButtonSave" ).PerformClick();
+        } );
+        catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonNew"].PerformClick();
+        modal.Check();
+      }
+      // K61 lists its own price, with the names and the whole price in view.
+      M.Click( tree, tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "K61" ), MouseButtons.Left );
+      var grid = M.All( catalog ).OfType<BusinessDataList>().Single( l => l.Parent != null ).Grid;
+      Assert.Equal( new[] { "东方机械|轴承|12.500000" }, Enumerable.Range( 1, grid.Rows.Count - 1 ).Select( r => string.Join( "|", Enumerable.Range( 1, 3 ).Select( c => grid.GetDataDisplay( r, c ) ) ) ).ToArray() );
+      Assert.True( TextRenderer.MeasureText( grid.GetDataDisplay( 1, 3 ), grid.Font ).Width < grid.Cols[3].WidthDisplay );
+      // Its card shows the supplier's name.
+      grid.Select( 1, 1 );
+      var card = new Modal<BusinessDataForm>( form => Assert.Equal( "东方机械", form.Controls.Find( "Sup", true )[0].Text ) );
+      catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonEdit"].PerformClick();
+      card.Check();
+      // 所有供应商 lists both, with their names.
+      M.Click( tree, tree.Nodes[0], MouseButtons.Left );
+      grid = M.All( catalog ).OfType<BusinessDataList>().Single( l => l.Parent != null ).Grid;
+      Assert.Equal( new[] { "东方机械|轴承|12.500000", "西部钢厂|轴承|20.000000" }, Enumerable.Range( 1, grid.Rows.Count - 1 ).Select( r => string.Join( "|", Enumerable.Range( 1, 3 ).Select( c => grid.GetDataDisplay( r, c ) ) ) ).ToArray() );
+    }
+  }
+}
