@@ -82,7 +82,7 @@ namespace Enterprise.Tests.Framework017
     internal static void Add( Control catalog, string number, string name ) => Add( catalog, form => { }, "TextboxNumber", number, "TextboxName", name );
 
     /// <summary>New in the catalogue's tool bar, then the boxes named get their texts, pick does the rest, Save.</summary>
-    static void Add( Control catalog, Action<BaseDataForm> pick, params string[] boxes )
+    internal static void Add( Control catalog, Action<BaseDataForm> pick, params string[] boxes )
     {
       ToolStrip bar = catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First();
       bar.Items["toolStripButtonNew"].PerformClick();

@@ -70,5 +70,21 @@ namespace Enterprise.Tests.Framework017
       grid = M.All( catalog ).OfType<BusinessDataList>().Single( l => l.Parent != null ).Grid;
       Assert.Equal( new[] { "东方机械|轴承|12.500000", "西部钢厂|轴承|20.000000" }, Enumerable.Range( 1, grid.Rows.Count - 1 ).Select( r => string.Join( "|", Enumerable.Range( 1, 3 ).Select( c => grid.GetDataDisplay( r, c ) ) ) ).ToArray() );
     }
+
+    [Fact]
+    public void ARuleMadeInTheNumberingCardNumbersTheNextOrder()
+    {
+      Control numbering = M.Open( "Numbering" );
+      TreeView tree = (TreeView)numbering.Controls.Find( "treeView", true )[0];
+      M.Click( tree, tree.Nodes[0], MouseButtons.Left );
+      M.Add( numbering, form => Assert.True( Ui.Find<CheckBox>( form, "CheckEnable" ).Checked ), "TextboxType", "POORD", "TextboxName", "采购订单", "TextboxPrefix", "NR", "TextboxNext", "7", "TextboxLength", "3" );
+      // The order typed into the card of 供应链's journal gets the rule's number; its next goes up.
+      if ( Framework.Kernel.AddInTree.GetTreeNode( "/Framework/Views/journal", false ) == null ) Framework.Kernel.AddInTree.Load( System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", "017.bill.addin" ) );
+      Exec( "INSERT INTO supplier (number, name) VALUES ('V1', '钢厂')" );
+      Exec( "INSERT INTO item (number, name) VALUES ('B01', '钢板'), ('B02', '螺栓')" );
+      int order = StockBillTests.PurchaseOrder();
+      Assert.Equal( new[] { "NR007" }, Rows( "SELECT number FROM POOrder WHERE id = " + order ) );
+      Assert.Equal( new[] { "8" }, Rows( "SELECT next FROM numbering WHERE type = 'POORD'" ) );
+    }
   }
 }
