@@ -250,7 +250,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo {
 			var r = GetCellDisplayRectangle(col, row, false);
 			editor.Bounds = new Rectangle(Left + r.Left, Top + r.Top, r.Width, r.Height);
 			value.Load(view.GetCell(row, c));
-			value.EditValueChanged += (s, a) => view.SetCell(row, c, value.EditValue);
+			// A value given to the row being added ends its adding: the table gets the row and the grid a new one below.
+			value.EditValueChanged += (s, a) => { view.SetCell(row, c, value.EditValue); if (view.GetDataRow(row)?.RowState == DataRowState.Detached) view.UpdateCurrentRow(); };
 			editor.Leave += (s, a) => { Parent?.Controls.Remove(editor); InvalidateRow(row); };
 			Parent.Controls.Add(editor);
 			editor.BringToFront();
@@ -264,6 +265,10 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo {
 			else if (hit == DataGridViewHitTestType.Cell || hit == DataGridViewHitTestType.RowHeader) view.OnMenu(GridMenuType.Row, e.Location);
 		}
 		protected override void OnDataError(bool displayErrorDialogIfNoHandler, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; view.RowError(e.Exception); }
+		// Mono's grid adds the row to the list, whose position change brings it back here: a second row was added, and a
+		// key column's constraint broke on the first one, committed empty.
+		bool adding;
+		protected override void OnUserAddedRow(DataGridViewRowEventArgs e) { if (adding) return; adding = true; try { base.OnUserAddedRow(e); } finally { adding = false; } }
 	}
 }
 namespace DevExpress.XtraGrid.Views.BandedGrid {

@@ -108,7 +108,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The item catalogue with a category of that number holding the items given (number, name pairs), listed.</summary>
-    static Control Items( string category, params string[] items )
+    internal static Control Items( string category, params string[] items )
     {
       Control catalog = Open( "Item" );
       TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];

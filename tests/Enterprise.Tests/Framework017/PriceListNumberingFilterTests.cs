@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Enterprise.Tests.BasicDataImport;
 using static Enterprise.Tests.BasicDataImport.Db;
@@ -85,6 +86,41 @@ namespace Enterprise.Tests.Framework017
       int order = StockBillTests.PurchaseOrder();
       Assert.Equal( new[] { "NR007" }, Rows( "SELECT number FROM POOrder WHERE id = " + order ) );
       Assert.Equal( new[] { "8" }, Rows( "SELECT next FROM numbering WHERE type = 'POORD'" ) );
+    }
+
+    /// <summary>A click of the mouse on the cell of the filter dialog's grid (a DataGridView in the stand-in).</summary>
+    static void Click( DataGridView grid, int column, int row )
+    {
+      System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle( column, row, false );
+      var at = new MouseEventArgs( MouseButtons.Left, 1, cell.Left + 5, cell.Top + 5, 0 );
+      foreach ( string m in new[] { "OnMouseDown", "OnMouseUp" } ) typeof( Control ).GetMethod( m, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( grid, new object[] { at } );
+    }
+
+    [Fact]
+    public void AFilterSortsTheListByAFieldPickedOnTheSortTab()
+    {
+      Control catalog = M.Items( "Q1", "Q01", "扳手", "Q02", "钳子" );
+      string[] told = null;
+      var filter = new Modal<Framework.Filter.FilterDialog>( dialog => told = Ui.Boxes( () => {
+        M.All( dialog ).OfType<TabControl>().Single().SelectedIndex = 1;   // 排序
+        var grid = (global::DevExpress.XtraGrid.GridControl)dialog.Controls.Find( "gridOrder", true ).Single();
+        DataGridView cells = grid.Controls.OfType<DataGridView>().Single();
+        // The new row clicked once adds one row; clicked again, its field is typed into the editor laid over it.
+        Click( cells, 0, 0 );
+        Assert.Equal( 1, ( (global::DevExpress.XtraGrid.Views.Grid.GridView)grid.MainView ).RowCount );
+        Click( cells, 0, 0 );
+        grid.Controls.OfType<global::DevExpress.XtraEditors.LookUpEdit>().Single().Text = "代码";
+        Click( cells, 1, 0 );
+        Click( cells, 1, 0 );
+        grid.Controls.OfType<global::DevExpress.XtraEditors.ButtonEdit>().Single( e => e.Visible && e.Text == "升序" ).Text = "降序";
+        Assert.Equal( new[] { "item.number|DESC" }, ( (DataTable)grid.DataSource ).Rows.Cast<DataRow>().Select( r => r[0] + "|" + r[1] ).ToArray() );
+        ( (Button)dialog.AcceptButton ).PerformClick();
+      } ) );
+      catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonFilter"].PerformClick();
+      filter.Check();
+      Assert.Empty( told );
+      ItemCatalogList list = M.List( catalog );
+      Assert.Equal( new object[] { "Q02", "Q01" }, Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Select( r => list.Grid[r, "number"] ).ToArray() );
     }
   }
 }

@@ -212,7 +212,7 @@ namespace Framework.Rails.Gui
             PageData pageData = new PageData();
             pageData.TableName = pagerParameter.optString("PagerTableName");
             pageData.PrimaryKey = pagerParameter.optString("PagerPrimaryKey");
-            pageData.OrderStr = pagerParameter.optString("PagerOrderStr");
+            pageData.OrderStr = this.Parameter.optString("order") != "" ? this.Parameter.optString("order") : pagerParameter.optString("PagerOrderStr");   // the filter's sort
             pageData.PageIndex = pager.PageCurrent;
             pageData.PageSize = pager.PageSize;
             pageData.QueryCondition = pager.SqlCondition;
@@ -343,7 +343,7 @@ namespace Framework.Rails.Gui
                         //fixed for 基础资料分录问题；[2010-09-11][修改不判断是否第一级组别，取消第一次打开不查找数据的问题]
                         if (this.Parameter.optInt("itemGroup_id") == 0)
                         {
-                            AR.Find(this.Parameter.optString("condition"));
+                            AR.Find(this.Parameter.optString("condition"), this.Parameter.optString("order"));
                         }
                         else
                         {
@@ -351,7 +351,7 @@ namespace Framework.Rails.Gui
                             string itemgroupCondition = string.Format("[itemGroup_id] IN (SELECT id FROM itemGroup WHERE [itemGroup].[number] = '{0}' OR [itemGroup].[number] LIKE '{0}.%')", this.Parameter.optString("itemGroup_number").Replace("'", "''"));
                             string sql = string.Format("{0} {1} ",itemgroupCondition,
                             (string.IsNullOrEmpty(this.Parameter.optString("condition",string.Empty)) ? string.Empty : " AND " + this.Parameter.optString("condition")));
-                            AR.Find(sql);
+                            AR.Find(sql, this.Parameter.optString("order"));
 
                         }
                     }
