@@ -122,5 +122,17 @@ namespace Enterprise.Tests.Framework017
       ItemCatalogList list = M.List( catalog );
       Assert.Equal( new object[] { "Q02", "Q01" }, Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Select( r => list.Grid[r, "number"] ).ToArray() );
     }
+
+    [Fact]
+    public void ADuplicateUnitNumberIsRefusedWithItsMessageLeftInTheStatusBar()
+    {
+      Control catalog = M.Open( "MeasureUnit" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      M.Click( tree, tree.Nodes[0], MouseButtons.Left );
+      M.Add( catalog, "MU1", "千克" );
+      M.Add( catalog, "MU1", "公斤" );
+      Assert.Equal( "1.代码已存在。", Ui.Status );
+      Assert.Equal( new[] { "千克" }, Rows( "SELECT name FROM measureUnit WHERE number = 'MU1'" ) );
+    }
   }
 }

@@ -623,7 +623,8 @@ namespace Framework.Rails.Gui
                     listItemIds.put(catalogEdit.Id);
                 }
             }
-            OnChanged();
+            // A refused save changed nothing: the list's refresh would cover the refusal's message.
+            if (blResult) OnChanged();
             if (isNewRecord && blResult)
             {
                 ChangeUiState();
