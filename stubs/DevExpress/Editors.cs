@@ -229,6 +229,45 @@ namespace DevExpress.XtraEditors {
 		internal CalcEdit(RepositoryItem properties) : base(properties) { }
 		public new RepositoryItemCalcEdit Properties => props as RepositoryItemCalcEdit;
 		public decimal Value { get => ToDecimal(EditValue); set => EditValue = value; }
+		// The button drops down a calculator under the editor, starting from its value.
+		protected override void OnClickButton(EditorButtonObjectInfoArgs buttonInfo) {
+			if (!ReadOnly) new Calculator(this).Show(FindForm());
+			Properties?.OnButtonClick(this, buttonInfo.Button);
+		}
+	}
+	// Keys 0-9 . + - * / C and =, worked left to right; = gives the result to the editor and closes. Esc or leaving it closes it.
+	internal class Calculator : Form {
+		readonly CalcEdit edit;
+		readonly TextBox display = new() { ReadOnly = true, TextAlign = HorizontalAlignment.Right, Width = 118, Name = "display" };
+		decimal acc;
+		char op = '=';
+		bool fresh = true;
+		internal Calculator(CalcEdit edit) {
+			this.edit = edit;
+			Name = "Calculator"; FormBorderStyle = FormBorderStyle.None; ShowInTaskbar = false; StartPosition = FormStartPosition.Manual; KeyPreview = true;
+			var keys = new FlowLayoutPanel { Dock = DockStyle.Fill, Padding = new Padding(2) };
+			display.Text = edit.Value.ToString(CultureInfo.InvariantCulture);
+			keys.Controls.Add(display);
+			foreach (char k in "789/456*123-0.C+=") {
+				var b = new Button { Text = k.ToString(), Name = k.ToString(), Size = new Size(28, 24), Margin = new Padding(1) };
+				b.Click += (s, e) => Press(k);
+				keys.Controls.Add(b);
+			}
+			Controls.Add(keys);
+			ClientSize = new Size(126, 136);
+			Location = edit.PointToScreen(new Point(0, edit.Height));
+		}
+		void Press(char k) {
+			if (char.IsDigit(k) || k == '.') { display.Text = (fresh ? "" : display.Text) + k; fresh = false; return; }
+			if (k == 'C') { acc = 0; op = '='; display.Text = "0"; fresh = true; return; }
+			decimal.TryParse(display.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out var x);
+			if (!fresh || op == '=') acc = op switch { '+' => acc + x, '-' => acc - x, '*' => acc * x, '/' => x == 0 ? acc : acc / x, _ => x };
+			display.Text = acc.ToString(CultureInfo.InvariantCulture);
+			fresh = true; op = k;
+			if (k == '=') { edit.EditValue = acc; Close(); }
+		}
+		protected override void OnKeyPress(KeyPressEventArgs e) { base.OnKeyPress(e); if ("0123456789.+-*/=".IndexOf(e.KeyChar) >= 0) Press(e.KeyChar); else if (e.KeyChar == (char)Keys.Escape) Close(); }
+		protected override void OnDeactivate(EventArgs e) { base.OnDeactivate(e); Close(); }
 	}
 	public class SpinEdit : ButtonEdit {
 		public SpinEdit() : this(new RepositoryItemSpinEdit()) { }

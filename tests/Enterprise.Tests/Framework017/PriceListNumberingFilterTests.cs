@@ -134,5 +134,22 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "1.代码已存在。", Ui.Status );
       Assert.Equal( new[] { "千克" }, Rows( "SELECT name FROM measureUnit WHERE number = 'MU1'" ) );
     }
+
+    [Fact]
+    public void TheCalcEditOfThePurchaseInspectionCardCalculatesFromItsButton()
+    {
+      foreach ( string[] file in ProductionBillTests.AddIns )
+        if ( Framework.Kernel.AddInTree.GetTreeNode( file[0], false ) == null ) Framework.Kernel.AddInTree.Load( System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "qcpurList" ).PerformClick();
+      Ui.Click( Ui.Active, "ButtonNew" );
+      Control card = Ui.Active;
+      var calc = ProductionBillTests.Calc( card, "checkQty" );
+      calc.Controls.OfType<Button>().Single().PerformClick();
+      Form calculator = Application.OpenForms.Cast<Form>().Single( f => f.Name == "Calculator" && f.Visible );
+      foreach ( string key in new[] { "1", "2", "*", "3", "=" } ) ( (Button)calculator.Controls.Find( key, true )[0] ).PerformClick();
+      Assert.False( calculator.Visible );
+      Assert.Equal( 36m, calc.Value );
+      Assert.Equal( 36m, Convert.ToDecimal( ( (DefaultView)card ).DataSet.Tables["ICQCBill"].Rows[0]["checkQty"] ) );
+    }
   }
 }
