@@ -254,7 +254,7 @@ namespace DevExpress.XtraEditors {
 				keys.Controls.Add(b);
 			}
 			Controls.Add(keys);
-			ClientSize = new Size(126, 136);
+			ClientSize = new Size(126, 162);
 			Location = edit.PointToScreen(new Point(0, edit.Height));
 		}
 		void Press(char k) {
