@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Enterprise.Tests.BasicDataImport;
 using static Enterprise.Tests.BasicDataImport.Db;
 using Framework.ActiveRecord;
-using Framework.Base.Gui;
 using Framework.Picklist;
 using Framework.Rails.Gui;
 using Xunit;
@@ -25,14 +24,20 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { bench.Dispose(); }
 
-    static string Record( string table, string number, string name )
+    static void Record( string table, string number, string name )
     {
       var records = new ActiveRecordset( table );
       DataRow record = records.New();
       record["number"] = number; record["name"] = name;
       records.Add( record );
       records.Save();
-      return record["id"] + "";
+    }
+
+    /// <summary>The rows of the price list in view: supplier, item and price as the grid shows them.</summary>
+    static string[] Shown( Control catalog )
+    {
+      var grid = M.All( catalog ).OfType<BusinessDataList>().Single( l => l.Parent != null ).Grid;
+      return Enumerable.Range( 1, grid.Rows.Count - 1 ).Select( r => string.Join( "|", Enumerable.Range( 1, 3 ).Select( c => grid.GetDataDisplay( r, c ) ) ) ).ToArray();
     }
 
     [Fact]
@@ -42,7 +47,7 @@ namespace Enterprise.Tests.Framework017
       Record( "supplier", "K62", "西部钢厂" );
       Record( "item", "K61", "轴承" );
       Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData/PriceData", "POPriceData" ).PerformClick();
-      Control catalog = WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+      Control catalog = Ui.Active;
       TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
       foreach ( string[] price in new[] { new[] { "K61", "12.5" }, new[] { "K62", "20" } } ) {
         M.Click( tree, tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == price[0] ), MouseButtons.Left );
@@ -58,8 +63,8 @@ namespace Enterprise.Tests.Framework017
       }
       // K61 lists its own price, with the names and the whole price in view.
       M.Click( tree, tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "K61" ), MouseButtons.Left );
+      Assert.Equal( new[] { "东方机械|轴承|12.500000" }, Shown( catalog ) );
       var grid = M.All( catalog ).OfType<BusinessDataList>().Single( l => l.Parent != null ).Grid;
-      Assert.Equal( new[] { "东方机械|轴承|12.500000" }, Enumerable.Range( 1, grid.Rows.Count - 1 ).Select( r => string.Join( "|", Enumerable.Range( 1, 3 ).Select( c => grid.GetDataDisplay( r, c ) ) ) ).ToArray() );
       Assert.True( TextRenderer.MeasureText( grid.GetDataDisplay( 1, 3 ), grid.Font ).Width < grid.Cols[3].WidthDisplay );
       // Its card shows the supplier's name.
       grid.Select( 1, 1 );
@@ -68,8 +73,7 @@ namespace Enterprise.Tests.Framework017
       card.Check();
       // 所有供应商 lists both, with their names.
       M.Click( tree, tree.Nodes[0], MouseButtons.Left );
-      grid = M.All( catalog ).OfType<BusinessDataList>().Single( l => l.Parent != null ).Grid;
-      Assert.Equal( new[] { "东方机械|轴承|12.500000", "西部钢厂|轴承|20.000000" }, Enumerable.Range( 1, grid.Rows.Count - 1 ).Select( r => string.Join( "|", Enumerable.Range( 1, 3 ).Select( c => grid.GetDataDisplay( r, c ) ) ) ).ToArray() );
+      Assert.Equal( new[] { "东方机械|轴承|12.500000", "西部钢厂|轴承|20.000000" }, Shown( catalog ) );
     }
 
     [Fact]
