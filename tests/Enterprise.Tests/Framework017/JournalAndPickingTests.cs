@@ -11,7 +11,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 26, items 3, 4, 5 and 9: the inspection journal's 审核/修改, the picking bill's quantities and names, the job
+  // Issue 26, items 3, 4, 5 and 9: the inspection's and the receipt's journals' 审核/修改, the picking bill's quantities and names, the job
   // pay's 职员, the BOM journal and catalogue; on the production tests' items, stock and task MO1.
   [Collection( "Kernel" )]
   public class JournalAndPickingTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
@@ -59,6 +59,14 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "QJ1", Assert.IsType<QCBillCardView>( Active ).Controls.Find( "TextboxNumber", true )[0].Text );
       ProductionBillTests.Click( Journal( "017.production.addin", Bill, "qcpurList", "number", "QJ1" ), "ButtonCheck" );
       Assert.Equal( "CK|1", Rows( "SELECT status, checkStatus FROM ICQCBill WHERE number = 'QJ1'" ).Single() );
+    }
+
+    [Fact]
+    public void AReceiptIsOpenedForEditingFromItsJournal()
+    {
+      Exec( "INSERT INTO RPBill (number, bill_on, type, tranType, status, checkStatus, rubric, children) VALUES ('SK9', CURDATE(), 'RPSKD', 1005, 'OP', 0, 0, 0)" );
+      ProductionBillTests.Click( Journal( "017.production.addin", Bill, "rpskdList", "number", "SK9" ), "ButtonEdit" );
+      Assert.Equal( "SK9", Ui.Find<TextBox>( Assert.IsType<RPBillCardView>( Active ), "TextboxNumber" ).Text );
     }
 
     static string[] Stock() => Rows( "SELECT i.number, v.qty FROM inventory v JOIN item i ON i.id = v.item_id WHERE v.batchNo = 'A' ORDER BY i.number" );
