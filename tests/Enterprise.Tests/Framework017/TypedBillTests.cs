@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Framework017
     static void Call( Control c, string method, EventArgs e ) => typeof( Control ).GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( c, new object[] { e } );
 
     /// <summary>Text typed into a cell of the card's grid and taken with Enter.</summary>
-    static void Type( CardView card, int row, string col, string text )
+    internal static void Type( CardView card, int row, string col, string text )
     {
       var grid = Ui.Find<C1FlexGrid>( card, "List" );
       grid.Select( row, grid.Cols[col].Index );
@@ -39,17 +39,17 @@ namespace Enterprise.Tests.Framework017
       Call( box, "OnKeyDown", new KeyEventArgs( Keys.Enter ) );
     }
 
-    static int Item( string number ) => Scalar( "SELECT id FROM item WHERE number = '" + number + "'" );
+    internal static int Item( string number ) => Scalar( "SELECT id FROM item WHERE number = '" + number + "'" );
 
     /// <summary>新增 in the journal of the 供应链 menu: the bill's card.</summary>
-    static CardView New( string journal )
+    internal static CardView New( string journal )
     {
       Click( StockBillTests.OpenJournal( journal ), "ButtonNew" );
       return Assert.IsAssignableFrom<CardView>( Active );
     }
 
     /// <summary>A purchase order whose two lines are typed into its grid (物料ID, 数量), its supplier picked, saved.</summary>
-    static CardView Order()
+    internal static CardView Order()
     {
       CardView card = New( "poordList" );
       ProductionBillTests.Pick( card, "supplier_id", "钢厂" );
@@ -61,7 +61,7 @@ namespace Enterprise.Tests.Framework017
       return card;
     }
 
-    static string Line( CardView card, int row, string cols ) => string.Join( "|", cols.Split( ',' ).Select( c => Convert.ToString( Ui.Find<C1FlexGrid>( card, "List" )[row, c] ) ) );
+    internal static string Line( CardView card, int row, string cols ) => string.Join( "|", cols.Split( ',' ).Select( c => Convert.ToString( Ui.Find<C1FlexGrid>( card, "List" )[row, c] ) ) );
 
     [Fact]
     public void LinesTypedIntoTheGridAreTheBillsAndNumbered()
@@ -108,7 +108,7 @@ namespace Enterprise.Tests.Framework017
     static double Stock( string item ) => Convert.ToDouble( Framework.ActiveRecord.ActiveRecordset.ExecuteScalar( "SELECT COALESCE(SUM(v.qty), 0) FROM inventory v JOIN stock s ON s.id = v.stock_id WHERE s.number = 'S1' AND v.item_id = " + Item( item ) ) );
 
     /// <summary>选单 on a new receipt (外购入库): 源单类型 采购订单 picked, the filter taken, the order's lines chosen.</summary>
-    static CardView PickedUp( int order, Action<CardView> head )
+    internal static CardView PickedUp( int order, Action<CardView> head )
     {
       CardView card = New( "winList" );
       head( card );
@@ -171,7 +171,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The currency of id 1 (the price look-up's default), made when missing; its name.</summary>
-    static string Currency()
+    internal static string Currency()
     {
       Exec( "INSERT INTO currency (id, number, name, exchangeRate) SELECT 1, 'BWB', '本位币', 1 FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM currency WHERE id = 1)" );
       return Rows( "SELECT name FROM currency WHERE id = 1" ).Single();

@@ -2035,6 +2035,7 @@ namespace Framework.Rails.Gui
                                                 // FCondition is a format string, and the source
                                                 // value fills {0} to limit the drop-down's choices.
                                                 ddc.LogicCondition = string.Format(icselbills.Rows[j]["FCondition"].ToString(), srcDataRow[icselbills.Rows[j]["FValue"].ToString()]);
+                                                if (ddc.SelectRow != null) ddc.Value = ddc.SelectRow[ddc.DisplayMember];   // the source's party shows by name
                                                 ddc.Enabled = (bool)icselbills.Rows[j]["FEditable"];
                                             }
                                             break;

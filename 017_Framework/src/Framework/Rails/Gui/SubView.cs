@@ -1226,7 +1226,7 @@ namespace Framework.Rails.Gui
                     }
                 }
                 int unitID = Convert.ToInt32(Grid.GetData(iRowNo, "auxUnit_id"));
-                double qty = Convert.ToDouble(Grid.GetData(iRowNo, "auxQty"));
+                double.TryParse(Convert.ToString(Grid.GetData(iRowNo, "auxQty")), out double qty);   // a line without a quantity yet: 0
 
 
                 //供应链条件冲
@@ -1327,7 +1327,7 @@ namespace Framework.Rails.Gui
                     }
                 }
                 int unitID = Convert.ToInt32(Grid.GetData(iRowNo, "auxUnit_id"));
-                double qty = Convert.ToDouble(Grid.GetData(iRowNo, "auxQty"));
+                double.TryParse(Convert.ToString(Grid.GetData(iRowNo, "auxQty")), out double qty);   // a line without a quantity yet: 0
 
 
                 //供应链条件冲
