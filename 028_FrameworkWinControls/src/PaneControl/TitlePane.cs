@@ -231,6 +231,8 @@ namespace Framework.WinControls.PaneControl
                // This keeps the button 186 px from the right edge; at the default width of 501 its
                // Left is 315.
                pictureBoxButton.Left = this.Width - 186;
+               // Mono moves no hidden anchored child: the status picture keeps the right edge itself.
+               picBoxStatus.Left = this.Width - picBoxStatus.Width;
                
         }
 

@@ -65,9 +65,30 @@ namespace Enterprise.Tests.Framework017
       status = Find<Framework.Rails.Gui.Controls.StatusControl>( card, "status" );
       Assert.True( status.Visible && status.IsHandleCreated );
       Assert.Equal( "打开", status.ToString() );
+      var picture = status.Controls.OfType<Framework.WinControls.StatusImage>().Single();
+      System.Drawing.Image open = picture.Image;
       Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) );
       Assert.Equal( "CK", status.Value );
       Assert.True( status.Visible );
+      Assert.NotSame( open, picture.Image );
+      // the title pane's status picture sits at its right edge, clear of the centred title
+      var title = Find<Framework.WinControls.PaneControl.TitlePane>( card, "Title" );
+      Control mark = title.Controls["picBoxStatus"];
+      Assert.True( mark.Visible );
+      Assert.Equal( title.Width, mark.Right );
+      Assert.True( mark.Left > title.Width / 2 - 62 + TextRenderer.MeasureText( title.Title, title.Font ).Width );
+      // the shipped status pictures are opaque and differ per status
+      foreach ( string set in new[] { "Icons.24x24.Status.", "BillStatus." } ) {
+        var colours = new[] { "Open", "Check", "Close", "Cancel" }.Select( s => Pixel( set + s ) ).ToList();
+        Assert.All( colours, c => Assert.Equal( 255, c.A ) );
+        Assert.Equal( 4, colours.Distinct().Count() );
+      }
+    }
+
+    static System.Drawing.Color Pixel( string image )
+    {
+      using ( var b = new System.Drawing.Bitmap( System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data", "resources", image + ".png" ) ) )
+        return b.GetPixel( b.Width / 2, b.Height / 2 );
     }
 
     [Fact]
