@@ -141,6 +141,7 @@ namespace Enterprise.Tests.Framework017
       Select( list, bill );
       Click( list, "ButtonLink" );
       Form link = Application.OpenForms.OfType<LinkBillForm>().Single();
+      Assert.All( AllControls( link ).OfType<Journal>(), j => Assert.Equal( j.Parent.ClientSize, j.Size ) );   // each list fills its pane
       var shown = AllControls( link ).OfType<Journal>().ToDictionary( j => j.Parent.Parent.Text, j => j.DataSet.Tables[0].Rows.Cast<DataRow>().Select( r => (int)r["parent_id"] ).Distinct().ToArray() );
       link.Close();
       return shown;

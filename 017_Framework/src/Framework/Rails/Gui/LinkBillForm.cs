@@ -46,6 +46,7 @@ namespace Framework.Rails.Gui
                 upBillControl.Show(upBillListView, upBillCondition);
                 upBillControl.SetToolBarVisible(false);
                 upBillControl.SetTitlePanelVisible(false);
+                upBillControl.Dock = DockStyle.Fill;
                 this.panelUp1.Controls.Add(upBillControl);
             }
             if (!string.IsNullOrEmpty(downBillListView))
@@ -53,6 +54,7 @@ namespace Framework.Rails.Gui
                 downBillControl.Show(downBillListView, downBillCondition);
                 downBillControl.SetToolBarVisible(false); 
                 downBillControl.SetTitlePanelVisible(false);
+                downBillControl.Dock = DockStyle.Fill;
                 this.panelDown1.Controls.Add(downBillControl);
             }
             this.tabPageUp1.Text = (string.IsNullOrEmpty(srcBillName) ? "无关联单据" : srcBillName);
@@ -82,6 +84,7 @@ namespace Framework.Rails.Gui
                     jo.Show(lv, condition);
                     jo.SetToolBarVisible(false);
                     jo.SetTitlePanelVisible(false);
+                    jo.Dock = DockStyle.Fill;
 
                     TabPage tp = new TabPage();
                     tp.Controls.Add(jo);
@@ -119,6 +122,7 @@ namespace Framework.Rails.Gui
                     jo.Show(lv, condition);
                     jo.SetToolBarVisible(false);
                     jo.SetTitlePanelVisible(false);
+                    jo.Dock = DockStyle.Fill;
 
                     TabPage tp = new TabPage();
                     tp.Controls.Add(jo);
