@@ -41,7 +41,7 @@ namespace Enterprise.Tests.Framework017
 
     static Chart Chart( Control view ) => view.Controls.Find( "chart1", true ).OfType<Chart>().Single();
 
-    static string[] Points( Series series ) => series.Points.Cast<DataPoint>().Select( p => p.AxisLabel + "=" + p.YValues[0] ).ToArray();
+    internal static string[] Points( Series series ) => series.Points.Cast<DataPoint>().Select( p => p.AxisLabel + "=" + p.YValues[0] ).ToArray();
 
     /// <summary>Chooses 图表属性 as the chart's context menu does.</summary>
     static void Settings( Chart chart )

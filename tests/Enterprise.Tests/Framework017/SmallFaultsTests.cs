@@ -64,7 +64,15 @@ namespace Enterprise.Tests.Framework017
     public void TheSingleSeriesChartWritesItsItemNamesUnderTheAxis()
     {
       ReportTests.Bills();
-      Chart chart = Open( "/Framework/Workbench/MainMenu/Report", "chart_stockbill_amount" ).Controls.Find( "chart1", true ).OfType<Chart>().Single();
+      // A receipt typed on its card, its line left without a price (no amount): the chart takes that item as 0.
+      StockBillTests.Data();
+      CardView card = TypedBillTests.New( "winList" );
+      TypedBillTests.Type( card, 1, "item_id", Scalar( "SELECT id FROM item WHERE number = 'B02'" ).ToString() );
+      TypedBillTests.Type( card, 1, "auxQty", "4" );
+      Assert.True( card.SaveRecord(), Ui.Status );
+      Chart chart = null;
+      Assert.Empty( Ui.Boxes( () => chart = Open( "/Framework/Workbench/MainMenu/Report", "chart_stockbill_amount" ).Controls.Find( "chart1", true ).OfType<Chart>().Single() ) );
+      Assert.Equal( new[] { "螺丝=94", "螺栓=0", "螺母=8" }, ChartViewTests.Points( chart.Series[0] ) );
       Func<Bitmap> draw = () => { var b = new Bitmap( chart.Width, chart.Height ); chart.DrawToBitmap( b, new Rectangle( Point.Empty, b.Size ) ); return b; };
       Bitmap named = draw();
       foreach ( DataPoint p in chart.Series[0].Points ) p.AxisLabel = "";

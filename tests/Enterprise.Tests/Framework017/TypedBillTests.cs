@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Framework017
     static void Call( Control c, string method, EventArgs e ) => typeof( Control ).GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( c, new object[] { e } );
 
     /// <summary>Text typed into a cell of the card's grid and taken with Enter.</summary>
-    static void Type( CardView card, int row, string col, string text )
+    internal static void Type( CardView card, int row, string col, string text )
     {
       var grid = Ui.Find<C1FlexGrid>( card, "List" );
       grid.Select( row, grid.Cols[col].Index );
@@ -42,7 +42,7 @@ namespace Enterprise.Tests.Framework017
     static int Item( string number ) => Scalar( "SELECT id FROM item WHERE number = '" + number + "'" );
 
     /// <summary>新增 in the journal of the 供应链 menu: the bill's card.</summary>
-    static CardView New( string journal )
+    internal static CardView New( string journal )
     {
       Click( StockBillTests.OpenJournal( journal ), "ButtonNew" );
       return Assert.IsAssignableFrom<CardView>( Active );
