@@ -36,7 +36,10 @@ namespace Framework.Print
           doc.DefaultPageSettings.Landscape = false;
           doc.DefaultPageSettings.PaperSize = new PaperSize( paper.PaperName, paper.Height, paper.Width );
         }
-        using ( PrintPreviewDialog dlg = new PrintPreviewDialog { Document = doc, Width = 800, Height = 600 } ) dlg.ShowDialog( WorkbenchSingleton.Workbench );
+        using ( PrintPreviewDialog dlg = new PrintPreviewDialog { Document = doc, Width = 800, Height = 600 } ) {
+          PreviewPrint.Wire( dlg, () => CreateDocument( data, type ).Print() );
+          dlg.ShowDialog( WorkbenchSingleton.Workbench );
+        }
       } else if ( mode == PrintMode.PrintDialog ) {
         using ( PrintDialog dlg = new PrintDialog { Document = doc } )
           if ( dlg.ShowDialog( WorkbenchSingleton.Workbench ) == DialogResult.OK ) doc.Print();

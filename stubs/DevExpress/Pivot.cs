@@ -117,11 +117,7 @@ namespace DevExpress.XtraPivotGrid {
 		TableLink Link() { var (h, r) = Table(); return new TableLink(Name, h, r); }
 		public void ShowPrintPreview() {
 			using var dialog = new PrintPreviewDialog { Document = Link(), Text = PreviewLocalizer.Active.GetLocalizedString(XtraPrinting.Localization.PreviewStringId.PreviewForm_Caption) };
-			// Mono's preview dialog leaves its print button undone: the grid prints itself.
-			foreach (var bar in dialog.Controls.OfType<ToolBar>()) {
-				var print = bar.Buttons.Cast<ToolBarButton>().FirstOrDefault(b => b.ToolTipText == "Print");
-				bar.ButtonClick += (s, e) => { if (e.Button == print) Print(); };
-			}
+			PreviewPrint.Wire(dialog, Print);
 			Localize(dialog);
 			dialog.ShowDialog();
 		}

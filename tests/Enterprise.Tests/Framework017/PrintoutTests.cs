@@ -76,6 +76,18 @@ namespace Enterprise.Tests.Framework017
       Assert.True( shown, "no page setup" );
     }
 
+    /// <summary>What the print button of the tool bar's preview (Mono's dialog, its first button) prints.</summary>
+    static string PreviewPrinted( string marker )
+    {
+      var preview = new Modal<PrintPreviewDialog>( d => {
+        ToolBar tools = d.Controls.OfType<ToolBar>().Single();
+        typeof( ToolBar ).GetMethod( "OnButtonClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( tools, new object[] { new ToolBarButtonClickEventArgs( tools.Buttons[0] ) } );
+      } );
+      string printed = Printed( marker, () => Print.DropDownItems["Preview"].PerformClick() );
+      preview.Check();
+      return printed;
+    }
+
     static IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
 
     [Fact]
@@ -86,6 +98,7 @@ namespace Enterprise.Tests.Framework017
       string card = Printed( "Q25", () => Print.PerformButtonClick() );
       Assert.Contains( "打样部", card );
       Assert.Contains( "number", card );
+      Assert.Contains( "打样部", PreviewPrinted( "Q25" ) );
 
       // The purchase orders' journal prints its grid (the C1 replacement) after the page setup.
       string number = Rows( "SELECT number FROM POOrder WHERE id = " + StockBillTests.PurchaseOrder() )[0];
@@ -159,12 +172,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Contains( "R01", printed );
       Assert.Contains( "总计", printed );
       Assert.Contains( "94", printed );
-      var preview = new Modal<PrintPreviewDialog>( d => {
-        ToolBar tools = d.Controls.OfType<ToolBar>().Single();
-        typeof( ToolBar ).GetMethod( "OnButtonClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( tools, new object[] { new ToolBarButtonClickEventArgs( tools.Buttons[0] ) } );
-      } );
-      Assert.Contains( "R02", Printed( "2031", () => Print.DropDownItems["Preview"].PerformClick() ) );
-      preview.Check();
+      Assert.Contains( "R02", PreviewPrinted( "2031" ) );
     }
 
     [Fact]
