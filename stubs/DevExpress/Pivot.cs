@@ -179,9 +179,10 @@ namespace DevExpress.XtraPrintingLinks {
 		protected override void OnPrintPage(PrintPageEventArgs e) {
 			var font = SystemFonts.DefaultFont;
 			float h = font.GetHeight(e.Graphics) + 2, y = e.MarginBounds.Top, w = e.MarginBounds.Width / (float)Math.Max(header.Count, 1);
-			void Line(IList<string> cells) { for (int i = 0; i < cells.Count; i++) GdiText.DrawString(e.Graphics, cells[i], font, Brushes.Black, new RectangleF(e.MarginBounds.Left + i * w, y, w, h)); y += h; }
-			Line(header);
-			while (next < rows.Count && y + h <= e.MarginBounds.Bottom) Line(rows[next++]);
+			void Line(IList<string> cells, float lh) { for (int i = 0; i < cells.Count; i++) GdiText.DrawString(e.Graphics, cells[i], font, Brushes.Black, new RectangleF(e.MarginBounds.Left + i * w, y, w, lh)); y += lh; }
+			// Two lines for the captions: a pivot's ("第 1 季度 金额") wraps in its column.
+			Line(header, 2 * h);
+			while (next < rows.Count && y + h <= e.MarginBounds.Bottom) Line(rows[next++], h);
 			e.HasMorePages = next < rows.Count;
 		}
 	}
