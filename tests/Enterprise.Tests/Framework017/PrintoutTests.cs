@@ -50,7 +50,8 @@ namespace Enterprise.Tests.Framework017
       string[] texts = new string[0];
       for ( int i = 0; i < 60 && !texts.Any( t => t.Contains( marker ) ); i++ ) {
         Thread.Sleep( 500 );
-        texts = Directory.GetFiles( folder ).Where( f => !before.Contains( f ) ).Select( f => {
+        // Ghostscript writes the file page by page: only a finished one (its %%EOF) is read.
+        texts = Directory.GetFiles( folder ).Where( f => !before.Contains( f ) && File.ReadAllText( f ).TrimEnd().EndsWith( "%%EOF" ) ).Select( f => {
           var p = Process.Start( new ProcessStartInfo( "pdftotext", "-layout \"" + f + "\" -" ) { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 } );
           string text = p.StandardOutput.ReadToEnd();
           p.WaitForExit();
