@@ -50,7 +50,8 @@ namespace Enterprise.Tests.Framework017
       string[] texts = new string[0];
       for ( int i = 0; i < 60 && !texts.Any( t => t.Contains( marker ) ); i++ ) {
         Thread.Sleep( 500 );
-        texts = Directory.GetFiles( folder ).Where( f => !before.Contains( f ) ).Select( f => {
+        // Ghostscript writes the file page by page: only a finished one (its %%EOF) is read.
+        texts = Directory.GetFiles( folder ).Where( f => !before.Contains( f ) && File.ReadAllText( f ).TrimEnd().EndsWith( "%%EOF" ) ).Select( f => {
           var p = Process.Start( new ProcessStartInfo( "pdftotext", "-layout \"" + f + "\" -" ) { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 } );
           string text = p.StandardOutput.ReadToEnd();
           p.WaitForExit();
@@ -76,6 +77,18 @@ namespace Enterprise.Tests.Framework017
       Assert.True( shown, "no page setup" );
     }
 
+    /// <summary>What the print button of the tool bar's preview (Mono's dialog, its first button) prints.</summary>
+    static string PreviewPrinted( string marker )
+    {
+      var preview = new Modal<PrintPreviewDialog>( d => {
+        ToolBar tools = d.Controls.OfType<ToolBar>().Single();
+        typeof( ToolBar ).GetMethod( "OnButtonClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( tools, new object[] { new ToolBarButtonClickEventArgs( tools.Buttons[0] ) } );
+      } );
+      string printed = Printed( marker, () => Print.DropDownItems["Preview"].PerformClick() );
+      preview.Check();
+      return printed;
+    }
+
     static IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
 
     [Fact]
@@ -86,6 +99,7 @@ namespace Enterprise.Tests.Framework017
       string card = Printed( "Q25", () => Print.PerformButtonClick() );
       Assert.Contains( "打样部", card );
       Assert.Contains( "number", card );
+      Assert.Contains( "打样部", PreviewPrinted( "Q25" ) );
 
       // The purchase orders' journal prints its grid (the C1 replacement) after the page setup.
       string number = Rows( "SELECT number FROM POOrder WHERE id = " + StockBillTests.PurchaseOrder() )[0];
@@ -159,12 +173,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Contains( "R01", printed );
       Assert.Contains( "总计", printed );
       Assert.Contains( "94", printed );
-      var preview = new Modal<PrintPreviewDialog>( d => {
-        ToolBar tools = d.Controls.OfType<ToolBar>().Single();
-        typeof( ToolBar ).GetMethod( "OnButtonClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( tools, new object[] { new ToolBarButtonClickEventArgs( tools.Buttons[0] ) } );
-      } );
-      Assert.Contains( "R02", Printed( "2031", () => Print.DropDownItems["Preview"].PerformClick() ) );
-      preview.Check();
+      Assert.Contains( "R02", PreviewPrinted( "2031" ) );
     }
 
     [Fact]
