@@ -113,7 +113,32 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new Size( 127, 26 ), slider.BackgroundImage.Size );
       Assert.Equal( new[] { new Size( 14, 19 ), new Size( 14, 19 ) }, new[] { min.Size, max.Size } );
       Assert.NotEqual( ( (Bitmap)slider.BackgroundImage ).GetPixel( 7, 9 ), ( (Bitmap)max.Image ).GetPixel( 7, 9 ) );
-      // The older end's thumb dragged right: the range starts fewer days back.
+      // Two purchase orders typed on their card, today and 25 days back; the search type 采购订单 over the slider's 30 days finds both.
+      StockBillTests.Data();
+      int[] orders = new[] { 0, 25 }.Select( days => {
+        CardView card = TypedBillTests.New( "poordList" );
+        DateTimePicker date = Ui.Find<DateTimePicker>( card, "DocDate" );
+        date.Value = DateTime.Today.AddDays( -days );
+        date.DataBindings[0].WriteValue(); // as leaving the box does
+        TypedBillTests.Type( card, 1, "item_id", TypedBillTests.Item( "B01" ).ToString() );
+        TypedBillTests.Type( card, 1, "auxQty", "1" );
+        Assert.True( card.SaveRecord(), Ui.Status );
+        return card.Id;
+      } ).ToArray();
+      Mouse( max, "Down", 5 );   // the older end's thumb dragged to the left end: 30 days back
+      Mouse( max, "Move", -200 );
+      Mouse( max, "Up", -200 );
+      Assert.Equal( 30, slider.ValueMax );
+      ToolStrip bar = slider.Parent as ToolStrip;
+      ( (ToolStripSplitButton)bar.Items["SearchTypes"] ).DropDownItems["search_poord"].PerformClick();
+      Suite.BravoTec.Services.SearcherService.InputFindPattern = "PO";
+      Func<int[]> found = () => {
+        bar.Items["PerformSearch"].PerformClick();
+        var result = Suite.BravoTec.Gui.SearchResultPad.Instance.Control.Controls.OfType<Panel>().Single().Controls.OfType<Suite.BravoTec.Gui.ResultView>().Single();
+        return result.DataSet.Tables[0].Rows.Cast<DataRow>().Select( r => (int)r["id"] ).Where( orders.Contains ).ToArray();
+      };
+      Assert.Equal( orders, found() );
+      // The older end's thumb dragged right: the range starts fewer days back, and the older order drops out.
       int before = slider.ValueMax;
       Mouse( max, "Down", 5 );
       Mouse( max, "Move", 45 );
@@ -121,6 +146,8 @@ namespace Enterprise.Tests.Framework017
       Assert.True( slider.ValueMax < before, slider.ValueMax + " < " + before );
       Assert.Equal( slider.ToSqlString(), Suite.BravoTec.Services.SearcherService.DateCondition );
       Assert.Contains( DateTime.Today.AddDays( -slider.ValueMax ).ToString( "yyyy-MM-dd" ), Suite.BravoTec.Services.SearcherService.DateCondition );
+      Assert.Equal( new[] { orders[0] }, found() );
+      foreach ( string n in Suite.BravoTec.Services.SearcherService.Names.OrderBy( n => n == "search_poord" ).ToList() ) Suite.BravoTec.Services.SearcherService.Remove( n ); // no result kept for the next bench
     }
 
     [Fact]

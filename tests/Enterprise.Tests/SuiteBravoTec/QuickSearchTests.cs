@@ -36,9 +36,9 @@ namespace Enterprise.Tests.SuiteBravoTec
     public void ASearchOfTheChosenTypeShowsTheMatchingRowsInTheResultPad()
     {
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Q7701', '销售一部'), ('Q7702', '销售二部'), ('R7703', '生产部')" );
-      // The type drop-down's builder makes the model's search types its items and chooses the first.
+      // The type drop-down's builder makes the model's search types its items; with no last type saved it chooses the last.
       ToolStripItem[] types = new SearchTypesMenuBuilder().BuildSubmenu( null, null );
-      Assert.Equal( new[] { "部门" }, types.Select( t => t.Text ) );
+      Assert.Equal( new[] { "采购订单", "部门" }, types.Select( t => t.Text ) );
       Assert.Equal( "search_department", SearcherService.SearchInfo.optString( "_name" ) );
 
       SearcherService.FindPattern = "Q77";
