@@ -34,7 +34,7 @@ namespace Enterprise.Tests.Framework017
 
     static int Item( string number ) => Save( "item", "number", number, "name", "物料" + number, "erpCls_id", 0 );
 
-    static int Bom( string number, int item, params int[] children )
+    internal static int Bom( string number, int item, params int[] children )
     {
       int bom = Save( "ICBOM", "number", number, "item_id", item, "type", "ICBOM" );
       for ( int i = 0; i < children.Length; i++ ) Save( "ICBOMChild", "parent_id", bom, "entryID", i + 1, "item_id", children[i], "qty", i + 1 );
@@ -66,7 +66,7 @@ namespace Enterprise.Tests.Framework017
 
     static T Field<T>( object o, string name ) => (T)o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( o );
 
-    static void Set( object o, string name, object value ) => o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).SetValue( o, value );
+    internal static void Set( object o, string name, object value ) => o.GetType().GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).SetValue( o, value );
 
     static void Invoke( object o, string method, params object[] args ) =>
       o.GetType().GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( o, args );
@@ -184,7 +184,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>The wizard the menu item opens; steps set up by setup (with the wizard), then Next clicked to the end.</summary>
-    static void Wizard<T>( string id, Action<T> setup, int nexts ) where T : Form
+    internal static void Wizard<T>( string id, Action<T> setup, int nexts ) where T : Form
     {
       Run( id );
       T wizard = Application.OpenForms.OfType<T>().Last();

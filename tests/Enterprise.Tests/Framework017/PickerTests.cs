@@ -157,5 +157,20 @@ namespace Enterprise.Tests.Framework017
       } finally { form.Close(); }
       Assert.Equal( new[] { "L501|" + ids[0], "L502|" + ids[1] }, Db.Rows( "SELECT number, unit_id FROM item WHERE number LIKE 'L50%' ORDER BY number" ) );
     }
+
+    [Fact]
+    public void AnItemMadeInTheItemEditorIsAParentTheAddWizardTakes()
+    {
+      MasterDataTests.Items( "L6", "L601", "机架", "L602", "螺母", "L603", "垫片" );
+      int[] ids = Db.Rows( "SELECT id FROM item WHERE number LIKE 'L60%' ORDER BY number" ).Select( int.Parse ).ToArray();
+      BomTests.Bom( "L6B", ids[0], ids[2] );
+      // The wizard leaves out parents of some kinds (erpCls_id 5, 7, 8); the editor's item has none (0), not NULL.
+      BomTests.Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
+        BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
+        BomTests.Set( step, "_strOneItemNumber", "L601" );
+        BomTests.Set( step, "_strNewAddItemNumber", "L602" );
+      }, 3 );
+      Assert.Equal( new[] { "L602", "L603" }, Db.Rows( "SELECT i.number FROM ICBOMChild c JOIN item i ON i.id = c.item_id JOIN ICBOM b ON b.id = c.parent_id WHERE b.number = 'L6B' ORDER BY i.number" ) );
+    }
   }
 }
