@@ -23,10 +23,10 @@ namespace C1.Win.C1Input
             button.Click += (s, e) => OpenDropDown();
         }
 
-        // Value is what the box shows; typing sets it to the typed text.
+        // Value is what the box shows; typing sets it to the typed text. An empty box gives DBNull, never null.
         public object Value
         {
-            get => value;
+            get => value ?? DBNull.Value;
             set
             {
                 this.value = value;

@@ -77,6 +77,32 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void AfterSaveTheCardsNewTakesAnotherPriceFromItsPickers()
+    {
+      Record( "organization", "K63", "北方商店" );
+      Record( "item", "K63", "齿轮" );
+      Record( "item", "K64", "链条" );
+      Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData/PriceData", "SAPriceData" ).PerformClick();
+      Control catalog = Ui.Active;
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      M.Click( tree, tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "K63" ), MouseButtons.Left );
+      var modal = new Modal<BusinessDataForm>( form => {
+        foreach ( string[] price in new[] { new[] { "K63", "3" }, new[] { "K64", "4" } } ) {
+          M.Pick( (DropDownControl)form.Controls.Find( "Cust", true )[0], "K63" );   // emptied by 新增: its list opens again
+          M.Pick( (DropDownControl)form.Controls.Find( "Item", true )[0], price[0] );
+          form.Controls.Find( "Price", true )[0].Text = price[1];
+          form.ValidateChildren();
+          M.Button( form.BusinessDataDetailControl, "toolStripButtonSave" ).PerformClick();
+          Assert.Equal( "北方商店", form.Controls.Find( "Cust", true )[0].Text );
+          M.Button( form.BusinessDataDetailControl, "toolStripButtonNew" ).PerformClick();
+        }
+      } );
+      catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonNew"].PerformClick();
+      modal.Check();
+      Assert.Equal( new[] { "K63|3.000000", "K64|4.000000" }, Rows( "SELECT i.number, e.FPrice FROM t_OrganizationEntry e JOIN item i ON i.id = e.FItemID ORDER BY i.number" ) );
+    }
+
+    [Fact]
     public void ARuleMadeInTheNumberingCardNumbersTheNextOrder()
     {
       Control numbering = M.Open( "Numbering" );

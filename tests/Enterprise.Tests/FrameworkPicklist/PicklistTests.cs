@@ -72,7 +72,7 @@ namespace Enterprise.Tests.FrameworkPicklist
         picker.DataSource = bill;
         Assert.Equal( new object[] { "王五", 7 }, new[] { picker.Value, picker.EditValue } );
         picker.EditValue = "";             // clearing the id clears the text
-        Assert.Null( picker.Value );
+        Assert.Equal( DBNull.Value, picker.Value );
       }
     }
   }
