@@ -728,9 +728,9 @@ namespace Framework.Rails.Gui
                     // Existing bindings are cleared first, so a reload does not stack a second
                     // binding on the same property.
                     component.DataBindings.Clear();
-                    // Mono's Binding constructor drops formattingEnabled: an empty date or status would throw, and so would
-                    // each keystroke of a date typed into a text box before the date is whole.
-                    if (component is DateTimePicker || component is Controls.StatusControl || component.GetType() == typeof(TextBox)) binding.FormattingEnabled = true;
+                    // Mono's Binding constructor drops formattingEnabled, which both bindings above ask for: without it an
+                    // empty date or status would throw, and so would each keystroke of a date typed before it is whole.
+                    binding.FormattingEnabled = true;
                     // Mono's drop-down calendar draws no day whose text is taller than its cell (8.25pt DejaVu Sans): 8pt fits.
                     if (component is DateTimePicker) ((DateTimePicker)component).CalendarFont = new System.Drawing.Font(((DateTimePicker)component).CalendarFont.FontFamily, 8f);
                     component.DataBindings.Add(binding);
