@@ -198,7 +198,8 @@ namespace IxmeTor.ConfigWizard
 		/// </summary>
 		private void remoteDirTreeView_AfterExpand(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
-			if(e.Action == TreeViewAction.Expand)
+			// Mono reports every expand (a click on the plus, Right arrow, +) as TreeViewAction.Unknown.
+			if(e.Action == TreeViewAction.Expand || e.Action == TreeViewAction.Unknown)
 			{
 				if(e.Node != null)
 				{

@@ -36,7 +36,7 @@ namespace SqlServer
       result.Columns.Add( "depth", typeof( int ) );
       if ( files ) result.Columns.Add( "file", typeof( int ) );
       // The caller's path is drive ":" then "\"-joined folders ("/:\home" here is /home).
-      List( result, path.Replace( ":", "" ).Replace( '\\', Path.DirectorySeparatorChar ), 1, depth, files );
+      List( result, Regex.Replace( path, @":\\?", "" ).Replace( '\\', Path.DirectorySeparatorChar ), 1, depth, files );
       return result;
     }
 

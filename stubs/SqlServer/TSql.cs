@@ -34,6 +34,9 @@ namespace SqlServer
       text = Regex.Replace( text, @"\s+(SELECT\s+@\w+\s*=)", "\n$1", I );
       // A SELECT after an assignment SELECT on its line, outside brackets, starts a statement (SELECT @a = x FROM t WHERE .. SELECT ..).
       text = Regex.Replace( text, @"^(SELECT\s+@\w+\s*=(?:[^()\n]|(?<o>\()|(?<-o>\)))*?(?(o)(?!)))\s+(SELECT\b)", "$1\n$2", I | RegexOptions.Multiline );
+      // INSERT, UPDATE and DELETE start a statement wherever they stand (DELETE .. DELETE .. INSERT .. on one line), as SQL Server's
+      // parser ends the one before them there; after ON or FOR (a key's ON DELETE, a trigger's FOR INSERT) they go on the clause.
+      text = Regex.Replace( text, @"(?<!\b(ON|FOR)\s*)\s+(?=(INSERT|UPDATE|DELETE)\b)", "\n", I );
       text = Regex.IsMatch( text, @"^\s*WHILE\b", I | RegexOptions.Multiline ) ? t.Compound( text ) : t.Statements( text );
       return Regex.Replace( text, @"\x01(\d+)\x02", m => t.literals[int.Parse( m.Groups[1].Value )].Replace( "\\", "\\\\" ) );   // '\' is no escape in T-SQL
     }

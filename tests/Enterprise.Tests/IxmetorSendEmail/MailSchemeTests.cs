@@ -1,0 +1,65 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Enterprise.Tests.BasicDataImport;
+using Enterprise.Tests.Framework017;
+using Framework.Rails.Gui;
+using Xunit;
+using static Enterprise.Tests.BasicDataImport.Db;
+
+namespace Enterprise.Tests.IxmetorSendEmail
+{
+  // 039's mail form on a purchase order (邮件 on its card): the user's scheme saved with 设计 > 保存方案, which sends its
+  // DELETEs and INSERT as one batch without separators, as SQL Server takes them.
+  [Collection( "Kernel" )]
+  public class MailSchemeTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    readonly Form bench;
+
+    public MailSchemeTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
+      StockBillTests.Data();
+    }
+
+    public void Dispose() { bench.Close(); }
+
+    static T Named<T>( Control parent, string name ) where T : Control => Ui.Find<T>( parent, name );
+
+    [Fact]
+    public void ARecipientRemovedAndTheSchemeSavedStaysRemovedWhenTheFormOpensAgain()
+    {
+      StockBillTests.PurchaseOrder();
+      Control card = Assert.IsType<CardView>( Ui.Active );
+      int admin = Scalar( "SELECT id FROM [user] WHERE number = 'admin'" );
+      Exec( "INSERT INTO supplier (number, name, email) VALUES ('V34a', '甲厂', 'a34@example.com'), ('V34b', '乙厂', 'b34@example.com'), ('V34c', '丙厂', 'c34@example.com')" );
+      Exec( "DELETE FROM t_MessageSchemeDetail" );
+      Exec( "DELETE FROM t_MessageScheme" );
+      Exec( "INSERT INTO t_MessageScheme (user_id, billTypeID, emailTitle, emailContent) VALUES (" + admin + ", 71, '采购订单 [单据头.单据编号]', '[单据体.物料代码]: [单据体.数量]')" );
+      int scheme = Scalar( "SELECT MAX(id) FROM t_MessageScheme" );
+      foreach ( string v in new[] { "V34a", "V34b", "V34c" } )
+        Exec( "INSERT INTO t_MessageSchemeDetail (schemeID, linkManType, linkManID, isSelect) VALUES (" + scheme + ", 'S', " + Scalar( "SELECT id FROM supplier WHERE number = '" + v + "'" ) + ", 1)" );
+      Func<Form, string[]> recipients = f => Named<DataGridView>( f, "dgvReceiveDetail" ).Rows.Cast<DataGridViewRow>().Select( r => (string)r.Cells["FEmail"].Value ).ToArray();
+      // 设计, 乙厂 chosen and 删除, 保存方案.
+      string[] saved = null;
+      var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => {
+        Named<Button>( f, "btnDesign" ).PerformClick();
+        DataGridView grid = Named<DataGridView>( f, "dgvReceiveDetail" );
+        grid.ClearSelection();
+        grid.Rows[1].Selected = true;
+        Named<Button>( f, "btnDelete" ).PerformClick();
+        Named<Button>( f, "btnSave" ).PerformClick();
+      } );
+      saved = Ui.Boxes( () => Ui.Click( card, "ToolStripSendEMail" ) );
+      form.Check();
+      Assert.Equal( new[] { "方案保存成功！" }, saved );
+      // 邮件 again: the scheme gives the two recipients that stayed.
+      string[] reopened = null;
+      var again = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => reopened = recipients( f ) );
+      Ui.Boxes( () => Ui.Click( card, "ToolStripSendEMail" ) );
+      again.Check();
+      Assert.Equal( new[] { "a34@example.com", "c34@example.com" }, reopened );
+    }
+  }
+}
