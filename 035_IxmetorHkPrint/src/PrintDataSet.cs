@@ -73,6 +73,7 @@ namespace Ixmetor.Hk.Print
             PrintDocument pd = LoadPrintSetting();
             System.Windows.Forms.PrintPreviewDialog ppd = new System.Windows.Forms.PrintPreviewDialog();
             ppd.Document = pd;
+            Framework.Print.PreviewPrint.Wire(ppd, delegate { Print(); _printDC = false; });
             ppd.ShowDialog();
         }
 

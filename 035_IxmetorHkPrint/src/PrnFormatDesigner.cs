@@ -83,6 +83,8 @@ namespace Ixmetor.Hk.Print
         {
             Items.UnSelectAll();
             Items.Insert(0, shape);
+            // The collection hands its data to every shape, the new one too, and counts the pages again.
+            Items.DataSource = Items.DataSource;
             shape.Selected = true;
             ChangeFlage = added = true;
             if (OnItemChange != null) OnItemChange();
@@ -142,6 +144,7 @@ namespace Ixmetor.Hk.Print
                 using (PrintPreviewDialog preview = new PrintPreviewDialog())
                 {
                     preview.Document = doc;
+                    Framework.Print.PreviewPrint.Wire(preview, delegate { PrintPage(1); });
                     preview.ShowDialog(this);
                 }
             });

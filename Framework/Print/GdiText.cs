@@ -8,7 +8,9 @@ namespace Framework.Print
   /// Graphics.DrawString into a rectangle (a point is a rectangle of no size), as GDI+ draws it. Mono's libgdiplus
   /// places text in the surface's own unit (pixels; points on a printer), leaving the page unit out, but clips it to
   /// the rectangle where the page unit puts it, so text in a rectangle in any other unit lands off it and is cut away.
-  /// Here the rectangle and the world transform's offset are turned into that unit first. Also compiled into
+  /// Here the rectangle and the world transform's offset are turned into that unit first. It also sizes a font by its
+  /// pixels at the screen's resolution, whatever the surface: on a printer's points a font comes out 96/72 of its size,
+  /// so there the font goes as many pixels as it has points. Also compiled into
   /// stubs/C1 and stubs/DevExpress, whose printing draws the same way.
   /// </summary>
   internal static class GdiText
@@ -28,7 +30,9 @@ namespace Framework.Print
         g.Transform = new Matrix( m[0], m[1], m[2], m[3], m[4] * k, m[5] * k );
         r = new RectangleF( r.X * k, r.Y * k, r.Width * k, r.Height * k );
       }
-      g.DrawString( s, font, brush, r, format );
+      Font f = printer ? new Font( font.FontFamily, font.SizeInPoints, font.Style, GraphicsUnit.Pixel ) : font;
+      g.DrawString( s, f, brush, r, format );
+      if ( f != font ) f.Dispose();
       g.Restore( state );
     }
 

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Linq;
 using System.Windows.Forms;
 using Framework.Base.Gui;
 using Framework.Rails.Gui;
@@ -67,25 +68,43 @@ namespace Framework.Print
       int table = 0, row = -1;
       doc.BeginPrint += delegate { table = 0; row = -1; };
       doc.PrintPage += delegate( object s, PrintPageEventArgs e ) {
-        using ( Font font = new Font( Control.DefaultFont.FontFamily, 9 ) ) {
+        // A cell shows whole lines only: what a caption wider than its column wraps onto a second line stays off the next row.
+        using ( Font font = new Font( Control.DefaultFont.FontFamily, 9 ) )
+        using ( StringFormat cell = new StringFormat( StringFormatFlags.LineLimit ) ) {
           float y = e.MarginBounds.Top, h = font.GetHeight( e.Graphics ) + 2;
           while ( data != null && table < data.Tables.Count ) {
             DataTable t = data.Tables[table];
-            float w = e.MarginBounds.Width / (float)Math.Max( 1, t.Columns.Count );
+            float[] x = Columns( t, font, e.MarginBounds.Left, e.MarginBounds.Width );
             if ( row < 0 ) { GdiText.DrawString( e.Graphics, t.TableName, font, Brushes.Black, new RectangleF( e.MarginBounds.Left, y, 0, 0 ) ); y += h; row = 0; }
             for ( int c = 0; c < t.Columns.Count; c++ )
-              GdiText.DrawString( e.Graphics, t.Columns[c].Caption, font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
+              GdiText.DrawString( e.Graphics, t.Columns[c].Caption, font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h ), cell );
             y += h;
             for ( ; row < t.Rows.Count; row++, y += h ) {
               if ( y + h > e.MarginBounds.Bottom ) { e.HasMorePages = true; return; }
               for ( int c = 0; c < t.Columns.Count; c++ )
-                GdiText.DrawString( e.Graphics, Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( e.MarginBounds.Left + c * w, y, w, h ) );
+                GdiText.DrawString( e.Graphics, Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h ), cell );
             }
             table++; row = -1; y += h;
           }
         }
       };
       return doc;
+    }
+
+    /// <summary>Where the columns of t start, and the last one ends: each as wide as its widest value (a caption may be
+    /// cut) and the room left shared out evenly, or all narrowed alike when the values need more than the width.</summary>
+    static float[] Columns( DataTable t, Font font, float left, float width )
+    {
+      float[] need = new float[t.Columns.Count];
+      using ( Graphics screen = Graphics.FromHwnd( IntPtr.Zero ) )
+        for ( int c = 0; c < need.Length; c++ )
+          foreach ( DataRow r in t.Rows )   // screen pixels to the page's hundredths of an inch
+            need[c] = Math.Max( need[c], screen.MeasureString( Convert.ToString( r[c] ), font ).Width * 100 / screen.DpiX );
+      float sum = need.Sum(), spare = ( width - sum ) / Math.Max( 1, need.Length );
+      float[] x = new float[need.Length + 1];
+      x[0] = left;
+      for ( int c = 0; c < need.Length; c++ ) x[c + 1] = x[c] + ( spare >= 0 ? need[c] + spare : need[c] * width / sum );
+      return x;
     }
   }
 }

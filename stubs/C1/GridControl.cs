@@ -744,8 +744,8 @@ namespace C1.Win.C1FlexGrid
             }
         }
 
-        // Prints the visible columns page by page (header and fixed row on each page) through WinForms printing;
-        // the preview draws the pages into images itself (Mono's print preview needs an installed printer).
+        // Prints the visible columns page by page (header and fixed row on each page) through WinForms printing,
+        // or shows them in WinForms' print preview.
         public bool PrintGrid(string docName, PrintGridFlags flags)
         {
             int next = fixedRows;
@@ -777,33 +777,31 @@ namespace C1.Win.C1FlexGrid
                 while (next < rows.Count && y + h <= m.Bottom) Line(next++);
                 return next < rows.Count;
             }
-            if ((flags & PrintGridFlags.ShowPreviewDialog) != 0)
-                using (var f = new Form { Text = docName, Size = new Size(880, 700), StartPosition = FormStartPosition.CenterParent })
-                {
-                    var pages = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, BackColor = Color.Gray };
-                    f.Controls.Add(pages);
-                    for (bool more = true; more && pages.Controls.Count < 200;)
-                    {
-                        var bmp = new Bitmap(827, 1169);
-                        using (Graphics g = Graphics.FromImage(bmp))
-                        {
-                            g.Clear(Color.White);
-                            more = Page(new PrintPageEventArgs(g, new Rectangle(80, 80, 667, 1009), new Rectangle(0, 0, 827, 1169), null));
-                        }
-                        pages.Controls.Add(new PictureBox { Image = bmp, Size = bmp.Size });
-                    }
-                    f.ShowDialog(this);
-                    return true;
-                }
-            using (var doc = new PrintDocument { DocumentName = docName })
+            PrintDocument Document()
             {
+                var doc = new PrintDocument { DocumentName = docName };
                 doc.BeginPrint += (s, e) => next = fixedRows;
                 doc.PrintPage += (s, e) => e.HasMorePages = Page(e);
-                if ((flags & PrintGridFlags.ShowPageSetupDialog) != 0)
-                    using (var d = new PageSetupDialog { Document = doc }) if (d.ShowDialog(this) != DialogResult.OK) return false;
-                if ((flags & PrintGridFlags.ShowPrintDialog) != 0)
-                    using (var d = new PrintDialog { Document = doc }) if (d.ShowDialog(this) != DialogResult.OK) return false;
-                doc.Print();
+                return doc;
+            }
+            bool Print()
+            {
+                using (var doc = Document())
+                {
+                    if ((flags & PrintGridFlags.ShowPageSetupDialog) != 0)
+                        using (var d = new PageSetupDialog { Document = doc }) if (d.ShowDialog(this) != DialogResult.OK) return false;
+                    if ((flags & PrintGridFlags.ShowPrintDialog) != 0)
+                        using (var d = new PrintDialog { Document = doc }) if (d.ShowDialog(this) != DialogResult.OK) return false;
+                    doc.Print();
+                    return true;
+                }
+            }
+            if ((flags & PrintGridFlags.ShowPreviewDialog) == 0) return Print();
+            // The preview's own print button prints through the dialogs the flags ask for.
+            using (var dialog = new PrintPreviewDialog { Document = Document(), Text = docName, Size = new Size(880, 700), StartPosition = FormStartPosition.CenterParent })
+            {
+                PreviewPrint.Wire(dialog, () => Print());
+                dialog.ShowDialog(this);
                 return true;
             }
         }

@@ -302,7 +302,14 @@ namespace Dundas.Charting.WinControl
             var d = Document();
             if (!showDialog || new PrintDialog { Document = d }.ShowDialog() == DialogResult.OK) d.Print();
         }
-        public void PrintPreview() => new PrintPreviewDialog { Document = Document() }.ShowDialog();
+        public void PrintPreview()
+        {
+            using (var dialog = new PrintPreviewDialog { Document = Document() })
+            {
+                Framework.Print.PreviewPrint.Wire(dialog, () => Document().Print());
+                dialog.ShowDialog();
+            }
+        }
     }
 }
 
