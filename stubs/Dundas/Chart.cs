@@ -115,7 +115,7 @@ namespace Dundas.Charting.WinControl
 
         protected override void OnPaint(PaintEventArgs e) { base.OnPaint(e); Draw(e.Graphics, ClientSize); }
 
-        // The context menu lists its commands; choosing one raises CommandFired.
+        // The context menu lists its commands; choosing one raises CommandFired (打印预览 first shows the preview).
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
@@ -124,7 +124,11 @@ namespace Dundas.Charting.WinControl
             foreach (object item in UI.ContextMenu.Items)
             {
                 Command c = item as Command ?? UI.Commands.FirstOrDefault(x => x.CommandType.ToString() == (item as CommandUIItem)?.CommandName);
-                if (c != null && c.Visible) menu.Items.Add(c.Text, null, (s, a) => CommandFired?.Invoke(this, new CommandFiredArgs(c)));
+                if (c != null && c.Visible) menu.Items.Add(c.Text, null, (s, a) =>
+                {
+                    if (c.CommandType == ChartCommandType.PrintPreview) Printing.PrintPreview();   // the chart's own command
+                    CommandFired?.Invoke(this, new CommandFiredArgs(c));
+                });
             }
             menu.Show(this, e.Location);
         }
