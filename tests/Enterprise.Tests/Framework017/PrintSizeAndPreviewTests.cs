@@ -118,7 +118,7 @@ namespace Enterprise.Tests.Framework017
       MasterDataTests.Click( tree, tree.Nodes[0], MouseButtons.Left );
       preview = new Modal<PrintPreviewDialog>( d => { PrintButton( d ); All( d ).OfType<Button>().Single().PerformClick(); closed = !d.Visible; } );
       closed = false;
-      Assert.Contains( "B01", Text( Printed( "全称", () => All( catalog ).OfType<ToolStrip>().SelectMany( b => b.Items.OfType<ToolStripSplitButton>() ).Single( i => i.Name == "toolStripSplitButtonPreview" ).PerformButtonClick() ) ) );
+      Assert.Contains( "B01", Text( Printed( "全称", () => All( catalog ).OfType<ToolStrip>().SelectMany( b => b.Items.OfType<ToolStripSplitButton>() ).Single( i => i.Name == "toolStripSplitButtonPreview" ).PerformClick() ) ) );
       preview.Check();
       Assert.True( closed, "the catalogue's preview stayed open" );
     }
