@@ -767,6 +767,7 @@ namespace Framework.Rails.Gui
                         _titleName,_baseDataSqlTableName,_classTypeID, itemCatalogList1.SelectedIds);
                 frmBatchModify.Owner = (Form)WorkbenchSingleton.Workbench;
                 frmBatchModify.ShowDialog(WorkbenchSingleton.MainForm);
+                frmBatchModify.Dispose();
                 if(frmBatchModify.DialogResult == DialogResult.OK)
                 {
                     itemCatalogList1.RefreshData();

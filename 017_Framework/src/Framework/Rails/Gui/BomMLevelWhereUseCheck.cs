@@ -83,8 +83,7 @@ namespace Framework.Rails.Gui
         /// </summary>
         public void AddTree(DataView dvTree, int ParentID, TreeNode pNode)
         {
-            // Recurses once per child row, so depth follows the category hierarchy; a row that is
-            // its own ancestor would recurse without end.
+            // Recurses once per child group, so depth follows the category hierarchy.
             DataRow[] drArray = dvTree.Table.Select("FParentID = " + ParentID);
             foreach (DataRow row in drArray)
             {
@@ -104,8 +103,9 @@ namespace Framework.Rails.Gui
                 }
                 pNode.Nodes.Add(trnTree);
                 // FID is read back as text and parsed, so a non-integer FID throws here and aborts
-                // the whole tree build.
-                AddTree(dvTree, int.Parse(row["FID"].ToString()), trnTree);
+                // the whole tree build. Groups and items number their ids apart (item 3 may sit in
+                // group 3): only a group has children, and only an item's node carries an item id.
+                if (Convert.ToInt32(row["FDetail"]) == 0) { trnTree.Tag = null; AddTree(dvTree, int.Parse(row["FID"].ToString()), trnTree); }
             }
         }
 

@@ -321,7 +321,9 @@ namespace Framework.Rails.Gui
                 }
 
                 pNode.Nodes.Add(tn);
-                AddTree(dvTree, int.Parse(r["FID"].ToString()), tn);
+                // Groups and items number their ids apart (item 3 may sit in group 3): only a group has
+                // children, and only an item's node carries an item id for a click.
+                if (Convert.ToInt32(r["FDetail"]) == 0) { tn.Tag = null; AddTree(dvTree, int.Parse(r["FID"].ToString()), tn); }
 
             }
         }

@@ -381,6 +381,7 @@ namespace Framework.Rails.Gui
                     frmBD.BusinessDataList = businessDataList1;
                     frmBD.Owner = WorkbenchSingleton.Workbench as Form;
                     frmBD.ShowDialog(WorkbenchSingleton.MainForm);
+                    frmBD.Dispose();
                 }
                 else{
                     StatusBarService.SetMessage("请先选择类别，再新增！", MessageType.Warning);

@@ -98,6 +98,7 @@ namespace Framework.Rails.Gui
             SelCheckStockForm dlg = new SelCheckStockForm();
             dlg.Owner = WorkbenchSingleton.Workbench as Form;
             dlg.ShowDialog(WorkbenchSingleton.MainForm);
+            dlg.Dispose(); // a closed dialog left to the finalizer resets its Owner there, off the UI thread
             this.RefreshData();
 
         }

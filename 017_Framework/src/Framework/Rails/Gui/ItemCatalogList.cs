@@ -519,6 +519,7 @@ namespace Framework.Rails.Gui
 
                     baseForrm.Owner = (Form)WorkbenchSingleton.Workbench;
                     baseForrm.ShowDialog(WorkbenchSingleton.MainForm);
+                    baseForrm.Dispose();
                 }
             }
             catch (Exception ex)
@@ -552,6 +553,7 @@ namespace Framework.Rails.Gui
 
                     baseForrm.Owner = (Form)WorkbenchSingleton.Workbench;
                     baseForrm.ShowDialog(WorkbenchSingleton.MainForm);
+                    baseForrm.Dispose();
                 }
             }
             catch (Exception ex)

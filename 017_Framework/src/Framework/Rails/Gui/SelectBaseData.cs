@@ -137,6 +137,7 @@ namespace Framework.Rails.Gui
                     _returnName = BaseDataSelectForm.selectName;
                     break;
             }
+            if (bdSelectForm != null) bdSelectForm.Dispose();
         }
     }
 }

@@ -742,6 +742,7 @@ namespace Framework.Rails.Gui
                 WLHXSelectBillTypeForm selBill = new WLHXSelectBillTypeForm(strTopGridBillName, strDownGridBillName);
                 selBill.Owner = WorkbenchSingleton.Workbench as System.Windows.Forms.Form;
                 selBill.ShowDialog(WorkbenchSingleton.MainForm);
+                selBill.Dispose();
 
                 if (selBill.DialogResult == DialogResult.Cancel)
                 {
