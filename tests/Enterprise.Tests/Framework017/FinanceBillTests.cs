@@ -55,7 +55,7 @@ namespace Enterprise.Tests.Framework017
 
     /// <summary>供应链's journal of the menu item, its 新增, the new card numbered and dated, and 选单 from the source type
     /// (the filter as it is, every listed row picked, or the source bill numbered only).</summary>
-    static T NewBill<T>( string list, string number, int sourceType, string only = null ) where T : CardView
+    internal static T NewBill<T>( string list, string number, int sourceType, string only = null ) where T : CardView
     {
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", list ).PerformClick();
       Click( Active, "ButtonNew" );

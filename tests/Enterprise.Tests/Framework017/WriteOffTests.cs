@@ -49,7 +49,7 @@ namespace Enterprise.Tests.Framework017
 
     /// <summary>选单 into one grid: the grid and the bill kind chosen in the type dialog (the grid first: ticking it selects
     /// its first kind), the filter taken as it is, every open bill listed picked; the bills listed.</summary>
-    static string[] PickUp( WLHXDCardView card, string grid, string kind )
+    internal static string[] PickUp( WLHXDCardView card, string grid, string kind )
     {
       string[] listed = null;
       var type = new Modal<WLHXSelectBillTypeForm>( f => { Ui.Find<CheckBox>( f, grid ).Checked = true; Ui.Find<RadioButton>( f, kind ).Checked = true; Ui.Find<Button>( f, "btnOK" ).PerformClick(); } );

@@ -658,6 +658,12 @@ namespace Framework.Rails.Gui
             SetDirty = true;
             SetDirty = false;
         }
+        /// <summary>A drop-down list's bound Text written to its field.</summary>
+        private static void WriteText(object sender, EventArgs e)
+        {
+            foreach (Binding binding in ((Control)sender).DataBindings) if (binding.PropertyName == "Text") binding.WriteValue();
+        }
+
         /// <summary>
         /// 设置控件的源绑定
         /// </summary>
@@ -731,6 +737,8 @@ namespace Framework.Rails.Gui
                     // Mono's Binding constructor drops formattingEnabled, which both bindings above ask for: without it an
                     // empty date or status would throw, and so would each keystroke of a date typed before it is whole.
                     binding.FormattingEnabled = true;
+                    // Mono's drop-down list raises no TextChanged when its pick changes, as .NET's does: its Text is written on the pick.
+                    if (component is ComboBox) { ((ComboBox)component).SelectedIndexChanged -= WriteText; ((ComboBox)component).SelectedIndexChanged += WriteText; }
                     // Mono's drop-down calendar draws no day whose text is taller than its cell (8.25pt DejaVu Sans): 8pt fits.
                     if (component is DateTimePicker) ((DateTimePicker)component).CalendarFont = new System.Drawing.Font(((DateTimePicker)component).CalendarFont.FontFamily, 8f);
                     component.DataBindings.Add(binding);

@@ -425,6 +425,12 @@ namespace Framework.Rails.Gui
                     DataRow item = new ActiveRecordset("item").Find(itemID).Tables[0].Rows[0];
                     foreach (string[] c in new[] { new[] { "item_number", "number" }, new[] { "item_name", "name" }, new[] { "unit_id", "unit_id" }, new[] { "auxUnit_id", "unit_id" }, new[] { "secUnit_id", "secUnit_id" }, new[] { "secCoefficient", "secCoefficient" } })
                         if (line.Table.Columns.Contains(c[0])) line[c[0]] = c[0].StartsWith("item_") || item[c[1]] != DBNull.Value ? item[c[1]] : (object)0;
+                    // The unit's name beside its id, as the bill's dataset reads it for a saved line.
+                    if (line.Table.Columns.Contains("auxUnit_name"))
+                    {
+                        DataTable unit = new ActiveRecordset("measureUnit").Find(Convert.ToInt32(line["auxUnit_id"])).Tables[0];
+                        line["auxUnit_name"] = unit.Rows.Count > 0 ? unit.Rows[0]["name"] : DBNull.Value;
+                    }
                     colName = "item_number";
                 }
 
