@@ -43,7 +43,6 @@ namespace Enterprise.Tests.Framework017
       Assert.DoesNotContain( "Object reference", Status );
       Assert.Equal( "3|3", TypedBillTests.Line( card, 1, "qty,auxQty" ) );
     }
-  
 
     /// <summary>The text shown in the visible column of that caption on a line of the grid.</summary>
     static string Shown( C1.Win.C1FlexGrid.C1FlexGrid grid, int row, string caption ) =>
@@ -60,7 +59,7 @@ namespace Enterprise.Tests.Framework017
       Exec( "INSERT INTO MOTransaction (number, bill_on, type, tranType, status) VALUES ('HS01', CURDATE(), 'MOTRAN', 721, 'CK')" );
       Exec( "INSERT INTO MOTransactionEntry (parent_id, entryID, item_id, qty, auxCoefficient, materialCost, workTime, fydSelbillFlag) SELECT MAX(id), 1, " + TypedBillTests.Item( "B01" ) + ", 10, 1, 100, 5, 0 FROM MOTransaction" );
 
-      // 采购订单: 单位 of a typed line and of the line saved and opened from the journal.
+      // 采购订单: 单位 of a typed line.
       CardView card = TypedBillTests.New( "poordList" );
       ProductionBillTests.Pick( card, "supplier_id", "钢厂" );
       TypedBillTests.Type( card, 1, "item_id", TypedBillTests.Item( "B01" ).ToString() );
@@ -85,12 +84,10 @@ namespace Enterprise.Tests.Framework017
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "fyftdList" ).PerformClick();
       Assert.Equal( "按工时", Shown( Ui.Find<C1.Win.C1FlexGrid.C1FlexGrid>( Assert.IsType<Journal>( Active ), "List" ), 1, "分摊方式" ) );
     }
-  
 
     [Fact]
     public void ATypedReceiptLineWithoutAPriceIsChecked()
     {
-      TodaysPeriod();
       CardView card = TypedBillTests.New( "winList" );
       ProductionBillTests.Pick( card, "supplier_id", "钢厂" );
       ProductionBillTests.Pick( card, "DCStock_id", "原料仓" );
