@@ -214,9 +214,12 @@ namespace Framework.Rails.Gui
             }
             else if (id == 0 && ds == null)
             {
-                // An id of 0 with no DataSet passed in opens a new basic-data record under the
-                // class given in the parameters.
-                BasicDataNewRecord(parameter.optString("FClassFullNumber"), parameter.optString("FClassFullName"), parameter.optString("FClassID"));
+                // An id of 0 with no DataSet passed in opens a new record: a new bill's card (unlocked, no status mark)
+                // also when an open card is reused, basic data under the class given in the parameters.
+                if (currentCardViewType == CardViewType.Bill)
+                    NewRecord();
+                else
+                    BasicDataNewRecord(parameter.optString("FClassFullNumber"), parameter.optString("FClassFullName"), parameter.optString("FClassID"));
             }
             else if (id == -1)                // id == -1 the dataset must not be null
             {
@@ -477,6 +480,9 @@ namespace Framework.Rails.Gui
                 {
                     AR = new ActiveRecordset(dataset);
                     DataSource = AR.Find(this.id);
+                    // the title's mark follows the bill's status as loaded (after the journal's 结案, on 刷新)
+                    if (currentCardViewType == CardViewType.Bill && DataSet.Tables[0].Rows.Count > 0 && DataSet.Tables[0].Columns.Contains("status"))
+                        SetBillStatusImage(DataSet.Tables[0].Rows[0]["status"].ToString().Trim());
                 }
             }
         }
@@ -1621,6 +1627,30 @@ namespace Framework.Rails.Gui
             }
             SaveRecord(true);
         }
+
+        /// <summary>
+        /// 审核/反审核 chosen in the status control run as the card's 审核/反审核 (closed period, checkStatus, the bill type's
+        /// posting, the title's mark, the lock) on the bill as saved: an open bill's edits are saved first, under its old
+        /// status. The other moves (关闭, 作废, ...) save as the base does.
+        /// </summary>
+        protected override void OnStatusChanging(object sender, StatusEventArgs e)
+        {
+            string from = Convert.ToString(e.OldStatus), to = Convert.ToString(e.NewStatus);
+            if (currentCardViewType != CardViewType.Bill || !(from == "OP" && to == "CK" || from == "CK" && to == "OP"))
+            {
+                base.OnStatusChanging(sender, e);
+                return;
+            }
+            DataTable head = DataSet.Tables[ModelView.optString("billMainTable")];
+            head.Rows[0]["status"] = from;
+            if (from == "OP" && !SaveRecord())
+            {
+                e.Cancel = true;
+                return;
+            }
+            if (to == "CK") CheckBill(); else UnCheckBill();
+            e.Cancel = DataSet.Tables[ModelView.optString("billMainTable")].Rows[0]["status"].ToString().Trim() != to;
+        }
         #endregion
         protected bool SaveRecord(bool checkStatus)
         {
@@ -1762,8 +1792,8 @@ namespace Framework.Rails.Gui
                         string dataset = ModelView.optString("billMainTable");
                         string strSql = "SELECT TOP 1 ISNULL(checkStatus,0) AS checkStatus FROM " + dataset + " WHERE number = '" + strNumber.Replace("'", "''") + "'";
                         DataSet ds = ActiveRecordset.ExecuteDataSet(strSql);
-                        // If no row matches this number, the indexer throws.
-                        return int.Parse(ds.Tables[0].Rows[0]["checkStatus"].ToString()) == 1;
+                        // A number no stored bill has (changed in the box, not yet saved) is no checked bill.
+                        return ds.Tables[0].Rows.Count > 0 && int.Parse(ds.Tables[0].Rows[0]["checkStatus"].ToString()) == 1;
                     }
                     else
                     {

@@ -110,12 +110,13 @@ namespace Framework.Rails.Gui
 
         public virtual void OnSaveMemento() { }
 
-        /// <summary>Locks (or unlocks) the controls bound to a field.</summary>
+        /// <summary>Locks (or unlocks) the controls bound to a field or to a table (the entry grid).</summary>
         public void LockedControls(bool locked)
         {
             JSONObject controls = modelView == null ? null : modelView.optJSONObject("controls");
             for (int i = 0; controls != null && i < controls.Count; i++) {
-                if (string.IsNullOrEmpty(controls.optJSONObject(controls[i]).optString("field"))) continue;
+                JSONObject ctl = controls.optJSONObject(controls[i]);
+                if (string.IsNullOrEmpty(ctl.optString("field")) && string.IsNullOrEmpty(ctl.optString("data_binding"))) continue;
                 Control c = xmlLoader.Get(controls[i]) as Control;
                 if (c == null) continue;
                 if (c.GetType().GetProperty("ReadOnly") != null) xmlLoader.SetValue(c, "ReadOnly", locked);

@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1FlexGrid;
+using Enterprise.Tests.BasicDataImport;
+using Framework.Base.Gui;
+using Framework.Kernel;
+using Framework.Picklist;
+using Framework.Rails.Gui;
+using Xunit;
+using static Enterprise.Tests.BasicDataImport.Db;
+using static Enterprise.Tests.BasicDataImport.Ui;
+using static Enterprise.Tests.Framework017.StockBillTests;
+
+namespace Enterprise.Tests.Framework017
+{
+  // Issue 31: 审核 chosen in the order's status control, read-only and checked cards, the journal's 反结案 of a receipt,
+  // BOM单 from the menu over a card holding a checked BOM.
+  [Collection( "Kernel" )]
+  public class BillLockTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    readonly Form bench;
+
+    public BillLockTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
+      Data();
+    }
+
+    public void Dispose() { bench.Close(); }
+
+    static void Call( Control c, string method, EventArgs e ) => typeof( Control ).GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( c, new object[] { e } );
+
+    /// <summary>A tool of the main window's record tool bar (保存, 刷新, ...).</summary>
+    static void Tool( string id ) => AllControls( WorkbenchSingleton.MainForm ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == id ).PerformClick();
+
+    /// <summary>The rows of a bill chosen in a journal.</summary>
+    static Journal Chosen( string journal, int bill )
+    {
+      Journal list = OpenJournal( journal );
+      int[] lines = Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Where( r => (int)list.Grid[r, "parent_id"] == bill ).ToArray();
+      list.Grid.Select( lines.First(), 0, lines.Last(), 0, false );
+      return list;
+    }
+
+    /// <summary>The title pane's status mark: its picture while shown, else null.</summary>
+    static object Mark( CardView card )
+    {
+      var mark = (PictureBox)Find<Framework.WinControls.PaneControl.TitlePane>( card, "Title" ).Controls["picBoxStatus"];
+      return mark.Visible ? mark.Image : null;
+    }
+
+    /// <summary>A digit typed into a cell of the card's grid: whether the cell opened its editor (it is then left).</summary>
+    static bool Takes( CardView card, int row, string col )
+    {
+      var grid = Find<C1FlexGrid>( card, "List" );
+      grid.Select( row, grid.Cols[col].Index );
+      Call( grid, "OnKeyPress", new KeyPressEventArgs( '7' ) );
+      TextBox box = grid.Controls.OfType<TextBox>().SingleOrDefault();
+      if ( box != null ) Call( box, "OnKeyDown", new KeyEventArgs( Keys.Escape ) );
+      return box != null;
+    }
+
+    [Fact]
+    public void CheckChosenInTheStatusControlPostsAsTheCardsCheckAndMarksTheTitle()
+    {
+      Exec( "UPDATE item SET orderPrice = 0" );
+      int order = PurchaseOrder();
+      CardView card = Assert.IsType<CardView>( Active );
+      var status = Find<Framework.Rails.Gui.Controls.StatusControl>( card, "status" );
+      Control check = status.Controls.OfType<Framework.WinControls.RibbonButton>().Single( b => (string)b.Tag == "CK" );
+      string[] asked = Boxes( () => Call( check, "OnClick", EventArgs.Empty ) );
+      Assert.Equal( new[] { "确认审核该单据吗？" }, asked );
+      Assert.Equal( "CK", status.Value );
+      Assert.Equal( new[] { "CK|1" }, Rows( "SELECT status, checkStatus FROM POOrder WHERE id = " + order ) );
+      Assert.Equal( new[] { "B01|5.000000", "B02|2.500000" }, Rows( "SELECT number, orderPrice FROM item WHERE number IN ('B01', 'B02') ORDER BY number" ) );
+      Assert.Same( ResourceService.GetBitmap( "BillStatus.Check" ), Mark( card ) );
+      // the journal's 结案, then 刷新 of the open card: the title shows the closed bill
+      Boxes( () => Click( Chosen( "poordList", order ), "ButtonClose" ) );
+      for ( Control c = card; c != null; c = c.Parent ) ( c as WorkbenchWindow )?.SelectWindow();   // its tab
+      Assert.Same( card, Active );
+      Tool( "RefreshData" );
+      Assert.Same( ResourceService.GetBitmap( "BillStatus.Close" ), Mark( card ) );
+    }
+
+    [Fact]
+    public void ADoubleClickedBillAndACheckedBillRefuseEditsAnEditedNumberIsSaved()
+    {
+      int order = PurchaseOrder();
+      CardView card = Assert.IsType<CardView>( Active );
+      // a double-click in the journal views the bill: its lines take no typing
+      Call( Chosen( "poordList", order ).Grid, "OnDoubleClick", EventArgs.Empty );
+      Assert.Same( card, Active );
+      Assert.False( Takes( card, 1, "auxQty" ) );
+      // 修改 makes it editable: a line and the number changed, 保存 stores them
+      Click( Chosen( "poordList", order ), "ButtonEdit" );
+      Assert.True( Takes( card, 1, "auxQty" ) );
+      TypedBillTests.Type( card, 1, "auxQty", "12" );
+      Find<TextBox>( card, "TextboxNumber" ).Text = "POX31";
+      Tool( "Save" );
+      Assert.Equal( new[] { "POX31|12" }, Rows( "SELECT o.number, e.auxQty FROM POOrder o JOIN POOrderEntry e ON e.parent_id = o.id WHERE e.entryID = 1 AND o.id = " + order ) );
+      // checked, it is locked again
+      Boxes( () => Click( card, "ToolStripCheckBill" ) );
+      Assert.False( Takes( card, 1, "auxQty" ) );
+    }
+
+    [Fact]
+    public void TheJournalUnclosesAClosedReceipt()
+    {
+      InBillCardView receipt = Receipt( PurchaseOrder() );
+      Click( receipt, "ToolStripCheckBill" );
+      Boxes( () => Click( Chosen( "winList", receipt.Id ), "ButtonClose" ) );
+      Assert.Equal( "CO", Rows( "SELECT status FROM ICStockBill WHERE id = " + receipt.Id )[0] );
+      Assert.Equal( new[] { "确认要反关闭所选单据吗？" }, Boxes( () => Click( Chosen( "winList", receipt.Id ), "ButtonUnClose" ) ) );
+      Assert.Equal( "CK", Rows( "SELECT status FROM ICStockBill WHERE id = " + receipt.Id )[0] );
+    }
+
+    [Fact]
+    public void BomFromTheMenuOverACheckedBomIsANewOne()
+    {
+      TodaysPeriod();
+      int item = Scalar( "SELECT id FROM item WHERE number = 'B01'" );
+      CardView card = Bom( "LKB1", item );
+      Click( card, "ToolStripCheckBill" );
+      Assert.Equal( new[] { "CK" }, Rows( "SELECT status FROM ICBOM WHERE number = 'LKB1'" ) );
+      // BOM单 again: the same card, a new BOM typed and saved in it
+      Assert.Same( card, Bom( "LKB2", item ) );
+      Assert.Equal( new[] { "LKB2|" + item + "|OP" }, Rows( "SELECT number, item_id, status FROM ICBOM WHERE number = 'LKB2'" ) );
+      Assert.Null( Mark( card ) );
+    }
+
+    /// <summary>基础资料 > BOM > BOM单: the number typed, the item picked, saved.</summary>
+    static CardView Bom( string number, int item )
+    {
+      Ui.MenuItem( "017.bom.addin", "/Framework/Workbench/MainMenu/BaseData/BOM", "ICBOM" ).PerformClick();
+      CardView card = Assert.IsType<CardView>( Active );
+      var box = Find<TextBox>( card, "TextboxNumber" );
+      Assert.False( box.ReadOnly );
+      box.Text = number;
+      var picker = Find<DropDownControl>( card, "item_id" );
+      Assert.True( picker.Enabled );
+      picker.EditValue = item;
+      picker.DataBindings[0].WriteValue();
+      Tool( "Save" );
+      return card;
+    }
+  }
+}
