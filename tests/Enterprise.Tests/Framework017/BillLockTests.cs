@@ -87,22 +87,25 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void ADoubleClickedBillAndACheckedBillRefuseEditsAnEditedNumberIsSaved()
     {
-      int order = PurchaseOrder();
+      PurchaseOrder();
       CardView card = Assert.IsType<CardView>( Active );
-      // a double-click in the journal views the bill: its lines take no typing
+      // checked, the bill's lines take no typing
+      Boxes( () => Click( card, "ToolStripCheckBill" ) );
+      Assert.False( Takes( card, 1, "auxQty" ) );
+      // a double-click in the journal views another bill in that card: read-only, its lines take no typing
+      int order = PurchaseOrder();
       Call( Chosen( "poordList", order ).Grid, "OnDoubleClick", EventArgs.Empty );
       Assert.Same( card, Active );
+      Assert.Equal( order, card.Id );
       Assert.False( Takes( card, 1, "auxQty" ) );
-      // 修改 makes it editable: a line and the number changed, 保存 stores them
+      // 修改 makes it editable: a line changed and saved, then its number changed and saved again
       Click( Chosen( "poordList", order ), "ButtonEdit" );
       Assert.True( Takes( card, 1, "auxQty" ) );
       TypedBillTests.Type( card, 1, "auxQty", "12" );
+      Tool( "Save" );
       Find<TextBox>( card, "TextboxNumber" ).Text = "POX31";
       Tool( "Save" );
       Assert.Equal( new[] { "POX31|12" }, Rows( "SELECT o.number, e.auxQty FROM POOrder o JOIN POOrderEntry e ON e.parent_id = o.id WHERE e.entryID = 1 AND o.id = " + order ) );
-      // checked, it is locked again
-      Boxes( () => Click( card, "ToolStripCheckBill" ) );
-      Assert.False( Takes( card, 1, "auxQty" ) );
     }
 
     [Fact]

@@ -985,9 +985,9 @@ namespace Framework.Rails.Gui
 
         protected virtual void OnStatusChanged(object sender, StatusEventArgs e)
         {
-            // Controls stay editable only when the new status is "OP". Every other status locks
-            // them.
-            LockedControls(e.NewStatus.ToString() != "OP");
+            // Controls stay editable only when the new status is "OP" and the view is not read-only (a
+            // bill opened to view). Every other status locks them.
+            LockedControls(ReadOnly || e.NewStatus.ToString() != "OP");
         }
         #endregion
 
