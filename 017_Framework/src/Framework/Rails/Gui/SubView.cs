@@ -650,11 +650,13 @@ namespace Framework.Rails.Gui
 
                         break;
                 }
-                // The quantity typed is the line's in both units (the item's unit is both); 金额 = 数量 × 单价.
+                // The quantity typed is the line's in both units (the item's unit is both); 金额 = 数量 × 单价,
+                // the stock line's amount too (产品成本计算, the period's procedures and the charts read amount).
                 if ((colName == "qty" || colName == "auxQty") && line.Table.Columns.Contains("qty") && line.Table.Columns.Contains("auxQty"))
                     line[colName == "qty" ? "auxQty" : "qty"] = line[colName];
                 if (line.Table.Columns.Contains("allAmount") && line.Table.Columns.Contains("auxTaxPrice") && line["auxQty"] != DBNull.Value && line["auxTaxPrice"] != DBNull.Value)
                     line["allAmount"] = Convert.ToDouble(line["auxQty"]) * Convert.ToDouble(line["auxTaxPrice"]);
+                if (line.Table.Columns.Contains("allAmount") && line.Table.Columns.Contains("amount")) line["amount"] = line["allAmount"];
             }
             catch (Exception ex)
             {

@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Dundas.Charting.WinControl;
+using Enterprise.Tests.BasicDataImport;
+using static Enterprise.Tests.BasicDataImport.Db;
+using Framework.Base.Gui;
+using Framework.Rails.Gui;
+using Xunit;
+using static Enterprise.Tests.BasicDataImport.Ui;
+
+namespace Enterprise.Tests.Framework017
+{
+  // Issue 30: the amount a bill line carries for the cost forms and the charts (3); the codes bills and records are
+  // looked up by (5).
+  [Collection( "Kernel" )]
+  public class BillAmountAndCodeTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
+  {
+    readonly Form bench;
+
+    public BillAmountAndCodeTests( Database.AccountSetTests.AccountSet accountSet )
+    {
+      bench = Ui.Bench( accountSet.Number, ProductionBillTests.AddIns.Concat( new[] { new[] { "/Framework/Workbench/MainMenu/Report", "017.report.addin" }, new[] { "/Framework/Views/businessdataedit", "017.basedata.addin" } } ).ToArray() );
+      StockBillTests.Data();
+    }
+
+    public void Dispose() { Ui.Close( bench ); }
+
+    [Fact]
+    public void AReceiptTypedOnItsCardGivesItsIssueItsCostAndTheChartShowsIt()
+    {
+      Exec( "INSERT INTO item (number, name, batchManager, unit_id, secUnit_id, secCoefficient) VALUES ('K30', '成本件', 0, 1, 0, 0)" );
+      DateTime first = new DateTime( DateTime.Today.Year, DateTime.Today.Month, 1 );
+      Exec( "INSERT INTO period ([year], [period], start_on, end_on) SELECT " + first.Year + ", " + first.Month + ", '" + first.ToString( "yyyy-MM-dd" ) + "', '"
+        + first.AddMonths( 1 ).AddDays( -1 ).ToString( "yyyy-MM-dd" ) + "' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM period WHERE [year] = " + first.Year + " AND [period] = " + first.Month + ")" );
+      string item = TypedBillTests.Item( "K30" ).ToString();
+      // 4 received at 5 (金额 20), typed on the receipt's card; 2 of them issued.
+      CardView receipt = TypedBillTests.New( "winList" );
+      ProductionBillTests.Pick( receipt, "supplier_id", "钢厂" );
+      ProductionBillTests.Pick( receipt, "DCStock_id", "原料仓" );
+      TypedBillTests.Type( receipt, 1, "item_id", item );
+      TypedBillTests.Type( receipt, 1, "auxQty", "4" );
+      TypedBillTests.Type( receipt, 1, "auxTaxPrice", "5" );
+      Assert.True( receipt.SaveRecord(), Status );
+      CardView issue = TypedBillTests.New( "xoutList" );
+      ProductionBillTests.Pick( issue, "organization_id", "客户甲" );
+      ProductionBillTests.Pick( issue, "SCStock_id", "原料仓" );
+      TypedBillTests.Type( issue, 1, "item_id", item );
+      TypedBillTests.Type( issue, 1, "auxQty", "2" );
+      Assert.True( issue.SaveRecord(), Status );
+
+      // 期末 > 产品成本计算 for this month.
+      Ui.MenuItem( "017.report.addin", "/Framework/Workbench/MainMenu/Period", "InventoryCostCalculate" ).PerformClick();
+      CalcProductCostForm cost = Application.OpenForms.OfType<CalcProductCostForm>().Last();
+      Ui.Find<NumericUpDown>( cost, "numYear" ).Value = first.Year;
+      Ui.Find<NumericUpDown>( cost, "numPeriod" ).Value = first.Month;
+      Assert.Equal( new[] { "成本计算完成。" }, Ui.Boxes( () => Ui.Find<Button>( cost, "btnCalc" ).PerformClick() ) );
+      cost.Close();
+      Assert.Equal( new[] { "10" }, Rows( "SELECT amount FROM ICStockBillEntry WHERE parent_id = " + issue.Id ) );
+
+      // 物料金额图: the receipt's 20 and the issue's cost 10.
+      Ui.MenuItem( "017.report.addin", "/Framework/Workbench/MainMenu/Report", "chart_stockbill_amount" ).PerformClick();
+      Application.DoEvents();
+      Chart chart = Active.Controls.Find( "chart1", true ).OfType<Chart>().Single();
+      Assert.Contains( "成本件=30", ChartViewTests.Points( chart.Series[0] ) );
+    }
+
+    [Fact]
+    public void ADuplicateBillNumberAndAnEmptyItemCodeAreRefused()
+    {
+      // The same number typed on two purchase orders: the second is refused.
+      foreach ( bool saved in new[] { true, false } ) {
+        CardView order = TypedBillTests.New( "poordList" );
+        Ui.Find<TextBox>( order, "TextboxNumber" ).Text = "PO-007-X";
+        ProductionBillTests.Pick( order, "supplier_id", "钢厂" );
+        TypedBillTests.Type( order, 1, "item_id", TypedBillTests.Item( "B01" ).ToString() );
+        TypedBillTests.Type( order, 1, "auxQty", "1" );
+        Assert.Equal( saved, order.SaveRecord() );
+      }
+      Assert.Equal( "1.单据编号已存在。", Status );
+      Assert.Equal( new[] { "1" }, Rows( "SELECT COUNT(*) FROM POOrder WHERE number = 'PO-007-X'" ) );
+
+      // An item without 代码: its card's 保存 refuses it.
+      Control catalog = MasterDataTests.Open( "Item" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      MasterDataTests.Click( tree, tree.Nodes[0], MouseButtons.Left );
+      string[] told = Ui.Boxes( () => MasterDataTests.Add( catalog, "", "无代码" ) );
+      Assert.Empty( Rows( "SELECT id FROM item WHERE name = '无代码'" ) );
+      Assert.Equal( new string[0], told );
+    }
+  }
+}
