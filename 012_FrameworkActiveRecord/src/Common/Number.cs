@@ -26,7 +26,9 @@ namespace Framework.ActiveRecord.Common
                         dr["next"] = (int)dr["next"] + 1;
                         ars.Save();
                     }
-                    return result;
+                    // No enabled rule for the type: the number stays as it was (none), not '', which the
+                    // bills' Unique number would take for a number every such bill has.
+                    return result.Length > 0 ? result : fieldValue;
                 }
             }
             return fieldValue;

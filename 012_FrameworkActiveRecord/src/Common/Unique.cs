@@ -18,8 +18,9 @@ namespace Framework.ActiveRecord.Common
 
             string column = validation.optString("column");
             StringBuilder whereKernel = new StringBuilder();
+            // A row without an id yet (one added in a list's grid) is compared with every stored row.
             whereKernel.AppendFormat("[id]<>{0} And [{1}]='{2}'"
-                , instance["id"]
+                , instance["id"] == DBNull.Value ? 0 : instance["id"]
                 , column
                 , instance[column].ToString().Replace("'", "''"));
 

@@ -34,7 +34,7 @@ namespace Enterprise.Tests.Framework017
       if ( ActiveRecordset.ExecuteDataSet( "SELECT id FROM item WHERE number = 'R01'" ).Tables[0].Rows.Count > 0 ) return;
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO item (id, number, name) VALUES (901, 'R01', '螺丝'), (902, 'R02', '螺母')" );
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO ICStockBill (id, status, bill_on) VALUES (901, 'OP', '2031-01-05'), (902, 'OP', '2031-01-20'), (903, 'OP', '2031-02-10')" );
-      ActiveRecordset.ExecuteNonQuery( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, allAmount) VALUES (901, 901, 10, 50), (901, 902, 4, 8), (902, 901, 5, 30), (903, 901, 2, 14)" );
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, amount) VALUES (901, 901, 10, 50), (901, 902, 4, 8), (902, 901, 5, 30), (903, 901, 2, 14)" );
     }
 
     internal static string[] Shown( Report report ) =>
