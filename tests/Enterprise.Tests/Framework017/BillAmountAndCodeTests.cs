@@ -6,6 +6,7 @@ using Enterprise.Tests.BasicDataImport;
 using static Enterprise.Tests.BasicDataImport.Db;
 using Framework.Base.Gui;
 using Framework.Rails.Gui;
+using Framework.Rails.Gui.Controls;
 using Xunit;
 using static Enterprise.Tests.BasicDataImport.Ui;
 
@@ -84,9 +85,23 @@ namespace Enterprise.Tests.Framework017
       Control catalog = MasterDataTests.Open( "Item" );
       TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
       MasterDataTests.Click( tree, tree.Nodes[0], MouseButtons.Left );
-      string[] told = Ui.Boxes( () => MasterDataTests.Add( catalog, "", "无代码" ) );
+      Assert.Contains( MasterDataTests.Messages( () => MasterDataTests.Add( catalog, "", "无代码" ) ), m => m.Contains( "'number'" ) );
       Assert.Empty( Rows( "SELECT id FROM item WHERE name = '无代码'" ) );
-      Assert.Equal( new string[0], told );
+
+      // A 地区 code typed twice into the 辅助资料 grid: the second is refused, the same code of another kind is not.
+      Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData", "AuxBaseData" ).PerformClick();
+      ListBox kinds = MasterDataTests.All( Active ).OfType<ListBox>().Single();
+      FlexGrid grid = MasterDataTests.All( Active ).OfType<FlexGrid>().Single();
+      foreach ( int kind in new[] { 1, 1, 2 } ) {
+        kinds.SelectedIndex = kind;
+        int row = grid.Rows.Count - 1;
+        grid.Select( row, 1 );
+        grid[row, "number"] = "R30";
+        grid[row, "name"] = "区" + kind;
+        grid.Focus();
+        Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Save" ).PerformClick();
+      }
+      Assert.Equal( new[] { "区1|2", "区2|3" }, Rows( "SELECT name, subMesType_id FROM subMessage WHERE number = 'R30' ORDER BY name" ) );
     }
   }
 }
