@@ -80,6 +80,14 @@ namespace Framework.Kernel
       base.OnButtonClick( e );
       MenuService.Run( codon, caller ?? this, ref command );
     }
+
+    // Mono shows the tip once the list has opened, just below the pointer over the list's first item, where it takes
+    // the click meant for that item: while the list is open the button has no tip.
+    string tip;
+
+    protected override void OnDropDownOpened( EventArgs e ) { base.OnDropDownOpened( e ); tip = ToolTipText; ToolTipText = null; AutoToolTip = false; }
+
+    protected override void OnDropDownClosed( EventArgs e ) { base.OnDropDownClosed( e ); ToolTipText = tip; AutoToolTip = true; }
   }
 
   /// <summary>Hosts an AbstractComboBoxCommand, whose Owner it becomes.</summary>
