@@ -1336,6 +1336,13 @@ namespace Framework.Rails.Gui
             }
         }
 
+        /// <summary>A field of the bill's lines that the grid shows in no column of its own (the stock's id beside its name).</summary>
+        bool IsEntryField(string name)
+        {
+            DataTable entry = DataSet == null ? null : DataSet.Tables[ModelView.optString("billEntryTable")];
+            return entry != null && entry.Columns.Contains(name);
+        }
+
         public void BatchSetSCStockToEntry()
         {
             int iStockID = 0;
@@ -1356,7 +1363,7 @@ namespace Framework.Rails.Gui
 
                             for (int i = 1; i < c1Grid.Rows.Count - 1; i++)     //为表体的仓库行赋值
                             {
-                                if (c1Grid.Cols.Contains("SCStock_id"))
+                                if (c1Grid.Cols.Contains("SCStock_id") || IsEntryField("SCStock_id"))
                                 {
                                     c1Grid.SetData(i, "SCStock_id", iStockID);
                                 }
@@ -1393,7 +1400,7 @@ namespace Framework.Rails.Gui
 
                             for (int i = 1; i < c1Grid.Rows.Count - 1; i++)     //为表体的仓库行赋值
                             {
-                                if (c1Grid.Cols.Contains("DCStock_id"))
+                                if (c1Grid.Cols.Contains("DCStock_id") || IsEntryField("DCStock_id"))
                                 {
                                     c1Grid.SetData(i, "DCStock_id", iStockID);
                                 }
