@@ -16,7 +16,7 @@ using Xunit;
 namespace Enterprise.Tests.Framework017
 {
   // Issue 32: BOM where-used on an item whose id is its group's id, the stock-check dialog collected after it closed,
-  // and a click on 反确认 in the list of the production tasks' 确认.
+  // and a click on 反确认 in the list of the production tasks' 确认 and on the first item of the main tool bar's 新增 list.
   [Collection( "Kernel" )]
   public class HangAndCrashTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -113,6 +113,23 @@ namespace Enterprise.Tests.Framework017
     static void Send( Control c, int message, Point at ) =>
       typeof( Control ).GetMethod( "WndProc", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( c, new object[] { Message.Create( c.Handle, message, message == 0x0201 ? (IntPtr)1 : IntPtr.Zero, (IntPtr)( at.Y << 16 | at.X ) ) } );
 
+    /// <summary>The pointer comes onto the button's arrow, presses it, and takes its time (the tool bar's tips come after
+    /// 500 ms) to the item in the opened list, which it clicks once: no tip may lie there to take the click.</summary>
+    static void ClickSlowly( ToolStripSplitButton button, ToolStripItem item )
+    {
+      var arrow = new Point( button.Bounds.Right - 4, button.Bounds.Y + button.Height / 2 );
+      Cursor.Position = button.Owner.PointToScreen( arrow );
+      foreach ( int message in new[] { 0x0200, 0x0201, 0x0202 } ) Send( button.Owner, message, arrow );
+      DateTime until = DateTime.Now.AddSeconds( 1.5 );
+      while ( DateTime.Now < until ) { Application.DoEvents(); Thread.Sleep( 20 ); }
+      Assert.True( button.DropDown.Visible );
+      ToolTip tips = Field<ToolTip>( button.Owner, "tooltip_window" );
+      Assert.False( tips != null && Field<Control>( tips, "tooltip_window" ).Visible, "a tip lies over the opened list" );
+      var at = new Point( item.Bounds.X + 10, item.Bounds.Y + item.Height / 2 );
+      foreach ( int message in new[] { 0x0200, 0x0201, 0x0202 } ) Send( button.DropDown, message, at );
+      Application.DoEvents();
+    }
+
     [Fact]
     public void UnconfirmInTheConfirmsListTakesTheFirstClick()
     {
@@ -122,21 +139,22 @@ namespace Enterprise.Tests.Framework017
       IcmoJournal journal = Assert.IsType<IcmoJournal>( Ui.Active );
       var grid = (C1FlexGrid)journal.Grid;
       grid.Row = Enumerable.Range( 1, grid.Rows.Count - 1 ).Single( r => (string)grid[r, "number"] == "MO32" );
-      var confirm = (ToolStripSplitButton)Ui.Item( journal, "ToolStripConfirm" );
-      ToolStripItem unconfirm = Ui.Item( journal, "ToolStripUnConfirm" );
-      // The pointer comes onto the arrow, presses it, and takes its time (the tool bar's tips come after 500 ms) to the list.
-      var arrow = new Point( confirm.Bounds.Right - 4, confirm.Bounds.Y + confirm.Height / 2 );
-      Cursor.Position = confirm.Owner.PointToScreen( arrow );
-      foreach ( int message in new[] { 0x0200, 0x0201, 0x0202 } ) Send( confirm.Owner, message, arrow );
-      DateTime until = DateTime.Now.AddSeconds( 1.5 );
-      while ( DateTime.Now < until ) { Application.DoEvents(); Thread.Sleep( 20 ); }
-      Assert.True( confirm.DropDown.Visible );
-      // No tip shows at the pointer, over the list's first item, to take the click meant for 反确认.
-      ToolTip tips = Field<ToolTip>( confirm.Owner, "tooltip_window" );
-      Assert.False( tips != null && Field<Control>( tips, "tooltip_window" ).Visible, "a tip lies over the opened list" );
-      var at = new Point( unconfirm.Bounds.X + 10, unconfirm.Bounds.Y + unconfirm.Height / 2 );
-      Ui.Boxes( () => { foreach ( int message in new[] { 0x0200, 0x0201, 0x0202 } ) Send( confirm.DropDown, message, at ); } );
+      Ui.Boxes( () => ClickSlowly( (ToolStripSplitButton)Ui.Item( journal, "ToolStripConfirm" ), Ui.Item( journal, "ToolStripUnConfirm" ) ) );
       Assert.Equal( "1", Rows( "SELECT FStatus FROM ICMO WHERE number = 'MO32'" ).Single() );
+    }
+
+    [Fact]
+    public void TheFirstItemOfNewsListTakesTheFirstClick()
+    {
+      var create = (ToolStripSplitButton)WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items["NewRecord"];
+      string tip = create.ToolTipText;
+      ToolStripItem first = create.DropDownItems[0];
+      ClickSlowly( create, first );
+      // The item opened its view, which the button now repeats; closed, the button has its tip again.
+      Assert.False( create.DropDown.Visible );
+      Assert.Equal( first.Text, create.Text );
+      Assert.NotNull( WorkbenchSingleton.Workbench.ActiveWorkbenchWindow );
+      Assert.Equal( tip, create.ToolTipText );
     }
   }
 }

@@ -18,6 +18,7 @@ using Ixmetor.Hk.Print;
 using Nii.JSON;
 using Xunit;
 using static Enterprise.Tests.BasicDataImport.Db;
+using static Enterprise.Tests.Framework017.PrintoutTests;
 
 namespace Enterprise.Tests.Framework017
 {
@@ -38,29 +39,6 @@ namespace Enterprise.Tests.Framework017
     }
 
     public void Dispose() { Ui.Close( bench ); }
-
-    static ToolStripSplitButton Print => (ToolStripSplitButton)WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items["Print"];
-
-    /// <summary>The stand-in printer's new finished PDF whose text holds marker, after print (other sessions print into ~/PDF too).</summary>
-    static string Printed( string marker, Action print )
-    {
-      string folder = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.UserProfile ), "PDF" );
-      Directory.CreateDirectory( folder );
-      var before = new HashSet<string>( Directory.GetFiles( folder ) );
-      print();
-      for ( int i = 0; i < 60; i++, Thread.Sleep( 500 ) )
-        foreach ( string f in Directory.GetFiles( folder ).Where( f => !before.Contains( f ) && File.ReadAllText( f ).TrimEnd().EndsWith( "%%EOF" ) ) )
-          if ( Text( f ).Contains( marker ) ) return f;
-      throw new Xunit.Sdk.XunitException( "no printout holds " + marker );
-    }
-
-    static string Text( string pdf, string how = "-layout" )
-    {
-      var p = Process.Start( new ProcessStartInfo( "pdftotext", how + " \"" + pdf + "\" -" ) { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 } );
-      string text = p.StandardOutput.ReadToEnd();
-      p.WaitForExit();
-      return text;
-    }
 
     /// <summary>Answers each of Mono's dialogs of that title that act shows with its OK button.</summary>
     static void Answer( string title, Action act )
@@ -89,13 +67,13 @@ namespace Enterprise.Tests.Framework017
       int order = StockBillTests.PurchaseOrder();
       string number = Rows( "SELECT number FROM POOrder WHERE id = " + order )[0];
       // The card (PrintService, 9 pt): the number whole, its words about 9 pt high (they were 4/3 of that).
-      string card = Printed( number, () => Print.PerformButtonClick() );
+      string card = PrintedFile( number, () => Print.PerformButtonClick() );
       Match word = Regex.Match( Text( card, "-bbox" ), "yMin=\"([\\d.]+)\" xMax=\"[\\d.]+\" yMax=\"([\\d.]+)\">" + number + "<" );
       Assert.True( word.Success, Text( card ) );
       Assert.InRange( double.Parse( word.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture ) - double.Parse( word.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture ), 7, 10 );
       // The journal (the C1 grid's print, after its page setup): the number and the date whole.
       StockBillTests.OpenJournal( "poordList" );
-      string journal = Text( Printed( number, () => Answer( "Page Setup", () => Print.PerformButtonClick() ) ) );
+      string journal = Text( PrintedFile( number, () => Answer( "Page Setup", () => Print.PerformButtonClick() ) ) );
       Assert.Contains( DateTime.Today.ToString( "yyyy-MM-dd" ), journal );
     }
 
@@ -108,7 +86,7 @@ namespace Enterprise.Tests.Framework017
       // 打印预览 of the journal: its print button (through the print dialog the journal asks for), then Escape.
       bool closed = false;
       var preview = new Modal<PrintPreviewDialog>( d => { Answer( "Print", () => PrintButton( d ) ); Escape( d ); closed = !d.Visible; } );
-      Printed( number, () => Print.DropDownItems["Preview"].PerformClick() );
+      PrintedFile( number, () => Print.DropDownItems["Preview"].PerformClick() );
       preview.Check();
       Assert.True( closed, "Escape left the journal's preview open" );
 
@@ -118,7 +96,7 @@ namespace Enterprise.Tests.Framework017
       MasterDataTests.Click( tree, tree.Nodes[0], MouseButtons.Left );
       preview = new Modal<PrintPreviewDialog>( d => { PrintButton( d ); All( d ).OfType<Button>().Single().PerformClick(); closed = !d.Visible; } );
       closed = false;
-      Assert.Contains( "B01", Text( Printed( "全称", () => All( catalog ).OfType<ToolStrip>().SelectMany( b => b.Items.OfType<ToolStripSplitButton>() ).Single( i => i.Name == "toolStripSplitButtonPreview" ).PerformClick() ) ) );
+      Assert.Contains( "B01", Text( PrintedFile( "全称", () => All( catalog ).OfType<ToolStrip>().SelectMany( b => b.Items.OfType<ToolStripSplitButton>() ).Single( i => i.Name == "toolStripSplitButtonPreview" ).PerformClick() ) ) );
       preview.Check();
       Assert.True( closed, "the catalogue's preview stayed open" );
     }
@@ -138,7 +116,7 @@ namespace Enterprise.Tests.Framework017
         c.TemplateFileConfigPath = template;
         All( c ).OfType<Button>().Single( b => b.Text == "打印预览" ).PerformClick();
       } );
-      string labels = Text( Printed( run, () => Ui.Click( receipt, "ToolStripBarcode" ) ) );
+      string labels = Text( PrintedFile( run, () => Ui.Click( receipt, "ToolStripBarcode" ) ) );
       setting.Check();
       preview.Check();
       Assert.Contains( StockBillTests.Batch( receipt, "B01" ), labels );
@@ -164,7 +142,7 @@ namespace Enterprise.Tests.Framework017
         while ( root.Parent != null ) root = root.Parent;
         GridItem column = root.GridItems.Cast<GridItem>().SelectMany( c => c.GridItems.Cast<GridItem>() ).Single( i => i.Label == "列名" );
         column.PropertyDescriptor.SetValue( grid.SelectedObject, "name" );
-        string printed = Text( Printed( "Dept33", () => All( designer ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == "toolButton_Print" ).PerformClick() ) );
+        string printed = Text( PrintedFile( "Dept33", () => All( designer ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == "toolButton_Print" ).PerformClick() ) );
         Assert.DoesNotContain( "列：", printed );
       } finally { designer.Close(); }
     }

@@ -37,29 +37,32 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { Ui.Close( bench ); }
 
-    static ToolStripSplitButton Print => (ToolStripSplitButton)WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items["Print"];
+    internal static ToolStripSplitButton Print => (ToolStripSplitButton)WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items["Print"];
 
-    /// <summary>The text of the stand-in printer's (.ci/printer) new PDF that holds marker, as pdftotext reads it; other
-    /// sessions print into the same folder. With none, the texts of all new files, for the message.</summary>
-    static string Printed( string marker, Action print )
+    /// <summary>The stand-in printer's new finished PDF whose text holds marker, after print (other sessions print into ~/PDF too).</summary>
+    internal static string PrintedFile( string marker, Action print )
     {
       string folder = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.UserProfile ), "PDF" );
       Directory.CreateDirectory( folder );
       var before = new HashSet<string>( Directory.GetFiles( folder ) );
       print();
-      string[] texts = new string[0];
-      for ( int i = 0; i < 60 && !texts.Any( t => t.Contains( marker ) ); i++ ) {
-        Thread.Sleep( 500 );
-        // Ghostscript writes the file page by page: only a finished one (its %%EOF) is read.
-        texts = Directory.GetFiles( folder ).Where( f => !before.Contains( f ) && File.ReadAllText( f ).TrimEnd().EndsWith( "%%EOF" ) ).Select( f => {
-          var p = Process.Start( new ProcessStartInfo( "pdftotext", "-layout \"" + f + "\" -" ) { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 } );
-          string text = p.StandardOutput.ReadToEnd();
-          p.WaitForExit();
-          return text;
-        } ).ToArray();
-      }
-      return texts.FirstOrDefault( t => t.Contains( marker ) ) ?? string.Join( "\n", texts );
+      // Ghostscript writes the file page by page: only a finished one (its %%EOF) is read.
+      for ( int i = 0; i < 60; i++, Thread.Sleep( 500 ) )
+        foreach ( string f in Directory.GetFiles( folder ).Where( f => !before.Contains( f ) && File.ReadAllText( f ).TrimEnd().EndsWith( "%%EOF" ) ) )
+          if ( Text( f ).Contains( marker ) ) return f;
+      throw new Xunit.Sdk.XunitException( "no printout holds " + marker );
     }
+
+    internal static string Text( string pdf, string how = "-layout" )
+    {
+      var p = Process.Start( new ProcessStartInfo( "pdftotext", how + " \"" + pdf + "\" -" ) { RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8 } );
+      string text = p.StandardOutput.ReadToEnd();
+      p.WaitForExit();
+      return text;
+    }
+
+    /// <summary>The text of that printout.</summary>
+    static string Printed( string marker, Action print ) => Text( PrintedFile( marker, print ) );
 
     /// <summary>Runs open, answering Mono's page setup dialog it shows (Landscape or Portrait ticked if asked) with OK.</summary>
     static void PageSetup( Action open, string orientation = null )
