@@ -66,7 +66,8 @@ namespace Framework.Print
     {
       PrintDocument doc = new PrintDocument { DocumentName = type, DefaultPageSettings = pageSettings };
       int table = 0, row = -1;
-      doc.BeginPrint += delegate { table = 0; row = -1; };
+      float[] x = null;   // the current table's columns, measured once for all its pages
+      doc.BeginPrint += delegate { table = 0; row = -1; x = null; };
       doc.PrintPage += delegate( object s, PrintPageEventArgs e ) {
         // A cell shows whole lines only: what a caption wider than its column wraps onto a second line stays off the next row.
         using ( Font font = new Font( Control.DefaultFont.FontFamily, 9 ) )
@@ -74,7 +75,7 @@ namespace Framework.Print
           float y = e.MarginBounds.Top, h = font.GetHeight( e.Graphics ) + 2;
           while ( data != null && table < data.Tables.Count ) {
             DataTable t = data.Tables[table];
-            float[] x = Columns( t, font, e.MarginBounds.Left, e.MarginBounds.Width );
+            x = x ?? Columns( t, font, e.MarginBounds.Left, e.MarginBounds.Width );
             if ( row < 0 ) { GdiText.DrawString( e.Graphics, t.TableName, font, Brushes.Black, new RectangleF( e.MarginBounds.Left, y, 0, 0 ) ); y += h; row = 0; }
             for ( int c = 0; c < t.Columns.Count; c++ )
               GdiText.DrawString( e.Graphics, t.Columns[c].Caption, font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h ), cell );
@@ -84,7 +85,7 @@ namespace Framework.Print
               for ( int c = 0; c < t.Columns.Count; c++ )
                 GdiText.DrawString( e.Graphics, Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h ), cell );
             }
-            table++; row = -1; y += h;
+            table++; row = -1; y += h; x = null;
           }
         }
       };
