@@ -51,7 +51,7 @@ namespace SqlServer
       StringBuilder dump = new StringBuilder();
       connection.ChangeDatabase( db );
       foreach ( string table in Column( connection, "SELECT table_name FROM information_schema.tables WHERE table_schema = DATABASE() AND table_type = 'BASE TABLE'" ) ) {
-        dump.Append( Column( connection, "SHOW CREATE TABLE [" + table + "]", 1 )[0] ).Append( Go );
+        dump.Append( Created( connection, table ) ).Append( Go );
         using ( MySqlDataReader reader = new MySqlCommand( "SELECT * FROM [" + table + "]", connection ).ExecuteReader() )
           while ( reader.Read() )
             dump.Append( "INSERT INTO [" + table + "] VALUES (" + string.Join( ",", Enumerable.Range( 0, reader.FieldCount ).Select( i => Literal( reader.GetValue( i ) ) ) ) + ")" ).Append( Go );
@@ -59,6 +59,21 @@ namespace SqlServer
       foreach ( string routine in Column( connection, "SELECT CONCAT(routine_type, ' [', routine_name, ']') FROM information_schema.routines WHERE routine_schema = DATABASE()" ) )
         dump.Append( Column( connection, "SHOW CREATE " + routine, 2 )[0] ).Append( Go );   // PROCEDURE [p] or FUNCTION [f]
       return dump.ToString();
+    }
+
+    /// <summary>The table's CREATE TABLE as made, with its AUTO_INCREMENT, keys and table options: SHOW CREATE TABLE
+    /// under a session sql_mode without MSSQL (whose NO_FIELD/KEY/TABLE_OPTIONS leave them out); "names" are read back under MSSQL.</summary>
+    private static string Created( MySqlConnection connection, string table )
+    {
+      string mode = Column( connection, "SELECT @@SESSION.sql_mode" )[0];
+      Execute( connection, "SET SESSION sql_mode = 'ANSI_QUOTES'" );
+      try { return Column( connection, "SHOW CREATE TABLE \"" + table + "\"", 1 )[0]; }
+      finally {
+        using ( MySqlCommand command = new MySqlCommand( "SET SESSION sql_mode = @mode", connection ) ) {
+          command.Parameters.AddWithValue( "@mode", mode );
+          command.ExecuteNonQuery();
+        }
+      }
     }
 
     private static List<string> Column( MySqlConnection connection, string sql, int column = 0 )

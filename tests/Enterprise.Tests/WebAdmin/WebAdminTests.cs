@@ -49,8 +49,9 @@ namespace Enterprise.Tests.WebAdmin
     readonly Site site;
     readonly string url;
     readonly CookieContainer cookies = new CookieContainer();
+    readonly Database.AccountSetTests.AccountSet accountSet;
 
-    public WebAdminTests( Site site, Database.AccountSetTests.AccountSet accountSet ) { this.site = site; url = site.Url; }
+    public WebAdminTests( Site site, Database.AccountSetTests.AccountSet accountSet ) { this.site = site; url = site.Url; this.accountSet = accountSet; }
 
     static T Service<T>() => ServiceRepository.Instance.GetService<T>();
 
@@ -103,6 +104,29 @@ namespace Enterprise.Tests.WebAdmin
       Assert.Null( client.Get( number ) );
       Assert.False( Service<ICompanyService>().IsExist( number ) );
       foreach ( string script in Directory.GetFiles( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "company-data" ), "*_" + number + "*" ) ) File.Delete( script );
+    }
+
+    [Fact]   // issue 37 item 1: the set restored from the site's 备份 (恢复 into a new number) gives new rows the next ids
+    public void ARestoredAccountSetGivesNewRowsTheIdsAfterItsOwn()
+    {
+      string copy = accountSet.Number + "r", file = "test-" + copy;
+      SignIn();
+      Open( "account/accountopt/backupfile.rails", "number=" + accountSet.Number + "&backupFile=" + file + "&note=" );
+      Open( "account/accountopt/restore.rails", "file=" + file + ".bak&number=" + copy + "&name=Copy&note=" );
+      try {
+        Service<ICompanyService>().Connect( copy );
+        int last = Convert.ToInt32( Framework.ActiveRecord.ActiveRecordset.ExecuteScalar( "select max([id]) from [config]" ) );
+        var config = new Framework.ActiveRecord.ActiveRecordset( "config" );
+        System.Data.DataRow first = config.New(), second = config.New();
+        foreach ( var row in new[] { first, second } ) { row["name"] = "Test.Restored"; config.Add( row ); }
+        Assert.False( config.Save().ExtendedProperties.Contains( "error" ) );
+        Assert.True( (int)first["id"] > last && (int)second["id"] > (int)first["id"] );
+      }
+      finally {
+        Service<ICompanyService>().DeleteBackup( file + ".bak" );
+        Service<ICompanyService>().Delete( copy );
+        Service<ICompanyService>().Connect( accountSet.Number );
+      }
     }
 
     [Fact]
