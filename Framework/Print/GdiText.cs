@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Linq;
 
 namespace Framework.Print
 {
@@ -11,7 +13,8 @@ namespace Framework.Print
   /// Here the rectangle and the world transform's offset are turned into that unit first. It also sizes a font by its
   /// pixels at the screen's resolution, whatever the surface: on a printer's points a font comes out 96/72 of its size,
   /// so there the font goes as many pixels as it has points. Also compiled into
-  /// stubs/C1 and stubs/DevExpress, whose printing draws the same way.
+  /// stubs/C1 and stubs/DevExpress, whose printing draws the same way. Columns places a printed table's columns, for
+  /// PrintService's tables and the pivot's.
   /// </summary>
   internal static class GdiText
   {
@@ -34,6 +37,26 @@ namespace Framework.Print
       g.DrawString( s, f, brush, r, format );
       if ( f != font ) f.Dispose();
       g.Restore( state );
+    }
+
+    /// <summary>Where count columns of these rows start on a page, and the last one ends: each as wide as its widest value (a
+    /// caption may be cut) and the room left shared out evenly, or all narrowed alike when the values need more than the width.</summary>
+    public static float[] Columns( int count, IEnumerable<IEnumerable<object>> rows, Font font, float left, float width )
+    {
+      float[] need = new float[count];
+      using ( Graphics screen = Graphics.FromHwnd( IntPtr.Zero ) )
+        foreach ( IEnumerable<object> r in rows ) {
+          int c = 0;
+          foreach ( object v in r ) {   // screen pixels to the page's hundredths of an inch
+            need[c] = Math.Max( need[c], screen.MeasureString( Convert.ToString( v ), font ).Width * 100 / screen.DpiX );
+            c++;
+          }
+        }
+      float sum = need.Sum(), spare = ( width - sum ) / Math.Max( 1, count );
+      float[] x = new float[count + 1];
+      x[0] = left;
+      for ( int c = 0; c < count; c++ ) x[c + 1] = x[c] + ( spare >= 0 ? need[c] + spare : need[c] * width / sum );
+      return x;
     }
 
     static float PerInch( GraphicsUnit unit, float display, float dpi )

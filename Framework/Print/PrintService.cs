@@ -75,7 +75,7 @@ namespace Framework.Print
           float y = e.MarginBounds.Top, h = font.GetHeight( e.Graphics ) + 2;
           while ( data != null && table < data.Tables.Count ) {
             DataTable t = data.Tables[table];
-            x = x ?? Columns( t, font, e.MarginBounds.Left, e.MarginBounds.Width );
+            x = x ?? GdiText.Columns( t.Columns.Count, t.Rows.Cast<DataRow>().Select( r => r.ItemArray ), font, e.MarginBounds.Left, e.MarginBounds.Width );
             if ( row < 0 ) { GdiText.DrawString( e.Graphics, t.TableName, font, Brushes.Black, new RectangleF( e.MarginBounds.Left, y, 0, 0 ) ); y += h; row = 0; }
             for ( int c = 0; c < t.Columns.Count; c++ )
               GdiText.DrawString( e.Graphics, t.Columns[c].Caption, font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h ), cell );
@@ -90,22 +90,6 @@ namespace Framework.Print
         }
       };
       return doc;
-    }
-
-    /// <summary>Where the columns of t start, and the last one ends: each as wide as its widest value (a caption may be
-    /// cut) and the room left shared out evenly, or all narrowed alike when the values need more than the width.</summary>
-    static float[] Columns( DataTable t, Font font, float left, float width )
-    {
-      float[] need = new float[t.Columns.Count];
-      using ( Graphics screen = Graphics.FromHwnd( IntPtr.Zero ) )
-        for ( int c = 0; c < need.Length; c++ )
-          foreach ( DataRow r in t.Rows )   // screen pixels to the page's hundredths of an inch
-            need[c] = Math.Max( need[c], screen.MeasureString( Convert.ToString( r[c] ), font ).Width * 100 / screen.DpiX );
-      float sum = need.Sum(), spare = ( width - sum ) / Math.Max( 1, need.Length );
-      float[] x = new float[need.Length + 1];
-      x[0] = left;
-      for ( int c = 0; c < need.Length; c++ ) x[c + 1] = x[c] + ( spare >= 0 ? need[c] + spare : need[c] * width / sum );
-      return x;
     }
   }
 }

@@ -169,17 +169,19 @@ namespace DevExpress.XtraPivotGrid.Selection {
 	public class PivotGridSelection { }
 }
 namespace DevExpress.XtraPrintingLinks {
-	// Prints a table, its header on every page, as many rows to a page as fit.
+	// Prints a table, its header on every page, as many rows to a page as fit, each column as wide as its values.
 	public class TableLink : PrintDocument {
 		readonly IList<string> header;
 		readonly IList<IList<string>> rows;
 		int next;
+		float[] x;   // the columns, measured once for all the pages
 		internal TableLink(string title, IList<string> header, IList<IList<string>> rows) { DocumentName = title; this.header = header; this.rows = rows; }
-		protected override void OnBeginPrint(PrintEventArgs e) { next = 0; base.OnBeginPrint(e); }
+		protected override void OnBeginPrint(PrintEventArgs e) { next = 0; x = null; base.OnBeginPrint(e); }
 		protected override void OnPrintPage(PrintPageEventArgs e) {
 			var font = SystemFonts.DefaultFont;
-			float h = font.GetHeight(e.Graphics) + 2, y = e.MarginBounds.Top, w = e.MarginBounds.Width / (float)Math.Max(header.Count, 1);
-			void Line(IList<string> cells, float lh) { for (int i = 0; i < cells.Count; i++) GdiText.DrawString(e.Graphics, cells[i], font, Brushes.Black, new RectangleF(e.MarginBounds.Left + i * w, y, w, lh)); y += lh; }
+			float h = font.GetHeight(e.Graphics) + 2, y = e.MarginBounds.Top;
+			x ??= GdiText.Columns(header.Count, rows, font, e.MarginBounds.Left, e.MarginBounds.Width);
+			void Line(IList<string> cells, float lh) { for (int i = 0; i < cells.Count; i++) GdiText.DrawString(e.Graphics, cells[i], font, Brushes.Black, new RectangleF(x[i], y, x[i + 1] - x[i], lh)); y += lh; }
 			// Two lines for the captions: a pivot's ("第 1 季度 金额") wraps in its column.
 			Line(header, 2 * h);
 			while (next < rows.Count && y + h <= e.MarginBounds.Bottom) Line(rows[next++], h);

@@ -21,7 +21,8 @@ using static Enterprise.Tests.BasicDataImport.Db;
 namespace Enterprise.Tests.Framework017
 {
   // Issue 25: printouts and previews carry their text (read back from the stand-in printer's PDFs), page setup's
-  // landscape reaches the preview, the pivot report's headers and totals, the template designer's property grid.
+  // landscape reaches the preview, the pivot report's headers and totals, the template designer's property grid;
+  // issue 38: the pivot's printout shows whole item names.
   [Collection( "Kernel" )]
   public class PrintoutTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -148,8 +149,8 @@ namespace Enterprise.Tests.Framework017
       }
     }
 
-    [Fact]
-    public void ThePivotReportHeadsItsQuartersAtOnceSumsItsRowsAndColumnsAndPrintsThem()
+    /// <summary>The 报表 menu's pivot of the stock bills of 2031.</summary>
+    static Report Pivot()
     {
       ReportTests.Bills();
       var filter = new Modal<FilterDialog>( d => {
@@ -160,7 +161,13 @@ namespace Enterprise.Tests.Framework017
       } );
       Ui.MenuItem( "017.report.addin", "/Framework/Workbench/MainMenu/Report", "report_stockbill" ).PerformClick();
       filter.Check();
-      var report = (Report)Ui.Active;
+      return (Report)Ui.Active;
+    }
+
+    [Fact]
+    public void ThePivotReportHeadsItsQuartersAtOnceSumsItsRowsAndColumnsAndPrintsThem()
+    {
+      Report report = Pivot();
       ToolStrip bar = Ui.Find<ToolStrip>( report, "ToolBar" );
       DataGridView grid = report.PivotGrid.Controls.OfType<DataGridView>().Single();
       bar.Items["ByQuarter"].PerformClick();
@@ -177,6 +184,16 @@ namespace Enterprise.Tests.Framework017
       Assert.Contains( "总计", printed );
       Assert.Contains( "94", printed );
       Assert.Contains( "R02", PreviewPrinted( "2031" ) );
+    }
+
+    [Fact]
+    public void ThePivotByQuarterPrintsItsItemNamesWhole()
+    {
+      Exec( "INSERT INTO item (id, number, name) VALUES (903, 'R03', '冷轧钢板PrnSteel')" );
+      Exec( "INSERT INTO ICStockBill (id, status, bill_on) VALUES (904, 'OP', '2031-05-10')" );
+      Exec( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, amount) VALUES (904, 903, 3, 600)" );
+      Ui.Find<ToolStrip>( Pivot(), "ToolBar" ).Items["ByQuarter"].PerformClick();
+      Assert.Contains( "冷轧钢板PrnSteel", Printed( "R03", () => Print.PerformButtonClick() ) );
     }
 
     [Fact]
