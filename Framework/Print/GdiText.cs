@@ -11,7 +11,7 @@ namespace Framework.Print
   /// Here the rectangle and the world transform's offset are turned into that unit first. It also sizes a font by its
   /// pixels at the screen's resolution, whatever the surface: on a printer's points a font comes out 96/72 of its size,
   /// so there the font goes as many pixels as it has points. Also compiled into
-  /// stubs/C1 and stubs/DevExpress, whose printing draws the same way.
+  /// stubs/C1, stubs/DevExpress and stubs/Dundas, whose printing draws the same way.
   /// </summary>
   internal static class GdiText
   {

@@ -22,6 +22,7 @@ namespace Dundas.Charting.WinControl
         readonly ChartTypeRegistry registry = new ChartTypeRegistry();
         readonly CommonElements common = new CommonElements();
         object bound;
+        ContextMenuStrip menu;   // the one shown last
 
         public Chart()
         {
@@ -106,38 +107,71 @@ namespace Dundas.Charting.WinControl
 
         public void SaveAsImage(Stream stream, ImageFormat format)
         {
-            using (var b = new Bitmap(Math.Max(1, Width), Math.Max(1, Height)))
-            {
-                using (Graphics g = Graphics.FromImage(b)) Draw(g, b.Size);
-                b.Save(stream, format);
-            }
+            using (Bitmap b = Picture()) b.Save(stream, format);
+        }
+
+        Bitmap Picture()
+        {
+            var b = new Bitmap(Math.Max(1, Width), Math.Max(1, Height));
+            using (Graphics g = Graphics.FromImage(b)) Draw(g, b.Size);
+            return b;
         }
 
         protected override void OnPaint(PaintEventArgs e) { base.OnPaint(e); Draw(e.Graphics, ClientSize); }
 
-        // The context menu lists its commands; choosing one raises CommandFired (打印预览 first shows the preview).
+        // The context menu lists the project's own commands (added as Command, served by its CommandFired handler) and
+        // those of the chart's commands the stand-in serves, a group as a submenu of them; choosing one does its work,
+        // then raises CommandFired.
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
             if (e.Button != MouseButtons.Right || !UI.ContextMenu.Enabled) return;
-            var menu = new ContextMenuStrip();
+            menu?.Dispose();
+            menu = new ContextMenuStrip();
             foreach (object item in UI.ContextMenu.Items)
             {
-                Command c = item as Command ?? UI.Commands.FirstOrDefault(x => x.CommandType.ToString() == (item as CommandUIItem)?.CommandName);
-                if (c != null && c.Visible) menu.Items.Add(c.Text, null, (s, a) =>
-                {
-                    if (c.CommandType == ChartCommandType.PrintPreview) Printing.PrintPreview();   // the chart's own command
-                    CommandFired?.Invoke(this, new CommandFiredArgs(c));
-                });
+                ToolStripMenuItem m = item is Command own ? MenuItem(own, true)
+                    : MenuItem(UI.Commands.FirstOrDefault(x => x.CommandType.ToString() == (item as CommandUIItem)?.CommandName), false);
+                if (m != null) menu.Items.Add(m);
             }
             menu.Show(this, e.Location);
         }
+
+        ToolStripMenuItem MenuItem(Command c, bool own)
+        {
+            if (c == null || !c.Visible) return null;
+            var item = new ToolStripMenuItem(c.Text);
+            if (c.SubCommands.Count > 0)
+            {
+                foreach (Command sub in c.SubCommands) { ToolStripMenuItem m = MenuItem(sub, false); if (m != null) item.DropDownItems.Add(m); }
+                return item.DropDownItems.Count > 0 ? item : null;
+            }
+            Action work = own ? null : c.CommandType == ChartCommandType.Print ? () => Printing.Print(true)
+                : c.CommandType == ChartCommandType.PrintPreview ? Printing.PrintPreview
+                : c.CommandType == ChartCommandType.SaveImage ? SaveImage
+                : c.CommandType == ChartCommandType.Copy ? () => Clipboard.SetImage(Picture()) : (Action)null;   // the clipboard keeps the picture
+            if (!own && work == null) return null;
+            item.Click += (s, a) => { work?.Invoke(); CommandFired?.Invoke(this, new CommandFiredArgs(c)); };
+            return item;
+        }
+
+        void SaveImage()
+        {
+            var formats = new[] { ChartImageFormat.Png, ChartImageFormat.Jpeg, ChartImageFormat.Bmp, ChartImageFormat.Gif, ChartImageFormat.Tiff };
+            using (var d = new SaveFileDialog { Filter = "PNG (*.png)|*.png|JPEG (*.jpg)|*.jpg|Bitmap (*.bmp)|*.bmp|GIF (*.gif)|*.gif|TIFF (*.tif)|*.tif" })
+                if (d.ShowDialog(this) == DialogResult.OK) SaveAsImage(d.FileName, formats[d.FilterIndex - 1]);
+        }
+
+        // The chart lays out in its screen pixels, printed too: text is measured as the screen does and drawn in the
+        // surface's unit (Mono's printer graphics place it there).
+        internal static readonly Graphics Screen = Graphics.FromImage(new Bitmap(1, 1));
+        internal static void Text(Graphics g, string s, Font f, Brush b, RectangleF r, StringFormat format = null) => Framework.Print.GdiText.DrawString(g, s, f, b, r, format);
 
         internal void Draw(Graphics g, Size size)
         {
             var graph = new ChartGraphics(g, size, this);
             common.HotRegionsList.regions.Clear();
-            g.Clear(BackColor);
+            using (var back = new SolidBrush(BackColor)) g.FillRectangle(back, 0, 0, size.Width, size.Height);
             if (DataSource != null && DataSource != bound)
             {
                 var src = DataSource is IListSource ls ? ls.GetList() : (IEnumerable)DataSource;
@@ -148,15 +182,15 @@ namespace Dundas.Charting.WinControl
             float top = 4;
             foreach (Title t in Titles)
             {
-                SizeF ts = g.MeasureString(t.Text, t.Font);
-                using (var b = new SolidBrush(t.Color)) g.DrawString(t.Text, t.Font, b, (size.Width - ts.Width) / 2, top);
+                SizeF ts = Screen.MeasureString(t.Text, t.Font);
+                using (var b = new SolidBrush(t.Color)) Text(g, t.Text, t.Font, b, new RectangleF((size.Width - ts.Width) / 2, top, 0, 0));
                 top += ts.Height;
             }
             // Legend items are made first: a custom chart type is asked here for its legend image style.
             Legend legend = Legends.FirstOrDefault(l => l.Enabled);
             var items = legend == null ? new List<Series>() : Series.Where(s => s.Enabled).ToList();
             foreach (Series s in items) registry[s.ChartType]?.GetLegendImageStyle(s);
-            float legendWidth = items.Count == 0 ? 0 : items.Max(s => g.MeasureString(s.Name, legend.Font).Width) + 30;
+            float legendWidth = items.Count == 0 ? 0 : items.Max(s => Screen.MeasureString(s.Name, legend.Font).Width) + 30;
             var areas = ChartAreas.Where(a => a.Visible).ToList();
             float h = (size.Height - top) / Math.Max(1, areas.Count);
             for (int i = 0; i < areas.Count; i++)
@@ -165,7 +199,7 @@ namespace Dundas.Charting.WinControl
             foreach (Series s in items)
             {
                 using (var b = new SolidBrush(s.Color)) g.FillRectangle(b, size.Width - legendWidth, y + 2, 12, 10);
-                g.DrawString(s.Name, legend.Font, Brushes.Black, size.Width - legendWidth + 16, y);
+                Text(g, s.Name, legend.Font, Brushes.Black, new RectangleF(size.Width - legendWidth + 16, y, 0, 0));
                 y += legend.Font.Height + 4;
             }
         }
@@ -181,14 +215,14 @@ namespace Dundas.Charting.WinControl
             {
                 using (var pen = new Pen(area.AxisX.LineColor)) g.DrawLines(pen, new[] { plot.Location, new PointF(plot.Left, plot.Bottom), new PointF(plot.Right, plot.Bottom) });
                 var far = new StringFormat { Alignment = StringAlignment.Far };
-                g.DrawString(area.AxisY.Maximum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Top - 6, plot.Left - 2, 16), far);
-                g.DrawString(area.AxisY.Minimum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Bottom - 6, plot.Left - 2, 16), far);
+                Text(g, area.AxisY.Maximum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Top - 6, plot.Left - 2, 16), far);
+                Text(g, area.AxisY.Minimum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Bottom - 6, plot.Left - 2, 16), far);
                 // The indexed points' axis labels (item names) under the X axis.
                 Series named = list.FirstOrDefault(s => s.Points.Any(p => p.AxisLabel != ""));
                 for (int i = 0; named != null && i < named.Points.Count; i++)
                 {
                     float x = graph.GetAbsolutePoint(new PointF((float)graph.GetPositionFromAxis(area.Name, AxisName.X, i + 1), 0)).X;
-                    g.DrawString(named.Points[i].AxisLabel, area.AxisX.LabelStyle.Font, Brushes.Black, new RectangleF(x - 50, plot.Bottom + 2, 100, 16), new StringFormat { Alignment = StringAlignment.Center });
+                    Text(g, named.Points[i].AxisLabel, area.AxisX.LabelStyle.Font, Brushes.Black, new RectangleF(x - 50, plot.Bottom + 2, 100, 16), new StringFormat { Alignment = StringAlignment.Center });
                 }
             }
             foreach (var group in list.GroupBy(s => s.ChartType))
@@ -249,7 +283,7 @@ namespace Dundas.Charting.WinControl
                 using (var b = new SolidBrush(p.Color.IsEmpty ? s.Color : p.Color)) g.FillPath(b, path);
                 common.HotRegionsList.regions.Add((path, s, i));
                 RectangleF r = path.GetBounds();
-                if (s.ShowLabelAsValue || p.ShowLabelAsValue) g.DrawString(v.ToString(s.LabelFormat), s.Font, Brushes.Black, r.X, r.Y - s.Font.Height);
+                if (s.ShowLabelAsValue || p.ShowLabelAsValue) Text(g, v.ToString(s.LabelFormat), s.Font, Brushes.Black, new RectangleF(r.X, r.Y - s.Font.Height, 0, 0));
             }
             if (line.Count > 1) using (var pen = new Pen(s.Color, s.BorderWidth)) g.DrawLines(pen, line.ToArray());
         }
@@ -298,7 +332,15 @@ namespace Dundas.Charting.WinControl
         System.Drawing.Printing.PrintDocument Document()
         {
             var d = new System.Drawing.Printing.PrintDocument();
-            d.PrintPage += (s, e) => chart.Draw(e.Graphics, chart.Size);
+            // The chart as the screen shows it, scaled to fit the page's margins.
+            d.PrintPage += (s, e) =>
+            {
+                Rectangle m = e.MarginBounds;
+                float k = Math.Min(m.Width / (float)Math.Max(1, chart.Width), m.Height / (float)Math.Max(1, chart.Height));
+                e.Graphics.TranslateTransform(m.X, m.Y);
+                e.Graphics.ScaleTransform(k, k);
+                chart.Draw(e.Graphics, chart.Size);
+            };
             return d;
         }
         public void Print(bool showDialog)

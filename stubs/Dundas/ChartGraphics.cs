@@ -43,8 +43,8 @@ namespace Dundas.Charting.WinControl
         public void DrawRectangle(Pen p, float x, float y, float w, float h) => Graphics.DrawRectangle(p, x, y, w, h);
         public void SetClip(RectangleF r) => Graphics.SetClip(r);
         public void ResetClip() => Graphics.ResetClip();
-        public SizeF MeasureString(string t, Font f) => Graphics.MeasureString(t, f);
-        public SizeF MeasureString(string t, Font f, SizeF layout, StringFormat fmt) => Graphics.MeasureString(t, f, layout, fmt);
-        public void DrawString(string t, Font f, Brush b, RectangleF r, StringFormat fmt) => Graphics.DrawString(t, f, b, r, fmt);
+        public SizeF MeasureString(string t, Font f) => Chart.Screen.MeasureString(t, f);
+        public SizeF MeasureString(string t, Font f, SizeF layout, StringFormat fmt) => Chart.Screen.MeasureString(t, f, layout, fmt);
+        public void DrawString(string t, Font f, Brush b, RectangleF r, StringFormat fmt) => Chart.Text(Graphics, t, f, b, r, fmt);
     }
 }

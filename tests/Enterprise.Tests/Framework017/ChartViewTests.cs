@@ -1,8 +1,12 @@
 using System;
 using System.Configuration;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Dundas.Charting.WinControl;
 using Enterprise.Tests.BasicDataImport;
@@ -12,11 +16,13 @@ using Framework.Kernel;
 using Framework.Rails.Gui;
 using Framework.Rails.Gui.Controls;
 using Xunit;
+using static Enterprise.Tests.Framework017.PrintoutTests;
 
 namespace Enterprise.Tests.Framework017
 {
   // 017 J091-J094: the 报表 menu of 017.report.addin opens the chart views over the account set's bills; the charts'
-  // 图表属性 command opens their settings dialog.
+  // 图表属性 command opens their settings dialog. Issue 38: the charts print whole with their text from 打印预览... and
+  // 打印...; their context menu lists only what it serves, 另存为图像文件... and 复制图表 give the chart's picture.
   [Collection( "Kernel" )]
   public class ChartViewTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -51,6 +57,30 @@ namespace Enterprise.Tests.Framework017
       fired.DynamicInvoke( chart, args );
     }
 
+    /// <summary>The chart's context menu as a right-click shows it.</summary>
+    static ContextMenuStrip Menu( Chart chart )
+    {
+      typeof( Control ).GetMethod( "OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( chart, new object[] { new MouseEventArgs( MouseButtons.Right, 1, 20, 20, 0 ) } );
+      var menu = (ContextMenuStrip)typeof( Chart ).GetField( "menu", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( chart );
+      menu.Close();
+      return menu;
+    }
+
+    static ToolStripMenuItem Item( ToolStripItemCollection items, string text ) => items.OfType<ToolStripMenuItem>().Single( i => i.Text == text );
+
+    static string[] Texts( ToolStripItemCollection items ) => items.Cast<ToolStripItem>().Select( i => i.Text ).ToArray();
+
+    /// <summary>The printout holds those words, and all its words lie within the page's margins (an inch).</summary>
+    static void WholeOnThePage( string pdf, params string[] words )
+    {
+      string text = Text( pdf ), box = Text( pdf, "-bbox" );
+      foreach ( string w in words ) Assert.Contains( w, text );
+      Func<Group, double> at = g => double.Parse( g.Value, CultureInfo.InvariantCulture );
+      Match page = Regex.Match( box, "<page width=\"([\\d.]+)\" height=\"([\\d.]+)\"" );
+      foreach ( Match w in Regex.Matches( box, "xMin=\"([\\d.]+)\" yMin=\"([\\d.]+)\" xMax=\"([\\d.]+)\" yMax=\"([\\d.]+)\">([^<]*)<" ) )
+        Assert.True( at( w.Groups[1] ) > 70 && at( w.Groups[2] ) > 70 && at( w.Groups[3] ) < at( page.Groups[1] ) - 70 && at( w.Groups[4] ) < at( page.Groups[2] ) - 70, w.Groups[5].Value + " off the page's margins: " + box );
+    }
+
     /// <summary>业务员销售图（连接） opens the connection DundasChart of the program's config, here to the account set's database.</summary>
     internal static void Connect( string number )
     {
@@ -83,6 +113,61 @@ namespace Enterprise.Tests.Framework017
       var dialog = new Modal<MutilSeriesSetForm>( form => { } );
       Settings( chart );
       dialog.Check();
+    }
+
+    [Fact]
+    public void TheChartsPrintWholeOnThePageWithTheirTitleLegendItemsAndFigures()
+    {
+      // 物料金额图 from 打印预览...: the preview's print button.
+      Chart chart = Chart( Open( "chart_stockbill_amount" ) );
+      string title = "Amount" + DateTime.Now.Ticks;
+      ( (SingleSeriesChart)chart.Parent ).ChartTitle = title;
+      var preview = new Modal<PrintPreviewDialog>( PrintSizeAndPreviewTests.PrintButton );
+      WholeOnThePage( PrintedFile( title, () => Item( Menu( chart ).Items, "打印预览..." ).PerformClick() ), "Series1", "螺丝", "螺母", "94" );
+      preview.Check();
+
+      // 物料数量金额图 from 打印...: OK in the print dialog.
+      chart = Chart( Open( "chart_stockbill_items" ) );
+      title = "Items" + DateTime.Now.Ticks;
+      ( (MutilSeriesChart)chart.Parent ).ChartTitle = title;
+      WholeOnThePage( PrintedFile( title, () => PrintSizeAndPreviewTests.Answer( "Print", () => Item( Menu( chart ).Items, "打印..." ).PerformClick() ) ), "数量", "金额", "螺丝", "螺母", "94" );
+    }
+
+    [Fact]
+    public void TheChartsMenuListsWhatItServesAndSavesAndCopiesTheChartsPicture()
+    {
+      Chart chart = Chart( Open( "chart_stockbill_amount" ) );
+      ContextMenuStrip menu = Menu( chart );
+      Assert.Equal( new[] { "保存...", "复制图表", "打印...", "打印预览...", "图表属性" }, Texts( menu.Items ) );
+      ToolStripMenuItem save = Item( menu.Items, "保存..." );
+      Assert.Equal( new[] { "另存为图像文件..." }, Texts( save.DropDownItems ) );
+      var shown = new Bitmap( chart.Width, chart.Height );
+      chart.DrawToBitmap( shown, new Rectangle( Point.Empty, chart.Size ) );
+
+      // 另存为图像文件...: a PNG picture of the chart in the file named in the save dialog.
+      string file = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString( "N" ) + ".png" );
+      EventHandler answer = delegate {
+        Form f = Application.OpenForms.Cast<Form>().FirstOrDefault( x => x.Visible && x.GetType().Name == "DialogForm" );   // Mono's SaveFileDialog
+        if ( f == null ) return;
+        object dialog = f.GetType().GetField( "owner", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( f );
+        Func<string, object> field = name => typeof( FileDialog ).GetField( name, BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( dialog );
+        ( (ComboBox)field( "fileNameComboBox" ) ).Text = file;
+        ( (Button)field( "openSaveButton" ) ).PerformClick();
+      };
+      Application.Idle += answer;
+      try { Item( save.DropDownItems, "另存为图像文件..." ).PerformClick(); } finally { Application.Idle -= answer; }
+      try {
+        using ( var image = new Bitmap( file ) ) {
+          Assert.Equal( ImageFormat.Png.Guid, image.RawFormat.Guid );
+          Assert.Equal( chart.Size, image.Size );
+          for ( int x = 0; x < image.Width; x += 5 ) for ( int y = 0; y < image.Height; y += 5 ) Assert.Equal( shown.GetPixel( x, y ), image.GetPixel( x, y ) );
+        }
+      } finally { File.Delete( file ); }
+
+      // 复制图表: a picture on the clipboard (Mono's clipboard gives none back to its own process to compare).
+      Clipboard.SetText( "text" );
+      Item( menu.Items, "复制图表" ).PerformClick();
+      Assert.True( Clipboard.ContainsImage() );
     }
 
     [Fact]

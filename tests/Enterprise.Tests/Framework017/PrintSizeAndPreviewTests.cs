@@ -41,7 +41,7 @@ namespace Enterprise.Tests.Framework017
     public void Dispose() { Ui.Close( bench ); }
 
     /// <summary>Answers each of Mono's dialogs of that title that act shows with its OK button.</summary>
-    static void Answer( string title, Action act )
+    internal static void Answer( string title, Action act )
     {
       EventHandler idle = delegate {
         foreach ( Form f in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.Text == title ).ToList() )
@@ -53,7 +53,7 @@ namespace Enterprise.Tests.Framework017
 
     static IEnumerable<Control> All( Control c ) => c.Controls.Cast<Control>().SelectMany( x => new[] { x }.Concat( All( x ) ) );
 
-    static void PrintButton( PrintPreviewDialog d )
+    internal static void PrintButton( PrintPreviewDialog d )
     {
       ToolBar tools = d.Controls.OfType<ToolBar>().Single();
       typeof( ToolBar ).GetMethod( "OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( tools, new object[] { new ToolBarButtonClickEventArgs( tools.Buttons[0] ) } );
