@@ -13,7 +13,7 @@ namespace Framework.Print
   /// Here the rectangle and the world transform's offset are turned into that unit first. It also sizes a font by its
   /// pixels at the screen's resolution, whatever the surface: on a printer's points a font comes out 96/72 of its size,
   /// so there the font goes as many pixels as it has points. Also compiled into
-  /// stubs/C1 and stubs/DevExpress, whose printing draws the same way. Columns places a printed table's columns, for
+  /// stubs/C1, stubs/DevExpress and stubs/Dundas, whose printing draws the same way. Columns places a printed table's columns, for
   /// PrintService's tables and the pivot's.
   /// </summary>
   internal static class GdiText
