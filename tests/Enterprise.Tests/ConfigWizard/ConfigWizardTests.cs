@@ -78,11 +78,15 @@ namespace Enterprise.Tests.ConfigWizard
     }
 
     /// <summary>What the Windows stand-ins were asked (sorted) while the action ran; the programs the code starts without
-    /// waiting are given a moment to reach count.</summary>
+    /// waiting are given a moment to reach count, and those an earlier run started without waiting a second of quiet before.</summary>
     static List<string> Asked( Action run, int count )
     {
       string log = Environment.GetEnvironmentVariable( "WINDOWS_LOG" );
-      int before = File.Exists( log ) ? File.ReadAllLines( log ).Length : 0;
+      int before = -1;
+      for ( int i = 0; i < 10 && before != ( File.Exists( log ) ? File.ReadAllLines( log ).Length : 0 ); i++ ) {
+        before = File.Exists( log ) ? File.ReadAllLines( log ).Length : 0;
+        System.Threading.Thread.Sleep( 1000 );
+      }
       run();
       List<string> asked = new List<string>();
       for ( int i = 0; i < 50 && asked.Count < count; i++, System.Threading.Thread.Sleep( 100 ) ) asked = File.ReadAllLines( log ).Skip( before ).ToList();
