@@ -119,7 +119,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     /// <summary>BOM合法性检查 with the option given: the result dialog the check shows.</summary>
-    static T Check<T>( string option, Action<T> result ) where T : Form
+    internal static T Check<T>( string option, Action<T> result ) where T : Form
     {
       Run( "BomValidityCheck" );
       BomValidityCheckForm form = Application.OpenForms.OfType<BomValidityCheckForm>().Last();

@@ -16,7 +16,8 @@ using Xunit;
 namespace Enterprise.Tests.Framework017
 {
   // Issue 32: BOM where-used on an item whose id is its group's id, the stock-check dialog collected after it closed,
-  // and a click on 反确认 in the list of the production tasks' 确认 and on the first item of the main tool bar's 新增 list.
+  // and a click on 反确认 in the list of the production tasks' 确认 and on the first item of the main tool bar's 新增 list;
+  // issue 37: BOM合法性检查's 嵌套检查 where no BOM nests.
   [Collection( "Kernel" )]
   public class HangAndCrashTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -93,6 +94,16 @@ namespace Enterprise.Tests.Framework017
           Field<C1FlexGrid>( view, "c1FlexGridDetail" ).DataSource = null;
         }
       }
+    }
+
+    [Fact]
+    public void TheNestingCheckOfBomsNestingNoneShowsItsMessageAndEmptyGrids()
+    {
+      // This class's BOMs (Seed's BOM1, HGB) nest nothing.
+      BomTests.Check<NestedCheckForm>( "rdBtnNestedCheck", form => {
+        Assert.Equal( "嵌套检查未发现存在嵌套的BOM单。", Field<Label>( form, "lblResultInfo" ).Text );
+        Assert.Equal( new[] { 0, 0 }, new[] { "gridMaster", "gridDetail" }.Select( g => Field<DataGridView>( form, g ).Rows.Count ) );
+      } );
     }
 
     [Fact]

@@ -356,6 +356,27 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void AnEmptyCodeIsRefusedOnEachNewRecordOfTheItemCard()
+    {
+      Control catalog = Open( "Item" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      Click( tree, tree.Nodes[0], MouseButtons.Left );
+      catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonNew"].PerformClick();
+      BaseDataForm form = Application.OpenForms.OfType<BaseDataForm>().Last();
+      try {
+        // A record saved with its code, then the card's 新增 twice, each record's 代码 left empty (issue 37).
+        foreach ( string name in new[] { "有代码", "无代码甲", "无代码乙" } ) {
+          if ( name != "有代码" ) Button( form.ItemDetailControl, "toolStripButtonNew" ).PerformClick();
+          else form.Controls.Find( "TextboxNumber", true )[0].Text = "N37";
+          form.Controls.Find( "TextboxName", true )[0].Text = name;
+          form.ValidateChildren();
+          Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
+        }
+      } finally { form.Close(); }
+      Assert.Equal( new[] { "有代码|N37" }, Rows( "SELECT name, number FROM item WHERE name LIKE '%代码%'" ) );
+    }
+
+    [Fact]
     public void APurchasePriceIsAddedForAnItemAndASupplier()
     {
       foreach ( string table in new[] { "supplier", "item" } ) {

@@ -737,6 +737,9 @@ namespace Framework.Rails.Gui
                     // Mono's Binding constructor drops formattingEnabled, which both bindings above ask for: without it an
                     // empty date or status would throw, and so would each keystroke of a date typed before it is whole.
                     binding.FormattingEnabled = true;
+                    // Mono's binding writes an emptied box's text (the null value asked for) as '', not as the field's null
+                    // as .NET's does: on 新增 the new row's null, shown in the box that held the last record's, came back as ''.
+                    binding.Parse += (s, e) => { if (string.Empty.Equals(e.Value)) e.Value = DBNull.Value; };
                     // Mono's drop-down list raises no TextChanged when its pick changes, as .NET's does: its Text is written on the pick.
                     if (component is ComboBox) { ((ComboBox)component).SelectedIndexChanged -= WriteText; ((ComboBox)component).SelectedIndexChanged += WriteText; }
                     // Mono's drop-down calendar draws no day whose text is taller than its cell (8.25pt DejaVu Sans): 8pt fits.

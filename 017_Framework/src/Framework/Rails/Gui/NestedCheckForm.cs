@@ -47,7 +47,10 @@ namespace Framework.Rails.Gui
             this.gridMaster.DataSource = ds;
             this.gridMaster.DataMember = table;
             this.gridDetail.DataSource = ds;
-            this.gridDetail.DataMember = relationPath;
+            // Mono's related currency manager reads the master's current row, which an empty master has not: the
+            // relation's (empty) detail table is shown then.
+            this.gridDetail.DataMember = ds.Tables[table].Rows.Count > 0 ? relationPath
+                : ds.Relations[relationPath.Substring(table.Length + 1)].ChildTable.TableName;
         }
 
         public void SetCheckResultInfoLabel(int count, string msg)
