@@ -164,8 +164,9 @@ namespace Framework.Picklist
                 {
                     base.Value = null;
                 }
+                bool changed = !Equals(_editValue, value);
                 _editValue = value; 
-                if (null != this.EditValueChanged && !string.IsNullOrEmpty(Convert.ToString(value)))
+                if (changed && null != this.EditValueChanged && !string.IsNullOrEmpty(Convert.ToString(value)))
                 {
                     this.EditValueChanged(this, new EventArgs());
                 }
@@ -173,8 +174,9 @@ namespace Framework.Picklist
         }
 
         /// <summary>
-        /// Raised when a key is stored (not when it is cleared), so a binding of EditValue takes the
-        /// picked key; the binding's own empty value ("") is never sent back to a number column.
+        /// Raised when a key other than the one held is stored (not when it is cleared), so a binding of
+        /// EditValue takes the picked key; the binding's own empty value ("") is never sent back to a number
+        /// column, nor the key it pushes back to its record (Mono's binding writes it: a bill just loaded was edited).
         /// </summary>
         public event EventHandler EditValueChanged;
 

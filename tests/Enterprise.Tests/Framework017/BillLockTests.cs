@@ -16,7 +16,7 @@ using static Enterprise.Tests.Framework017.StockBillTests;
 namespace Enterprise.Tests.Framework017
 {
   // Issue 31: 审核 chosen in the order's status control, read-only and checked cards, the journal's 反结案 of a receipt,
-  // BOM单 from the menu over a card holding a checked BOM.
+  // BOM单 from the menu over a card holding a checked BOM; a bill opened from its journal is clean until edited.
   [Collection( "Kernel" )]
   public class BillLockTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -106,6 +106,22 @@ namespace Enterprise.Tests.Framework017
       Find<TextBox>( card, "TextboxNumber" ).Text = "POX31";
       Tool( "Save" );
       Assert.Equal( new[] { "POX31|12" }, Rows( "SELECT o.number, e.auxQty FROM POOrder o JOIN POOrderEntry e ON e.parent_id = o.id WHERE e.entryID = 1 AND o.id = " + order ) );
+    }
+
+    [Fact]
+    public void ABillOpenedFromItsJournalIsMarkedUnsavedOnlyOnceEdited()
+    {
+      int order = PurchaseOrder();
+      ( (CardView)Active ).Exit();
+      Call( Chosen( "poordList", order ).Grid, "OnDoubleClick", EventArgs.Empty );
+      CardView card = Assert.IsType<CardView>( Active );
+      var view = (IViewContent)WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent;
+      Assert.Equal( "采购订单", view.TitleName );
+      Click( Chosen( "poordList", order ), "ButtonEdit" );
+      Find<TextBox>( card, "TextboxNumber" ).Text = "POX39";
+      Assert.Equal( "采购订单*", view.TitleName );
+      Tool( "Save" );
+      Assert.Equal( "采购订单", view.TitleName );
     }
 
     [Fact]
