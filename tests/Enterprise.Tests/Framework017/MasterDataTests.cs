@@ -356,6 +356,14 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void NewBeforeACategoryIsClickedAsksForOne()
+    {
+      // The catalogue just opened, its tree untouched: its list has no category yet (was a NullReferenceException).
+      Control catalog = Open( "MeasureUnit" );
+      Assert.Equal( new[] { "请先选择类别，再新增！" }, Messages( () => catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonNew"].PerformClick() ) );
+    }
+
+    [Fact]
     public void AnEmptyCodeIsRefusedOnEachNewRecordOfTheItemCard()
     {
       Control catalog = Open( "Item" );

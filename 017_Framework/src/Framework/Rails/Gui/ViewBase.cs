@@ -55,7 +55,8 @@ namespace Framework.Rails.Gui
 
         public JSONObject ModelView { get { return modelView; } }
 
-        public JSONObject Parameter { get { return parameter; } set { parameter = value ?? new JSONObject(); } }
+        /// <summary>Null where set so (the designer's catalogue lists: no category clicked yet); Show always gives one.</summary>
+        public JSONObject Parameter { get { return parameter; } set { parameter = value; } }
 
         public string ViewName { get { return viewName; } }
 
@@ -64,7 +65,7 @@ namespace Framework.Rails.Gui
         /// <summary>Builds the view's controls once per view definition, then keeps the parameter.</summary>
         public virtual void Show(string name, JSONObject parameter)
         {
-            Parameter = parameter;
+            Parameter = parameter ?? new JSONObject();
             if (built && viewName == name) return;
             if (modelView == null || viewName != name) modelView = RailsService.Get("view", name);
             viewName = name;
