@@ -64,7 +64,7 @@ namespace Framework.Base.Gui
       Icon = ResourceService.GetIcon( "Icons.16x16.Main" );
       Size = new Size( 1024, 720 );
       ViewContentCollection = new List<IViewContent>();
-      TopMenu = new MenuStrip();
+      TopMenu = new MainMenu();
       TopMenu.Items.AddRange( MenuService.CreateItems( null, AddInTree.GetTreeNode( "/Framework/Workbench/MainMenu", false ), TopMenu ) );
       ToolBars = ToolbarService.CreateToolbars( null, "/Framework/Workbench/ToolBar" );
       StatusStrip status = new StatusStrip();
@@ -84,6 +84,13 @@ namespace Framework.Base.Gui
         for ( int i = 0; i < windows.TabCount; i++ )
           if ( windows.GetTabRect( i ).Contains( e.Location ) ) CloseWindow( (WorkbenchWindow)windows.TabPages[i] );
       };
+    }
+
+    /// <summary>The main menu takes its mnemonics with Alt alone, as Windows' does: Mono's opened a menu on a letter typed
+    /// where no control takes it (a grid's read-only cell), and the next letters chose its items.</summary>
+    class MainMenu : MenuStrip
+    {
+      protected override bool ProcessMnemonic( char charCode ) { return ( ModifierKeys & Keys.Alt ) != 0 && base.ProcessMnemonic( charCode ); }
     }
 
     public IWorkbenchWindow ActiveWorkbenchWindow { get { return windows.SelectedTab as IWorkbenchWindow; } }

@@ -194,5 +194,17 @@ namespace Enterprise.Tests.Framework017
       Assert.True( card.SaveRecord(), Status );
       Assert.Equal( "客户甲|" + currency, string.Join( "|", new[] { "organization_id", "currency_id" }.Select( n => Ui.Find<Framework.Picklist.DropDownControl>( card, n ).Text ) ) );
     }
+
+    [Fact]   // a letter typed into a read-only cell goes up to the main window, whose menu takes only Alt's mnemonics
+    public void ALetterTypedIntoAReadOnlyCellOpensNoMenu()
+    {
+      ToolStripItem file = Framework.Base.Gui.WorkbenchSingleton.Workbench.TopMenu.Items[0];
+      file.Text = "文件(&F)";   // the client's text (the tests' resources leave the key)
+      CardView card = New( "poordList" );
+      var grid = Ui.Find<C1FlexGrid>( card, "List" );
+      grid.Select( 1, grid.Cols["item_number"].Index );
+      typeof( Control ).GetMethod( "ProcessDialogChar", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( grid, new object[] { 'f' } );
+      Assert.False( ( (ToolStripMenuItem)file ).DropDown.Visible );
+    }
   }
 }
