@@ -16,7 +16,8 @@ using static Enterprise.Tests.Framework017.StockBillTests;
 namespace Enterprise.Tests.Framework017
 {
   // Issue 31: 审核 chosen in the order's status control, read-only and checked cards, the journal's 反结案 of a receipt,
-  // BOM单 from the menu over a card holding a checked BOM; a bill opened from its journal is clean until edited.
+  // BOM单 from the menu over a card holding a checked BOM; a bill opened from its journal is clean until edited;
+  // a card's 下张/上张 lock the bill loaded as opening it does.
   [Collection( "Kernel" )]
   public class BillLockTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -106,6 +107,30 @@ namespace Enterprise.Tests.Framework017
       Find<TextBox>( card, "TextboxNumber" ).Text = "POX31";
       Tool( "Save" );
       Assert.Equal( new[] { "POX31|12" }, Rows( "SELECT o.number, e.auxQty FROM POOrder o JOIN POOrderEntry e ON e.parent_id = o.id WHERE e.entryID = 1 AND o.id = " + order ) );
+    }
+
+    [Fact]
+    public void PagingLocksACheckedBillAndKeepsAViewedCardReadOnly()
+    {
+      int open = PurchaseOrder();
+      PurchaseOrder();
+      CardView card = (CardView)Active;
+      Journal list = Chosen( "poordList", open );   // lists both bills open
+      Boxes( () => Click( card, "ToolStripCheckBill" ) );
+      // viewed from the journal (read-only), 下张 loads the bill checked since: locked; 上张 back: still read-only
+      Call( list.Grid, "OnDoubleClick", EventArgs.Empty );
+      card = Assert.IsType<CardView>( Active );
+      Click( card, "ToolStripGotoNextBill" );
+      Assert.False( Takes( card, 1, "auxQty" ) );
+      Click( card, "ToolStripGotoPreBill" );
+      Assert.False( Takes( card, 1, "auxQty" ) );
+      // opened by 修改: the checked bill locked, the open one editable again
+      Click( Chosen( "poordList", open ), "ButtonEdit" );
+      card = Assert.IsType<CardView>( Active );
+      Click( card, "ToolStripGotoNextBill" );
+      Assert.False( Takes( card, 1, "auxQty" ) );
+      Click( card, "ToolStripGotoPreBill" );
+      Assert.True( Takes( card, 1, "auxQty" ) );
     }
 
     [Fact]

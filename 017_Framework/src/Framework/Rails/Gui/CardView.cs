@@ -318,13 +318,16 @@ namespace Framework.Rails.Gui
             if (listAllBillsInfo != null && listAllBillsInfo.optJSONObject(iBillID.ToString()) != null)
             {
                 billStatus = listAllBillsInfo.optJSONObject(iBillID.ToString()).optString("BillStatus");
+                // the bill's status as loaded (as RefreshData's mark): the journal's may predate a check made since
+                if (DataSet.Tables[0].Rows.Count > 0 && DataSet.Tables[0].Columns.Contains("status"))
+                    billStatus = DataSet.Tables[0].Rows[0]["status"].ToString().Trim();
                 SetBillStatusImage(billStatus);
                 SetRedBillImageVisible(listAllBillsInfo.optJSONObject(iBillID.ToString()).optBoolean("IsRedBill", false));
-                // Only open bills stay editable after paging. Checked, suspended and closed bills
-                // become read-only.
+                // Only open bills are editable after paging, and only on a card not opened to view (as
+                // its opening locks it). Checked, suspended and closed bills become read-only.
                 if (billStatus.ToUpper() == "OP")//打开没审核的允许编辑单据
                 {
-                    ReadOnly = false;
+                    ReadOnly = Parameter.optString("OpenType") == "View";
                 }
                 else
                 {
