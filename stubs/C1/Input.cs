@@ -67,6 +67,13 @@ namespace C1.Win.C1Input
             DropDownForm.Location = PointToScreen(new Point(0, Height));
             DropDownForm.Open();
         }
+
+        // The list is a form of its own: it goes with its box (a card closed with its list open).
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) DropDownForm?.Dispose();
+            base.Dispose(disposing);
+        }
     }
 
     public class DropDownForm : Form
@@ -81,7 +88,9 @@ namespace C1.Win.C1Input
         }
 
         public Control OwnerControl => owner;
-        public Control FocusControl { get; set; }
+        Control focus;
+        // Mono raises no Deactivate without a window manager: the focus leaving the list (a click elsewhere, on a tab) hides it too, the focus left where it went.
+        public Control FocusControl { get => focus; set { focus = value; if (value != null) value.LostFocus += (s, e) => { if (Visible && (Options & DropDownFormOptionsFlags.AutoCloseDown) != 0) Hide(); }; } }
         public DropDownFormOptionsFlags Options { get; set; }
 
         internal void Open()

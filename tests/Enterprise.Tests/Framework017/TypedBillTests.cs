@@ -206,5 +206,19 @@ namespace Enterprise.Tests.Framework017
       typeof( Control ).GetMethod( "ProcessDialogChar", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( grid, new object[] { 'f' } );
       Assert.False( ( (ToolStripMenuItem)file ).DropDown.Visible );
     }
+
+    [Fact]   // the list (a form of its own) closes on a click on the tabs and goes with its card closed while open
+    public void APickersListClosesOnAClickOnTheTabsAndWithItsCard()
+    {
+      var drop = Ui.Find<Framework.Picklist.DropDownControl>( New( "poordList" ), "supplier_id" );
+      var bench = (Framework.Base.Gui.DefaultWorkbench)Framework.Base.Gui.WorkbenchSingleton.Workbench;
+      drop.OpenDropDown();
+      bench.Controls.OfType<TabControl>().First().Focus();
+      Assert.False( drop.DroppedDown );
+      drop.OpenDropDown();
+      Form list = drop.DropDownForm;
+      bench.CloseWindow( (Framework.Base.Gui.WorkbenchWindow)bench.ActiveWorkbenchWindow );   // as a double-click on its tab
+      Assert.True( list.IsDisposed );
+    }
   }
 }
