@@ -163,9 +163,8 @@ namespace Dundas.Charting.WinControl
         }
 
         // The chart lays out in its screen pixels, printed too: text is measured as the screen does and drawn in the
-        // surface's unit (Mono's printer graphics place it there).
+        // surface's unit through GdiText (Mono's printer graphics place it there).
         internal static readonly Graphics Screen = Graphics.FromImage(new Bitmap(1, 1));
-        internal static void Text(Graphics g, string s, Font f, Brush b, RectangleF r, StringFormat format = null) => Framework.Print.GdiText.DrawString(g, s, f, b, r, format);
 
         internal void Draw(Graphics g, Size size)
         {
@@ -183,7 +182,7 @@ namespace Dundas.Charting.WinControl
             foreach (Title t in Titles)
             {
                 SizeF ts = Screen.MeasureString(t.Text, t.Font);
-                using (var b = new SolidBrush(t.Color)) Text(g, t.Text, t.Font, b, new RectangleF((size.Width - ts.Width) / 2, top, 0, 0));
+                using (var b = new SolidBrush(t.Color)) Framework.Print.GdiText.DrawString(g, t.Text, t.Font, b, new RectangleF((size.Width - ts.Width) / 2, top, 0, 0));
                 top += ts.Height;
             }
             // Legend items are made first: a custom chart type is asked here for its legend image style.
@@ -199,7 +198,7 @@ namespace Dundas.Charting.WinControl
             foreach (Series s in items)
             {
                 using (var b = new SolidBrush(s.Color)) g.FillRectangle(b, size.Width - legendWidth, y + 2, 12, 10);
-                Text(g, s.Name, legend.Font, Brushes.Black, new RectangleF(size.Width - legendWidth + 16, y, 0, 0));
+                Framework.Print.GdiText.DrawString(g, s.Name, legend.Font, Brushes.Black, new RectangleF(size.Width - legendWidth + 16, y, 0, 0));
                 y += legend.Font.Height + 4;
             }
         }
@@ -215,14 +214,14 @@ namespace Dundas.Charting.WinControl
             {
                 using (var pen = new Pen(area.AxisX.LineColor)) g.DrawLines(pen, new[] { plot.Location, new PointF(plot.Left, plot.Bottom), new PointF(plot.Right, plot.Bottom) });
                 var far = new StringFormat { Alignment = StringAlignment.Far };
-                Text(g, area.AxisY.Maximum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Top - 6, plot.Left - 2, 16), far);
-                Text(g, area.AxisY.Minimum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Bottom - 6, plot.Left - 2, 16), far);
+                Framework.Print.GdiText.DrawString(g, area.AxisY.Maximum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Top - 6, plot.Left - 2, 16), far);
+                Framework.Print.GdiText.DrawString(g, area.AxisY.Minimum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Bottom - 6, plot.Left - 2, 16), far);
                 // The indexed points' axis labels (item names) under the X axis.
                 Series named = list.FirstOrDefault(s => s.Points.Any(p => p.AxisLabel != ""));
                 for (int i = 0; named != null && i < named.Points.Count; i++)
                 {
                     float x = graph.GetAbsolutePoint(new PointF((float)graph.GetPositionFromAxis(area.Name, AxisName.X, i + 1), 0)).X;
-                    Text(g, named.Points[i].AxisLabel, area.AxisX.LabelStyle.Font, Brushes.Black, new RectangleF(x - 50, plot.Bottom + 2, 100, 16), new StringFormat { Alignment = StringAlignment.Center });
+                    Framework.Print.GdiText.DrawString(g, named.Points[i].AxisLabel, area.AxisX.LabelStyle.Font, Brushes.Black, new RectangleF(x - 50, plot.Bottom + 2, 100, 16), new StringFormat { Alignment = StringAlignment.Center });
                 }
             }
             foreach (var group in list.GroupBy(s => s.ChartType))
@@ -283,7 +282,7 @@ namespace Dundas.Charting.WinControl
                 using (var b = new SolidBrush(p.Color.IsEmpty ? s.Color : p.Color)) g.FillPath(b, path);
                 common.HotRegionsList.regions.Add((path, s, i));
                 RectangleF r = path.GetBounds();
-                if (s.ShowLabelAsValue || p.ShowLabelAsValue) Text(g, v.ToString(s.LabelFormat), s.Font, Brushes.Black, new RectangleF(r.X, r.Y - s.Font.Height, 0, 0));
+                if (s.ShowLabelAsValue || p.ShowLabelAsValue) Framework.Print.GdiText.DrawString(g, v.ToString(s.LabelFormat), s.Font, Brushes.Black, new RectangleF(r.X, r.Y - s.Font.Height, 0, 0));
             }
             if (line.Count > 1) using (var pen = new Pen(s.Color, s.BorderWidth)) g.DrawLines(pen, line.ToArray());
         }

@@ -45,6 +45,6 @@ namespace Dundas.Charting.WinControl
         public void ResetClip() => Graphics.ResetClip();
         public SizeF MeasureString(string t, Font f) => Chart.Screen.MeasureString(t, f);
         public SizeF MeasureString(string t, Font f, SizeF layout, StringFormat fmt) => Chart.Screen.MeasureString(t, f, layout, fmt);
-        public void DrawString(string t, Font f, Brush b, RectangleF r, StringFormat fmt) => Chart.Text(Graphics, t, f, b, r, fmt);
+        public void DrawString(string t, Font f, Brush b, RectangleF r, StringFormat fmt) => Framework.Print.GdiText.DrawString(Graphics, t, f, b, r, fmt);
     }
 }

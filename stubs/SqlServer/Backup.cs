@@ -50,8 +50,11 @@ namespace SqlServer
     {
       StringBuilder dump = new StringBuilder();
       connection.ChangeDatabase( db );
-      foreach ( string table in Column( connection, "SELECT table_name FROM information_schema.tables WHERE table_schema = DATABASE() AND table_type = 'BASE TABLE'" ) ) {
-        dump.Append( Created( connection, table ) ).Append( Go );
+      List<string> tables = Column( connection, "SELECT table_name FROM information_schema.tables WHERE table_schema = DATABASE() AND table_type = 'BASE TABLE'" );
+      List<string> created = Created( connection, tables );
+      for ( int t = 0; t < tables.Count; t++ ) {
+        string table = tables[t];
+        dump.Append( created[t] ).Append( Go );
         using ( MySqlDataReader reader = new MySqlCommand( "SELECT * FROM [" + table + "]", connection ).ExecuteReader() )
           while ( reader.Read() )
             dump.Append( "INSERT INTO [" + table + "] VALUES (" + string.Join( ",", Enumerable.Range( 0, reader.FieldCount ).Select( i => Literal( reader.GetValue( i ) ) ) ) + ")" ).Append( Go );
@@ -61,13 +64,13 @@ namespace SqlServer
       return dump.ToString();
     }
 
-    /// <summary>The table's CREATE TABLE as made, with its AUTO_INCREMENT, keys and table options: SHOW CREATE TABLE
+    /// <summary>The tables' CREATE TABLE as made, with their AUTO_INCREMENT, keys and table options: SHOW CREATE TABLE
     /// under a session sql_mode without MSSQL (whose NO_FIELD/KEY/TABLE_OPTIONS leave them out); "names" are read back under MSSQL.</summary>
-    private static string Created( MySqlConnection connection, string table )
+    private static List<string> Created( MySqlConnection connection, List<string> tables )
     {
       string mode = Column( connection, "SELECT @@SESSION.sql_mode" )[0];
       Execute( connection, "SET SESSION sql_mode = 'ANSI_QUOTES'" );
-      try { return Column( connection, "SHOW CREATE TABLE \"" + table + "\"", 1 )[0]; }
+      try { return tables.Select( table => Column( connection, "SHOW CREATE TABLE \"" + table + "\"", 1 )[0] ).ToList(); }
       finally {
         using ( MySqlCommand command = new MySqlCommand( "SET SESSION sql_mode = @mode", connection ) ) {
           command.Parameters.AddWithValue( "@mode", mode );
