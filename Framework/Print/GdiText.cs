@@ -22,10 +22,33 @@ namespace Framework.Print
 
     public static void DrawString( Graphics g, string s, Font font, Brush brush, RectangleF r, StringFormat format = null )
     {
+      GraphicsState state = g.Save();
+      Font f = font;
+      Into( g, ref r, ref f );
+      g.DrawString( s, f, brush, r, format );
+      if ( f != font ) f.Dispose();
+      g.Restore( state );
+    }
+
+    /// <summary>The size of s as DrawString draws it on g in a rectangle that wide (as many lines as it takes), in g's units.</summary>
+    public static SizeF MeasureString( Graphics g, string s, Font font, float width, StringFormat format )
+    {
+      GraphicsState state = g.Save();
+      Font f = font;
+      var r = new RectangleF( 0, 0, width, 0 );
+      float k = Into( g, ref r, ref f );
+      SizeF size = g.MeasureString( s, f, r.Size, format );
+      if ( f != font ) f.Dispose();
+      g.Restore( state );
+      return new SizeF( size.Width / k, size.Height / k );
+    }
+
+    // Sets g to draw in its surface's unit, r and font turned into it; gives the factor r was turned by.
+    static float Into( Graphics g, ref RectangleF r, ref Font font )
+    {
       // A printer's graphics has no visible bounds under Mono.
       bool printer = mono && g.VisibleClipBounds.IsEmpty;
       float dpi = Dpi( g ), k = mono ? g.PageScale * ( printer ? 72 : dpi ) / PerInch( g.PageUnit, printer ? 100 : dpi, dpi ) : 1;
-      GraphicsState state = g.Save();
       if ( k != 1 ) {
         float[] m = g.Transform.Elements;
         g.PageUnit = printer ? GraphicsUnit.Point : GraphicsUnit.Pixel;
@@ -33,10 +56,8 @@ namespace Framework.Print
         g.Transform = new Matrix( m[0], m[1], m[2], m[3], m[4] * k, m[5] * k );
         r = new RectangleF( r.X * k, r.Y * k, r.Width * k, r.Height * k );
       }
-      Font f = printer ? new Font( font.FontFamily, font.SizeInPoints, font.Style, GraphicsUnit.Pixel ) : font;
-      g.DrawString( s, f, brush, r, format );
-      if ( f != font ) f.Dispose();
-      g.Restore( state );
+      if ( printer ) font = new Font( font.FontFamily, font.SizeInPoints, font.Style, GraphicsUnit.Pixel );
+      return k;
     }
 
     /// <summary>Where count columns of these rows start on a page, and the last one ends: each as wide as its widest value (a

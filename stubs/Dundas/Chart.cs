@@ -162,8 +162,8 @@ namespace Dundas.Charting.WinControl
                 if (d.ShowDialog(this) == DialogResult.OK) SaveAsImage(d.FileName, formats[d.FilterIndex - 1]);
         }
 
-        // The chart lays out in its screen pixels, printed too: text is measured as the screen does and drawn in the
-        // surface's unit through GdiText (Mono's printer graphics place it there).
+        // The chart lays out in its screen pixels, printed too: text is measured as the screen does (the wrapped axis
+        // labels as the surface wraps them) and drawn in the surface's unit through GdiText (Mono's printer graphics place it there).
         internal static readonly Graphics Screen = Graphics.FromImage(new Bitmap(1, 1));
 
         internal void Draw(Graphics g, Size size)
@@ -206,22 +206,28 @@ namespace Dundas.Charting.WinControl
         void DrawArea(ChartGraphics graph, ChartArea area, RectangleF plot)
         {
             Graphics g = graph.Graphics;
-            area.plot = graph.GetRelativeRectangle(plot);
             var list = Series.Where(s => s.Enabled && (ChartAreas[s.ChartArea] ?? ChartAreas[0]) == area).ToList();
             Scale(area, list);
+            bool axes = list.Any(s => registry[s.ChartType]?.RequireAxes ?? s.Type != SeriesChartType.Pie);
+            // The indexed points' axis labels (item names) under the X axis, each in its point's share of the axis, wrapped
+            // when longer; the plot leaves them the room the tallest takes.
+            Series named = axes ? list.FirstOrDefault(s => s.Points.Any(p => p.AxisLabel != "")) : null;
+            var center = new StringFormat { Alignment = StringAlignment.Center };
+            float share = plot.Width / (float)(area.AxisX.Maximum - area.AxisX.Minimum);
+            float below = named == null ? 16 : named.Points.Max(p => Framework.Print.GdiText.MeasureString(g, p.AxisLabel, area.AxisX.LabelStyle.Font, share, center).Height);
+            plot.Height -= Math.Max(0, below - 16);
+            area.plot = graph.GetRelativeRectangle(plot);
             if (!area.BackColor.IsEmpty) using (var b = new SolidBrush(area.BackColor)) g.FillRectangle(b, plot);
-            if (list.Any(s => registry[s.ChartType]?.RequireAxes ?? s.Type != SeriesChartType.Pie))
+            if (axes)
             {
                 using (var pen = new Pen(area.AxisX.LineColor)) g.DrawLines(pen, new[] { plot.Location, new PointF(plot.Left, plot.Bottom), new PointF(plot.Right, plot.Bottom) });
                 var far = new StringFormat { Alignment = StringAlignment.Far };
                 Framework.Print.GdiText.DrawString(g, area.AxisY.Maximum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Top - 6, plot.Left - 2, 16), far);
                 Framework.Print.GdiText.DrawString(g, area.AxisY.Minimum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Bottom - 6, plot.Left - 2, 16), far);
-                // The indexed points' axis labels (item names) under the X axis.
-                Series named = list.FirstOrDefault(s => s.Points.Any(p => p.AxisLabel != ""));
                 for (int i = 0; named != null && i < named.Points.Count; i++)
                 {
                     float x = graph.GetAbsolutePoint(new PointF((float)graph.GetPositionFromAxis(area.Name, AxisName.X, i + 1), 0)).X;
-                    Framework.Print.GdiText.DrawString(g, named.Points[i].AxisLabel, area.AxisX.LabelStyle.Font, Brushes.Black, new RectangleF(x - 50, plot.Bottom + 2, 100, 16), new StringFormat { Alignment = StringAlignment.Center });
+                    Framework.Print.GdiText.DrawString(g, named.Points[i].AxisLabel, area.AxisX.LabelStyle.Font, Brushes.Black, new RectangleF(x - share / 2, plot.Bottom + 2, share, below), center);
                 }
             }
             foreach (var group in list.GroupBy(s => s.ChartType))

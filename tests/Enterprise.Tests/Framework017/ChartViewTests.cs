@@ -134,6 +134,25 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void TheChartsItemNamesPrintWholeUnderTheirColumns()
+    {
+      // Issue 41: a long item name was cut to 100 pixels under its column; it takes its point's share of the axis, wrapped.
+      const string name = "冷轧镀锌钢板ChartSteelSheetExtraLong";
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO item (id, number, name) VALUES (903, 'R03', '" + name + "')" );
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, amount) VALUES (903, 903, 3, 30)" );
+      try {
+        Chart chart = Chart( Open( "chart_stockbill_items" ) );
+        string title = "Names" + DateTime.Now.Ticks;
+        ( (MutilSeriesChart)chart.Parent ).ChartTitle = title;
+        string pdf = PrintedFile( title, () => PrintSizeAndPreviewTests.Answer( "Print", () => Item( Menu( chart ).Items, "打印..." ).PerformClick() ) );
+        Assert.Contains( name, Regex.Replace( Text( pdf, "-raw" ), "\\s", "" ) );
+      } finally {
+        ActiveRecordset.ExecuteNonQuery( "DELETE FROM ICStockBillEntry WHERE item_id = 903" );
+        ActiveRecordset.ExecuteNonQuery( "DELETE FROM item WHERE id = 903" );
+      }
+    }
+
+    [Fact]
     public void TheChartsMenuListsWhatItServesAndSavesAndCopiesTheChartsPicture()
     {
       Chart chart = Chart( Open( "chart_stockbill_amount" ) );
