@@ -27,15 +27,13 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { Ui.Close( bench ); }
 
-    [Fact]
-    public void AReceiptTypedOnItsCardGivesItsIssueItsCostAndTheChartShowsIt()
+    /// <summary>4 of the item received at 5 (金额 20) and 2 of them issued, typed on their cards; then 期末 > 产品成本计算 for
+    /// this month; the issue's card.</summary>
+    static CardView ReceivedIssuedAndCosted( string item )
     {
-      Exec( "INSERT INTO item (number, name, batchManager, unit_id, secUnit_id, secCoefficient) VALUES ('K30', '成本件', 0, 1, 0, 0)" );
       DateTime first = new DateTime( DateTime.Today.Year, DateTime.Today.Month, 1 );
       Exec( "INSERT INTO period ([year], [period], start_on, end_on) SELECT " + first.Year + ", " + first.Month + ", '" + first.ToString( "yyyy-MM-dd" ) + "', '"
         + first.AddMonths( 1 ).AddDays( -1 ).ToString( "yyyy-MM-dd" ) + "' FROM DUAL WHERE NOT EXISTS (SELECT 1 FROM period WHERE [year] = " + first.Year + " AND [period] = " + first.Month + ")" );
-      string item = TypedBillTests.Item( "K30" ).ToString();
-      // 4 received at 5 (金额 20), typed on the receipt's card; 2 of them issued.
       CardView receipt = TypedBillTests.New( "winList" );
       ProductionBillTests.Pick( receipt, "supplier_id", "钢厂" );
       ProductionBillTests.Pick( receipt, "DCStock_id", "原料仓" );
@@ -50,13 +48,20 @@ namespace Enterprise.Tests.Framework017
       TypedBillTests.Type( issue, 1, "auxQty", "2" );
       Assert.True( issue.SaveRecord(), Status );
 
-      // 期末 > 产品成本计算 for this month.
       Ui.MenuItem( "017.report.addin", "/Framework/Workbench/MainMenu/Period", "InventoryCostCalculate" ).PerformClick();
       CalcProductCostForm cost = Application.OpenForms.OfType<CalcProductCostForm>().Last();
       Ui.Find<NumericUpDown>( cost, "numYear" ).Value = first.Year;
       Ui.Find<NumericUpDown>( cost, "numPeriod" ).Value = first.Month;
       Assert.Equal( new[] { "成本计算完成。" }, Ui.Boxes( () => Ui.Find<Button>( cost, "btnCalc" ).PerformClick() ) );
       cost.Close();
+      return issue;
+    }
+
+    [Fact]
+    public void AReceiptTypedOnItsCardGivesItsIssueItsCostAndTheChartShowsIt()
+    {
+      Exec( "INSERT INTO item (number, name, batchManager, unit_id, secUnit_id, secCoefficient) VALUES ('K30', '成本件', 0, 1, 0, 0)" );
+      CardView issue = ReceivedIssuedAndCosted( TypedBillTests.Item( "K30" ).ToString() );
       Assert.Equal( new[] { "10" }, Rows( "SELECT amount FROM ICStockBillEntry WHERE parent_id = " + issue.Id ) );
 
       // 物料金额图: the receipt's 20 and the issue's cost 10.
@@ -64,6 +69,25 @@ namespace Enterprise.Tests.Framework017
       Application.DoEvents();
       Chart chart = Active.Controls.Find( "chart1", true ).OfType<Chart>().Single();
       Assert.Contains( "成本件=30", ChartViewTests.Points( chart.Series[0] ) );
+    }
+
+    [Fact]
+    public void ATasksPickingBillIsCostedAsAnIssueAndLeavesTheAverageToTheReceipts()
+    {
+      // MO1 confirmed, released and picked from its journal: its picking bill takes 10 P01 out of 成品仓.
+      ProductionBillTests.Seed();
+      ScoutCardView scout = ProductionBillTests.ConfirmedReleasedAndPicked();
+      CardView issue = ReceivedIssuedAndCosted( TypedBillTests.Item( "P01" ).ToString() );
+      // 期末 > 更新成品发出成本: each issue's price is its cost over its quantity.
+      Ui.MenuItem( "017.report.addin", "/Framework/Workbench/MainMenu/Period", "UpdateProductSendCostPrice" ).PerformClick();
+      UpdateProductSendCostForm price = Application.OpenForms.OfType<UpdateProductSendCostForm>().Last();
+      Ui.Find<NumericUpDown>( price, "numYear" ).Value = DateTime.Today.Year;
+      Ui.Find<NumericUpDown>( price, "numPeriod" ).Value = DateTime.Today.Month;
+      Assert.Equal( new[] { "发出成本单价已更新。" }, Ui.Boxes( () => Ui.Find<Button>( price, "btnUpdate" ).PerformClick() ) );
+      price.Close();
+      // The receipt's 5 alone is the average: the issue's 2 cost 10, the picking bill's 10 P01 cost 50.
+      Assert.Equal( new[] { "10|5", "50|5" }, Rows( "SELECT e.amount, e.price FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE i.number = 'P01' AND e.parent_id IN ("
+        + issue.Id + ", " + scout.Id + ") ORDER BY e.parent_id = " + scout.Id ) );
     }
 
     [Fact]

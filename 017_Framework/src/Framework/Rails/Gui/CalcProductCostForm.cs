@@ -46,8 +46,8 @@ namespace Framework.Rails.Gui
                 return;
             }
             // Receipts (lines into a stock) and the beginning balance give each item's average cost.
-            DataTable items = ActiveRecordset.ExecuteDataSet("SELECT e.item_id, SUM(CASE WHEN e.DCStock_id IS NULL THEN 0 ELSE e.qty END) AS qty, "
-                + "SUM(CASE WHEN e.DCStock_id IS NULL THEN 0 ELSE e.amount END) AS amount, "
+            DataTable items = ActiveRecordset.ExecuteDataSet("SELECT e.item_id, SUM(CASE WHEN e.DCStock_id > 0 THEN e.qty ELSE 0 END) AS qty, "
+                + "SUM(CASE WHEN e.DCStock_id > 0 THEN e.amount ELSE 0 END) AS amount, "
                 + "(SELECT SUM(begQty) FROM inventoryBal WHERE [year] = @year AND [period] = @period AND item_id = e.item_id) AS begQty, "
                 + "(SELECT SUM(begBal) FROM inventoryBal WHERE [year] = @year AND [period] = @period AND item_id = e.item_id) AS begBal "
                 + "FROM ICStockBillEntry e JOIN ICStockBill b ON b.id = e.parent_id WHERE b.bill_on >= @start AND b.bill_on < @end GROUP BY e.item_id",
@@ -56,7 +56,7 @@ namespace Framework.Rails.Gui
             {
                 double qty = Value(row["qty"]) + Value(row["begQty"]), amount = Value(row["amount"]) + Value(row["begBal"]);
                 if (qty <= 0) continue;
-                ActiveRecordset.ExecuteNonQuery("UPDATE ICStockBillEntry SET amount = qty * @cost WHERE item_id = @item AND SCStock_id IS NOT NULL "
+                ActiveRecordset.ExecuteNonQuery("UPDATE ICStockBillEntry SET amount = qty * @cost WHERE item_id = @item AND SCStock_id > 0 "
                     + "AND parent_id IN (SELECT id FROM ICStockBill WHERE bill_on >= @start AND bill_on < @end)",
                     Param("@cost", amount / qty), Param("@item", row["item_id"]), Param("@start", dates[0]), Param("@end", dates[1]));
             }

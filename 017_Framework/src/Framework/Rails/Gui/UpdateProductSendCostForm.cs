@@ -31,7 +31,7 @@ namespace Framework.Rails.Gui
                 MessageService.ShowWarning("会计期间不存在。");
                 return;
             }
-            ActiveRecordset.ExecuteNonQuery("UPDATE ICStockBillEntry SET price = amount / qty WHERE SCStock_id IS NOT NULL AND qty <> 0 "
+            ActiveRecordset.ExecuteNonQuery("UPDATE ICStockBillEntry SET price = amount / qty WHERE SCStock_id > 0 AND qty <> 0 "
                 + "AND parent_id IN (SELECT id FROM ICStockBill WHERE bill_on >= @start AND bill_on < @end)",
                 CalcProductCostForm.Param("@start", dates[0]), CalcProductCostForm.Param("@end", dates[1]));
             MessageService.ShowMessage("发出成本单价已更新。");
