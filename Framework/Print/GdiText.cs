@@ -39,23 +39,45 @@ namespace Framework.Print
       g.Restore( state );
     }
 
-    /// <summary>Where count columns of these rows start on a page, and the last one ends: each as wide as its widest value (a
-    /// caption may be cut) and the room left shared out evenly, or all narrowed alike when the values need more than the width.</summary>
-    public static float[] Columns( int count, IEnumerable<IEnumerable<object>> rows, Font font, float left, float width )
+    /// <summary>Where the columns of these captions and rows start on a page, and the last one ends; heads, the captions
+    /// broken into lines between their words to fit their columns, and lines, the most a caption takes. A column wants
+    /// in turn its widest value, its caption's longest word, its whole caption, each with half an em to the next one:
+    /// each column gets what the columns' last wish that fits the width asks, and the room left goes to the next wish
+    /// in proportion (or, all wishes met, evenly); the values are narrowed alike when they need more than the width.</summary>
+    public static float[] Columns( IList<string> captions, IEnumerable<IEnumerable<object>> rows, Font font, float left, float width, out string[] heads, out int lines )
     {
-      float[] need = new float[count];
-      using ( Graphics screen = Graphics.FromHwnd( IntPtr.Zero ) )
+      int count = captions.Count;
+      float[] need = new float[count], words = new float[count], wish = new float[count], x = new float[count + 1];
+      float gap = font.SizeInPoints * 100 / 72 / 2;
+      heads = new string[count];
+      lines = 1;
+      using ( Graphics screen = Graphics.FromHwnd( IntPtr.Zero ) ) {
+        // Screen pixels to the page's hundredths of an inch.
+        Func<string, float> measure = s => screen.MeasureString( s, font ).Width * 100 / screen.DpiX;
         foreach ( IEnumerable<object> r in rows ) {
           int c = 0;
-          foreach ( object v in r ) {   // screen pixels to the page's hundredths of an inch
-            need[c] = Math.Max( need[c], screen.MeasureString( Convert.ToString( v ), font ).Width * 100 / screen.DpiX );
+          foreach ( object v in r ) {
+            need[c] = Math.Max( need[c], measure( Convert.ToString( v ) ) );
             c++;
           }
         }
-      float sum = need.Sum(), spare = ( width - sum ) / Math.Max( 1, count );
-      float[] x = new float[count + 1];
-      x[0] = left;
-      for ( int c = 0; c < count; c++ ) x[c + 1] = x[c] + ( spare >= 0 ? need[c] + spare : need[c] * width / sum );
+        for ( int c = 0; c < count; c++ ) {
+          words[c] = Math.Max( need[c], ( captions[c] ?? "" ).Split( ' ' ).Max( measure ) ) + gap;
+          wish[c] = Math.Max( words[c], measure( captions[c] ?? "" ) + gap );
+          need[c] += gap;
+        }
+        float[][] wants = { new float[count], need, words, wish };
+        int t = 0;
+        while ( t < 3 && wants[t + 1].Sum() <= width ) t++;
+        float spare = width - wants[t].Sum(), more = t < 3 ? spare / ( wants[t + 1].Sum() - wants[t].Sum() ) : 0;
+        x[0] = left;
+        for ( int c = 0; c < count; c++ ) {
+          x[c + 1] = x[c] + ( t < 3 ? wants[t][c] + ( wants[t + 1][c] - wants[t][c] ) * more : wish[c] + spare / count );
+          foreach ( string w in ( captions[c] ?? "" ).Split( ' ' ) )
+            heads[c] = heads[c] == null ? w : heads[c] + ( measure( heads[c].Substring( heads[c].LastIndexOf( '\n' ) + 1 ) + " " + w ) <= x[c + 1] - x[c] - gap ? " " : "\n" ) + w;
+          lines = Math.Max( lines, heads[c].Split( '\n' ).Length );
+        }
+      }
       return x;
     }
 

@@ -65,21 +65,23 @@ namespace Framework.Print
     static PrintDocument CreateDocument( DataSet data, string type )
     {
       PrintDocument doc = new PrintDocument { DocumentName = type, DefaultPageSettings = pageSettings };
-      int table = 0, row = -1;
+      int table = 0, row = -1, lines = 1;
       float[] x = null;   // the current table's columns, measured once for all its pages
+      string[] heads = null;   // and its captions, broken into lines
       doc.BeginPrint += delegate { table = 0; row = -1; x = null; };
       doc.PrintPage += delegate( object s, PrintPageEventArgs e ) {
-        // A cell shows whole lines only: what a caption wider than its column wraps onto a second line stays off the next row.
+        // A cell shows whole lines only: what a value wider than its column wraps onto a second line stays off the next row;
+        // the captions' row is as tall as the lines its captions wrap onto.
         using ( Font font = new Font( Control.DefaultFont.FontFamily, 9 ) )
         using ( StringFormat cell = new StringFormat( StringFormatFlags.LineLimit ) ) {
           float y = e.MarginBounds.Top, h = font.GetHeight( e.Graphics ) + 2;
           while ( data != null && table < data.Tables.Count ) {
             DataTable t = data.Tables[table];
-            x = x ?? GdiText.Columns( t.Columns.Count, t.Rows.Cast<DataRow>().Select( r => r.ItemArray ), font, e.MarginBounds.Left, e.MarginBounds.Width );
+            x = x ?? GdiText.Columns( t.Columns.Cast<DataColumn>().Select( c => c.Caption ).ToList(), t.Rows.Cast<DataRow>().Select( r => r.ItemArray ), font, e.MarginBounds.Left, e.MarginBounds.Width, out heads, out lines );
             if ( row < 0 ) { GdiText.DrawString( e.Graphics, t.TableName, font, Brushes.Black, new RectangleF( e.MarginBounds.Left, y, 0, 0 ) ); y += h; row = 0; }
             for ( int c = 0; c < t.Columns.Count; c++ )
-              GdiText.DrawString( e.Graphics, t.Columns[c].Caption, font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h ), cell );
-            y += h;
+              GdiText.DrawString( e.Graphics, heads[c], font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h * lines ), cell );
+            y += h * lines;
             for ( ; row < t.Rows.Count; row++, y += h ) {
               if ( y + h > e.MarginBounds.Bottom ) { e.HasMorePages = true; return; }
               for ( int c = 0; c < t.Columns.Count; c++ )

@@ -169,21 +169,23 @@ namespace DevExpress.XtraPivotGrid.Selection {
 	public class PivotGridSelection { }
 }
 namespace DevExpress.XtraPrintingLinks {
-	// Prints a table, its header on every page, as many rows to a page as fit, each column as wide as its values.
+	// Prints a table, its header on every page, as many rows to a page as fit, each column as wide as its values and its caption's words.
 	public class TableLink : PrintDocument {
 		readonly IList<string> header;
 		readonly IList<IList<string>> rows;
 		int next;
 		float[] x;   // the columns, measured once for all the pages
+		string[] heads;   // the captions, broken into lines
+		int lines;
 		internal TableLink(string title, IList<string> header, IList<IList<string>> rows) { DocumentName = title; this.header = header; this.rows = rows; }
 		protected override void OnBeginPrint(PrintEventArgs e) { next = 0; x = null; base.OnBeginPrint(e); }
 		protected override void OnPrintPage(PrintPageEventArgs e) {
 			var font = SystemFonts.DefaultFont;
 			float h = font.GetHeight(e.Graphics) + 2, y = e.MarginBounds.Top;
-			x ??= GdiText.Columns(header.Count, rows, font, e.MarginBounds.Left, e.MarginBounds.Width);
+			x ??= GdiText.Columns(header, rows, font, e.MarginBounds.Left, e.MarginBounds.Width, out heads, out lines);
 			void Line(IList<string> cells, float lh) { for (int i = 0; i < cells.Count; i++) GdiText.DrawString(e.Graphics, cells[i], font, Brushes.Black, new RectangleF(x[i], y, x[i + 1] - x[i], lh)); y += lh; }
-			// Two lines for the captions: a pivot's ("第 1 季度 金额") wraps in its column.
-			Line(header, 2 * h);
+			// As many lines for the captions as they wrap onto: a pivot's ("第 1 季度 金额") wraps in its column.
+			Line(heads, lines * h);
 			while (next < rows.Count && y + h <= e.MarginBounds.Bottom) Line(rows[next++], h);
 			e.HasMorePages = next < rows.Count;
 		}

@@ -22,7 +22,7 @@ namespace Enterprise.Tests.Framework017
 {
   // Issue 25: printouts and previews carry their text (read back from the stand-in printer's PDFs), page setup's
   // landscape reaches the preview, the pivot report's headers and totals, the template designer's property grid;
-  // issue 38: the pivot's printout shows whole item names.
+  // issue 38: the pivot's printout shows whole item names; issue 41: and whole column captions.
   [Collection( "Kernel" )]
   public class PrintoutTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -187,13 +187,19 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
-    public void ThePivotByQuarterPrintsItsItemNamesWhole()
+    public void ThePivotByQuarterPrintsItsItemNamesAndCaptionsWhole()
     {
       Exec( "INSERT INTO item (id, number, name) VALUES (903, 'R03', '冷轧钢板PrnSteel')" );
-      Exec( "INSERT INTO ICStockBill (id, status, bill_on) VALUES (904, 'OP', '2031-05-10')" );
-      Exec( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, amount) VALUES (904, 903, 3, 600)" );
-      Ui.Find<ToolStrip>( Pivot(), "ToolBar" ).Items["ByQuarter"].PerformClick();
-      Assert.Contains( "冷轧钢板PrnSteel", Printed( "R03", () => Print.PerformButtonClick() ) );
+      Exec( "INSERT INTO ICStockBill (id, status, bill_on) VALUES (904, 'OP', '2031-05-10'), (905, 'OP', '2031-08-10')" );
+      Exec( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, amount) VALUES (904, 903, 3, 600), (905, 903, -2, -400)" );
+      Report report = Pivot();
+      Ui.Find<ToolStrip>( report, "ToolBar" ).Items["ByQuarter"].PerformClick();
+      string[] printed = Printed( "R03", () => Print.PerformButtonClick() ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries );
+      Assert.Contains( "冷轧钢板PrnSteel", printed );
+      // Issue 41: every caption's words (each quarter's 数量 and 金额 wrapped under it) print whole, apart from their neighbours'.
+      var words = report.PivotGrid.Controls.OfType<DataGridView>().Single().Columns.Cast<DataGridViewColumn>().SelectMany( c => c.HeaderText.Split( ' ' ) );
+      foreach ( var w in words.GroupBy( w => w ) ) Assert.True( printed.Count( p => p == w.Key ) >= w.Count(), w.Key + " in " + string.Join( " ", printed ) );
+      Assert.Contains( "-400", printed );
     }
 
     [Fact]
