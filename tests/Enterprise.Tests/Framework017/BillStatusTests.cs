@@ -183,6 +183,22 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void BeforeInitialisationEndsBillsAreCheckedOnTheCardAndInTheJournal()
+    {
+      Exec( "UPDATE config SET val = '0' WHERE name IN ('Period.CurrentYear', 'Period.CurrentPeriod')" );   // a new account set's
+      try {
+        int journal = PurchaseOrder();
+        int card = PurchaseOrder();
+        Assert.Empty( Ui.Boxes( () => Click( Active, "ToolStripCheckBill" ) ) );
+        Journal list = Open( "poordList" );
+        Select( list, journal );
+        Ui.Boxes( () => Click( list, "ButtonCheck" ) );
+        Assert.Equal( new[] { "CK", "CK" }, new[] { card, journal }.Select( id => Rows( "SELECT status FROM POOrder WHERE id = " + id )[0] ) );
+      }
+      finally { TodaysPeriod(); }
+    }
+
+    [Fact]
     public void TheStockToolShowsTheStockOfTheCurrentLinesItem()
     {
       InBillCardView receipt = Receipt( PurchaseOrder() );

@@ -986,6 +986,8 @@ namespace Framework.Rails.Gui
             strSql = "SELECT val As FPeriod FROM config WHERE [name] = 'period.currentPeriod'";
             ds = ActiveRecordset.ExecuteDataSet(strSql);
             int iFPeriod = int.Parse(ds.Tables[0].Rows[0]["FPeriod"].ToString());
+            // 0-0 is no current period yet (before 结束初始化, which checks the bills before the start period): nothing is closed.
+            if (iFYear == 0 && iFPeriod == 0) return false;
 
             // A bill counts as closed when its date falls before the first day of the current
             // period. For example, year 2007 and period 9 make every date before 2007-9-1 closed.

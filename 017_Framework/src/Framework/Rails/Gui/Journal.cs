@@ -1065,6 +1065,8 @@ namespace Framework.Rails.Gui {
 			sql = "SELECT val As FPeriod FROM config WHERE [name] = 'period.currentPeriod'";
 			ds = ActiveRecordset.ExecuteDataSet(sql);
 			int iPeriod = int.Parse(ds.Tables[0].Rows[0]["FPeriod"].ToString());
+			// 0-0 is no current period yet (before 结束初始化): nothing is closed.
+			if(iYear == 0 && iPeriod == 0) return false;
 
 			// The first day of the current period is built from the year and period, so year Y
 			// with period 3 gives "Y-3-1". Any bill dated before that day counts as belonging to a
