@@ -160,6 +160,18 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void AReceiptsBatchNumbersTakeTheBillsDateByTheRule()
+    {
+      string rule = "UPDATE batchNoRule SET batchNoProp_id = {1} WHERE batchNoProp_id = {0} AND itemGroup_id = (SELECT itemGroup_id FROM item WHERE number = 'B01')";
+      Exec( string.Format( rule, 5, 6 ) );   // 日期 in the place of 物料, still the serial's basis
+      try {
+        InBillCardView card = Receipt( PurchaseOrder() );
+        Assert.Matches( "^L\\d{3}" + DateTime.Today.ToString( "yyyyMMdd" ) + "$", Batch( card, "B01" ) );
+      }
+      finally { Exec( string.Format( rule, 6, 5 ) ); }
+    }
+
+    [Fact]
     public void TheReceiptsBarcodeLabelsPrintOnThePrinter()
     {
       InBillCardView card = Receipt( PurchaseOrder() );

@@ -950,13 +950,12 @@ namespace Framework.Rails.Gui
                     {
                         if (DefaultView.oBillDate != null)
                         {
-                            // This splits the short date on '-' and takes the parts as year,
-                            // month, day, so it needs a short date pattern in that order with '-'
-                            // separators. A one-digit month or day gets a leading zero, so month
-                            // "3" becomes "03" and the result has the form yyyyMMdd.
+                            // This splits the date written as year-month-day on '-'. A one-digit
+                            // month or day gets a leading zero, so month "3" becomes "03" and the
+                            // result has the form yyyyMMdd.
                             if (!string.IsNullOrEmpty(DefaultView.oBillDate.Value.ToShortDateString()))
                             {
-                                string billDate = DefaultView.oBillDate.Value.ToShortDateString();
+                                string billDate = DefaultView.oBillDate.Value.ToString("yyyy-M-d");
                                 char[] splitChar = { '-' };
 
                                 string[] dateList = billDate.Split(splitChar);
