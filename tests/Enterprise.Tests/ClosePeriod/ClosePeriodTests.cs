@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Transactions;
@@ -117,7 +118,10 @@ namespace Enterprise.Tests.ClosePeriod
         if ( radio != null ) Ui.Find<RadioButton>( w, radio ).PerformClick();
         Press( w, "Next" );
         Press( w, "Next" );
-        steps = Ui.Find<ListView>( w, "ListViewInfo" ).Items.Cast<ListViewItem>().Select( i => i.Text + ":" + i.ImageKey ).ToArray();
+        ListView list = Ui.Find<ListView>( w, "ListViewInfo" );
+        steps = list.Items.Cast<ListViewItem>().Select( i => i.Text + ":" + i.ImageKey ).ToArray();
+        // Each step shows its outcome's picture (the configuration wizard's, shipped with the client too).
+        Assert.All( list.Items.Cast<ListViewItem>(), i => Assert.Equal( 255, ( (Bitmap)list.SmallImageList.Images[i.ImageKey] ).GetPixel( 8, 8 ).A ) );
         if ( Button( w, "Finish" ).Enabled ) Press( w, "Finish" );
       } );
       return steps;
