@@ -1,6 +1,6 @@
 // Stand-in for the outside DevExpress libraries (not the libraries themselves), written from this project's callers.
 // The scheduler: whatever the view type, it draws the month of Start as a grid of days; a click on a day
-// selects it (Start), a click on the left or right of the title goes a month back or forward.
+// selects it (Start), a click in the title left or right of the month's name (on its arrows) goes a month back or forward.
 using System;
 using System.Drawing;
 using System.Globalization;
@@ -36,7 +36,9 @@ namespace DevExpress.XtraScheduler {
 		protected override void OnMouseClick(MouseEventArgs e) {
 			base.OnMouseClick(e);
 			Size cell = CellSize;
-			if (e.Y < Title) { if (e.X < Width / 3) Start = start.AddMonths(-1); else if (e.X > Width * 2 / 3) Start = start.AddMonths(1); }
+			int half;
+			using (Font bold = new Font(Font, FontStyle.Bold)) half = TextRenderer.MeasureText(start.ToString(CultureInfo.CurrentCulture.DateTimeFormat.YearMonthPattern), bold).Width / 2;
+			if (e.Y < Title) { if (e.X < Width / 2 - half) Start = start.AddMonths(-1); else if (e.X > Width / 2 + half) Start = start.AddMonths(1); }
 			else if (e.Y >= Title + Names) Start = First.AddDays(Math.Min(6, (e.Y - Title - Names) / cell.Height) * 7 + Math.Min(6, e.X / cell.Width));
 		}
 	}

@@ -142,6 +142,24 @@ namespace Enterprise.Tests.IxmeTorMessage
       Assert.Single( WorkbenchSingleton.Workbench.ViewContentCollection.OfType<XSchedulerView>() );
     }
 
+    // A click on the arrows drawn around the title's month turns the month (only the title's outer thirds did).
+    [Fact]
+    public void TheCalendarsTitleArrowsTurnItsMonth()
+    {
+      Menu( "Scheduler" );
+      var scheduler = (global::DevExpress.XtraScheduler.SchedulerControl)Active<XSchedulerView>().Control;
+      scheduler.Start = DateTime.Today;
+      float half;
+      using ( var g = scheduler.CreateGraphics() ) using ( var bold = new System.Drawing.Font( scheduler.Font, System.Drawing.FontStyle.Bold ) )
+        half = g.MeasureString( "<    " + DateTime.Today.ToString( System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.YearMonthPattern ) + "    >", bold ).Width / 2;
+      Action<float> click = x => typeof( Control ).GetMethod( "OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance )
+        .Invoke( scheduler, new object[] { new MouseEventArgs( MouseButtons.Left, 1, (int)x, 10, 0 ) } );
+      click( scheduler.Width / 2 + half - 6 );   // on ">"
+      Assert.Equal( DateTime.Today.AddMonths( 1 ), scheduler.Start );
+      click( scheduler.Width / 2 - half + 6 );   // on "<"
+      Assert.Equal( DateTime.Today, scheduler.Start );
+    }
+
     [Fact]
     public void AddressesNameUsersAndGroupsAndEachAddressInToGetsAnEntry()
     {
