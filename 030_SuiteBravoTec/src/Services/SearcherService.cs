@@ -74,15 +74,15 @@ namespace Suite.BravoTec.Services
         }
 
         /// <summary>
-        /// Builds OR'd LIKE tests for one column, one per space-separated token. Tokens starting
+        /// Builds OR'd LIKE tests for one column, one per space-separated token of this result's own pattern (a refresh searches it again). Tokens starting
         /// with "/" and empty tokens from double spaces are skipped. Quotes are doubled. Example:
         /// "abc o'k /x" on Title gives " [Title] like '%abc%'OR [Title] like '%o''k%'".
         /// </summary>
-        static string GetPattern(string name) 
+        string GetPattern(string name) 
         {
             StringBuilder sb =  new StringBuilder();
 
-            string[] patterns = SearcherService.FindPattern.Split(' ');
+            string[] patterns = findPattern.Split(' ');
             for (int i = 0; i < patterns.Length; i++)
             {
                 string pattern = patterns[i].Trim();

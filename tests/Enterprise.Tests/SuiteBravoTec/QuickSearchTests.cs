@@ -53,6 +53,28 @@ namespace Enterprise.Tests.SuiteBravoTec
       Assert.Equal( string.Empty, SearcherService.ActiveResule );
     }
 
+    // J138: the pad's 刷新 on a result picked again from its drop-down searches that result's own keywords, not the last search's.
+    [Fact]
+    public void RefreshingAnEarlierResultSearchesItsOwnKeywordsAgain()
+    {
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Y7701', '内销部')" );
+      ToolStripItem[] types = new SearchTypesMenuBuilder().BuildSubmenu( null, null );
+      SearcherService.FindPattern = "Y77";
+      SearcherService.Search();
+      SearcherService.SearchInfo = (JSONObject)types[0].Tag;
+      SearcherService.FindPattern = "PO77";
+      SearcherService.Search();
+      ToolStrip bar = SearchResultPad.Instance.Control.Controls.OfType<ToolStrip>().Single();
+      ToolStripSplitButton results = (ToolStripSplitButton)bar.Items["Results"];
+      results.ShowDropDown();
+      results.DropDownItems["search_department"].PerformClick();
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Y7702', '内销二部')" );
+      bar.Items["Refresh"].PerformClick();
+      DataView rows = SearchResultPad.Instance.Control.Controls.OfType<Panel>().Single().Controls.OfType<ResultView>().Single().DataSet.Tables[0].DefaultView;
+      Assert.Equal( new[] { "Y7701", "Y7702" }, rows.Cast<DataRowView>().Select( r => (string)r["number"] ) );
+      while ( SearcherService.Names.Count > 0 ) bar.Items["Close"].PerformClick();
+    }
+
     // J040: the result pad's tool bar exports the shown result to the file of each export file type the user names
     // (the C1 grid writes an Excel sheet, or tab-separated text for *.txt), and the file is not opened.
     [Fact]
