@@ -895,17 +895,11 @@ namespace Framework.Service
                 logger.Debug(sql);
                 dao.ExecuteNonQuery(dao.MakeConnectionString("master"), sql);
 
-                // Each entry is written as key:"value", with a trailing comma. The result is the
-                // unbraced JSON body that GetBackupInfo later returns and GetBackupFiles wraps in
-                // braces.
-                string s = "{0}:\"{1}\",";
-
-                string backupInfo = string.Empty;
-                backupInfo += string.Format(s, "number", number);
-                backupInfo += string.Format(s, "backupdatetime", DateTime.Now.ToString());
-                backupInfo += string.Format(s, "name", company.Name);
-                backupInfo += string.Format(s, "ver", company.Ver);
-                backupInfo += string.Format(s, "note", note);
+                // Each entry is written as "key":"value" (quoted by JSONObject, so that a name or note
+                // with '"' or '\\' reads back), with a trailing comma. The result is the unbraced JSON
+                // body that GetBackupInfo later returns and GetBackupFiles wraps in braces.
+                string backupInfo = new JSONObject().put("number", number).put("backupdatetime", DateTime.Now.ToString())
+                    .put("name", company.Name).put("ver", company.Ver).put("note", note).ToString().Trim('{', '}') + ",";
 
                 // The trailer is appended after SQL Server finishes writing the backup, so the
                 // backup data comes first in the file.

@@ -129,6 +129,26 @@ namespace Enterprise.Tests.WebAdmin
       }
     }
 
+    [Fact]   // J158: a backup whose note has quotes is listed (and the others with it) for 恢复
+    public void ABackupWhoseNoteHasQuotesIsListed()
+    {
+      string file = "test-q" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 );
+      SignIn();
+      Open( "account/accountopt/backupfile.rails", "number=" + accountSet.Number + "&backupFile=" + file + "&note=" + Uri.EscapeDataString( "before \"year end\" C:\\x" ) );
+      try { Assert.Contains( "<td>" + file + ".bak</td><td>" + accountSet.Number + "</td>", Open( "account/accountopt/backuplist.rails" ) ); }
+      finally { Service<ICompanyService>().DeleteBackup( file + ".bak" ); }
+    }
+
+    [Fact]   // J160: the log page offers each level the server's logs are read by, WARN too
+    public void WarningsAreListedUnderTheirLevel()
+    {
+      string message = "web admin warning " + Guid.NewGuid();
+      Service<ILoggerFactory>().CreateLogger<WebAdminTests>( "Test" ).WarnFormat( message );
+      SignIn();
+      Assert.Contains( "level=WARN\">WARN</a>", Open( "system/log/index.rails" ) );
+      Assert.Contains( message, Open( "system/log/loglist.rails?file=rolling-log.txt&level=WARN" ) );
+    }
+
     [Fact]
     public void LogsAreListedByLevelConnectionsShownAndTheLicenceRefused()
     {
