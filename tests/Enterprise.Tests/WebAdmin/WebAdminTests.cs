@@ -71,6 +71,14 @@ namespace Enterprise.Tests.WebAdmin
         return response.StatusCode == HttpStatusCode.Found ? "→ " + response.Headers["Location"] : new StreamReader( response.GetResponseStream(), Encoding.UTF8 ).ReadToEnd();
     }
 
+    /// <summary>The page at path and those its 下一页 links lead on to, one after the other.</summary>
+    string AllPages( string path )
+    {
+      string page = Open( path ), pages = page;
+      for ( System.Text.RegularExpressions.Match next; ( next = System.Text.RegularExpressions.Regex.Match( page, "href=\"/([^\"]*)\">下一页" ) ).Success; ) pages += page = Open( next.Groups[1].Value );
+      return pages;
+    }
+
     void SignIn() { Assert.Equal( "→ /home/index.rails", Open( "admin/login.rails", "username=Admin&password=admin" ) ); }
 
     [Fact]
@@ -137,6 +145,31 @@ namespace Enterprise.Tests.WebAdmin
       Open( "account/accountopt/backupfile.rails", "number=" + accountSet.Number + "&backupFile=" + file + "&note=" + Uri.EscapeDataString( "before \"year end\" C:\\x" ) );
       try { Assert.Contains( "<td>" + file + ".bak</td><td>" + accountSet.Number + "</td>", Open( "account/accountopt/backuplist.rails" ) ); }
       finally { Service<ICompanyService>().DeleteBackup( file + ".bak" ); }
+    }
+
+    [Fact]   // J158: past the first ten backups, 备份 pages on to the others (to restore or delete them)
+    public void BackupsPastTheFirstTenArePagedTo()
+    {
+      string[] files = Enumerable.Range( 0, 11 ).Select( i => "test-p" + i + Guid.NewGuid().ToString( "N" ).Substring( 0, 6 ) ).ToArray();
+      foreach ( string file in files ) Service<ICompanyService>().Backup( accountSet.Number, file, "" );
+      try {
+        SignIn();
+        string pages = AllPages( "account/accountopt/backuplist.rails" );
+        Assert.All( files, file => Assert.Contains( "<td>" + file + ".bak</td>", pages ) );
+      }
+      finally { foreach ( string file in files ) Service<ICompanyService>().DeleteBackup( file + ".bak" ); }
+    }
+
+    [Fact]   // J160: past the newest twenty log files, the log page pages on to the older ones
+    public void LogFilesPastTheFirstTwentyArePagedTo()
+    {
+      string[] files = Enumerable.Range( 1, 21 ).Select( d => Path.Combine( DefaultHttpApplication.ServerPath, "log-data", "rolling-log.txt200001" + d.ToString( "00" ) ) ).ToArray();
+      foreach ( string file in files ) File.WriteAllText( file, "" );
+      try {
+        SignIn();
+        Assert.Contains( "<td>rolling-log.txt20000101</td>", AllPages( "system/log/index.rails" ) );
+      }
+      finally { foreach ( string file in files ) File.Delete( file ); }
     }
 
     [Fact]   // J160: the log page offers each level the server's logs are read by, WARN too
