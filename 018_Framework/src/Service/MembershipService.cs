@@ -124,12 +124,9 @@ namespace Framework.Service
             }
             role = string.Format("{0}:{1},", "roles", "{" + role + "}");
 
-            string info = role;
-            info += string.Format(format, "name", user.Name);
-            info += string.Format(format, "display_name", user.DisplayName);
-            info += string.Format(format, "email", user.Email);
-            info += string.Format(format, "locked", user.Locked.ToString());
-            return "{" + info + "}";
+            // The user's own values are quoted by JSONObject, so that an e-mail with '"' reads back.
+            return new Nii.JSON.JSONObject("{" + role + "}").put("name", user.Name).put("display_name", user.DisplayName)
+                .put("email", user.Email).put("locked", user.Locked.ToString()).ToString();
         }
 
         /// <summary>

@@ -172,6 +172,17 @@ namespace Enterprise.Tests.WebAdmin
       finally { foreach ( string file in files ) File.Delete( file ); }
     }
 
+    [Fact]   // J161: an e-mail saved with a '"' in it leaves the user able to sign in
+    public void AnEMailWithAQuoteLeavesTheUserAbleToSignIn()
+    {
+      SignIn();
+      try {
+        Assert.Contains( "您的用户信息已被修改", Open( "system/user/saveuserinfo.rails", "name=Admin&pass=admin&display_name=Administrator&email=" + Uri.EscapeDataString( "a\"b@mailhost.example" ) ) );
+        SignIn();
+      }
+      finally { Service<IMembershipService>().ChangeEmail( "Admin", "" ); }
+    }
+
     [Fact]   // J160: the log page offers each level the server's logs are read by, WARN too
     public void WarningsAreListedUnderTheirLevel()
     {
