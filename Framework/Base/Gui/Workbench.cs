@@ -106,6 +106,7 @@ namespace Framework.Base.Gui
 
     public void CloseWindow( WorkbenchWindow window )
     {
+      if ( !SaveChanges( window.Content ) ) return;
       ViewContentCollection.Remove( window.Content );
       windows.TabPages.Remove( window );
       window.Content.Dispose();
@@ -123,6 +124,23 @@ namespace Framework.Base.Gui
     public PadDescriptor GetPad( Type type )
     {
       return pads.Find( pad => type.IsInstanceOfType( pad.PadContent ) );
+    }
+
+    /// <summary>A changed view asks to be saved before it closes: yes saves it (false where the save is refused), no drops the changes.</summary>
+    static bool SaveChanges( IViewContent content )
+    {
+      IModifable view = content.Control as IModifable;
+      if ( view == null || !view.IsDirty ) return true;
+      content.WorkbenchWindow.SelectWindow();
+      return !MessageService.AskQuestion( "${res:MainWindow.SaveChangesMessage}" ) || view.SaveRecord();
+    }
+
+    /// <summary>File > Exit: each changed view is asked for; a refused save keeps the window open.</summary>
+    protected override void OnFormClosing( FormClosingEventArgs e )
+    {
+      foreach ( IViewContent content in ViewContentCollection.ToArray() )
+        if ( !e.Cancel && !SaveChanges( content ) ) e.Cancel = true;
+      base.OnFormClosing( e );
     }
 
     protected override void OnFormClosed( FormClosedEventArgs e )

@@ -95,11 +95,11 @@ namespace Enterprise.Tests.BasicDataImport
     /// <summary>Clicks a tool-bar item of a view.</summary>
     public static void Click( Control view, string name ) => Item( view, name ).PerformClick();
 
-    /// <summary>Closes the main window and the windows it owns.</summary>
+    /// <summary>Closes the main window and the windows it owns, a changed card's edits dropped (否).</summary>
     public static void Close( Form bench )
     {
       foreach ( Form form in Application.OpenForms.Cast<Form>().Where( f => f.Owner == bench ).ToList() ) form.Close();
-      bench.Close();
+      Boxes( bench.Close, DialogResult.No );
     }
 
     /// <summary>The control of that name on the form or its children.</summary>

@@ -43,7 +43,7 @@ namespace Enterprise.Tests.Framework017
       bench.Show();
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Boxes( bench.Close, DialogResult.No ); }   // a changed card's edits dropped
 
     internal static Control Open( string id )
     {

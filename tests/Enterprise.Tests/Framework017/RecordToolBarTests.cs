@@ -169,6 +169,37 @@ namespace Enterprise.Tests.Framework017
       }
     }
 
+    // Issue 42 item 2: a changed card closed by its tab, or the client by 文件 > 退出, asks to save it first: 否 drops the edits,
+    // 是 saves them, a refused save keeps the card (and the client) open.
+    [Fact]
+    public void AChangedCardAsksToBeSavedBeforeItsTabOrTheClientClosesIt()
+    {
+      var workbench = WorkbenchSingleton.Workbench;
+      Action close = () => workbench.CloseWindow( (WorkbenchWindow)workbench.ActiveWorkbenchWindow );   // as a double-click on its tab
+      ToolStripItem create = ( (ToolStripSplitButton)Item( "NewRecord" ) ).DropDownItems["search_department"];
+      create.PerformClick();
+      Type( "C01", "质检部" );
+      Assert.Single( Ui.Boxes( close, DialogResult.No ) );   // 当前记录已修改，要保存吗？
+      Assert.Empty( workbench.ViewContentCollection );
+      create.PerformClick();
+      Type( "C02", "质检部" );
+      Ui.Boxes( close );
+      Assert.Empty( workbench.ViewContentCollection );
+      Assert.Equal( new[] { "C02" }, Departments( "C0" ) );
+      create.PerformClick();
+      Type( "", "质检部" );
+      Ui.Boxes( close );
+      Assert.Single( workbench.ViewContentCollection );
+      ToolStripItem exit = ( (ToolStripMenuItem)workbench.TopMenu.Items["File"] ).DropDownItems["Exit"];
+      Type( "", "仓储部" );
+      Assert.Single( Ui.Boxes( () => exit.PerformClick() ) );
+      Assert.True( bench.Visible );
+      Type( "C03", "仓储部" );
+      Assert.Single( Ui.Boxes( () => exit.PerformClick(), DialogResult.No ) );
+      Assert.True( bench.IsDisposed );
+      Assert.Equal( new[] { "C02" }, Departments( "C0" ) );
+    }
+
     // J058: a look-up editor placed by a view model lists the records of its dataset through 012's ActiveRecordor.
     [Fact]
     public void ALookUpEditorListsTheRecordsOfItsViewsDatasetInTheViewsColumns()
