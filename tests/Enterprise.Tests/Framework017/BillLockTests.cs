@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Framework017
       Data();
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     static void Call( Control c, string method, EventArgs e ) => typeof( Control ).GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( c, new object[] { e } );
 

@@ -27,7 +27,7 @@ namespace Enterprise.Tests.Framework017
       Data();
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     /// <summary>Selects the rows of a bill in a journal.</summary>
     static void Select( Journal list, int bill )

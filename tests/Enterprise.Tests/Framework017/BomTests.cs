@@ -30,7 +30,7 @@ namespace Enterprise.Tests.Framework017
       bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/Views/journal", "017.bill.addin" } );
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     static int Item( string number ) => Save( "item", "number", number, "name", "物料" + number, "erpCls_id", 0 );
 

@@ -36,7 +36,7 @@ namespace Enterprise.Tests.Framework017
       ReportTests.Bills();
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     static Control Open( string view )
     {

@@ -45,7 +45,7 @@ namespace Enterprise.Tests.Framework017
     public void Dispose()
     {
       Application.Idle -= Answer;
-      bench.Close();
+      Ui.Close( bench );
     }
 
 

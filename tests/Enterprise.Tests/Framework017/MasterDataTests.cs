@@ -43,7 +43,7 @@ namespace Enterprise.Tests.Framework017
       bench.Show();
     }
 
-    public void Dispose() { Ui.Boxes( bench.Close, DialogResult.No ); }   // a changed card's edits dropped
+    public void Dispose() { Ui.Close( bench ); }
 
     internal static Control Open( string id )
     {

@@ -27,7 +27,7 @@ namespace Enterprise.Tests.Framework017
         new[] { "/Framework/Views/businessdataedit", "017.basedata.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" }, new[] { "/Framework/Filters", "014.addin" } );
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     static void Invoke( Control control, string method, EventArgs e ) =>
       control.GetType().GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null ).Invoke( control, new object[] { e } );

@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Framework017
       bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" } );
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     static ToolStripItem Item( string id ) =>
       WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items[id];
@@ -178,26 +178,26 @@ namespace Enterprise.Tests.Framework017
       Action close = () => workbench.CloseWindow( (WorkbenchWindow)workbench.ActiveWorkbenchWindow );   // as a double-click on its tab
       ToolStripItem create = ( (ToolStripSplitButton)Item( "NewRecord" ) ).DropDownItems["search_department"];
       create.PerformClick();
-      Type( "C01", "质检部" );
+      Type( "Q421", "质检部" );
       Assert.Single( Ui.Boxes( close, DialogResult.No ) );   // 当前记录已修改，要保存吗？
       Assert.Empty( workbench.ViewContentCollection );
       create.PerformClick();
-      Type( "C02", "质检部" );
+      Type( "Q422", "质检部" );
       Ui.Boxes( close );
       Assert.Empty( workbench.ViewContentCollection );
-      Assert.Equal( new[] { "C02" }, Departments( "C0" ) );
+      Assert.Equal( new[] { "Q422" }, Departments( "Q42" ) );
       create.PerformClick();
       Type( "", "质检部" );
       Ui.Boxes( close );
       Assert.Single( workbench.ViewContentCollection );
-      ToolStripItem exit = ( (ToolStripMenuItem)workbench.TopMenu.Items["File"] ).DropDownItems["Exit"];
+      Action exit = new ExitCommand().Run;   // 文件 > 退出 (the menu other tests load may lack it)
       Type( "", "仓储部" );
-      Assert.Single( Ui.Boxes( () => exit.PerformClick() ) );
+      Assert.Single( Ui.Boxes( exit ) );
       Assert.True( bench.Visible );
-      Type( "C03", "仓储部" );
-      Assert.Single( Ui.Boxes( () => exit.PerformClick(), DialogResult.No ) );
+      Type( "Q423", "仓储部" );
+      Assert.Single( Ui.Boxes( exit, DialogResult.No ) );
       Assert.True( bench.IsDisposed );
-      Assert.Equal( new[] { "C02" }, Departments( "C0" ) );
+      Assert.Equal( new[] { "Q422" }, Departments( "Q42" ) );
     }
 
     // J058: a look-up editor placed by a view model lists the records of its dataset through 012's ActiveRecordor.

@@ -26,7 +26,7 @@ namespace Enterprise.Tests.Framework017
       bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Workbench/ToolBar/Record", "017.addin" }, new[] { "/Framework/Workbench/MainMenu/Report", "017.report.addin" }, new[] { "/Framework/Filters", "014.addin" } );
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     /// <summary>Items R01, R02 and three bills: two in January 2031, one in February.</summary>
     internal static void Bills()

@@ -32,7 +32,7 @@ namespace Enterprise.Tests.Framework017
       bench = Ui.Bench( accountSet.Number, ProductionBillTests.AddIns.Concat( new[] { new[] { "/Framework/Workbench/MainMenu/Report", "017.report.addin" }, new[] { "/Framework/Workbench/Pads", "030.addin" } } ).ToArray() );
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     static Control Open( string path, string id )
     {

@@ -48,7 +48,7 @@ namespace Enterprise.Tests.Framework017
       TodaysPeriod();
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
 
     /// <summary>The journal of the 供应链 menu (its filter dialog taken as it is).</summary>

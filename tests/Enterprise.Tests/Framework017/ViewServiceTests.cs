@@ -27,7 +27,7 @@ namespace Enterprise.Tests.Framework017
       bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" } );
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     static int Departments( string number ) => ActiveRecordset.ExecuteDataSet( "SELECT id FROM department WHERE number = '" + number + "'" ).Tables[0].Rows.Count;
 
