@@ -43,7 +43,7 @@ namespace Enterprise.Tests.Framework017
       bench.Show();
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     internal static Control Open( string id )
     {

@@ -29,7 +29,7 @@ namespace Enterprise.Tests.Framework017
       bench = Ui.Bench( accountSet.Number, new[] { "/Framework/Workbench/MainMenu", "000.Enterprise.addin" }, new[] { "/Framework/Views", "017.addin" }, new[] { "/Framework/ActiveRecord/Validator", "012.addin" } );
     }
 
-    public void Dispose() { bench.Close(); }
+    public void Dispose() { Ui.Close( bench ); }
 
     static ToolStripItem Item( string id ) =>
       WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items[id];
@@ -167,6 +167,37 @@ namespace Enterprise.Tests.Framework017
         Directory.Delete( folder, true );
         reload.PerformClick();
       }
+    }
+
+    // Issue 42 item 2: a changed card closed by its tab, or the client by 文件 > 退出, asks to save it first: 否 drops the edits,
+    // 是 saves them, a refused save keeps the card (and the client) open.
+    [Fact]
+    public void AChangedCardAsksToBeSavedBeforeItsTabOrTheClientClosesIt()
+    {
+      var workbench = WorkbenchSingleton.Workbench;
+      Action close = () => workbench.CloseWindow( (WorkbenchWindow)workbench.ActiveWorkbenchWindow );   // as a double-click on its tab
+      ToolStripItem create = ( (ToolStripSplitButton)Item( "NewRecord" ) ).DropDownItems["search_department"];
+      create.PerformClick();
+      Type( "Q421", "质检部" );
+      Assert.Single( Ui.Boxes( close, DialogResult.No ) );   // 当前记录已修改，要保存吗？
+      Assert.Empty( workbench.ViewContentCollection );
+      create.PerformClick();
+      Type( "Q422", "质检部" );
+      Ui.Boxes( close );
+      Assert.Empty( workbench.ViewContentCollection );
+      Assert.Equal( new[] { "Q422" }, Departments( "Q42" ) );
+      create.PerformClick();
+      Type( "", "质检部" );
+      Ui.Boxes( close );
+      Assert.Single( workbench.ViewContentCollection );
+      Action exit = new ExitCommand().Run;   // 文件 > 退出 (the menu other tests load may lack it)
+      Type( "", "仓储部" );
+      Assert.Single( Ui.Boxes( exit ) );
+      Assert.True( bench.Visible );
+      Type( "Q423", "仓储部" );
+      Assert.Single( Ui.Boxes( exit, DialogResult.No ) );
+      Assert.True( bench.IsDisposed );
+      Assert.Equal( new[] { "Q422" }, Departments( "Q42" ) );
     }
 
     // J058: a look-up editor placed by a view model lists the records of its dataset through 012's ActiveRecordor.
