@@ -190,6 +190,8 @@ namespace Enterprise.Tests.Framework017
       Type( "", "质检部" );
       Ui.Boxes( close );
       Assert.Single( workbench.ViewContentCollection );
+      Assert.Single( Ui.Boxes( close ) );   // the refused edits are still the card's: asked again, refused again
+      Assert.Single( workbench.ViewContentCollection );
       Action exit = new ExitCommand().Run;   // 文件 > 退出 (the menu other tests load may lack it)
       Type( "", "仓储部" );
       Assert.Single( Ui.Boxes( exit ) );

@@ -1711,8 +1711,12 @@ namespace Framework.Rails.Gui
                     // Errors come back in ExtendedProperties, not as exceptions.
                     DataSource = AR.Save(checkStatus);
 
+                    // A refused save leaves the card's edits unsaved: it stays changed, as before the save.
                     if (DataSet.ExtendedProperties.Contains("error"))
+                    {
+                        SetDirty = true;
                         throw new Exception(DataSet.ExtendedProperties["error"].ToString());
+                    }
 
                     // An empty parent table after the save means the record was deleted, so the id
                     // returns to 0.
@@ -1886,8 +1890,12 @@ namespace Framework.Rails.Gui
                     // This follows the same steps as SaveRecord(bool) but calls SaveBaseData, and
                     // it does not touch the navigation list or the status image.
                     DataSource = AR.SaveBaseData(checkStatus);
+                    // A refused save leaves the card's edits unsaved: it stays changed, as before the save.
                     if (DataSet.ExtendedProperties.Contains("error"))
+                    {
+                        SetDirty = true;
                         throw new Exception(DataSet.ExtendedProperties["error"].ToString());
+                    }
 
                     if (DataSet.Tables[0].Rows.Count == 0)
                     {
