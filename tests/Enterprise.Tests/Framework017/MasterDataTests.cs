@@ -166,6 +166,23 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void ARenamedSubCategoryKeepsItsOwnNameUnderItsFullName()
+    {
+      Control catalog = Open( "Item" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      Click( tree, tree.Nodes[0], MouseButtons.Right );
+      Menu( catalog, "NewCatalog", Category( "R1", "原料" ) );
+      TreeNode raw = tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "R1" );
+      Click( tree, raw, MouseButtons.Right );
+      Menu( catalog, "NewCatalog", Category( "T1", "钢材" ) );
+      TreeNode steel = raw.Nodes.Cast<TreeNode>().Single();
+      Click( tree, steel, MouseButtons.Right );
+      Menu( catalog, "ModifyCatalog", Category( "T1", "铜材" ) );
+      Assert.Equal( new[] { "R1.T1|铜材|原料_铜材" }, Rows( "SELECT number, name, fullName FROM itemGroup WHERE itemClass_id = 4 AND number LIKE 'R1.%'" ) );
+      Assert.Equal( "R1.T1(铜材)", steel.Text );
+    }
+
+    [Fact]
     public void BatchModifyMovesTwoItemsToAnotherCategoryAndSetsTheirSupplier()
     {
       Control other = Items( "B2" );

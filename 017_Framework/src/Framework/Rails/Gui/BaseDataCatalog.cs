@@ -528,7 +528,7 @@ namespace Framework.Rails.Gui
             nodeName = frm.NodeName;
             if (frm.DialogResult == DialogResult.OK)
             {
-                treeView.SelectedNode.Text = nodeNumber + "(" + nodeName + ")";
+                treeView.SelectedNode.Text = nodeNumber + "(" + nodeName.Substring(nodeName.LastIndexOf('_') + 1) + ")";
                 // The tooltip becomes the name returned by the form, and _sSelectClassName follows
                 // it, so a later modify splits this value.
                 treeView.SelectedNode.ToolTipText = nodeName;

@@ -410,10 +410,10 @@ namespace Framework.Rails.Gui
 						_strNodeNumber = sNewClassFullNumber;
 						_strNodeName = sNewClassFullName;
 
-						// Both name and fullName are written from the full name. The row is
-						// matched by ParentID, so when modifying, the caller must set ParentID to
-						// the edited node's own id.
-						sSQL = "UPDATE itemGroup SET number = '" + EscapeSql(sNewClassFullNumber) + "', name = '" + EscapeSql(_strNodeName) 
+						// name takes the short name typed (as an added category's), fullName the
+						// full name. The row is matched by ParentID, so when modifying, the caller
+						// must set ParentID to the edited node's own id.
+						sSQL = "UPDATE itemGroup SET number = '" + EscapeSql(sNewClassFullNumber) + "', name = '" + EscapeSql(this.txtCatalogName.Text) 
 							+ "',fullName = '" + EscapeSql(sNewClassFullName) + "' ";
 						sSQL += " WHERE id = '" + EscapeSql(_sParentID) + "'";
 					
