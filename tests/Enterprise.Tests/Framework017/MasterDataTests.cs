@@ -308,7 +308,8 @@ namespace Enterprise.Tests.Framework017
       Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData", "AuxBaseData" ).PerformClick();
       Control view = WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
       ListBox kinds = All( view ).OfType<ListBox>().Single();
-      kinds.SelectedIndex = 1;   // 地区
+      int area = kinds.FindStringExact( "地区" );
+      kinds.SelectedIndex = area;
       CatalogList list = All( view ).OfType<CatalogList>().Single();
       FlexGrid grid = All( list ).OfType<FlexGrid>().Single();
       // A row entered in the grid's new-row template (its last row) takes the kind shown; Save keeps both.
@@ -321,8 +322,9 @@ namespace Enterprise.Tests.Framework017
       grid.Focus();
       Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Save" ).PerformClick();
       Assert.Equal( new[] { "A1|华东|2", "A2|华南|2" }, Rows( "SELECT number, name, subMesType_id FROM subMessage WHERE subMesType_id = 2 ORDER BY number" ) );
-      kinds.SelectedIndex = 0;
-      kinds.SelectedIndex = 1;
+      kinds.SelectedIndex = kinds.FindStringExact( "物料属性" );   // the kind the BOM queries read: its seeded 特征类, 组装件
+      Assert.Equal( 4, grid.Rows.Count );
+      kinds.SelectedIndex = area;
       Assert.Equal( 4, grid.Rows.Count );   // the caption row, the two entries, the new-row template
     }
 
