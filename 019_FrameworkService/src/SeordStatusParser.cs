@@ -119,7 +119,7 @@ namespace Framework.Service
 
                         ActiveRecordor itemRecordset = new ActiveRecordset("item");
                         DataTable itemTable = itemRecordset.Find(string.Format("id={0}", row["item_id"].ToString())).Tables[0];
-                        itemTable.Rows[0]["salePrice"] = (double)row["taxPrice"];
+                        itemTable.Rows[0]["salePrice"] = (double)row["auxTaxPrice"];
                         itemRecordset.Save();
                     }
 

@@ -86,6 +86,36 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "12", Line( card, 1, "allAmount" ) );
     }
 
+    /// <summary>A new sales order, numbered, its customer picked, a line of B02 typed (物料ID, 数量).</summary>
+    static CardView SalesOrder( string qty )
+    {
+      Currency();
+      CardView card = New( "seordList" );
+      Ui.Find<TextBox>( card, "TextboxNumber" ).Text = "SO" + Guid.NewGuid().ToString( "N" ).Substring( 0, 6 );
+      ProductionBillTests.Pick( card, "organization_id", "客户甲" );
+      Type( card, 1, "item_id", Item( "B02" ).ToString() );
+      Type( card, 1, "auxQty", qty );
+      return card;
+    }
+
+    [Fact]   // the sales order's card had no entry sub-view, and its price look-up no currency (none on the card)
+    public void TypingASalesOrdersLineFillsItsColumnsPriceAndAmount()
+    {
+      Exec( "UPDATE item SET salePrice = 4 WHERE number = 'B02'" );
+      Exec( "UPDATE config SET val = '物料基本资料' WHERE name = 'Sale.SOPriceSource'" );
+      Assert.Equal( "B02|螺栓|5|5|4|20", Line( SalesOrder( "5" ), 1, "item_number,item_name,qty,auxQty,auxTaxPrice,allAmount" ) );
+    }
+
+    [Fact]   // 019 SeordStatusParser read the lines' secCoefficient and source columns, which they lacked, and the price as taxPrice
+    public void ASalesOrderTypedOnItsCardIsCheckedAndGivesItsPriceToTheItem()
+    {
+      CardView card = SalesOrder( "2" );
+      Type( card, 1, "auxTaxPrice", "6" );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( new[] { "CK|6" }, Rows( "SELECT o.status, ROUND(i.salePrice) FROM SEOrder o JOIN SEOrderEntry e ON e.parent_id = o.id JOIN item i ON i.id = e.item_id WHERE o.id = " + card.Id ) );
+    }
+
     [Fact]
     public void ANewBillsDateIsTheDayShownAndABomTypedOnItsCardIsChecked()
     {

@@ -1298,11 +1298,10 @@ namespace Framework.Rails.Gui
             {
                 if (!string.IsNullOrEmpty(DefaultView.oCurrency.EditValue.ToString()))
                 {
-                    // Unlike the purchase price, an empty header currency is not replaced here, so
-                    // currencyID stays 0.
                     currencyID = Convert.ToInt32(DefaultView.oCurrency.EditValue);
                 }
             }
+            if (currencyID <= 0) currencyID = 1;   // none on the card (the sales order has no 币别): the default currency, as the purchase price takes
 
             //物料档案
             if (SOPriceSource == "物料基本资料")
