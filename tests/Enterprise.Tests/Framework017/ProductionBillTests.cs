@@ -241,6 +241,7 @@ namespace Enterprise.Tests.Framework017
       Assert.True( card.SaveRecord(), Status );
       Assert.Equal( new[] { "QCPUR|80|2|8|70|2|13" }, Rows( "SELECT type, checkQty, sampleBreakQty, passQty, notPassQty, checkResult_id, sampleQty FROM ICQCBill WHERE number = 'QC01'" ).Select( r => string.Join( "|", r.Split( '|' ).Select( v => decimal.TryParse( v, out decimal d ) ? d.ToString( "0.##" ) : v ) ) ) );
       Assert.Equal( 2, Scalar( "SELECT COUNT(*) FROM ICQCBillEntry e JOIN ICQCBill b ON b.id = e.parent_id WHERE b.number = 'QC01'" ) );
+      Assert.Equal( new[] { "计量", "计量" }, Rows( "SELECT a.name FROM ICQCBillEntry e JOIN ICQCBill b ON b.id = e.parent_id LEFT JOIN subMessage a ON a.id = e.analysisMethod_id WHERE b.number = 'QC01'" ) );   // the analysis method's id kept with its name
     }
 
     [Fact]

@@ -78,7 +78,7 @@ namespace Framework.Rails.Gui
                     drNew["QCMethod_name"] = drSource["QCMethod_name"];
                     drNew["QCInstrument_id"] = drSource["QCInstrument_id"];
                     drNew["QCInstrument_name"] = drSource["QCInstrument_name"];
-                    drNew["QCInstrument_id"] = drSource["QCInstrument_id"];
+                    drNew["analysisMethod_id"] = drSource["analysisMethod_id"];
                     drNew["analysisMethod_name"] = drSource["analysisMethod_name"];
                     drNew["emphasesCheck"] = drSource["emphasesCheck"];
                     drNew["QCStdDesc"] = drSource["QCStdDesc"];
