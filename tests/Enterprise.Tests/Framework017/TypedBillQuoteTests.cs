@@ -36,6 +36,20 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "14", Line( card, 1, "allAmount" ) );
     }
 
+    [Fact]   // the price by quantity followed only 辅助数量 (auxQty), not 数量 (qty), which sets it
+    public void TheQuoteFollowsTheQuantityTypedInto数量()
+    {
+      Currency();
+      Exec( "UPDATE config SET val = '供应商报价' WHERE name = 'Purchase.POPriceSource'" );
+      Exec( "DELETE FROM t_SupplyEntry WHERE FItemID = " + Item( "B01" ) );
+      Exec( "INSERT INTO t_SupplyEntry (FSupID, FItemID, FUnitID, FCyID, FPType, FPrice, FStartQty, FEndQty, FQuoteTime, FDisableDate, FUsed) SELECT s.id, i.id, i.unit_id, 1, 1, q.p, q.a, q.b, '2000-01-01', '2999-01-01', 1 FROM supplier s, item i, (SELECT 4 p, 0 a, 0 b UNION ALL SELECT 3, 5, 100) q WHERE s.number = 'V1' AND i.number = 'B01'" );
+      CardView card = New( "poordList" );
+      ProductionBillTests.Pick( card, "supplier_id", "钢厂" );
+      Type( card, 1, "item_id", Item( "B01" ).ToString() );
+      Type( card, 1, "qty", "10" );
+      Assert.Equal( "10|3|30", Line( card, 1, "auxQty,auxTaxPrice,allAmount" ) );   // the quote for 5 to 100
+    }
+
     [Fact]
     public void AfterPickingUpAnOrderTheReceiptShowsItsSupplier()
     {

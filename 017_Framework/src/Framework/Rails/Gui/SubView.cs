@@ -467,6 +467,8 @@ namespace Framework.Rails.Gui
                 }
 
 
+                // 数量 typed is the line's 辅助数量 too (below), so the price by quantity follows it as it follows 辅助数量.
+                if (colName == "qty" && line.Table.Columns.Contains("auxQty")) { line["auxQty"] = line["qty"]; colName = "auxQty"; }
                 // Each document type fills only the columns named in its branch. Edits to other
                 // columns, and types not listed, leave the row unchanged.
                 switch (billTranType)
