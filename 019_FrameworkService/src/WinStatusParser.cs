@@ -150,7 +150,7 @@ namespace Framework.Service
                                 allClosed = allClosed && (bool)dr2["mrpClosed"];
                             }
                             dsSor.Tables[headTable].Rows[0]["status"] = allClosed ? "CO" : "CK";
-                            dsSor.Tables[headTable].Rows[0]["children"] = check ? 1 : 0;
+                            dsSor.Tables[headTable].Rows[0]["children"] = check || dsSor.Tables[entryTable].Select("commitQty <> 0").Length > 0 ? 1 : 0;   // another checked receipt still stands on it
                             sor.Save();
                         }
 

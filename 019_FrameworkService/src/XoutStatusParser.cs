@@ -138,7 +138,7 @@ namespace Framework.Service
                                     bBillAllClosed = bBillAllClosed && (bool)rowEntry["mrpClosed"];
                                 }
                                 dsBill.Tables[mDataHeadTable].Rows[0]["status"] = bBillAllClosed ? "CO" : "CK";
-                                dsBill.Tables[mDataHeadTable].Rows[0]["children"] = check ? 1 : 0;
+                                dsBill.Tables[mDataHeadTable].Rows[0]["children"] = check || dsBill.Tables[mEntryTable].Select("commitQty <> 0").Length > 0 ? 1 : 0;   // another checked issue still stands on it
                                 arTable2.Save();
                             }
 

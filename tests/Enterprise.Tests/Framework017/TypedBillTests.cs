@@ -138,11 +138,11 @@ namespace Enterprise.Tests.Framework017
     static double Stock( string item ) => Convert.ToDouble( Framework.ActiveRecord.ActiveRecordset.ExecuteScalar( "SELECT COALESCE(SUM(v.qty), 0) FROM inventory v JOIN stock s ON s.id = v.stock_id WHERE s.number = 'S1' AND v.item_id = " + Item( item ) ) );
 
     /// <summary>选单 on a new receipt (外购入库): 源单类型 采购订单 picked, the filter taken, the order's lines chosen.</summary>
-    internal static CardView PickedUp( int order, Action<CardView> head )
+    internal static CardView PickedUp( int order, Action<CardView> head, string journal = "winList", string source = "采购订单" )
     {
-      CardView card = New( "winList" );
+      CardView card = New( journal );
       head( card );
-      ProductionBillTests.Pick( card, "selTranType_id", "采购订单" );
+      ProductionBillTests.Pick( card, "selTranType_id", source );
       var filter = new Modal<Framework.Filter.FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
       var pick = new Modal<PickupNotice>( p => {
         NoticeList rows = StockBillTests.AllControls( p ).OfType<NoticeList>().Single();
@@ -167,6 +167,39 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "原料仓|10", "原料仓|4" }, Rows( "SELECT s.name, e.qty FROM ICStockBillEntry e JOIN stock s ON s.id = e.DCStock_id WHERE e.parent_id = " + card.Id + " ORDER BY e.qty DESC" ) );
       Assert.Empty( Ui.Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
       Assert.Equal( b01 + 10, Stock( "B01" ) );
+    }
+
+    /// <summary>The order checked, two bills of 3 and 2 (of the batch given) picked up from its first line, checked, the second unchecked.</summary>
+    static void TwoPickedUpAndOneUnchecked( CardView order, string journal, string source, Action<CardView> head, string batch = null )
+    {
+      Assert.Empty( Ui.Boxes( () => Click( order, "ToolStripCheckBill" ) ) );
+      CardView[] bills = new[] { "3", "2" }.Select( q => {
+        CardView c = PickedUp( order.Id, head, journal, source );
+        Type( c, 1, "qty", q );
+        if ( batch != null ) Type( c, 1, "batchNo", batch );
+        Assert.True( c.SaveRecord(), Status );
+        Assert.Empty( Ui.Boxes( () => Click( c, "ToolStripCheckBill" ) ) );
+        return c;
+      } ).ToArray();
+      Assert.Empty( Ui.Boxes( () => Click( bills[1], "ToolStripUnCheckBill" ) ) );
+    }
+
+    [Fact]   // 019 WinStatusParser marked the order without later bills (children 0) on unchecking any one of its receipts
+    public void AnOrderKeepsItsCheckedReceiptAfterAnotherIsUnchecked()
+    {
+      CardView order = Order();
+      TwoPickedUpAndOneUnchecked( order, "winList", "采购订单", h => ProductionBillTests.Pick( h, "DCStock_id", "原料仓" ) );
+      Assert.Equal( new[] { "CK|True" }, Rows( "SELECT status, children FROM POOrder WHERE id = " + order.Id ) );   // the journal refuses its 反审核
+    }
+
+    [Fact]   // the same in 019 XoutStatusParser, a sales order and its issues
+    public void ASalesOrderKeepsItsCheckedIssueAfterAnotherIsUnchecked()
+    {
+      Exec( "INSERT INTO inventory (stock_id, item_id, batchNo, unit_id, qty, storeUnit_id, auxQty, secUnit_id, secQty, unitCost, amount) SELECT s.id, i.id, 'T6', 1, 5, 1, 5, 0, 0, 1, 5 FROM stock s, item i WHERE s.number = 'S1' AND i.number = 'B02'" );
+      CardView order = SalesOrder( "5" );
+      Assert.True( order.SaveRecord(), Status );
+      TwoPickedUpAndOneUnchecked( order, "xoutList", "销售订单", h => ProductionBillTests.Pick( h, "SCStock_id", "原料仓" ), "T6" );
+      Assert.Equal( new[] { "CK|True" }, Rows( "SELECT status, children FROM SEOrder WHERE id = " + order.Id ) );
     }
 
     [Fact]
