@@ -467,6 +467,8 @@ namespace Framework.Rails.Gui
                 }
 
 
+                // 数量 typed is the line's 辅助数量 too (below), so the price by quantity follows it as it follows 辅助数量.
+                if (colName == "qty" && line.Table.Columns.Contains("auxQty")) { line["auxQty"] = line["qty"]; colName = "auxQty"; }
                 // Each document type fills only the columns named in its branch. Edits to other
                 // columns, and types not listed, leave the row unchanged.
                 switch (billTranType)
@@ -1298,11 +1300,10 @@ namespace Framework.Rails.Gui
             {
                 if (!string.IsNullOrEmpty(DefaultView.oCurrency.EditValue.ToString()))
                 {
-                    // Unlike the purchase price, an empty header currency is not replaced here, so
-                    // currencyID stays 0.
                     currencyID = Convert.ToInt32(DefaultView.oCurrency.EditValue);
                 }
             }
+            if (currencyID <= 0) currencyID = 1;   // none on the card (the sales order has no 币别): the default currency, as the purchase price takes
 
             //物料档案
             if (SOPriceSource == "物料基本资料")
