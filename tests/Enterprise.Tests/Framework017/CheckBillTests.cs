@@ -102,6 +102,23 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void TheRunsListCountsItsRunsAndTheCountCardItOpensMovesOnToTheNextRun()
+    {
+      CheckProcessList runs = CheckProcess();
+      Snapshot( runs, "K3" );
+      Snapshot( runs, "K3" );
+      int last = Scalar( "SELECT MAX(id) FROM ICCheckBill" ), all = Scalar( "SELECT COUNT(*) FROM ICCheckBill" );
+      Journal checks = Journal( "checkList" );
+      Assert.Equal( "合计:" + all + "张单据," + all + "条记录", Ui.Find<Framework.WinControls.PaneControl.TitlePane>( checks, "Title" ).RecordInfo );
+      checks.Grid.Row = Enumerable.Range( 1, checks.Grid.Rows.Count - 1 ).Single( r => Convert.ToInt32( checks.Grid[r, "id"] ) == last - 1 );
+      Click( checks, "ButtonEdit" );
+      CardView count = Assert.IsType<CardView>( Ui.Active );
+      WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "Save" ) ).Items["MoveNext"].PerformClick();   // 下一张
+      Assert.Equal( last, count.Id );
+      Exec( "DELETE e, b FROM ICCheckBill b JOIN ICCheckBillEntry e ON e.parent_id = b.id WHERE b.id >= " + ( last - 1 ) );   // uncounted, they'd be picked as losses
+    }
+
+    [Fact]
     public void APurchaseInspectionsCheckPostsItsQuantitiesToTheReceiptsLinesOfItsItemAndUncheckTakesThemBack()
     {
       Exec( "INSERT INTO POInStock (number) VALUES ('PI01')" );
