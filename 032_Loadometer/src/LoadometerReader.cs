@@ -150,6 +150,8 @@ namespace Loadometer
         public LoadometerReader()
         {
             InitializeComponent();
+            // The weight's font (宋体 falls back to another here) may be taller than the label, which Mono then leaves blank.
+            this.labelWeight.Height = Math.Max(this.labelWeight.Height, this.labelWeight.Font.Height);
             this._serialPort = new SerialPort();
             this.SetDefaultValue();
         }

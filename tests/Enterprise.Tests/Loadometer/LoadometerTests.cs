@@ -46,6 +46,10 @@ namespace Enterprise.Tests.Loadometer
         Assert.Equal( "JinZhong COM2 9600", reader.LoadometerType + " " + reader.PortName + " " + reader.BaudRate );
         Feed( reader, JinZhong( "  1250" ) );
         Assert.Equal( "1250", Shown( reader ) );
+        Label weight = Ui.Find<Label>( reader, "labelWeight" );   // and the figures are drawn (lime on black)
+        var shot = new System.Drawing.Bitmap( weight.Width, weight.Height );
+        weight.DrawToBitmap( shot, new System.Drawing.Rectangle( 0, 0, weight.Width, weight.Height ) );
+        Assert.Contains( Enumerable.Range( 0, shot.Width * shot.Height ).Select( i => shot.GetPixel( i % shot.Width, i / shot.Width ) ), c => c.G > 150 && c.R < 100 );
         Ui.Find<TextBox>( f, "textBoxRealData" ).Text = "1250";
         Ui.Find<Button>( f, "buttonClear" ).PerformClick();
         Assert.Equal( "", Ui.Find<TextBox>( f, "textBoxRealData" ).Text );
