@@ -13,10 +13,10 @@ namespace Dundas.Charting.WinControl
         public ToolbarUI Toolbar { get; } = new ToolbarUI();
     }
 
-    // Items hold Command and CommandUIItem objects.
+    // Items hold Command and CommandUIItem objects. Off until the chart turns it on, as the charts' designers do.
     public class ContextMenuUI
     {
-        public bool Enabled { get; set; } = true;
+        public bool Enabled { get; set; }
         public Collection<object> Items { get; } = new Collection<object>();
     }
 

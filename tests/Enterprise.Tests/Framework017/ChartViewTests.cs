@@ -211,6 +211,9 @@ namespace Enterprise.Tests.Framework017
 
       Connect( number );
       Assert.Equal( new[] { "王五=150" }, Points( Chart( Open( "chart_employee_sales_oledb" ) ).Series["Default"] ) );
+      // They set up no context menu: a right-click shows none (it showed an empty one).
+      typeof( Control ).GetMethod( "OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( chart, new object[] { new MouseEventArgs( MouseButtons.Right, 1, 20, 20, 0 ) } );
+      Assert.Null( typeof( Chart ).GetField( "menu", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( chart ) );
     }
   }
 }
