@@ -393,13 +393,14 @@ namespace Enterprise.Tests.Framework017
       try {
         // A record saved with its code, then the card's 新增 twice, each record's 代码 left empty (issue 37).
         foreach ( string name in new[] { "有代码", "无代码甲", "无代码乙" } ) {
-          if ( name != "有代码" ) Button( form.ItemDetailControl, "toolStripButtonNew" ).PerformClick();
+          // 新增 over a refused record asks to save it (当前记录已修改…): 否.
+          if ( name != "有代码" ) Ui.Boxes( Button( form.ItemDetailControl, "toolStripButtonNew" ).PerformClick, DialogResult.No );
           else form.Controls.Find( "TextboxNumber", true )[0].Text = "N37";
           form.Controls.Find( "TextboxName", true )[0].Text = name;
           form.ValidateChildren();
           Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
         }
-      } finally { form.Close(); }
+      } finally { Ui.Boxes( form.Close, DialogResult.No ); }
       Assert.Equal( new[] { "有代码|N37" }, Rows( "SELECT name, number FROM item WHERE name LIKE '%代码%'" ) );
     }
 
