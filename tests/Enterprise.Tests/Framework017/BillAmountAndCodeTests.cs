@@ -116,7 +116,7 @@ namespace Enterprise.Tests.Framework017
       Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData", "AuxBaseData" ).PerformClick();
       ListBox kinds = MasterDataTests.All( Active ).OfType<ListBox>().Single();
       FlexGrid grid = MasterDataTests.All( Active ).OfType<FlexGrid>().Single();
-      foreach ( int kind in new[] { 1, 1, 2 } ) {
+      foreach ( int kind in new[] { 0, 0, 1 } ) {   // 地区 twice, 行业
         kinds.SelectedIndex = kind;
         int row = grid.Rows.Count - 1;
         grid.Select( row, 1 );
@@ -125,7 +125,7 @@ namespace Enterprise.Tests.Framework017
         grid.Focus();
         Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Save" ).PerformClick();
       }
-      Assert.Equal( new[] { "区1|2", "区2|3" }, Rows( "SELECT name, subMesType_id FROM subMessage WHERE number = 'R30' ORDER BY name" ) );
+      Assert.Equal( new[] { "区0|2", "区1|3" }, Rows( "SELECT name, subMesType_id FROM subMessage WHERE number = 'R30' ORDER BY name" ) );
     }
   }
 }
