@@ -13,7 +13,7 @@ using M = Enterprise.Tests.Framework017.MasterDataTests;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 24, items 6-10: the price lists (J046), a numbering rule made in 单据编码 (J028), the filter dialog's sort
+  // Issue 24, items 6-10: the price lists (J046; a price given in the editor is a typed order line's, J080), a numbering rule made in 单据编码 (J028), the filter dialog's sort
   // (J033/J035), a refused duplicate number's message (J030/J043), the calculator of XCalcEdit (J058).
   [Collection( "Kernel" )]
   public class PriceListNumberingFilterTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
@@ -100,6 +100,37 @@ namespace Enterprise.Tests.Framework017
       catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonNew"].PerformClick();
       modal.Check();
       Assert.Equal( new[] { "K63|3.000000", "K64|4.000000" }, Rows( "SELECT i.number, e.FPrice FROM t_OrganizationEntry e JOIN item i ON i.id = e.FItemID ORDER BY i.number" ) );
+    }
+
+    [Fact]
+    public void APriceGivenInTheEditorIsTheTypedOrderLinesPrice()
+    {
+      if ( Framework.Kernel.AddInTree.GetTreeNode( "/Framework/Views/journal", false ) == null ) Framework.Kernel.AddInTree.Load( System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", "017.bill.addin" ) );
+      foreach ( string table in new[] { "measureUnit", "supplier", "organization" } ) Record( table, "K65", "南方" + table );
+      Exec( "INSERT INTO item (number, name, unit_id) SELECT 'K65', '垫圈', id FROM measureUnit WHERE number = 'K65'" );
+      Exec( "UPDATE config SET val = CASE name WHEN 'Purchase.POPriceSource' THEN '供应商报价' ELSE '客户报价' END WHERE name IN ('Purchase.POPriceSource', 'Sale.SOPriceSource')" );
+      foreach ( string[] list in new[] { new[] { "POPriceData", "Sup", "poordList", "supplier_id", "南方supplier", "6.5" }, new[] { "SAPriceData", "Cust", "seordList", "organization_id", "南方organization", "8.5" } } ) {
+        Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData/PriceData", list[0] ).PerformClick();
+        Control catalog = Ui.Active;
+        TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+        M.Click( tree, tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "K65" ), MouseButtons.Left );
+        // The party, item, unit and price given, the disable date a year on; the rest as the card shows it.
+        var modal = new Modal<BusinessDataForm>( form => {
+          foreach ( string picker in new[] { list[1], "Item", "Unit" } ) M.Pick( (DropDownControl)form.Controls.Find( picker, true )[0], "K65" );
+          form.Controls.Find( "Price", true )[0].Text = list[5];
+          ( (DateTimePicker)form.Controls.Find( "DisableDate", true )[0] ).Value = DateTime.Today.AddYears( 1 );
+          form.ValidateChildren();
+          M.Button( form.BusinessDataDetailControl, "toolStripButtonSave" ).PerformClick();
+        } );
+        catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonNew"].PerformClick();
+        modal.Check();
+        CardView card = TypedBillTests.New( list[2] );
+        ProductionBillTests.Pick( card, list[3], list[4] );
+        TypedBillTests.Type( card, 1, "item_id", TypedBillTests.Item( "K65" ).ToString() );
+        TypedBillTests.Type( card, 1, "auxQty", "3" );
+        Assert.Equal( list[5], TypedBillTests.Line( card, 1, "auxTaxPrice" ) );
+      }
+      Exec( "UPDATE config SET val = '物料基本资料' WHERE name IN ('Purchase.POPriceSource', 'Sale.SOPriceSource')" );
     }
 
     [Fact]

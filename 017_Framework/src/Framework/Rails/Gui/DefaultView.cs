@@ -807,10 +807,15 @@ namespace Framework.Rails.Gui
                         row[key] = def.opt(key);
                     }
                 }
-                // A new bill is of the day its date picker shows, which can't show none.
-                string date = xmlLoader.Get("DocDate") is DateTimePicker ? ModelView.optJSONObject("controls").optJSONObject("DocDate").optString("field") : "";
-                if (date.StartsWith(row.Table.TableName + "."))
-                    row[date.Substring(row.Table.TableName.Length + 1)] = DateTime.Today;
+                // A new bill (a new price's quote and disable dates too) is of the day its date pickers show, which can't
+                // show none.
+                JSONObject controls = ModelView.optJSONObject("controls");
+                for (int i = 0; controls != null && i < controls.Count; i++)
+                {
+                    string date = xmlLoader.Get(controls[i]) is DateTimePicker ? controls.optJSONObject(controls[i]).optString("field") : "";
+                    if (date.StartsWith(row.Table.TableName + "."))
+                        row[date.Substring(row.Table.TableName.Length + 1)] = DateTime.Today;
+                }
             }
         }
         /// <summary>

@@ -1298,11 +1298,13 @@ namespace Framework.Rails.Gui
             {
                 if (!string.IsNullOrEmpty(DefaultView.oCurrency.EditValue.ToString()))
                 {
-                    // Unlike the purchase price, an empty header currency is not replaced here, so
-                    // currencyID stays 0.
                     currencyID = Convert.ToInt32(DefaultView.oCurrency.EditValue);
                 }
             }
+
+            // As for the purchase price, an empty header currency (the order card has none) is currency 1, a new
+            // price's in the price list.
+            if (currencyID <= 0) currencyID = 1;
 
             //物料档案
             if (SOPriceSource == "物料基本资料")
