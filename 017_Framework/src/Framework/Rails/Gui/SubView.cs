@@ -467,8 +467,13 @@ namespace Framework.Rails.Gui
                 }
 
 
-                // 数量 typed is the line's 辅助数量 too (below), so the price by quantity follows it as it follows 辅助数量.
-                if (colName == "qty" && line.Table.Columns.Contains("auxQty")) { line["auxQty"] = line["qty"]; colName = "auxQty"; }
+                // The quantity typed is the line's in both units (the item's unit is both), and the rules take it as 辅助数量,
+                // so the price by quantity follows 数量 as it follows 辅助数量.
+                if ((colName == "qty" || colName == "auxQty") && line.Table.Columns.Contains("qty") && line.Table.Columns.Contains("auxQty"))
+                {
+                    line[colName == "qty" ? "auxQty" : "qty"] = line[colName];
+                    colName = "auxQty";
+                }
                 // Each document type fills only the columns named in its branch. Edits to other
                 // columns, and types not listed, leave the row unchanged.
                 switch (billTranType)
@@ -658,10 +663,7 @@ namespace Framework.Rails.Gui
 
                         break;
                 }
-                // The quantity typed is the line's in both units (the item's unit is both); 金额 = 数量 × 单价,
-                // the stock line's amount too (产品成本计算, the period's procedures and the charts read amount).
-                if ((colName == "qty" || colName == "auxQty") && line.Table.Columns.Contains("qty") && line.Table.Columns.Contains("auxQty"))
-                    line[colName == "qty" ? "auxQty" : "qty"] = line[colName];
+                // 金额 = 数量 × 单价, the stock line's amount too (产品成本计算, the period's procedures and the charts read amount).
                 if (line.Table.Columns.Contains("allAmount") && line.Table.Columns.Contains("auxTaxPrice") && line["auxQty"] != DBNull.Value && line["auxTaxPrice"] != DBNull.Value)
                     line["allAmount"] = Convert.ToDouble(line["auxQty"]) * Convert.ToDouble(line["auxTaxPrice"]);
                 if (line.Table.Columns.Contains("allAmount") && line.Table.Columns.Contains("amount")) line["amount"] = line["allAmount"];
