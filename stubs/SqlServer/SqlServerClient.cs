@@ -6,6 +6,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
+using System.Text.RegularExpressions;
 using MySqlConnector;
 
 namespace SqlServer
@@ -123,6 +124,7 @@ namespace SqlServer
     private MySqlCommand Inner()
     {
       bool text = CommandType == CommandType.Text;
+      if ( text ) RefuseNull();
       MySqlCommand command = new MySqlCommand( text ? TSql.Rewrite( CommandText, Columns ) : CommandText, connection.Inner, DbTransaction as MySqlTransaction ) { CommandType = CommandType, CommandTimeout = CommandTimeout };
       foreach ( MySqlParameter p in holder.Parameters )
         if ( !text || p.Direction == ParameterDirection.Input ) command.Parameters.Add( p.Clone() );
@@ -137,6 +139,28 @@ namespace SqlServer
         command.Parameters.AddWithValue( "@table", table );
         return command.ExecuteScalar() as string;
       }
+    }
+
+    /// <summary>SQL Server refuses an UPDATE that sets a NOT NULL column to NULL; MariaDB, not strict, stores the column's
+    /// implicit default with a warning. An UPDATE's SET [column]=@parameter given NULL into such a column is refused as the
+    /// INSERT is, by MariaDB's error 1048.</summary>
+    private void RefuseNull()
+    {
+      foreach ( Match update in Regex.Matches( CommandText ?? "",
+        @"^\s*UPDATE\s+\[?(\w+)\]?\s+SET\s+(.*?)(\bWHERE\b|$)", RegexOptions.IgnoreCase | RegexOptions.Multiline ) )
+        foreach ( Match set in Regex.Matches( update.Groups[2].Value, @"\[(\w+)\]\s*=\s*(@\w+)" ) ) {
+          int p = holder.Parameters.IndexOf( set.Groups[2].Value );
+          if ( p < 0 || !( holder.Parameters[p].Value is null || holder.Parameters[p].Value is DBNull ) ) continue;
+          using ( MySqlCommand command = new MySqlCommand( "SELECT COUNT(*) FROM information_schema.columns WHERE table_schema = DATABASE() AND table_name = @table"
+            + " AND column_name = @column AND is_nullable = 'NO'", connection.Inner, DbTransaction as MySqlTransaction ) ) {
+            command.Parameters.AddWithValue( "@table", update.Groups[1].Value );
+            command.Parameters.AddWithValue( "@column", set.Groups[1].Value );
+            if ( Convert.ToInt64( command.ExecuteScalar() ) == 0 ) continue;
+            command.CommandText = "SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 1048, MESSAGE_TEXT = @message";
+            command.Parameters.AddWithValue( "@message", "Column '" + set.Groups[1].Value + "' cannot be null" );
+            command.ExecuteNonQuery();
+          }
+        }
     }
 
     private DataTable Special() { return Backup.Run( connection.Inner, CommandText ) ?? Folders.Run( CommandText, holder.Parameters ); }

@@ -383,7 +383,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
-    public void AnEmptyCodeIsRefusedOnEachNewRecordOfTheItemCard()
+    public void AnEmptyCodeIsRefusedOnEachNewRecordOfTheItemCardAndOnTheSavedOne()
     {
       Control catalog = Open( "Item" );
       TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
@@ -397,6 +397,11 @@ namespace Enterprise.Tests.Framework017
           if ( name != "有代码" ) Ui.Boxes( Button( form.ItemDetailControl, "toolStripButtonNew" ).PerformClick, DialogResult.No );
           else form.Controls.Find( "TextboxNumber", true )[0].Text = "N37";
           form.Controls.Find( "TextboxName", true )[0].Text = name;
+          form.ValidateChildren();
+          Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
+          if ( name != "有代码" ) continue;
+          // Issue 45: the saved record's code erased is refused too (SQL Server refuses the UPDATE's NULL), the row kept.
+          form.Controls.Find( "TextboxNumber", true )[0].Text = "";
           form.ValidateChildren();
           Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
         }
