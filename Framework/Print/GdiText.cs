@@ -64,7 +64,8 @@ namespace Framework.Print
     /// broken into lines between their words to fit their columns, and lines, the most a caption takes. A column wants
     /// in turn its widest value, its caption's longest word, its whole caption, each with half an em to the next one:
     /// each column gets what the columns' last wish that fits the width asks, and the room left goes to the next wish
-    /// in proportion (or, all wishes met, evenly); the values are narrowed alike when they need more than the width.</summary>
+    /// in proportion (or, all wishes met, evenly). When the values need more than the width, the widest columns give up
+    /// width first, down to one width for them all, so that the narrower ones keep theirs.</summary>
     public static float[] Columns( IList<string> captions, IEnumerable<IEnumerable<object>> rows, Font font, float left, float width, out string[] heads, out int lines )
     {
       int count = captions.Count;
@@ -90,10 +91,16 @@ namespace Framework.Print
         float[][] wants = { new float[count], need, words, wish };
         int t = 0;
         while ( t < 3 && wants[t + 1].Sum() <= width ) t++;
-        float spare = width - wants[t].Sum(), more = t < 3 ? spare / ( wants[t + 1].Sum() - wants[t].Sum() ) : 0;
+        float spare = width - wants[t].Sum(), more = t < 3 ? spare / ( wants[t + 1].Sum() - wants[t].Sum() ) : 0, most = width, rest = width;
+        int wide = count;
+        if ( t == 0 )
+          foreach ( float n in need.OrderBy( n => n ) ) {
+            if ( n * wide > rest ) { most = rest / wide; break; }
+            rest -= n; wide--;
+          }
         x[0] = left;
         for ( int c = 0; c < count; c++ ) {
-          x[c + 1] = x[c] + ( t < 3 ? wants[t][c] + ( wants[t + 1][c] - wants[t][c] ) * more : wish[c] + spare / count );
+          x[c + 1] = x[c] + ( t == 0 ? Math.Min( need[c], most ) : t < 3 ? wants[t][c] + ( wants[t + 1][c] - wants[t][c] ) * more : wish[c] + spare / count );
           foreach ( string w in ( captions[c] ?? "" ).Split( ' ' ) )
             heads[c] = heads[c] == null ? w : heads[c] + ( measure( heads[c].Substring( heads[c].LastIndexOf( '\n' ) + 1 ) + " " + w ) <= x[c + 1] - x[c] - gap ? " " : "\n" ) + w;
           lines = Math.Max( lines, heads[c].Split( '\n' ).Length );

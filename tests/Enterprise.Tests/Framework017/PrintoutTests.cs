@@ -22,7 +22,7 @@ namespace Enterprise.Tests.Framework017
 {
   // Issue 25: printouts and previews carry their text (read back from the stand-in printer's PDFs), page setup's
   // landscape reaches the preview, the pivot report's headers and totals, the template designer's property grid;
-  // issue 38: the pivot's printout shows whole item names; issue 41: and whole column captions.
+  // issue 38: the pivot's printout shows whole item names; issue 41: and whole column captions; issue 46: a card too wide for the page keeps its figures whole.
   [Collection( "Kernel" )]
   public class PrintoutTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -200,6 +200,22 @@ namespace Enterprise.Tests.Framework017
       var words = report.PivotGrid.Controls.OfType<DataGridView>().Single().Columns.Cast<DataGridViewColumn>().SelectMany( c => c.HeaderText.Split( ' ' ) );
       foreach ( var w in words.GroupBy( w => w ) ) Assert.True( printed.Count( p => p == w.Key ) >= w.Count(), w.Key + " in " + string.Join( " ", printed ) );
       Assert.Contains( "-400", printed );
+    }
+
+    [Fact]
+    public void ACheckedOrdersFiguresPrintWholeBesideItsLongItemNames()
+    {
+      // Issue 46: the lines' values need more than the page: the long names give up width first, the figures keep theirs.
+      const string longer = "HotDipGalvanizedEqualAngleSteelL50x5ForOutdoorFramesAndSupportsStainlessHexNutM12WithWashers";
+      Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number IN ('B01', 'B02')" );
+      try {
+        int order = StockBillTests.PurchaseOrder();
+        Assert.Empty( Ui.Boxes( () => Ui.Click( Ui.Active, "ToolStripCheckBill" ) ) );
+        string printed = Printed( Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], () => Print.PerformButtonClick() );
+        string[] lines = printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( '\n' ).Where( l => l.Contains( "B0" ) ).ToArray();
+        Assert.Subset( new HashSet<string>( lines[0].Split( ' ' ) ), new HashSet<string> { "B01", "10", "5", "50", "False" } );
+        Assert.Subset( new HashSet<string>( lines[1].Split( ' ' ) ), new HashSet<string> { "B02", "4", "2.5", "10", "False" } );
+      } finally { Exec( "UPDATE item SET name = REPLACE(name, '" + longer + "', '')" ); }
     }
 
     [Fact]
