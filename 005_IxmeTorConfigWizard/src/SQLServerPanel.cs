@@ -74,6 +74,7 @@ namespace IxmeTor.ConfigWizard
             // Saved values are restored on each visit, so returning from a later panel keeps what
             // was entered; the user name defaults to "sa".
             comboBoxServerName.Text = properties.Get("ServerName", string.Empty);
+            SetNextPanel();
             textBoxUser.Text = properties.Get("User", "sa");
             textBoxPassword.Text = properties.Get("Password", string.Empty);
             radioButtonHk.Checked = properties.Get("IsHk", false);            

@@ -25,9 +25,9 @@ namespace Framework.Zip
       {
         fz.CreateEmptyDirectories = true;
         fz.CreateZip( zipFilePath, scFolder, true, fileFilter, directoryFilter );
-        int lastIndex = scFolder.LastIndexOf( "\\" );
-        // The archive takes the last backslash-separated segment of the source folder as its name,
-        // e.g. "C:\src\app" gives "app.zip".
+        int lastIndex = scFolder.LastIndexOfAny( new char[] { '\\', Path.DirectorySeparatorChar } );
+        // The archive takes the last segment of the source folder as its name, e.g. "C:\src\app"
+        // gives "app.zip".
         string fileName = scFolder.Substring( lastIndex + 1, scFolder.Length - lastIndex - 1 );
         int ver = Compare( zipFilePath, Path.Combine( dcFolder, string.Format( "{0}.{1}", fileName, "zip" ) ), ucFolder, dcFolder, url );
 

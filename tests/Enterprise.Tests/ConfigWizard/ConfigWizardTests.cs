@@ -154,6 +154,39 @@ namespace Enterprise.Tests.ConfigWizard
       Assert.StartsWith( "http://", config.optString( "Host" ) );
     }
 
+    [Fact]   // J011: the database page opens on the server of webserver\Ioc.config, (local) shown by this machine's name.
+    public void TheServerTheDatabasePageOpensOnIsTakenAsLocal()
+    {
+      List<string> panels = new List<string>(), shown = new List<string>();
+      string server = null;
+      bool busy = false;
+      WithWindows( () => new CreateCommand { Owner = new string[0] }.Run(), form => {
+        if ( !( form is WizardDialog ) ) { shown.Add( Close( form ) ); return; }
+        if ( busy ) return;
+        busy = true;
+        AbstractWizardPanel panel = All( form ).OfType<AbstractWizardPanel>().Single();
+        if ( panels.LastOrDefault() != panel.GetType().Name ) panels.Add( panel.GetType().Name );
+        if ( panels.Count == 4 || shown.Count > 0 ) Press( form, panel is InfoListPanel ? "Finish" : "Cancel" );
+        else {
+          if ( panel is VirtualDirectoryPanel ) {
+            Field<RadioButton>( panel, "radioButtonUseExistWebSite" ).Checked = true;
+            Field<RadioButton>( panel, "radioButtonNewVirtualDirectory" ).Checked = true;
+            Field<ComboBox>( panel, "comboBoxExist" ).Text = "erplocal";
+          } else if ( panel is SQLServerPanel ) {
+            server = Field<ComboBox>( panel, "comboBoxServerName" ).Text;
+            Field<RadioButton>( panel, "radioButtonSqlServerValidate" ).Checked = true;
+            Field<TextBox>( panel, "textBoxUser" ).Text = "sa";
+          }
+          Press( form, "Next" );
+        }
+        busy = false;
+      } );
+
+      Assert.Equal( Environment.MachineName, server );
+      Assert.Empty( shown );
+      Assert.Equal( new[] { "WelcomePanel", "VirtualDirectoryPanel", "SQLServerPanel", "InfoListPanel" }, panels );
+    }
+
     [Fact]
     public void TheSilentInstallMakesTheSiteGrantsRestartsAndWritesTheLoginOfTheServerItIsGiven()
     {

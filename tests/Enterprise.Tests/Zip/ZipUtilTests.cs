@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Framework.Zip;
 using ICSharpCode.SharpZipLib.Zip;
 using Nii.JSON;
@@ -23,6 +24,20 @@ namespace Enterprise.Tests.Zip
       string zip = Path.Combine( dir, name );
       new FastZip().CreateZip( zip, src, true, "", "" );
       return zip;
+    }
+
+    [Fact]   // J135, J136: a folder given with this system's separators.
+    public void AFolderIsPublishedAsItsNamedArchiveInThePublishFolderAndUnpacksWhole()
+    {
+      string dir = NewFolder(), src = Path.Combine( dir, "app" ), publish = Path.Combine( dir, "publish" ), back = Path.Combine( dir, "back" );
+      Directory.CreateDirectory( Path.Combine( src, "sub" ) );
+      Directory.CreateDirectory( publish );
+      File.WriteAllText( Path.Combine( src, "sub", "b.txt" ), "world" );
+
+      ZipUtil.Zip( src, publish, "\\bin", "", "", "http://host/u" );
+      Assert.Equal( new[] { "app.zip", "version.ver" }, Directory.GetFiles( publish ).Select( Path.GetFileName ).OrderBy( f => f ).ToArray() );
+      ZipUtil.UnZip( Path.Combine( publish, "app.zip" ), back );
+      Assert.Equal( "world", File.ReadAllText( Path.Combine( back, "sub", "b.txt" ) ) );
     }
 
     [Fact]
