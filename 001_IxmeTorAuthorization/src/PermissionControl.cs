@@ -70,8 +70,7 @@ namespace IxmeTor.Authorization
         #region 方法
 
         /// <summary>
-        /// The table is loaded once and reused. Rows get only Checked or Unchecked, so parents are
-        /// not shown as Indeterminate after loading.
+        /// The table is loaded once and reused.
         /// </summary>
         public void RefreshData()
         {
@@ -85,6 +84,14 @@ namespace IxmeTor.Authorization
                 {
                     bool check = AuthorizationService.Check(_data, (int)row["id"]);
                     row["check"] = check ? CheckState.Checked : CheckState.Unchecked;
+                }
+                // Children come after their parents: a granted parent with a child not wholly
+                // granted shows Indeterminate, as SetCheckedParentNodes left it.
+                for(int i = _dataTable.Rows.Count - 1; i >= 0; i--)
+                {
+                    DataRow row = _dataTable.Rows[i];
+                    if(row["check"].ToString() == CheckState.Checked.ToString() && _dataTable.Select("parent_id=" + row["id"] + " AND [check]<>'" + CheckState.Checked + "'").Length > 0)
+                        row["check"] = CheckState.Indeterminate;
                 }
                 treeList.DataSource = _dataTable;
                 treeList.ExpandAll();

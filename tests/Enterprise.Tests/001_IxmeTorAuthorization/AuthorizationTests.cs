@@ -209,6 +209,32 @@ namespace Enterprise.Tests.Authorization
       }
     }
 
+    // The role reopens with its menu half checked, as it was left: one of its points granted, not all.
+    [Fact]
+    public void ARoleReopensWithAPartlyGrantedMenuHalfChecked()
+    {
+      ListView roles = Tab( OpenView(), 1 );
+      When( "RoleDialog", dlg => {
+        Find<TextBox>( dlg, "textBoxNumber" ).Text = "R4";
+        CheckPoint( dlg, StringParser.Parse( "${res:MainWindow.Menu.File.ChangePassword}" ) );
+        Find<Button>( dlg, "buttonOk" ).PerformClick();
+      } );
+      roles.ContextMenuStrip.Items["New"].PerformClick();
+      Done();
+      CheckState shown = CheckState.Unchecked;
+      Item( roles, "R4" ).Selected = true;
+      When( "RoleDialog", dlg => {
+        Find<TabControl>( dlg, "tabControl1" ).SelectedTab = Find<TabPage>( dlg, "tabPage4" );
+        Control permission = Find<Control>( dlg, "permission" );
+        object menus = Nodes( permission.Controls.OfType<TreeView>().Single().Nodes ).Select( n => (TreeListNode)n.Tag ).Single( n => (string)n.GetValue( "name" ) == "菜单" );
+        shown = (CheckState)permission.GetType().GetMethod( "GetCheckState" ).Invoke( permission, new[] { menus } );
+        dlg.Close();
+      } );
+      roles.ContextMenuStrip.Items["Edit"].PerformClick();
+      Done();
+      Assert.Equal( CheckState.Indeterminate, shown );
+    }
+
     [Fact]
     public void ThePointTreeHoldsTheMenuItemsThatCarryAPoint()
     {
