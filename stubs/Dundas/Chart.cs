@@ -215,7 +215,11 @@ namespace Dundas.Charting.WinControl
             var center = new StringFormat { Alignment = StringAlignment.Center };
             float share = plot.Width / (float)(area.AxisX.Maximum - area.AxisX.Minimum);
             float below = named == null ? 16 : named.Points.Max(p => Framework.Print.GdiText.MeasureString(g, p.AxisLabel, area.AxisX.LabelStyle.Font, share, center).Height);
-            plot.Height -= Math.Max(0, below - 16);
+            // The axes' titles (the charts' settings dialogs write them): X's centred under its labels, Y's above the axis.
+            float xTitle = axes && area.AxisX.Title != "" ? Framework.Print.GdiText.MeasureString(g, area.AxisX.Title, area.AxisX.TitleFont, plot.Width, center).Height : 0;
+            float yTitle = axes && area.AxisY.Title != "" ? Framework.Print.GdiText.MeasureString(g, area.AxisY.Title, area.AxisY.TitleFont, plot.Width, null).Height : 0;
+            plot.Height -= Math.Max(0, below - 16) + xTitle + yTitle;
+            plot.Y += yTitle;
             area.plot = graph.GetRelativeRectangle(plot);
             if (!area.BackColor.IsEmpty) using (var b = new SolidBrush(area.BackColor)) g.FillRectangle(b, plot);
             if (axes)
@@ -224,6 +228,8 @@ namespace Dundas.Charting.WinControl
                 var far = new StringFormat { Alignment = StringAlignment.Far };
                 Framework.Print.GdiText.DrawString(g, area.AxisY.Maximum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Top - 6, plot.Left - 2, 16), far);
                 Framework.Print.GdiText.DrawString(g, area.AxisY.Minimum.ToString("G6"), area.AxisY.LabelStyle.Font, Brushes.Black, new RectangleF(0, plot.Bottom - 6, plot.Left - 2, 16), far);
+                if (xTitle > 0) using (var b = new SolidBrush(area.AxisX.TitleColor)) Framework.Print.GdiText.DrawString(g, area.AxisX.Title, area.AxisX.TitleFont, b, new RectangleF(plot.Left, plot.Bottom + 2 + below, plot.Width, xTitle), center);
+                if (yTitle > 0) using (var b = new SolidBrush(area.AxisY.TitleColor)) Framework.Print.GdiText.DrawString(g, area.AxisY.Title, area.AxisY.TitleFont, b, new RectangleF(0, plot.Top - 6 - yTitle, plot.Width, yTitle));
                 for (int i = 0; named != null && i < named.Points.Count; i++)
                 {
                     float x = graph.GetAbsolutePoint(new PointF((float)graph.GetPositionFromAxis(area.Name, AxisName.X, i + 1), 0)).X;

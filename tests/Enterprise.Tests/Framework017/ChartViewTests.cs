@@ -105,6 +105,23 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void TheAxisTitlesTypedInTheDialogPrintBesideTheirAxes()
+    {
+      // The stand-in kept the titles the dialog wrote and drew none of them.
+      var view = (SingleSeriesChartView)Open( "chart_stockbill_amount" );
+      string title = "Axes" + DateTime.Now.Ticks;
+      var dialog = new Modal<SingleSeriesSetForm>( form => {
+        form.Controls.Find( "txtChartTitle", true ).Single().Text = title;
+        form.Controls.Find( "txtXAxisTitle", true ).Single().Text = "ItemName";
+        form.Controls.Find( "txtYAxisTitle", true ).Single().Text = "AmountYuan";
+        ( (Button)form.Controls.Find( "btnOK", true ).Single() ).PerformClick();
+      } );
+      Settings( Chart( view ) );
+      dialog.Check();
+      WholeOnThePage( PrintedFile( title, () => PrintSizeAndPreviewTests.Answer( "Print", () => Item( Menu( Chart( view ) ).Items, "打印..." ).PerformClick() ) ), "ItemName", "AmountYuan", "螺丝", "94" );
+    }
+
+    [Fact]
     public void TheMultiSeriesChartShowsQuantityAndAmountPerItemAndOpensItsDialog()
     {
       Chart chart = Chart( Open( "chart_stockbill_items" ) );
