@@ -49,17 +49,17 @@ namespace Suite.BravoTec.Gui
 			// Removing a handler that is not attached has no effect.
 			comboBox.KeyDown -= new KeyEventHandler(ComboBoxKeyDown);
             comboBox.GotFocus -= new EventHandler(comboBox_GotFocus);
-            comboBox.LostFocus -= new EventHandler(comboBox_LostFocus);
+            comboBox.TextChanged -= new EventHandler(comboBox_TextChanged);
 			comboBox.KeyDown += new KeyEventHandler(ComboBoxKeyDown);
             comboBox.GotFocus += new EventHandler(comboBox_GotFocus);
-            comboBox.LostFocus += new EventHandler(comboBox_LostFocus);
+            comboBox.TextChanged += new EventHandler(comboBox_TextChanged);
 		}
 
         /// <summary>
-        /// The toolbar search button reads InputFindPattern, so the text must be captured when
-        /// focus leaves.
+        /// The toolbar search button reads InputFindPattern, so the text is captured as it is typed or
+        /// picked (the tool-bar button takes no focus from the box).
         /// </summary>
-        void comboBox_LostFocus(object sender, EventArgs e)
+        void comboBox_TextChanged(object sender, EventArgs e)
         {
             SearcherService.InputFindPattern = comboBox.Text;
 

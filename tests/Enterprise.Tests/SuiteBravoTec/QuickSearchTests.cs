@@ -53,6 +53,25 @@ namespace Enterprise.Tests.SuiteBravoTec
       Assert.Equal( string.Empty, SearcherService.ActiveResule );
     }
 
+    // J137: the tool bar's 查询 searches the keywords typed in its box each time (the button takes no focus from the box).
+    [Fact]
+    public void TheSearchButtonSearchesTheKeywordsTypedInTheToolBarBox()
+    {
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('W7701', '外贸部'), ('V7702', '内贸部')" );
+      ToolStrip bar = WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "PerformSearch" ) );
+      ToolStripSplitButton types = (ToolStripSplitButton)bar.Items["SearchTypes"];
+      types.ShowDropDown();
+      types.DropDownItems["search_department"].PerformClick();
+      ComboBox box = ( (ToolStripComboBox)bar.Items["SearchComboBox"] ).ComboBox;
+      foreach ( string number in new[] { "W7701", "V7702" } ) {
+        box.Text = number.Substring( 0, 3 );
+        bar.Items["PerformSearch"].PerformClick();
+        DataView rows = SearchResultPad.Instance.Control.Controls.OfType<Panel>().Single().Controls.OfType<ResultView>().Single().DataSet.Tables[0].DefaultView;
+        Assert.Equal( new[] { number }, rows.Cast<DataRowView>().Select( r => (string)r["number"] ) );
+      }
+      new CloseSearchCommand().Run();
+    }
+
     // J138: the pad's 刷新 on a result picked again from its drop-down searches that result's own keywords, not the last search's.
     [Fact]
     public void RefreshingAnEarlierResultSearchesItsOwnKeywordsAgain()
