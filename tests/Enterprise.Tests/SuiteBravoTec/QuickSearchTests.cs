@@ -58,7 +58,7 @@ namespace Enterprise.Tests.SuiteBravoTec
     public void TheSearchButtonSearchesTheKeywordsTypedInTheToolBarBox()
     {
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('W7701', '外贸部'), ('V7702', '内贸部')" );
-      ToolStrip bar = WorkbenchSingleton.Workbench.ToolBars.Single( b => b.Items.ContainsKey( "PerformSearch" ) );
+      ToolStrip bar = WorkbenchSingleton.Workbench.ToolBars.First( b => b.Items.ContainsKey( "PerformSearch" ) );   // other classes' add-ins may have added another
       ToolStripSplitButton types = (ToolStripSplitButton)bar.Items["SearchTypes"];
       types.ShowDropDown();
       types.DropDownItems["search_department"].PerformClick();
