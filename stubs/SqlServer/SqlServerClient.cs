@@ -147,20 +147,24 @@ namespace SqlServer
     private void RefuseNull()
     {
       foreach ( Match update in Regex.Matches( CommandText ?? "",
-        @"^\s*UPDATE\s+\[?(\w+)\]?\s+SET\s+(.*?)(\bWHERE\b|$)", RegexOptions.IgnoreCase | RegexOptions.Multiline ) )
-        foreach ( Match set in Regex.Matches( update.Groups[2].Value, @"\[(\w+)\]\s*=\s*(@\w+)" ) ) {
+        @"^\s*UPDATE\s+\[?(\w+)\]?\s+SET\s+(.*?)(\bWHERE\b|$)", RegexOptions.IgnoreCase | RegexOptions.Multiline ) ) {
+        // The columns the statement sets to a NULL parameter, looked up together.
+        string[] nulls = Regex.Matches( update.Groups[2].Value, @"\[(\w+)\]\s*=\s*(@\w+)" ).Cast<Match>().Where( set => {
           int p = holder.Parameters.IndexOf( set.Groups[2].Value );
-          if ( p < 0 || !( holder.Parameters[p].Value is null || holder.Parameters[p].Value is DBNull ) ) continue;
-          using ( MySqlCommand command = new MySqlCommand( "SELECT COUNT(*) FROM information_schema.columns WHERE table_schema = DATABASE() AND table_name = @table"
-            + " AND column_name = @column AND is_nullable = 'NO'", connection.Inner, DbTransaction as MySqlTransaction ) ) {
-            command.Parameters.AddWithValue( "@table", update.Groups[1].Value );
-            command.Parameters.AddWithValue( "@column", set.Groups[1].Value );
-            if ( Convert.ToInt64( command.ExecuteScalar() ) == 0 ) continue;
-            command.CommandText = "SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 1048, MESSAGE_TEXT = @message";
-            command.Parameters.AddWithValue( "@message", "Column '" + set.Groups[1].Value + "' cannot be null" );
-            command.ExecuteNonQuery();
-          }
+          return p >= 0 && ( holder.Parameters[p].Value is null || holder.Parameters[p].Value is DBNull );
+        } ).Select( set => set.Groups[1].Value ).ToArray();
+        if ( nulls.Length == 0 ) continue;
+        using ( MySqlCommand command = new MySqlCommand( "SELECT column_name FROM information_schema.columns WHERE table_schema = DATABASE() AND table_name = @table"
+          + " AND is_nullable = 'NO' AND FIND_IN_SET(column_name, @columns) > 0 ORDER BY FIND_IN_SET(column_name, @columns) LIMIT 1", connection.Inner, DbTransaction as MySqlTransaction ) ) {
+          command.Parameters.AddWithValue( "@table", update.Groups[1].Value );
+          command.Parameters.AddWithValue( "@columns", string.Join( ",", nulls ) );
+          string column = command.ExecuteScalar() as string;
+          if ( column == null ) continue;
+          command.CommandText = "SIGNAL SQLSTATE '23000' SET MYSQL_ERRNO = 1048, MESSAGE_TEXT = @message";
+          command.Parameters.AddWithValue( "@message", "Column '" + column + "' cannot be null" );
+          command.ExecuteNonQuery();
         }
+      }
     }
 
     private DataTable Special() { return Backup.Run( connection.Inner, CommandText ) ?? Folders.Run( CommandText, holder.Parameters ); }
