@@ -744,17 +744,23 @@ namespace C1.Win.C1FlexGrid
             }
         }
 
-        // Prints the visible columns page by page (header and fixed row on each page) through WinForms printing,
+        // Prints the visible columns page by page (header and fixed row on each page; columns beyond the page's width on further pages) through WinForms printing,
         // or shows them in WinForms' print preview.
         public bool PrintGrid(string docName, PrintGridFlags flags)
         {
-            int next = fixedRows;
+            int next = fixedRows, first = 0; // first: the first scrolling column of the pages across being printed
             bool Page(PrintPageEventArgs e)
             {
                 Rectangle m = e.MarginBounds;
                 int y = m.Top, h = rowHeight;
                 var cs = OutCols(FileFlags.IncludeFixedCells).ToList();
                 float scale = (flags & PrintGridFlags.FitToPageWidth) != 0 ? Math.Min(1f, m.Width / (float)Math.Max(1, cs.Sum(c => cols[c].WidthDisplay))) : 1f;
+                // Columns that don't fit go whole onto further pages across, each beside the fixed columns.
+                var rest = cs.Where(c => c >= Cols.Fixed).ToList();
+                float w = cs.Where(c => c < Cols.Fixed).Sum(c => cols[c].WidthDisplay * scale);
+                int end = first;
+                while (end < rest.Count && (end == first || w + cols[rest[end]].WidthDisplay * scale <= m.Width + 1)) w += cols[rest[end++]].WidthDisplay * scale;
+                cs = cs.Where(c => c < Cols.Fixed).Concat(rest.Skip(first).Take(end - first)).ToList();
                 if (!string.IsNullOrEmpty(PrintParameters.Header))
                 {
                     Font hf = PrintParameters.HeaderFont ?? Font;
@@ -766,7 +772,7 @@ namespace C1.Win.C1FlexGrid
                     float x = m.Left;
                     foreach (int c in cs)
                     {
-                        var rc = new RectangleF(x, y, cols[c].WidthDisplay * scale, h);
+                        var rc = new RectangleF(x, y, Math.Min(cols[c].WidthDisplay * scale, m.Right - x), h);
                         e.Graphics.DrawRectangle(Pens.Gray, rc.X, rc.Y, rc.Width, rc.Height);
                         GdiText.DrawString(e.Graphics, GetDataDisplay(r, c), Font, Brushes.Black, rc, new StringFormat(StringFormatFlags.NoWrap) { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter });
                         x += rc.Width;
@@ -775,12 +781,13 @@ namespace C1.Win.C1FlexGrid
                 }
                 for (int r = 0; r < fixedRows && r < rows.Count; r++) Line(r);
                 while (next < rows.Count && y + h <= m.Bottom) Line(next++);
+                if (next >= rows.Count && end < rest.Count) { first = end; next = fixedRows; return true; }
                 return next < rows.Count;
             }
             PrintDocument Document()
             {
                 var doc = new PrintDocument { DocumentName = docName };
-                doc.BeginPrint += (s, e) => next = fixedRows;
+                doc.BeginPrint += (s, e) => { next = fixedRows; first = 0; };
                 doc.PrintPage += (s, e) => e.HasMorePages = Page(e);
                 return doc;
             }

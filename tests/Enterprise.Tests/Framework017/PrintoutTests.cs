@@ -22,7 +22,8 @@ namespace Enterprise.Tests.Framework017
 {
   // Issue 25: printouts and previews carry their text (read back from the stand-in printer's PDFs), page setup's
   // landscape reaches the preview, the pivot report's headers and totals, the template designer's property grid;
-  // issue 38: the pivot's printout shows whole item names; issue 41: and whole column captions; issue 46: a card too wide for the page keeps its figures whole.
+  // issue 38: the pivot's printout shows whole item names; issue 41: and whole column captions; issue 46: a card too wide for the page keeps its figures whole;
+  // issue 51: a journal too wide for the page prints its last columns on a page across.
   [Collection( "Kernel" )]
   public class PrintoutTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -215,6 +216,19 @@ namespace Enterprise.Tests.Framework017
         string[] lines = printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( '\n' ).Where( l => l.Contains( "B0" ) ).ToArray();
         Assert.Subset( new HashSet<string>( lines[0].Split( ' ' ) ), new HashSet<string> { "B01", "10", "5", "50", "False" } );
         Assert.Subset( new HashSet<string>( lines[1].Split( ' ' ) ), new HashSet<string> { "B02", "4", "2.5", "10", "False" } );
+      } finally { Exec( "UPDATE item SET name = REPLACE(name, '" + longer + "', '')" ); }
+    }
+
+    [Fact]
+    public void AJournalWidenedByALongNamePrintsItsLastColumnsOnAPageAcross()
+    {
+      const string longer = "ColdRolledSteelPlateForOutdoorFramesAndRacksOfTheEastYard";
+      Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number = 'B01'" );
+      try {
+        string number = Rows( "SELECT number FROM POOrder WHERE id = " + StockBillTests.PurchaseOrder() )[0];
+        StockBillTests.OpenJournal( "poordList" );
+        string printed = Printed( number, () => PageSetup( () => Print.PerformButtonClick(), "Portrait" ) );
+        Assert.Contains( "已入库数量", printed );
       } finally { Exec( "UPDATE item SET name = REPLACE(name, '" + longer + "', '')" ); }
     }
 
