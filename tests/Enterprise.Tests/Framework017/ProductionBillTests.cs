@@ -106,13 +106,13 @@ namespace Enterprise.Tests.Framework017
 
 
 
-    /// <summary>The task MO1 picked in the journal of 供应链 > 生产任务 and one of its acts clicked (answered yes).</summary>
-    internal static void Task( string act )
+    /// <summary>The task MO1 (or another) picked in the journal of 供应链 > 生产任务 and one of its acts clicked (answered yes).</summary>
+    internal static void Task( string act, string task = "MO1" )
     {
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
       IcmoJournal journal = Assert.IsType<IcmoJournal>( Active );
       var grid = (C1.Win.C1FlexGrid.C1FlexGrid)journal.Grid;
-      grid.Row = Enumerable.Range( 1, grid.Rows.Count - 1 ).Single( r => (string)grid[r, "number"] == "MO1" );
+      grid.Row = Enumerable.Range( 1, grid.Rows.Count - 1 ).Single( r => (string)grid[r, "number"] == task );
       Click( journal, act );
     }
 
@@ -153,6 +153,41 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void ATaskNewInItsJournalIsPickedFromACheckedSalesOrderLineAndItsConfirmTakesItsQuantityOntoTheLine()
+    {
+      Exec( "INSERT INTO SEOrder (number, bill_on, status, type, tranType, checkStatus, rubric, children) VALUES ('SO49', CURDATE(), 'CK', 'SEORD', 81, 1, 0, 0)" );
+      Exec( "INSERT INTO SEOrderEntry (parent_id, entryID, item_id, qty, auxQty, commitQty) SELECT o.id, 1, i.id, 8, 8, 0 FROM SEOrder o, item i WHERE o.number = 'SO49' AND i.number = 'P03'" );
+      int order = Scalar( "SELECT id FROM SEOrder WHERE number = 'SO49'" );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      CardView card = Assert.IsType<CardView>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO49";
+      Assert.False( card.SaveRecord() );   // no item
+      Assert.Contains( "item_id", Status );
+      // 选单 (源单类型 销售订单): the filter taken, the order's line chosen; its item, quantity and line fill the head.
+      Pick( card, "selTranType_id", "销售订单" );
+      var filter = new Modal<Framework.Filter.FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      var pick = new Modal<PickupNotice>( p => {
+        NoticeList rows = StockBillTests.AllControls( p ).OfType<NoticeList>().Single();
+        rows.Grid.Select( Enumerable.Range( 1, rows.Grid.Rows.Count - 1 ).Single( r => (int)rows.Grid[r, "parent_id"] == order ), 0 );
+        rows.PickUpBill( null, EventArgs.Empty );
+      } );
+      Click( card, "ButtonPickUp" );
+      filter.Check();
+      pick.Check();
+      Assert.Equal( 8m, Calc( card, "auxQty" ).Value );
+      Calc( card, "auxQty" ).Value = 5;
+      Pick( card, "icbom_id", "BOM1", "number" );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( "ICMO|85|OP|1|P03|5|81|" + order + "|1", Rows( "SELECT m.type, m.tranType, m.status, m.FStatus, i.number, m.auxQty, m.selTranType_id, m.selBillID, m.selBillEntryID FROM ICMO m JOIN item i ON i.id = m.item_id WHERE m.number = 'MO49'" ).Single() );
+      // 确认 in the journal takes the task's 5 onto the order line, 反确认 gives them back.
+      Task( "ToolStripConfirm", "MO49" );
+      Assert.Equal( "5|-5", Rows( "SELECT auxBCommitQty, auxBUnCommitQty FROM SEOrderEntry WHERE parent_id = " + order ).Single() );
+      Task( "ToolStripUnConfirm", "MO49" );
+      Assert.Equal( "0|0", Rows( "SELECT auxBCommitQty, auxBUnCommitQty FROM SEOrderEntry WHERE parent_id = " + order ).Single() );
+    }
+
+    [Fact]
     public void APickingBillOverTheTasksListIsRefusedWhileTheSettingForbidsOverPicking()
     {
       ScoutCardView scout = ConfirmedReleasedAndPicked();
@@ -189,13 +224,13 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "OP", Rows( "SELECT status FROM ICStockBill WHERE id = " + scout.Id ).Single() );
     }
 
-    /// <summary>The row of that name in the drop-down's list is clicked, as the user picks it.</summary>
-    internal static void Pick( Control card, string picker, string name )
+    /// <summary>The row of that name (or number) in the drop-down's list is clicked, as the user picks it.</summary>
+    internal static void Pick( Control card, string picker, string name, string column = "name" )
     {
       var drop = (Framework.Picklist.DropDownControl)card.Controls.Find( picker, true )[0];
       drop.OpenDropDown();
       var list = drop.DropDownForm.Controls.OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single();
-      list.Select( Enumerable.Range( 1, list.Rows.Count - 1 ).Single( r => (string)list.GetData( r, "name" ) == name ), 1 );
+      list.Select( Enumerable.Range( 1, list.Rows.Count - 1 ).Single( r => (string)list.GetData( r, column ) == name ), 1 );
       typeof( Control ).GetMethod( "OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( list, new object[] { EventArgs.Empty } );
     }
 
