@@ -172,14 +172,34 @@ namespace SqlServer
     public override int ExecuteNonQuery()
     {
       if ( Special() != null ) return 0;
-      using ( MySqlCommand command = Inner() ) return command.ExecuteNonQuery();
+      using ( MySqlCommand command = Inner() ) return Atomic( command, command.ExecuteNonQuery );
     }
 
     public override object ExecuteScalar()
     {
       DataTable table = Special();
       if ( table != null ) return table.Rows.Count > 0 ? table.Rows[0][0] : null;
-      using ( MySqlCommand command = Inner() ) return command.ExecuteScalar();
+      using ( MySqlCommand command = Inner() ) return Atomic( command, command.ExecuteScalar );
+    }
+
+    /// <summary>A batch that refuses a division by zero (TSql.DivideByZero) stores nothing when it fails: it runs in a transaction
+    /// of its own, or behind a savepoint in the command's; in an ambient transaction (a TransactionScope, which the connection
+    /// joins) that one, not completed on the failure, undoes it.</summary>
+    private T Atomic<T>( MySqlCommand command, Func<T> run )
+    {
+      if ( !command.CommandText.Contains( TSql.DivideByZero ) || System.Transactions.Transaction.Current != null ) return run();
+      MySqlTransaction given = command.Transaction, own = given == null ? connection.Inner.BeginTransaction() : null;
+      if ( own != null ) command.Transaction = own;
+      else given.Save( "batch" );
+      try {
+        T result = run();
+        own?.Commit();
+        return result;
+      } catch {
+        if ( own != null ) own.Rollback();
+        else given.Rollback( "batch" );
+        throw;
+      } finally { own?.Dispose(); }
     }
 
     protected override DbDataReader ExecuteDbDataReader( CommandBehavior behavior )

@@ -38,8 +38,16 @@ namespace SqlServer
       // parser ends the one before them there; after ON or FOR (a key's ON DELETE, a trigger's FOR INSERT) they go on the clause.
       text = Regex.Replace( text, @"(?<!\b(ON|FOR)\s*)\s+(?=(INSERT|UPDATE|DELETE)\b)", "\n", I );
       text = Regex.IsMatch( text, @"^\s*WHILE\b", I | RegexOptions.Multiline ) ? t.Compound( text ) : t.Statements( text );
+      if ( t.divides ) text = text.StartsWith( "BEGIN NOT ATOMIC\n" ) ? text.Insert( 17, DivideByZero ) : "BEGIN NOT ATOMIC\n" + DivideByZero + text + ";\nEND";
       return Regex.Replace( text, @"\x01(\d+)\x02", m => t.literals[int.Parse( m.Groups[1].Value )].Replace( "\\", "\\\\" ) );   // '\' is no escape in T-SQL
     }
+
+    /// <summary>SQL Server refuses a statement that divides by zero (its error 8134); MariaDB, not strict, gives NULL. A batch with an
+    /// INSERT or UPDATE that divides is one compound statement whose own sql_mode (MariaDB restores the session's at its end) warns
+    /// of a division by zero (1365, no strict mode: nothing else is refused), which its handler raises as SQL Server's error.</summary>
+    public const string DivideByZero = "DECLARE EXIT HANDLER FOR 1365 SIGNAL SQLSTATE '22012' SET MYSQL_ERRNO = 1365, MESSAGE_TEXT = 'Divide by zero error encountered.';\n"
+      + "SET sql_mode = CONCAT(@@sql_mode, ',ERROR_FOR_DIVISION_BY_ZERO');\n";
+    private bool divides;
 
     private string Statements( string text )
     {
@@ -125,6 +133,7 @@ namespace SqlServer
     private string Statement( string s )
     {
       s = s.Trim();
+      divides |= Regex.IsMatch( s, @"^(INSERT|UPDATE)\b[^/]*/", I );
       if ( Regex.IsMatch( s, @"^(IF|WHILE)\b[^\n]*\n\s*BEGIN\s*\n", I ) ) return Block( s );
       int body = Body( s );
       if ( body <= 0 ) return Rules( s );
