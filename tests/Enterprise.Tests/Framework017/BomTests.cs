@@ -32,7 +32,10 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { Ui.Close( bench ); }
 
-    static int Item( string number ) => Save( "item", "number", number, "name", "物料" + number, "erpCls_id", 0 );
+    static int Item( string number, params object[] more ) => Save( "item", new object[] { "number", number, "name", "物料" + number, "erpCls_id", 0 }.Concat( more ).ToArray() );
+
+    /// <summary>An item whose production unit has coefficient 0.5 (the wizards divide a child's quantity by it).</summary>
+    static int HalfItem( string number ) => Item( number, "productUnit_id", Save( "measureUnit", "number", number, "name", number, "coefficient", 0.5m ) );
 
     internal static int Bom( string number, int item, params int[] children )
     {
@@ -200,7 +203,7 @@ namespace Enterprise.Tests.Framework017
     public void TheAddWizardAddsAChildToTwoBoms()
     {
       ThreeBoms( "BA" );
-      Item( "BAN" );
+      HalfItem( "BAN" );
       Item( "BAR" );
       Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
         BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
@@ -211,6 +214,23 @@ namespace Enterprise.Tests.Framework017
         Set( step, "_dQty", 2m );
       }, 3 );
       Assert.Equal( new[] { "BAB1|BAC|1.0000", "BAB1|BAD|2.0000", "BAB1|BAN|2.0000", "BAB2|BAC|1.0000", "BAB2|BAN|2.0000", "BAB3|BAP1|1.0000" }, Lines( "BA" ) );
+    }
+
+    [Fact]
+    public void TheAddWizardRefusesAChildWithNoProductionUnitAndAddsItToNoBom()
+    {
+      ThreeBoms( "BZ" );
+      Item( "BZN" );
+      string[] messages = MasterDataTests.Messages( () => Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
+        BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
+        Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
+        Set( step, "_strFirstItemNumber", "BZP1" );
+        Set( step, "_strLastItemNumber", "BZP2" );
+        Set( step, "_strNewAddItemNumber", "BZN" );
+        Set( step, "_dQty", 3m );
+      }, 3 ) );
+      Assert.Contains( "Divide by zero error encountered.", messages );
+      Assert.Equal( new[] { "BZB1|BZC|1.0000", "BZB1|BZD|2.0000", "BZB2|BZC|1.0000", "BZB3|BZP1|1.0000" }, Lines( "BZ" ) );
     }
 
     [Fact]
@@ -231,7 +251,7 @@ namespace Enterprise.Tests.Framework017
     public void TheReplaceWizardReplacesAChildInTwoBoms()
     {
       ThreeBoms( "BE" );
-      Item( "BER" );
+      HalfItem( "BER" );
       Wizard<BomBatEditWizardForm>( "BomBatEdit", w => {
         BomBatEditStep1 step = (BomBatEditStep1)w.GetStep( "BomBatEditStep1" );
         Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
