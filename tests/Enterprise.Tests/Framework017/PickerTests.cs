@@ -164,6 +164,9 @@ namespace Enterprise.Tests.Framework017
       MasterDataTests.Items( "L6", "L601", "机架", "L602", "螺母", "L603", "垫片" );
       int[] ids = Db.Rows( "SELECT id FROM item WHERE number LIKE 'L60%' ORDER BY number" ).Select( int.Parse ).ToArray();
       BomTests.Bom( "L6B", ids[0], ids[2] );
+      // The child's production unit: the wizard divides its quantity by the unit's coefficient.
+      string unit = Units( "L6U" )[0];
+      Db.Exec( "UPDATE measureUnit SET coefficient = 1 WHERE id = " + unit + " UPDATE item SET productUnit_id = " + unit + " WHERE number = 'L602'" );
       // The wizard leaves out parents of some kinds (erpCls_id 5, 7, 8); the editor's item has none (0), not NULL.
       BomTests.Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
         BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
