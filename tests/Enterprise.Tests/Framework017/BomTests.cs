@@ -199,20 +199,23 @@ namespace Enterprise.Tests.Framework017
 
     static string[] Lines( string p ) => Db.Rows( "SELECT b.number, i.number, c.qty FROM ICBOMChild c JOIN ICBOM b ON b.id = c.parent_id JOIN item i ON i.id = c.item_id WHERE b.number LIKE '" + p + "%' ORDER BY b.number, i.number" );
 
+    /// <summary>The add wizard on the BOMs of p+P1 to p+P2 (the item range), adding the child with that quantity.</summary>
+    static void AddWizard( string p, string child, decimal qty ) => Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
+      BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
+      Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
+      Set( step, "_strFirstItemNumber", p + "P1" );
+      Set( step, "_strLastItemNumber", p + "P2" );
+      Set( step, "_strNewAddItemNumber", child );
+      Set( step, "_dQty", qty );
+    }, 3 );
+
     [Fact]
     public void TheAddWizardAddsAChildToTwoBoms()
     {
       ThreeBoms( "BA" );
       HalfItem( "BAN" );
       Item( "BAR" );
-      Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
-        BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
-        Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
-        Set( step, "_strFirstItemNumber", "BAP1" );
-        Set( step, "_strLastItemNumber", "BAP2" );
-        Set( step, "_strNewAddItemNumber", "BAN" );
-        Set( step, "_dQty", 2m );
-      }, 3 );
+      AddWizard( "BA", "BAN", 2m );
       Assert.Equal( new[] { "BAB1|BAC|1.0000", "BAB1|BAD|2.0000", "BAB1|BAN|2.0000", "BAB2|BAC|1.0000", "BAB2|BAN|2.0000", "BAB3|BAP1|1.0000" }, Lines( "BA" ) );
     }
 
@@ -221,14 +224,7 @@ namespace Enterprise.Tests.Framework017
     {
       ThreeBoms( "BZ" );
       Item( "BZN" );
-      string[] messages = MasterDataTests.Messages( () => Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
-        BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
-        Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
-        Set( step, "_strFirstItemNumber", "BZP1" );
-        Set( step, "_strLastItemNumber", "BZP2" );
-        Set( step, "_strNewAddItemNumber", "BZN" );
-        Set( step, "_dQty", 3m );
-      }, 3 ) );
+      string[] messages = MasterDataTests.Messages( () => AddWizard( "BZ", "BZN", 3m ) );
       Assert.Contains( "Divide by zero error encountered.", messages );
       Assert.Equal( new[] { "BZB1|BZC|1.0000", "BZB1|BZD|2.0000", "BZB2|BZC|1.0000", "BZB3|BZP1|1.0000" }, Lines( "BZ" ) );
     }
