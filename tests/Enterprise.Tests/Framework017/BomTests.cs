@@ -32,7 +32,10 @@ namespace Enterprise.Tests.Framework017
 
     public void Dispose() { Ui.Close( bench ); }
 
-    static int Item( string number ) => Save( "item", "number", number, "name", "物料" + number, "erpCls_id", 0 );
+    static int Item( string number, params object[] more ) => Save( "item", new object[] { "number", number, "name", "物料" + number, "erpCls_id", 0 }.Concat( more ).ToArray() );
+
+    /// <summary>An item whose production unit has coefficient 0.5 (the wizards divide a child's quantity by it).</summary>
+    static int HalfItem( string number ) => Item( number, "productUnit_id", Save( "measureUnit", "number", number, "name", number, "coefficient", 0.5m ) );
 
     internal static int Bom( string number, int item, params int[] children )
     {
@@ -196,21 +199,34 @@ namespace Enterprise.Tests.Framework017
 
     static string[] Lines( string p ) => Db.Rows( "SELECT b.number, i.number, c.qty FROM ICBOMChild c JOIN ICBOM b ON b.id = c.parent_id JOIN item i ON i.id = c.item_id WHERE b.number LIKE '" + p + "%' ORDER BY b.number, i.number" );
 
+    /// <summary>The add wizard on the BOMs of p+P1 to p+P2 (the item range), adding the child with that quantity.</summary>
+    static void AddWizard( string p, string child, decimal qty ) => Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
+      BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
+      Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
+      Set( step, "_strFirstItemNumber", p + "P1" );
+      Set( step, "_strLastItemNumber", p + "P2" );
+      Set( step, "_strNewAddItemNumber", child );
+      Set( step, "_dQty", qty );
+    }, 3 );
+
     [Fact]
     public void TheAddWizardAddsAChildToTwoBoms()
     {
       ThreeBoms( "BA" );
-      Item( "BAN" );
+      HalfItem( "BAN" );
       Item( "BAR" );
-      Wizard<BomBatAddWizardForm>( "BomBatAddItem", w => {
-        BomBatAddStep1 step = (BomBatAddStep1)w.GetStep( "BomBatAddStep1" );
-        Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
-        Set( step, "_strFirstItemNumber", "BAP1" );
-        Set( step, "_strLastItemNumber", "BAP2" );
-        Set( step, "_strNewAddItemNumber", "BAN" );
-        Set( step, "_dQty", 2m );
-      }, 3 );
+      AddWizard( "BA", "BAN", 2m );
       Assert.Equal( new[] { "BAB1|BAC|1.0000", "BAB1|BAD|2.0000", "BAB1|BAN|2.0000", "BAB2|BAC|1.0000", "BAB2|BAN|2.0000", "BAB3|BAP1|1.0000" }, Lines( "BA" ) );
+    }
+
+    [Fact]
+    public void TheAddWizardRefusesAChildWithNoProductionUnitAndAddsItToNoBom()
+    {
+      ThreeBoms( "BZ" );
+      Item( "BZN" );
+      string[] messages = MasterDataTests.Messages( () => AddWizard( "BZ", "BZN", 3m ) );
+      Assert.Contains( "Divide by zero error encountered.", messages );
+      Assert.Equal( new[] { "BZB1|BZC|1.0000", "BZB1|BZD|2.0000", "BZB2|BZC|1.0000", "BZB3|BZP1|1.0000" }, Lines( "BZ" ) );
     }
 
     [Fact]
@@ -231,7 +247,7 @@ namespace Enterprise.Tests.Framework017
     public void TheReplaceWizardReplacesAChildInTwoBoms()
     {
       ThreeBoms( "BE" );
-      Item( "BER" );
+      HalfItem( "BER" );
       Wizard<BomBatEditWizardForm>( "BomBatEdit", w => {
         BomBatEditStep1 step = (BomBatEditStep1)w.GetStep( "BomBatEditStep1" );
         Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
