@@ -245,6 +245,26 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void AnInspectionOfASchemeOfOneItemIsSavedAsPassed()
+    {
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "qcpurList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      QCBillCardView card = Assert.IsType<QCBillCardView>( Active );
+      if ( Scalar( "SELECT COUNT(*) FROM ICQCScheme WHERE number = 'S9'" ) == 0 ) {
+        Exec( "INSERT INTO subMessage (subMesType_id, number, name) VALUES (10012, 'Q9', '长度')" );
+        Exec( "INSERT INTO ICQCScheme (number, name) VALUES ('S9', '长度检验')" );
+        Exec( "INSERT INTO ICQCSchemeEntry (parent_id, entryID, QCItem_id, targetValue) SELECT s.id, 1, i.id, 5 FROM ICQCScheme s, subMessage i WHERE s.number = 'S9' AND i.number = 'Q9'" );
+      }
+      Pick( card, "QCScheme_id", "长度检验" );
+      Calc( card, "checkQty" ).Value = 40;
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "QC09";
+      Pick( card, "checkResult_id", "合格" );
+      // Its one line has no result of its own: it is not a line of 不合格 that would contradict the 合格.
+      Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Save" ).PerformClick();
+      Assert.True( Scalar( "SELECT COUNT(*) FROM ICQCBillEntry e JOIN ICQCBill b ON b.id = e.parent_id WHERE b.number = 'QC09'" ) == 1, Status );
+    }
+
+    [Fact]
     public void AJobPayBillPaysTheProcessReportLinesPickedAndCheckingMarksThemPaid()
     {
       Exec( "DELETE FROM SHProcRptEntry" );

@@ -259,9 +259,9 @@ namespace Framework.Rails.Gui
 
                 bool bAllPass = true;
                 bool bAllNotPass = true;
-                // The header row and the last row are both left out of the scan; with no rows
-                // scanned both flags stay true.
-                for (int i = 1; i < C1Grid.Rows.Count - 1; i++)
+                // The header row is left out of the scan; with no rows scanned both flags stay
+                // true.
+                for (int i = 1; i < C1Grid.Rows.Count; i++)
                 {
                     if (C1Grid.GetData(i, "checkResult_name").ToString() != "合格")
                         bAllPass = false;
