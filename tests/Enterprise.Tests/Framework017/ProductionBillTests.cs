@@ -245,7 +245,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
-    public void AnInspectionOfASchemeOfOneItemIsSavedAsPassed()
+    public void AnInspectionOfASchemeOfOneItemIsSavedAsPassedAndLoadedWithItsLinesSampleAsSaved()
     {
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "qcpurList" ).PerformClick();
       Click( Active, "ButtonNew" );
@@ -254,14 +254,26 @@ namespace Enterprise.Tests.Framework017
         Exec( "INSERT INTO subMessage (subMesType_id, number, name) VALUES (10012, 'Q9', '长度')" );
         Exec( "INSERT INTO ICQCScheme (number, name) VALUES ('S9', '长度检验')" );
         Exec( "INSERT INTO ICQCSchemeEntry (parent_id, entryID, QCItem_id, targetValue) SELECT s.id, 1, i.id, 5 FROM ICQCScheme s, subMessage i WHERE s.number = 'S9' AND i.number = 'Q9'" );
+        Exec( "INSERT INTO QMSampStd (number, name, AQLValue) VALUES ('B9', '长度抽样', 1)" );
+        Exec( "INSERT INTO QMSampStdEntry (parent_id, entryID, LotSize, SampQty, AcQty, ReQty) SELECT id, 1, 50, 8, 0, 1 FROM QMSampStd WHERE number = 'B9'" );
       }
       Pick( card, "QCScheme_id", "长度检验" );
       Calc( card, "checkQty" ).Value = 40;
+      Pick( card, "sampStd_id", "长度抽样" );
+      TypedBillTests.Type( card, 1, "samplePassQty", "7" );
       card.Controls.Find( "TextboxNumber", true )[0].Text = "QC09";
       Pick( card, "checkResult_id", "合格" );
       // Its one line has no result of its own: it is not a line of 不合格 that would contradict the 合格.
       Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Save" ).PerformClick();
       Assert.True( Scalar( "SELECT COUNT(*) FROM ICQCBillEntry e JOIN ICQCBill b ON b.id = e.parent_id WHERE b.number = 'QC09'" ) == 1, Status );
+      // Closed and opened again by 修改 in the journal: its line keeps 7 of the 8 sampled passed, not the standard's 8.
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "qcpurList" ).PerformClick();
+      var workbench = (DefaultWorkbench)WorkbenchSingleton.Workbench;
+      workbench.CloseWindow( (WorkbenchWindow)workbench.ViewContentCollection.Single( v => v.Control == card ).WorkbenchWindow );
+      var list = (C1.Win.C1FlexGrid.C1FlexGrid)( (Journal)Active ).Grid;
+      list.Row = Enumerable.Range( 1, list.Rows.Count - 1 ).Single( r => (string)list[r, "number"] == "QC09" );
+      Click( Active, "ButtonEdit" );
+      Assert.Equal( 7m, Convert.ToDecimal( Assert.IsType<QCBillCardView>( Active ).C1Grid.GetData( 1, "samplePassQty" ) ) );
     }
 
     [Fact]

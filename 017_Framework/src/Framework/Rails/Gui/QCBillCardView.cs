@@ -133,8 +133,9 @@ namespace Framework.Rails.Gui
                             xmlLoader.SetValue("ReQty", "Value", decimal.Parse(dt.Rows[0]["ReQty"].ToString()));
                             xmlLoader.SetValue("sampleQty", "Value", decimal.Parse(dt.Rows[0]["SampQty"].ToString()));
                             // The sample size from the chosen lot row is also written to every
-                            // grid entry.
-                            BatchSetEntrySampleQty(decimal.Parse(dt.Rows[0]["SampQty"].ToString()));
+                            // grid entry, but not to the lines of a bill as it is loaded.
+                            if (!string.Equals(ModifyType, "View"))
+                                BatchSetEntrySampleQty(decimal.Parse(dt.Rows[0]["SampQty"].ToString()));
                         }
                     }
                 }
