@@ -133,8 +133,9 @@ namespace Framework.Rails.Gui
                             xmlLoader.SetValue("ReQty", "Value", decimal.Parse(dt.Rows[0]["ReQty"].ToString()));
                             xmlLoader.SetValue("sampleQty", "Value", decimal.Parse(dt.Rows[0]["SampQty"].ToString()));
                             // The sample size from the chosen lot row is also written to every
-                            // grid entry.
-                            BatchSetEntrySampleQty(decimal.Parse(dt.Rows[0]["SampQty"].ToString()));
+                            // grid entry, but not to the lines of a bill as it is loaded.
+                            if (!string.Equals(ModifyType, "View"))
+                                BatchSetEntrySampleQty(decimal.Parse(dt.Rows[0]["SampQty"].ToString()));
                         }
                     }
                 }
@@ -259,9 +260,9 @@ namespace Framework.Rails.Gui
 
                 bool bAllPass = true;
                 bool bAllNotPass = true;
-                // The header row and the last row are both left out of the scan; with no rows
-                // scanned both flags stay true.
-                for (int i = 1; i < C1Grid.Rows.Count - 1; i++)
+                // The header row is left out of the scan; with no rows scanned both flags stay
+                // true.
+                for (int i = 1; i < C1Grid.Rows.Count; i++)
                 {
                     if (C1Grid.GetData(i, "checkResult_name").ToString() != "合格")
                         bAllPass = false;
