@@ -64,18 +64,22 @@ namespace Framework.Print
     /// broken into lines between their words to fit their columns, and lines, the most a caption takes. A column wants
     /// in turn its widest value, its caption's longest word, its whole caption, each with half an em to the next one:
     /// each column gets what the columns' last wish that fits the width asks, and the room left goes to the next wish
-    /// in proportion (or, all wishes met, evenly). When the values need more than the width, the widest columns give up
-    /// width first, down to one width for them all, so that the narrower ones keep theirs.</summary>
-    public static float[] Columns( IList<string> captions, IEnumerable<IEnumerable<object>> rows, Font font, float left, float width, out string[] heads, out int lines )
+    /// in proportion (or, all wishes met, evenly). When the values need more than the width, the columns go in bands,
+    /// each as many as their values fit the width (bands, the first column of each, then count): x runs on across them
+    /// all, each band drawn from its first column's x at left; only a value wider than the width is cut, its column alone.
+    /// A caption word wider than its column breaks where the column's width does.</summary>
+    public static float[] Columns( IList<string> captions, IEnumerable<IEnumerable<object>> rows, Font font, float left, float width, out string[] heads, out int lines, out int[] bands )
     {
       int count = captions.Count;
       float[] need = new float[count], words = new float[count], wish = new float[count], x = new float[count + 1];
       float gap = font.SizeInPoints * 100 / 72 / 2;
       heads = new string[count];
       lines = 1;
-      using ( Graphics screen = Graphics.FromHwnd( IntPtr.Zero ) ) {
-        // Screen pixels to the page's hundredths of an inch.
-        Func<string, float> measure = s => screen.MeasureString( s, font ).Width * 100 / screen.DpiX;
+      using ( Graphics screen = Graphics.FromHwnd( IntPtr.Zero ) )
+      using ( Font points = mono ? new Font( font.FontFamily, font.SizeInPoints, font.Style, GraphicsUnit.Pixel ) : (Font)font.Clone() ) {
+        // Points, measured as on a printer (Into), to the page's hundredths of an inch.
+        screen.PageUnit = GraphicsUnit.Point;
+        Func<string, float> measure = s => screen.MeasureString( s, points ).Width * 100 / 72;
         foreach ( IEnumerable<object> r in rows ) {
           int c = 0;
           foreach ( object v in r ) {
@@ -88,22 +92,28 @@ namespace Framework.Print
           wish[c] = Math.Max( words[c], measure( captions[c] ?? "" ) + gap );
           need[c] += gap;
         }
-        float[][] wants = { new float[count], need, words, wish };
-        int t = 0;
-        while ( t < 3 && wants[t + 1].Sum() <= width ) t++;
-        float spare = width - wants[t].Sum(), more = t < 3 ? spare / ( wants[t + 1].Sum() - wants[t].Sum() ) : 0, most = width, rest = width;
-        int wide = count;
-        if ( t == 0 )
-          foreach ( float n in need.OrderBy( n => n ) ) {
-            if ( n * wide > rest ) { most = rest / wide; break; }
-            rest -= n; wide--;
-          }
+        float[][] wants = { need.Select( n => n - gap ).ToArray(), need, words, wish };
+        var starts = new List<int> { 0 };
+        for ( int c = 1; c < count; c++ )
+          if ( need.Skip( starts.Last() ).Take( c + 1 - starts.Last() ).Sum() > width ) starts.Add( c );
+        starts.Add( count );
+        bands = starts.ToArray();
         x[0] = left;
-        for ( int c = 0; c < count; c++ ) {
-          x[c + 1] = x[c] + ( t == 0 ? Math.Min( need[c], most ) : t < 3 ? wants[t][c] + ( wants[t + 1][c] - wants[t][c] ) * more : wish[c] + spare / count );
-          foreach ( string w in ( captions[c] ?? "" ).Split( ' ' ) )
-            heads[c] = heads[c] == null ? w : heads[c] + ( measure( heads[c].Substring( heads[c].LastIndexOf( '\n' ) + 1 ) + " " + w ) <= x[c + 1] - x[c] - gap ? " " : "\n" ) + w;
-          lines = Math.Max( lines, heads[c].Split( '\n' ).Length );
+        for ( int b = 0; b + 1 < bands.Length; b++ ) {
+          int from = bands[b], n = bands[b + 1] - from, t = 0;
+          Func<float[], float> sum = w => w.Skip( from ).Take( n ).Sum();
+          while ( t < 3 && sum( wants[t + 1] ) <= width ) t++;
+          float spare = width - sum( wants[t] ), more = t < 3 ? spare / ( sum( wants[t + 1] ) - sum( wants[t] ) ) : 0;
+          for ( int c = from; c < from + n; c++ ) {
+            x[c + 1] = x[c] + ( t < 3 ? wants[t][c] + ( wants[t + 1][c] - wants[t][c] ) * more : wish[c] + spare / n );
+            float room = x[c + 1] - x[c] - gap;
+            foreach ( string w in ( captions[c] ?? "" ).Split( ' ' ) )
+              heads[c] = heads[c] == null ? w : heads[c] + ( measure( heads[c].Substring( heads[c].LastIndexOf( '\n' ) + 1 ) + " " + w ) <= room ? " " : "\n" ) + w;
+            for ( int i = 0, j = 0; j < heads[c].Length; j++ )
+              if ( heads[c][j] == '\n' ) i = j + 1;
+              else if ( j > i && measure( heads[c].Substring( i, j + 1 - i ) ) > room ) { heads[c] = heads[c].Insert( j, "\n" ); i = ++j; }
+            lines = Math.Max( lines, heads[c].Split( '\n' ).Length );
+          }
         }
       }
       return x;

@@ -65,10 +65,11 @@ namespace Framework.Print
     static PrintDocument CreateDocument( DataSet data, string type )
     {
       PrintDocument doc = new PrintDocument { DocumentName = type, DefaultPageSettings = pageSettings };
-      int table = 0, row = -1, lines = 1;
+      int table = 0, row = -1, band = 0, lines = 1;
       float[] x = null;   // the current table's columns, measured once for all its pages
       string[] heads = null;   // and its captions, broken into lines
-      doc.BeginPrint += delegate { table = 0; row = -1; x = null; };
+      int[] bands = null;   // and its bands of columns that fit the page's width, one below another
+      doc.BeginPrint += delegate { table = 0; row = -1; band = 0; x = null; };
       doc.PrintPage += delegate( object s, PrintPageEventArgs e ) {
         // A cell shows whole lines only: what a value wider than its column wraps onto a second line stays off the next row;
         // the captions' row is as tall as the lines its captions wrap onto.
@@ -77,17 +78,22 @@ namespace Framework.Print
           float y = e.MarginBounds.Top, h = font.GetHeight( e.Graphics ) + 2;
           while ( data != null && table < data.Tables.Count ) {
             DataTable t = data.Tables[table];
-            x = x ?? GdiText.Columns( t.Columns.Cast<DataColumn>().Select( c => c.Caption ).ToList(), t.Rows.Cast<DataRow>().Select( r => r.ItemArray ), font, e.MarginBounds.Left, e.MarginBounds.Width, out heads, out lines );
+            x = x ?? GdiText.Columns( t.Columns.Cast<DataColumn>().Select( c => c.Caption ).ToList(), t.Rows.Cast<DataRow>().Select( r => r.ItemArray ), font, e.MarginBounds.Left, e.MarginBounds.Width, out heads, out lines, out bands );
+            // A table or band starts on the next page where its captions and a row don't fit below.
+            if ( y > e.MarginBounds.Top && y + h * ( lines + 2 ) > e.MarginBounds.Bottom ) { e.HasMorePages = true; return; }
             if ( row < 0 ) { GdiText.DrawString( e.Graphics, t.TableName, font, Brushes.Black, new RectangleF( e.MarginBounds.Left, y, 0, 0 ) ); y += h; row = 0; }
-            for ( int c = 0; c < t.Columns.Count; c++ )
-              GdiText.DrawString( e.Graphics, heads[c], font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h * lines ), cell );
+            float shift = x[bands[band]] - e.MarginBounds.Left;
+            for ( int c = bands[band]; c < bands[band + 1]; c++ )
+              GdiText.DrawString( e.Graphics, heads[c], font, Brushes.Black, new RectangleF( x[c] - shift, y, x[c + 1] - x[c], h * lines ), cell );
             y += h * lines;
             for ( ; row < t.Rows.Count; row++, y += h ) {
               if ( y + h > e.MarginBounds.Bottom ) { e.HasMorePages = true; return; }
-              for ( int c = 0; c < t.Columns.Count; c++ )
-                GdiText.DrawString( e.Graphics, Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( x[c], y, x[c + 1] - x[c], h ), cell );
+              for ( int c = bands[band]; c < bands[band + 1]; c++ )
+                GdiText.DrawString( e.Graphics, Convert.ToString( t.Rows[row][c] ), font, Brushes.Black, new RectangleF( x[c] - shift, y, x[c + 1] - x[c], h ), cell );
             }
-            table++; row = -1; y += h; x = null;
+            if ( ++band < bands.Length - 1 ) row = 0;   // the next band's columns go on below
+            else { table++; row = -1; band = 0; x = null; }
+            y += h;
           }
         }
       };

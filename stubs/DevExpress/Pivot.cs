@@ -177,16 +177,20 @@ namespace DevExpress.XtraPrintingLinks {
 		float[] x;   // the columns, measured once for all the pages
 		string[] heads;   // the captions, broken into lines
 		int lines;
+		int[] bands;   // the columns' bands that fit a page's width: each band's pages follow the one before's
+		int band;
 		internal TableLink(string title, IList<string> header, IList<IList<string>> rows) { DocumentName = title; this.header = header; this.rows = rows; }
-		protected override void OnBeginPrint(PrintEventArgs e) { next = 0; x = null; base.OnBeginPrint(e); }
+		protected override void OnBeginPrint(PrintEventArgs e) { next = 0; band = 0; x = null; base.OnBeginPrint(e); }
 		protected override void OnPrintPage(PrintPageEventArgs e) {
 			var font = SystemFonts.DefaultFont;
 			float h = font.GetHeight(e.Graphics) + 2, y = e.MarginBounds.Top;
-			x ??= GdiText.Columns(header, rows, font, e.MarginBounds.Left, e.MarginBounds.Width, out heads, out lines);
-			void Line(IList<string> cells, float lh) { for (int i = 0; i < cells.Count; i++) GdiText.DrawString(e.Graphics, cells[i], font, Brushes.Black, new RectangleF(x[i], y, x[i + 1] - x[i], lh)); y += lh; }
+			x ??= GdiText.Columns(header, rows, font, e.MarginBounds.Left, e.MarginBounds.Width, out heads, out lines, out bands);
+			float shift = x[bands[band]] - e.MarginBounds.Left;
+			void Line(IList<string> cells, float lh) { for (int i = bands[band]; i < bands[band + 1]; i++) GdiText.DrawString(e.Graphics, cells[i], font, Brushes.Black, new RectangleF(x[i] - shift, y, x[i + 1] - x[i], lh)); y += lh; }
 			// As many lines for the captions as they wrap onto: a pivot's ("第 1 季度 金额") wraps in its column.
 			Line(heads, lines * h);
 			while (next < rows.Count && y + h <= e.MarginBounds.Bottom) Line(rows[next++], h);
+			if (next == rows.Count && band < bands.Length - 2) { band++; next = 0; }
 			e.HasMorePages = next < rows.Count;
 		}
 	}

@@ -205,7 +205,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void ACheckedOrdersFiguresPrintWholeBesideItsLongItemNames()
     {
-      // Issue 46: the lines' values need more than the page: the long names give up width first, the figures keep theirs.
+      // Issue 46: the lines' values need more than the page: the figures print whole beside the long names (issue 51: the columns that don't fit below).
       const string longer = "HotDipGalvanizedEqualAngleSteelL50x5ForOutdoorFramesAndSupportsStainlessHexNutM12WithWashers";
       Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number IN ('B01', 'B02')" );
       try {
@@ -213,9 +213,41 @@ namespace Enterprise.Tests.Framework017
         Assert.Empty( Ui.Boxes( () => Ui.Click( Ui.Active, "ToolStripCheckBill" ) ) );
         string printed = Printed( Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], () => Print.PerformButtonClick() );
         string[] lines = printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( '\n' ).Where( l => l.Contains( "B0" ) ).ToArray();
-        Assert.Subset( new HashSet<string>( lines[0].Split( ' ' ) ), new HashSet<string> { "B01", "10", "5", "50", "False" } );
-        Assert.Subset( new HashSet<string>( lines[1].Split( ' ' ) ), new HashSet<string> { "B02", "4", "2.5", "10", "False" } );
+        Assert.Subset( new HashSet<string>( lines[0].Split( ' ' ) ), new HashSet<string> { "B01", "10", "5", "50" } );
+        Assert.Subset( new HashSet<string>( lines[1].Split( ' ' ) ), new HashSet<string> { "B02", "4", "2.5", "10" } );
       } finally { Exec( "UPDATE item SET name = REPLACE(name, '" + longer + "', '')" ); }
+    }
+
+    [Fact]
+    public void AReceiptTooWideForThePagePrintsItsCodesAndDatesWhole()
+    {
+      // Issue 51: the receipt's 26 columns need more than the page beside 45-character names: those that don't fit go on below, whole.
+      const string longer = "GalvanizedAngleSteelL50x5ForOutdoorFrames";
+      Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number IN ('B01', 'B02')" );
+      try {
+        int order = StockBillTests.PurchaseOrder();
+        InBillCardView receipt = StockBillTests.Receipt( order );
+        string number = Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0];
+        var printed = new HashSet<string>( Printed( "ICStockBillEntry", () => Print.PerformButtonClick() ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries ) );
+        Assert.Subset( printed, new HashSet<string> { number, Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], StockBillTests.Batch( receipt, "B01" ),
+          StockBillTests.Batch( receipt, "B02" ), DateTime.Today.ToString( "d" ), "Administrator", "钢板" + longer, "螺栓" + longer } );
+      } finally { Exec( "UPDATE item SET name = REPLACE(name, '" + longer + "', '')" ); }
+    }
+
+    [Fact]
+    public void ThePivotByMonthPrintsEachCaptionWhole()
+    {
+      // Issue 51: six months of a long-named item's small figures need more than the page: each caption prints all the lines
+      // its column breaks it into, drawn in turn.
+      Exec( "INSERT INTO item (id, number, name) VALUES (906, 'R06', 'ColdRolledSteelSheetForCabinetsAndFramesOf2mmGrey')" );
+      Exec( "INSERT INTO ICStockBill (id, status, bill_on) VALUES (911, 'OP', '2031-07-10'), (912, 'OP', '2031-08-10'), (913, 'OP', '2031-09-10'), (914, 'OP', '2031-10-10'), (915, 'OP', '2031-11-10'), (916, 'OP', '2031-12-10')" );
+      Exec( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, amount) VALUES (911, 906, 1, 10), (912, 906, 2, 20), (913, 906, 3, 30), (914, 906, 4, 40), (915, 906, 5, 50), (916, 906, 6, 60)" );
+      try {
+        Report report = Pivot();
+        string printed = Text( PrintedFile( "R06", () => Print.PerformButtonClick() ), "-raw" );
+        foreach ( DataGridViewColumn c in report.PivotGrid.Controls.OfType<DataGridView>().Single().Columns )
+          Assert.Contains( c.HeaderText.Replace( " ", "" ), string.Concat( printed.Where( p => !char.IsWhiteSpace( p ) ) ) );
+      } finally { Exec( "DELETE FROM ICStockBillEntry WHERE item_id = 906" ); Exec( "DELETE FROM ICStockBill WHERE id BETWEEN 911 AND 916" ); Exec( "DELETE FROM item WHERE id = 906" ); }
     }
 
     [Fact]
