@@ -201,7 +201,7 @@ public class BatchNoRuleDetailForm : Form
 
     /// <summary>
     /// Gathers every problem into one warning. Each row needs a property and a length of digits
-    /// above 0. Properties above 6 cannot be the basis, and property 10 needs a format. Some row
+    /// above 0. Properties above 6 cannot be the basis, and property 8 needs a format. Some row
     /// must use property 7, and exactly one row must be the basis.
     /// </summary>
     private bool IsPassCheckInputData()
@@ -225,7 +225,7 @@ public class BatchNoRuleDetailForm : Form
             }
 
             string strFormat = dgvRuleDetail.Rows[i].Cells["FFormat"].Value == null ? "" : dgvRuleDetail.Rows[i].Cells["FFormat"].Value.ToString();
-            if (strPropName == "10" && string.IsNullOrEmpty(strFormat))
+            if (strPropName == "8" && string.IsNullOrEmpty(strFormat))
             {
                 strMessShow += "第" + iRow + "行【属性】列为“自定义”时,【格式】列的值不能为空！" + System.Environment.NewLine;
             }

@@ -115,5 +115,23 @@ namespace Enterprise.Tests.BatchNoRule
         Assert.Equal( "0", levels.Rows[0].Cells["FSerialNoBasis"].Value.ToString() );
       }
     }
+
+    [Fact]
+    public void ALevelOfCustomTextWithoutItsTextIsRefused()
+    {
+      int group = Group( "04", "辅料", "辅料", 0, 4, true );
+      using ( var form = new BatchNoRuleDetailForm( group, "辅料" ) ) {
+        form.Show();
+        NumericUpDown count = Ui.Find<NumericUpDown>( form, "nudLevelNums" );
+        count.Value = 2; count.Value = 3;
+        DataGridView levels = Ui.Find<DataGridView>( form, "dgvRuleDetail" );
+        Pick( levels, 0, "自定义字符" ); levels.Rows[0].Cells["FLength"].Value = 2;
+        Pick( levels, 1, "日期" ); levels.Rows[1].Cells["FLength"].Value = 8; Tick( levels, 1 );
+        Pick( levels, 2, "流水号" ); levels.Rows[2].Cells["FLength"].Value = 4;
+        string[] boxes = Ui.Boxes( Ui.Find<Button>( form, "btnOK" ).PerformClick, DialogResult.OK );
+        Assert.Contains( "第1行【属性】列为“自定义”时,【格式】列的值不能为空！", boxes.Single() );
+      }
+      Assert.Equal( 0, Db.Scalar( "SELECT COUNT(*) FROM batchNoRule WHERE itemGroup_id = " + group ) );
+    }
   }
 }
