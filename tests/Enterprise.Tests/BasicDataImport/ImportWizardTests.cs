@@ -84,5 +84,29 @@ namespace Enterprise.Tests.BasicDataImport
       Assert.Equal( new[] { "USD|01.USD|外币_美元|" + group["id"] + "|6.500000", "HKD|.HKD|_港币|0|0.900000" },
         rows.Select( r => string.Join( "|", r.ItemArray ) ) );
     }
+
+    [Fact]
+    public void AnEmployeeIsImportedWithTheUserItSignsInAs()
+    {
+      string[] columns = { "职员代码", "职员姓名", "所属类别", "所属部门", "职务", "性别", "婚姻状况", "英文名", "电话1", "电话2", "身份证号", "住址", "手机",
+        "MSN", "QQ", "住宅电话", "电子邮件1", "电子邮件2", "银行账户", "开户银行", "籍贯", "生日", "入职日期", "备注" };
+      string file = Sheet( columns, new[] { "E01", "张三", "", "", "", "男", "已婚", "Zhang", "", "", "", "", "", "", "", "", "", "", "", "", "", "1980-01-02", "2010-03-04", "" } );
+      string log = null;
+      var wizard = new Modal<BasicDataImportWizardForm>( w => {
+        Next( w );
+        var kinds = Ui.Find<DataGridView>( w, "dgvBasicDataItemList" );
+        Ui.Find<CheckBox>( w, "chkBoxDefName" ).Checked = false;
+        kinds.Rows[4].Cells[0].Value = true;   // 职员
+        kinds.Rows[4].Cells[3].Value = file;
+        Next( w );
+        log = Ui.Find<TextBox>( w, "txtBoxMResultInfo" ).Text;
+      } );
+      Ui.MenuItem( "036.addin", "/Framework/Workbench/MainMenu/BaseData", "BasicDataImport" ).PerformClick();
+      File.Delete( file );
+      wizard.Check();
+
+      Assert.Contains( "总行数:1 成功行数:1 失败行数: 0", log );
+      Assert.Equal( new[] { "E01|张三|.E01|_张三|1" }, Db.Rows( "SELECT u.number, u.name, u.fullNumber, u.fullName, e.gender FROM employee e JOIN [user] u ON u.id = e.user_id" ) );
+    }
   }
 }
