@@ -434,7 +434,10 @@ namespace Ixmetor.Hk.Print
                 // Values of zero or below are ignored, so the page keeps its last zoom; 150
                 // becomes a scale of 1.5 on both axes.
                 if (zoom > 0)
+                {
                     prnDesigner.Zoom = new PointF(zoom / 100, zoom / 100);
+                    h_ruler.Zoom = v_ruler.Zoom = zoom / 100;
+                }
                 // The rulers are resized even when the zoom was rejected, which keeps them matched
                 // to the page's current size.
                 h_ruler.Width = prnDesigner.Width;

@@ -261,6 +261,21 @@ namespace Enterprise.Tests.IxmetorHkPrint
       Assert.Equal( 4, items.TotalPages );
     }
 
+    [Fact]
+    public void TheRulersMeasureThePageAtTheZoomTypedIn()
+    {
+      using ( PrintTemplateDesign design = new PrintTemplateDesign() ) {
+        design.Show();
+        PrintControl control = design.Controls.OfType<PrintControl>().Single();
+        Find<ToolStrip>( control, "Maintoolstrip" ).Items["toolStrip_Zoom"].Text = "150";
+        PrnFormatDesigner page = Find<PrnFormatDesigner>( control, "prnDesigner" );
+        Assert.Equal( 1.5f, page.Zoom.X );
+        // a millimetre of the rulers is as many pixels as one of the page
+        Assert.Equal( page.Zoom.X, Find<Ruler>( control, "h_ruler" ).Zoom );
+        Assert.Equal( page.Zoom.Y, Find<Ruler>( control, "v_ruler" ).Zoom );
+      }
+    }
+
     static void Invoke( PrintDataSet print, string handler, EventArgs args )
     {
       typeof( PrintDataSet ).GetMethod( handler, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( print, new object[] { null, args } );
