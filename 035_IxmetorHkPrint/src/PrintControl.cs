@@ -269,6 +269,7 @@ namespace Ixmetor.Hk.Print
 
         public void NewFile()
         {
+            openFileName = "";
             this.prnDesigner.Items.Clear();
             this.prnDesigner.Refresh();
             if (CreateNewFileEvent != null)

@@ -276,6 +276,27 @@ namespace Enterprise.Tests.IxmetorHkPrint
       }
     }
 
+    [Fact]
+    public void ANewTemplateIsNotSavedOverTheOneOpenedBefore()
+    {
+      Directory.CreateDirectory( Folder );
+      string file = Path.Combine( Folder, "opened.PrintTemplate" );
+      using ( PrnFormatDesigner page = new PrnFormatDesigner() ) {
+        page.Items.Add( new DrawText( 5, 5, 50, 8 ) { TextValue = "旧" } );
+        InOutPut.SaveFile( page, file );
+      }
+      using ( PrintTemplateDesign design = new PrintTemplateDesign( file ) ) {
+        design.Show();
+        PrintControl control = design.Controls.OfType<PrintControl>().Single();
+        ToolStrip tools = Find<ToolStrip>( control, "Maintoolstrip" );
+        tools.Items["toolButton_NewFile"].PerformClick();
+        PickTool( Find<DrawToolBox>( control, "drawToolBox1" ), "文本" );
+        Drag( Find<PrnFormatDesigner>( control, "prnDesigner" ), 38, 38, 189, 76 );
+        using ( new Dialogs( f => f != design ) ) tools.Items["toolButton_SaveFile"].PerformClick();   // the save dialog, cancelled
+      }
+      Assert.Equal( "旧", ( (DrawText)InOutPut.PreviewFile( file ).ItemList.Single() ).TextValue );
+    }
+
     static void Invoke( PrintDataSet print, string handler, EventArgs args )
     {
       typeof( PrintDataSet ).GetMethod( handler, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( print, new object[] { null, args } );
