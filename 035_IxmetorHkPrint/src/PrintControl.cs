@@ -271,6 +271,7 @@ namespace Ixmetor.Hk.Print
         {
             openFileName = "";
             this.prnDesigner.Items.Clear();
+            prnDesigner_OnItemChange();
             this.prnDesigner.Refresh();
             if (CreateNewFileEvent != null)
                 CreateNewFileEvent(this, new FileInfoEventArgs("新文件", false));

@@ -277,7 +277,7 @@ namespace Enterprise.Tests.IxmetorHkPrint
     }
 
     [Fact]
-    public void ANewTemplateIsNotSavedOverTheOneOpenedBefore()
+    public void ANewTemplateIsEmptyAndNotSavedOverTheOneOpenedBefore()
     {
       Directory.CreateDirectory( Folder );
       string file = Path.Combine( Folder, "opened.PrintTemplate" );
@@ -290,6 +290,7 @@ namespace Enterprise.Tests.IxmetorHkPrint
         PrintControl control = design.Controls.OfType<PrintControl>().Single();
         ToolStrip tools = Find<ToolStrip>( control, "Maintoolstrip" );
         tools.Items["toolButton_NewFile"].PerformClick();
+        Assert.Empty( Find<ItemList>( control, "itemList1" ).Items );   // no shape of the old template left to pick
         PickTool( Find<DrawToolBox>( control, "drawToolBox1" ), "文本" );
         Drag( Find<PrnFormatDesigner>( control, "prnDesigner" ), 38, 38, 189, 76 );
         using ( new Dialogs( f => f != design ) ) tools.Items["toolButton_SaveFile"].PerformClick();   // the save dialog, cancelled
