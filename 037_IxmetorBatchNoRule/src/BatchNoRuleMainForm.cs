@@ -67,6 +67,8 @@ namespace Ixmetor.BatchNoRule
                     this.tvCatalog.Nodes.Add(tn);
                     AddTree(dvItemGroup, 0, tn);
                     this.tvCatalog.Nodes[0].Expand();
+                    // Windows' tree control selects its first node as it takes the focus; Mono's does not.
+                    this.tvCatalog.SelectedNode = this.tvCatalog.Nodes[0];
                 }
             }
             catch (Exception exp)

@@ -117,6 +117,16 @@ namespace Enterprise.Tests.BatchNoRule
     }
 
     [Fact]
+    public void ManagingBeforeAGroupIsPickedAsksForOne()
+    {
+      string[] boxes = null;
+      var main = new Modal<BatchNoRuleMainForm>( m => boxes = Ui.Boxes( Ui.Find<ToolStrip>( m, "toolStrip1" ).Items["tsBtnManage"].PerformClick, DialogResult.OK ) );
+      Ui.MenuItem( "000.Enterprise.addin", "/Framework/Workbench/MainMenu/BaseData", "BatchNoRule" ).PerformClick();
+      main.Check();
+      Assert.Equal( new[] { "请先选择一个明细的物料类别！" }, boxes );
+    }
+
+    [Fact]
     public void ALevelOfCustomTextWithoutItsTextIsRefused()
     {
       int group = Group( "04", "辅料", "辅料", 0, 4, true );
