@@ -261,6 +261,43 @@ namespace Enterprise.Tests.IxmetorHkPrint
       Assert.Equal( 4, items.TotalPages );
     }
 
+    [Fact]
+    public void TheRulersMeasureThePageAtTheZoomTypedIn()
+    {
+      using ( PrintTemplateDesign design = new PrintTemplateDesign() ) {
+        design.Show();
+        PrintControl control = design.Controls.OfType<PrintControl>().Single();
+        Find<ToolStrip>( control, "Maintoolstrip" ).Items["toolStrip_Zoom"].Text = "150";
+        PrnFormatDesigner page = Find<PrnFormatDesigner>( control, "prnDesigner" );
+        Assert.Equal( 1.5f, page.Zoom.X );
+        // a millimetre of the rulers is as many pixels as one of the page
+        Assert.Equal( page.Zoom.X, Find<Ruler>( control, "h_ruler" ).Zoom );
+        Assert.Equal( page.Zoom.Y, Find<Ruler>( control, "v_ruler" ).Zoom );
+      }
+    }
+
+    [Fact]
+    public void ANewTemplateIsEmptyAndNotSavedOverTheOneOpenedBefore()
+    {
+      Directory.CreateDirectory( Folder );
+      string file = Path.Combine( Folder, "opened.PrintTemplate" );
+      using ( PrnFormatDesigner page = new PrnFormatDesigner() ) {
+        page.Items.Add( new DrawText( 5, 5, 50, 8 ) { TextValue = "旧" } );
+        InOutPut.SaveFile( page, file );
+      }
+      using ( PrintTemplateDesign design = new PrintTemplateDesign( file ) ) {
+        design.Show();
+        PrintControl control = design.Controls.OfType<PrintControl>().Single();
+        ToolStrip tools = Find<ToolStrip>( control, "Maintoolstrip" );
+        tools.Items["toolButton_NewFile"].PerformClick();
+        Assert.Empty( Find<ItemList>( control, "itemList1" ).Items );   // no shape of the old template left to pick
+        PickTool( Find<DrawToolBox>( control, "drawToolBox1" ), "文本" );
+        Drag( Find<PrnFormatDesigner>( control, "prnDesigner" ), 38, 38, 189, 76 );
+        using ( new Dialogs( f => f != design ) ) tools.Items["toolButton_SaveFile"].PerformClick();   // the save dialog, cancelled
+      }
+      Assert.Equal( "旧", ( (DrawText)InOutPut.PreviewFile( file ).ItemList.Single() ).TextValue );
+    }
+
     static void Invoke( PrintDataSet print, string handler, EventArgs args )
     {
       typeof( PrintDataSet ).GetMethod( handler, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( print, new object[] { null, args } );
