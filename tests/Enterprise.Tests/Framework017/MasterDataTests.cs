@@ -364,6 +364,16 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void TheItemCardsBatchBoxIsStoredUntickedAsNoBatches()
+    {
+      // 批次管理 left unticked is no batches (was NULL, which the bills take as batches: a sales issue without one refused).
+      Control catalog = Items( "BM" );
+      Add( catalog, form => { }, "TextboxNumber", "BM01", "TextboxName", "铆钉" );
+      Add( catalog, form => ( (CheckBox)form.Controls.Find( "CheckBatchManager", true )[0] ).Checked = true, "TextboxNumber", "BM02", "TextboxName", "钢锭" );
+      Assert.Equal( new[] { "BM01|False", "BM02|True" }, Rows( "SELECT number, batchManager FROM item WHERE number LIKE 'BM0%' ORDER BY number" ) );
+    }
+
+    [Fact]
     public void ADuplicateDepartmentNumberIsRefusedWithItsMessage()
     {
       Control catalog = Open( "Dept" );
