@@ -121,6 +121,30 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "1|MWP1|MWB1", "1|MWP2|MWB2", "2|MWP3|MWB3" }, Rows( Click( view, "MWC" ), "层次", "父项物料代码", "BOM单编号" ).OrderBy( r => r ) );
     }
 
+    [Fact]
+    public void TheCriteriaGroupKeepsOnlyItsOwnItemsInTheTree()
+    {
+      // J049: 物料组别 picked in its dialog; an item outside the group whose id is the group's id was kept in the tree.
+      int outside = Item( "GRX" );
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO itemGroup (id, number, name, itemClass_id, parentID, detail) VALUES (" + outside + ", 'GRG', 'GRG', 4, 0, 0)" );
+      Item( "GRC", "itemGroup_id", outside );
+      var modal = new Modal<BomSLevelUnQueryFilterForm>( form => {
+        var pick = new Modal<SelectBasicDataCatalogForm>( f => {
+          TreeView groups = Ui.Find<TreeView>( f, "tvCatalog" );
+          groups.SelectedNode = groups.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Text == "GRG(GRG)" );
+          Ui.Find<Button>( f, "btnSelete" ).PerformClick();
+          Ui.Find<Button>( f, "btnOK" ).PerformClick();
+        } );
+        Ui.Find<Button>( form, "lpBtnItemCatalog" ).PerformClick();
+        pick.Check();
+        Ui.Find<Button>( form, "btnOK" ).PerformClick();
+      } );
+      Run( "BomSLevelWhereUseCheck" );
+      modal.Check();
+      TreeView tree = Field<TreeView>( WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control, "treeViewLeft" );
+      Assert.Equal( new[] { "GRC" }, tree.Nodes.Find( "GRC", true ).Concat( tree.Nodes.Find( "GRX", true ) ).Select( n => n.Name ) );
+    }
+
     /// <summary>BOM合法性检查 with the option given: the result dialog the check shows.</summary>
     internal static T Check<T>( string option, Action<T> result ) where T : Form
     {

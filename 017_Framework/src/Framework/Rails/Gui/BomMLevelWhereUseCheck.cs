@@ -217,7 +217,7 @@ namespace Framework.Rails.Gui
                 {
                     // Keeps both the selected categories themselves and their direct children, so
                     // the picked groups and the items filed under them appear.
-                    strCatalogWhereClause = " AND (FParentID IN(" + strCatalogIds + ") OR FID IN( " + strCatalogIds + ")) ";
+                    strCatalogWhereClause = " AND (FParentID IN(" + strCatalogIds + ") OR (FID IN( " + strCatalogIds + ") AND FDetail = 0)) ";
                 }
             }
 

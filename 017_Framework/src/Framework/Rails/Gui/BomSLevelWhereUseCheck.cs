@@ -419,7 +419,7 @@ namespace Framework.Rails.Gui
             }
             else
             {
-                _strSelItemCataId = " AND (FParentID IN(" + _lstSelCatalogIds.ToString() + ") OR FID IN( " + _lstSelCatalogIds.ToString() + ")) ";
+                _strSelItemCataId = " AND (FParentID IN(" + _lstSelCatalogIds.ToString() + ") OR (FID IN( " + _lstSelCatalogIds.ToString() + ") AND FDetail = 0)) ";
             }
 
             if (!string.IsNullOrEmpty(_strFirstItemNumber) && !string.IsNullOrEmpty(_strLastItemNumber))
