@@ -31,7 +31,7 @@ namespace Enterprise.Tests.Database
     {
       BuildSqlService build = Builder();
       Assert.Equal( N( "CREATE TABLE [user] ( \t[id] int AUTO_INCREMENT not null, \t[number] nvarchar(50) not null default (''), \t[name] nvarchar(50) null default (''), "
-        + "\t[password] nvarchar(255) null default (''), \t[locked] tinyint(1) null default (0), \t[logging] tinyint(1) null default (0), "
+        + "\t[fullNumber] nvarchar(255) null default (''), \t[fullName] nvarchar(255) null default (''), \t[password] nvarchar(255) null default (''), \t[locked] tinyint(1) null default (0), \t[logging] tinyint(1) null default (0), "
         + "\t[computer] nvarchar(50) null default (''), \t[ip] nvarchar(50) null default (''), \t[logging_on] datetime null default ('1900-01-01'), "
         + "\t[permission] longblob null , \t[note] nvarchar(255) null default (''),  CONSTRAINT [pk_user] PRIMARY KEY   ([id])  )" ), R( build.CreationScripts( "user" ) ) );
       Assert.Equal( N( "drop table IF EXISTS [user]" ), R( build.DropScripts( "user" ) ) );

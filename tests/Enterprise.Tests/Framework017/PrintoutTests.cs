@@ -216,20 +216,20 @@ namespace Enterprise.Tests.Framework017
         string[] lines = printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( '\n' ).Where( l => l.Contains( "B0" ) ).ToArray();
         Assert.Subset( new HashSet<string>( lines[0].Split( ' ' ) ), new HashSet<string> { "B01", "10", "5", "50" } );
         Assert.Subset( new HashSet<string>( lines[1].Split( ' ' ) ), new HashSet<string> { "B02", "4", "2.5", "10" } );
-      } finally { Exec( "UPDATE item SET name = REPLACE(name, '" + longer + "', '')" ); }
+      } finally { Exec( "UPDATE item SET name = LEFT(name, 2) WHERE number IN ('B01', 'B02')" ); }   // the seeded names: what goes past the column's 50 characters is cut as stored
     }
 
     [Fact]
     public void AJournalWidenedByALongNamePrintsItsLastColumnsOnAPageAcross()
     {
-      const string longer = "ColdRolledSteelPlateForOutdoorFramesAndRacksOfTheEastYard";
+      const string longer = "ColdRolledSteelPlateForOutdoorFramesAndRacks";
       Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number = 'B01'" );
       try {
         string number = Rows( "SELECT number FROM POOrder WHERE id = " + StockBillTests.PurchaseOrder() )[0];
         StockBillTests.OpenJournal( "poordList" );
         string printed = Printed( number, () => PageSetup( () => Print.PerformButtonClick(), "Portrait" ) );
         Assert.Contains( "已入库数量", printed );
-      } finally { Exec( "UPDATE item SET name = REPLACE(name, '" + longer + "', '')" ); }
+      } finally { Exec( "UPDATE item SET name = LEFT(name, 2) WHERE number IN ('B01', 'B02')" ); }
     }
 
     [Fact]
@@ -245,7 +245,7 @@ namespace Enterprise.Tests.Framework017
         var printed = new HashSet<string>( Printed( "ICStockBillEntry", () => Print.PerformButtonClick() ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries ) );
         Assert.Subset( printed, new HashSet<string> { number, Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], StockBillTests.Batch( receipt, "B01" ),
           StockBillTests.Batch( receipt, "B02" ), DateTime.Today.ToString( "d" ), "Administrator", "钢板" + longer, "螺栓" + longer } );
-      } finally { Exec( "UPDATE item SET name = REPLACE(name, '" + longer + "', '')" ); }
+      } finally { Exec( "UPDATE item SET name = LEFT(name, 2) WHERE number IN ('B01', 'B02')" ); }
     }
 
     [Fact]
