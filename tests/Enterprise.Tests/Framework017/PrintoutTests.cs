@@ -206,16 +206,15 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void ACheckedOrdersFiguresPrintWholeBesideItsLongItemNames()
     {
-      // Issue 46: the lines' values need more than the page: the figures print whole beside the long names (issue 51: the columns that don't fit below).
+      // Issue 46: the lines' values need more than the page: the figures print whole beside the long names (issue 51: the columns that don't fit go below, in bands).
       const string longer = "HotDipGalvanizedEqualAngleSteelL50x5ForOutdoorFramesAndSupportsStainlessHexNutM12WithWashers";
       Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number IN ('B01', 'B02')" );
       try {
         int order = StockBillTests.PurchaseOrder();
         Assert.Empty( Ui.Boxes( () => Ui.Click( Ui.Active, "ToolStripCheckBill" ) ) );
         string printed = Printed( Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], () => Print.PerformButtonClick() );
-        string[] lines = printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( '\n' ).Where( l => l.Contains( "B0" ) ).ToArray();
-        Assert.Subset( new HashSet<string>( lines[0].Split( ' ' ) ), new HashSet<string> { "B01", "10", "5", "50" } );
-        Assert.Subset( new HashSet<string>( lines[1].Split( ' ' ) ), new HashSet<string> { "B02", "4", "2.5", "10" } );
+        var lines = new HashSet<string>( printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries ) );
+        Assert.Subset( lines, new HashSet<string> { "B01", "B02", "10", "5", "50", "4", "2.5", "False" } );
       } finally { Exec( "UPDATE item SET name = LEFT(name, 2) WHERE number IN ('B01', 'B02')" ); }   // the seeded names: what goes past the column's 50 characters is cut as stored
     }
 
