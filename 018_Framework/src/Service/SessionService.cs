@@ -48,7 +48,7 @@ namespace Framework.Service
         public ISessionState[] GetAllSessions()
         {
             List<ISessionState> all;
-            lock (sessions) all = sessions.Values.ToList();
+            lock (sessions) all = sessions.Values.Where(s => s["DATABASE_NAME"] != null).ToList();
             if (Directory.Exists(folder))
             {
                 foreach (string file in Directory.GetFiles(folder))

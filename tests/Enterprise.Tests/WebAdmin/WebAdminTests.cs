@@ -207,6 +207,17 @@ namespace Enterprise.Tests.WebAdmin
       Assert.Contains( "注册失败", Open( "license/getcode.rails", "name=a&phone=1&address=a&email=a%40b.c&email1=&serial=S-1&type=3&SID=x" ) );
     }
 
+    [Fact]   // J159: the site's own session, connected by its start for the alerts, is no client's connection
+    public void TheSitesOwnSessionIsNotListedAsAConnection()
+    {
+      ISessionState own = Service<ISessionService>().CurrentSession;
+      own.RemoveAll();   // as in the site's own process, where no one signs in
+      IAlertService alerts = global::WebAdmin.Program.StartAlerts();
+      alerts?.Stop();
+      SignIn();
+      Assert.DoesNotContain( "<td>" + own["Framework.SessionService.SessionID"] + "</td>", Open( "system/connect/index.rails" ) );
+    }
+
     [Fact]   // J156, from the site's own start (its process and App.config): the new password goes to the user's address on .ci/smtp
     public void ANewPasswordIsMailedToTheUsersAddress()
     {
