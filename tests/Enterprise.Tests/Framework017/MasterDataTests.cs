@@ -328,6 +328,20 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( 4, grid.Rows.Count );   // the caption row, the two entries, the new-row template
     }
 
+    [Fact]
+    public void DeleteOnAnAuxiliaryEntryReadsItsSystemFlag()
+    {
+      Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData", "AuxBaseData" ).PerformClick();
+      Control view = WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
+      ListBox kinds = All( view ).OfType<ListBox>().Single();
+      kinds.SelectedIndex = kinds.FindStringExact( "物料属性" );
+      FlexGrid grid = All( view ).OfType<CatalogList>().SelectMany( l => All( l ).OfType<FlexGrid>() ).Single();
+      grid.Select( 1, 1 );
+      grid.Focus();
+      // 删除 read the entry's systemic flag from a table without it: "Column 'systemic' not found".
+      Assert.Empty( Messages( () => Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Delete" ).PerformClick() ) );
+    }
+
     /// <summary>The row of that number in the drop-down's list is clicked, as the user picks it.</summary>
     internal static void Pick( DropDownControl picker, string number )
     {
