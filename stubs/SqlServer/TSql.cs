@@ -38,7 +38,7 @@ namespace SqlServer
       // parser ends the one before them there; after ON or FOR (a key's ON DELETE, a trigger's FOR INSERT) they go on the clause.
       text = Regex.Replace( text, @"(?<!\b(ON|FOR)\s*)\s+(?=(INSERT|UPDATE|DELETE)\b)", "\n", I );
       text = Regex.IsMatch( text, @"^\s*WHILE\b", I | RegexOptions.Multiline ) ? t.Compound( text ) : t.Statements( text );
-      if ( t.divides ) text = text.StartsWith( "BEGIN NOT ATOMIC\n" ) ? text.Insert( 17, DivideByZero ) : "BEGIN NOT ATOMIC\n" + DivideByZero + text + ";\nEND";
+      if ( t.divides ) text = text.StartsWith( Begin ) ? text.Insert( Begin.Length, DivideByZero ) : Begin + DivideByZero + text + ";\nEND";
       return Regex.Replace( text, @"\x01(\d+)\x02", m => t.literals[int.Parse( m.Groups[1].Value )].Replace( "\\", "\\\\" ) );   // '\' is no escape in T-SQL
     }
 
@@ -48,6 +48,7 @@ namespace SqlServer
     public const string DivideByZero = "DECLARE EXIT HANDLER FOR 1365 SIGNAL SQLSTATE '22012' SET MYSQL_ERRNO = 1365, MESSAGE_TEXT = 'Divide by zero error encountered.';\n"
       + "SET sql_mode = CONCAT(@@sql_mode, ',ERROR_FOR_DIVISION_BY_ZERO');\n";
     private bool divides;
+    private const string Begin = "BEGIN NOT ATOMIC\n";   // a compound statement's start
 
     private string Statements( string text )
     {
@@ -60,7 +61,7 @@ namespace SqlServer
     private string Compound( string text )
     {
       List<string> lines = Regex.Split( text, @"\r?\n" ).Where( l => l.Trim().Length > 0 && !Regex.IsMatch( l, @"^\s*DECLARE\s+@", I ) ).ToList();
-      StringBuilder sql = new StringBuilder( "BEGIN NOT ATOMIC\n" ), plain = new StringBuilder();
+      StringBuilder sql = new StringBuilder( Begin ), plain = new StringBuilder();
       Stack<string> open = new Stack<string>();
       Action flush = () => { string s = Statements( plain.ToString() ); if ( s.Trim().Length > 0 ) sql.Append( s ).Append( ";\n" ); plain.Clear(); };
       for ( int i = 0; i < lines.Count; i++ ) {

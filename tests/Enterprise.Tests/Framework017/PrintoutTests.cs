@@ -203,32 +203,38 @@ namespace Enterprise.Tests.Framework017
       Assert.Contains( "-400", printed );
     }
 
+    /// <summary>The items' names lengthened while the act runs, then the seeded names again (钢板, 螺栓: what goes past the column's
+    /// 50 characters is cut as stored, so the added text can't be taken off again).</summary>
+    static void LongerNames( string longer, string items, Action act )
+    {
+      Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number IN (" + items + ")" );
+      try { act(); } finally { Exec( "UPDATE item SET name = LEFT(name, 2) WHERE number IN ('B01', 'B02')" ); }
+    }
+
     [Fact]
     public void ACheckedOrdersFiguresPrintWholeBesideItsLongItemNames()
     {
       // Issue 46: the lines' values need more than the page: the figures print whole beside the long names (issue 51: the columns that don't fit go below, in bands).
       const string longer = "HotDipGalvanizedEqualAngleSteelL50x5ForOutdoorFramesAndSupportsStainlessHexNutM12WithWashers";
-      Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number IN ('B01', 'B02')" );
-      try {
+      LongerNames( longer, "'B01', 'B02'", () => {
         int order = StockBillTests.PurchaseOrder();
         Assert.Empty( Ui.Boxes( () => Ui.Click( Ui.Active, "ToolStripCheckBill" ) ) );
         string printed = Printed( Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], () => Print.PerformButtonClick() );
         var lines = new HashSet<string>( printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries ) );
         Assert.Subset( lines, new HashSet<string> { "B01", "B02", "10", "5", "50", "4", "2.5", "False" } );
-      } finally { Exec( "UPDATE item SET name = LEFT(name, 2) WHERE number IN ('B01', 'B02')" ); }   // the seeded names: what goes past the column's 50 characters is cut as stored
+      } );
     }
 
     [Fact]
     public void AJournalWidenedByALongNamePrintsItsLastColumnsOnAPageAcross()
     {
       const string longer = "ColdRolledSteelPlateForOutdoorFramesAndRacks";
-      Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number = 'B01'" );
-      try {
+      LongerNames( longer, "'B01'", () => {
         string number = Rows( "SELECT number FROM POOrder WHERE id = " + StockBillTests.PurchaseOrder() )[0];
         StockBillTests.OpenJournal( "poordList" );
         string printed = Printed( number, () => PageSetup( () => Print.PerformButtonClick(), "Portrait" ) );
         Assert.Contains( "已入库数量", printed );
-      } finally { Exec( "UPDATE item SET name = LEFT(name, 2) WHERE number IN ('B01', 'B02')" ); }
+      } );
     }
 
     [Fact]
@@ -236,15 +242,14 @@ namespace Enterprise.Tests.Framework017
     {
       // Issue 51: the receipt's 26 columns need more than the page beside 45-character names: those that don't fit go on below, whole.
       const string longer = "GalvanizedAngleSteelL50x5ForOutdoorFrames";
-      Exec( "UPDATE item SET name = CONCAT(name, '" + longer + "') WHERE number IN ('B01', 'B02')" );
-      try {
+      LongerNames( longer, "'B01', 'B02'", () => {
         int order = StockBillTests.PurchaseOrder();
         InBillCardView receipt = StockBillTests.Receipt( order );
         string number = Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0];
         var printed = new HashSet<string>( Printed( "ICStockBillEntry", () => Print.PerformButtonClick() ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries ) );
         Assert.Subset( printed, new HashSet<string> { number, Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], StockBillTests.Batch( receipt, "B01" ),
           StockBillTests.Batch( receipt, "B02" ), DateTime.Today.ToString( "d" ), "Administrator", "钢板" + longer, "螺栓" + longer } );
-      } finally { Exec( "UPDATE item SET name = LEFT(name, 2) WHERE number IN ('B01', 'B02')" ); }
+      } );
     }
 
     [Fact]
