@@ -329,17 +329,30 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
-    public void DeleteOnAnAuxiliaryEntryReadsItsSystemFlag()
+    public void DeleteOnAuxiliaryEntriesRemovesTheSelectedOnesButNotASystemEntry()
     {
+      Exec( "INSERT INTO subMessage (subMesType_id, number, name) VALUES (4, 'D1', '现金'), (4, 'D2', '支票'), (4, 'D3', '汇票')" );
       Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData", "AuxBaseData" ).PerformClick();
       Control view = WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control;
       ListBox kinds = All( view ).OfType<ListBox>().Single();
-      kinds.SelectedIndex = kinds.FindStringExact( "物料属性" );
+      kinds.SelectedIndex = kinds.FindStringExact( "结算方式" );
       FlexGrid grid = All( view ).OfType<CatalogList>().SelectMany( l => All( l ).OfType<FlexGrid>() ).Single();
+      ToolStripItem delete = Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Delete" );
       grid.Select( 1, 1 );
       grid.Focus();
-      // 删除 read the entry's systemic flag from a table without it: "Column 'systemic' not found".
-      Assert.Empty( Messages( () => Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Delete" ).PerformClick() ) );
+      // 删除 asked nothing and removed nothing: CatalogList's DeleteRecord ended in the empty base one.
+      Assert.Single( Ui.Boxes( () => delete.PerformClick() ) );
+      Assert.Equal( new[] { "D2", "D3" }, Rows( "SELECT number FROM subMessage WHERE subMesType_id = 4 ORDER BY number" ) );
+      grid.Select( 1, 1, 2, 1, true );
+      Ui.Boxes( () => delete.PerformClick() );
+      Assert.Empty( Rows( "SELECT number FROM subMessage WHERE subMesType_id = 4" ) );
+      // A system entry (the seeded 物料属性 特征类) is named in a warning, nothing is asked, it stays.
+      kinds.SelectedIndex = kinds.FindStringExact( "物料属性" );
+      grid.Select( 1, 1 );
+      string[] boxes = null;
+      Assert.Contains( "特征类是系统预设对象，不能删除", Messages( () => boxes = Ui.Boxes( () => delete.PerformClick() ) ) );
+      Assert.Empty( boxes );
+      Assert.Equal( new[] { "特征类", "组装件" }, Rows( "SELECT name FROM subMessage WHERE subMesType_id = 210 ORDER BY id" ) );
     }
 
     /// <summary>The row of that number in the drop-down's list is clicked, as the user picks it.</summary>

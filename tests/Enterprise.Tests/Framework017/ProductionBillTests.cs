@@ -188,6 +188,25 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void ATaskNumberedAsAnotherIsRefusedAndStoresNothing()
+    {
+      Exec( "INSERT INTO ICMO (number, bill_on, type, tranType, status, FStatus, item_id, auxQty) SELECT 'MO57', CURDATE(), 'ICMO', 85, 'CK', 3, id, 1 FROM item WHERE number = 'P03'" );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      CardView card = Assert.IsType<CardView>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO57";
+      Pick( card, "item_id", "P03", "number" );
+      Calc( card, "auxQty" ).Value = 2;
+      // The second MO57 was saved, and deleting it named the first one's state.
+      Assert.False( card.SaveRecord() );
+      Assert.Contains( "1.单据编号已存在。", Status );
+      Assert.Single( Rows( "SELECT id FROM ICMO WHERE number = 'MO57'" ) );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO58";
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( "P03|2", Rows( "SELECT i.number, m.auxQty FROM ICMO m JOIN item i ON i.id = m.item_id WHERE m.number = 'MO58'" ).Single() );
+    }
+
+    [Fact]
     public void APickingBillOverTheTasksListIsRefusedWhileTheSettingForbidsOverPicking()
     {
       ScoutCardView scout = ConfirmedReleasedAndPicked();

@@ -217,12 +217,18 @@ namespace Framework.Rails.Gui
             if (gridList != null)
             {
                 CellRange cr = gridList.Selection;
+                List<DataRow> rows = new List<DataRow>();
                 // Walks every row in the selected range. When several rows are system records,
                 // each one overwrites the status message, so only the last stays visible.
                 for (int i = cr.r1; i <= cr.r2; i++)
                 {
+                    DataRowView view = gridList.Rows[i].DataSource as DataRowView;
+                    if (view == null)
+                        continue;
                     // Checks for DBNull first, because casting DBNull to bool throws.
-                    if (gridList.GetRowColNameData(i, "systemic") != DBNull.Value && (bool)gridList.GetRowColNameData(i, "systemic"))
+                    if (gridList.GetRowColNameData(i, "systemic") == DBNull.Value || !(bool)gridList.GetRowColNameData(i, "systemic"))
+                        rows.Add(view.Row);
+                    else
                     {
                         if (gridList.GetRowColNameData(i, "name") != null)
                         {
@@ -235,6 +241,17 @@ namespace Framework.Rails.Gui
 
                     }
 
+                }
+                //删除所选的非系统预设对象
+                if (rows.Count > 0 && MessageService.AskQuestion("${res:MainWindow.DeleteMessage}"))
+                {
+                    rows.ForEach(dr => dr.Delete());
+                    this.DataSource = AR.Save();
+                    if (this.DataSet.ExtendedProperties.Contains("error"))
+                        StatusBarService.SetMessage(this.DataSet.ExtendedProperties["error"].ToString(), MessageType.Error);
+                    else
+                        StatusBarService.SetMessage("${res:MainWindow.StatusBar.DeleteSuccess}", MessageType.Success);
+                    RefreshData();
                 }
             }
             return base.DeleteRecord();
