@@ -64,8 +64,8 @@ namespace Framework.Print
     /// broken into lines between their words to fit their columns, and lines, the most a caption takes. A column wants
     /// in turn its widest value, its caption's longest word, its whole caption, each with half an em to the next one:
     /// each column gets what the columns' last wish that fits the width asks, and the room left goes to the next wish
-    /// in proportion (or, all wishes met, evenly). When the values need more than the width, the columns go in bands,
-    /// each as many as their values and their captions' longest words fit the width (bands, the first column of each, then count): x runs on across them
+    /// in proportion (or, all wishes met, evenly). When the values and their captions' longest words need more than the width, the columns go in bands,
+    /// each as many as those fit the width, so that each caption keeps its words whole (bands, the first column of each, then count): x runs on across them
     /// all, each band drawn from its first column's x at left; only a value wider than the width is cut, its column alone.
     /// A caption word wider than its column breaks where the column's width does.</summary>
     public static float[] Columns( IList<string> captions, IEnumerable<IEnumerable<object>> rows, Font font, float left, float width, out string[] heads, out int lines, out int[] bands )
@@ -94,9 +94,8 @@ namespace Framework.Print
         }
         float[][] wants = { need.Select( n => n - gap ).ToArray(), need, words, wish };
         var starts = new List<int> { 0 };
-        float[] band = need.Sum() > width ? words : need;   // bands, once they are needed, keep their captions' words whole
         for ( int c = 1; c < count; c++ )
-          if ( band.Skip( starts.Last() ).Take( c + 1 - starts.Last() ).Sum() > width ) starts.Add( c );
+          if ( words.Skip( starts.Last() ).Take( c + 1 - starts.Last() ).Sum() > width ) starts.Add( c );
         starts.Add( count );
         bands = starts.ToArray();
         x[0] = left;

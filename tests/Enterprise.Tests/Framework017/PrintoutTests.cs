@@ -226,6 +226,16 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void AShortOrderPrintsItsLinesCaptionsInWholeWords()
+    {
+      // Issue 58: the lines' values fit the page but their captions' longest words don't: they go in bands, each caption whole.
+      int order = StockBillTests.PurchaseOrder();
+      string printed = Printed( Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], () => Print.PerformButtonClick() );
+      var lines = new HashSet<string>( printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries ) );
+      Assert.Subset( lines, new HashSet<string> { "parent_id", "item_number", "auxTaxPrice", "sourceEntryID", "B01", "B02", "10", "2.5" } );
+    }
+
+    [Fact]
     public void AJournalWidenedByALongNamePrintsItsLastColumnsOnAPageAcross()
     {
       const string longer = "ColdRolledSteelPlateForOutdoorFramesAndRacks";
