@@ -106,7 +106,9 @@ namespace Enterprise.Tests.BasicDataImport
       wizard.Check();
 
       Assert.Contains( "总行数:1 成功行数:1 失败行数: 0", log );
-      Assert.Equal( new[] { "E01|张三|.E01|_张三|1" }, Db.Rows( "SELECT u.number, u.name, u.fullNumber, u.fullName, e.gender FROM employee e JOIN [user] u ON u.id = e.user_id" ) );
+      // The employee row holds its user's code and names too: the 职员 list, card and picker read them there.
+      Assert.Equal( new[] { "E01|张三|.E01|_张三|1|E01|张三|.E01|_张三" },
+        Db.Rows( "SELECT u.number, u.name, u.fullNumber, u.fullName, e.gender, e.number, e.name, e.fullNumber, e.fullName FROM employee e JOIN [user] u ON u.id = e.user_id" ) );
     }
   }
 }
