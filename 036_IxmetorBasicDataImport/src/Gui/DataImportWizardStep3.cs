@@ -1256,16 +1256,14 @@ namespace Ixmetor.BasicDataImport.Gui
                     strValues = strValues + row["生日"].ToString().Replace("'", "''") + "','" + row["入职日期"].ToString().Replace("'", "''") + "','";
                     strValues = strValues + row["备注"].ToString().Replace("'", "''") + "',";
                     strValues = strValues + "'EM',0 ";
-                    // The employee row gets its user's code, name, full number and full name, which the 职员 list, card and picker read.
-                    DataRow user = ActiveRecordset.ExecuteDataSet("SELECT number, [name], fullNumber, fullName FROM [user] WHERE id = @id", Framework.Rails.Gui.CalcProductCostForm.Param("@id", iUser_id)).Tables[0].Rows[0];
-                    foreach (object value in user.ItemArray) strValues = strValues + ",'" + value.ToString().Replace("'", "''") + "'";
 
                     //插入数据库中
                     strSql = "";
                     strSql = strSql + " INSERT INTO employee(user_id,alias,itemGroup_id,gender,martstatus,position_id,department_id, " + Environment.NewLine;
                     strSql = strSql + " tel1,tel2,IDCard,address,mobile,msn,qq,homeTel,email1,email2,bankNumber,bank,nativePlace,birthday,join_on,note, " + Environment.NewLine;
                     strSql = strSql + " [type],isDimission,number,[name],fullNumber,fullName) " + Environment.NewLine;
-                    strSql = strSql + " VALUES(" + strValues + @")" + Environment.NewLine;
+                    // The employee row gets its user's code, name, full number and full name, which the 职员 list, card and picker read.
+                    strSql = strSql + " SELECT " + strValues + ",number,[name],fullNumber,fullName FROM [user] WHERE id = @user" + Environment.NewLine;
 
                     strGroupName = row["所属类别"].ToString();
                     strOldDept_Number = row["所属部门"].ToString();
@@ -1273,7 +1271,7 @@ namespace Ixmetor.BasicDataImport.Gui
 
                     if (!String.IsNullOrEmpty(strSql.Trim()))
                     {
-                        int iExecute = ActiveRecordset.ExecuteNonQuery(strSql);
+                        int iExecute = ActiveRecordset.ExecuteNonQuery(strSql, Framework.Rails.Gui.CalcProductCostForm.Param("@user", iUser_id));
                     }
 
                     iSucceedNums++;
