@@ -388,6 +388,29 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void TheItemCardsUnitBoxShowsTheUnitReopenedAndAfterItsChangeIsSaved()
+    {
+      // 计量单位 showed nothing on a loaded item (issue 56): the card's dataset gives the unit's number (its loadedfield).
+      Exec( "INSERT INTO measureUnit (number, name) VALUES ('PCS', '件'), ('BOX', '箱')" );
+      Control catalog = Items( "UB" );
+      Add( catalog, form => Enter( form.Controls.Find( "Unit", true )[0], "PCS" ), "TextboxNumber", "UB01", "TextboxName", "垫圈" );
+      ItemCatalogList list = List( catalog );
+      list.Grid.Select( 1, 0 );
+      var shown = new System.Collections.Generic.List<string>();
+      var modal = new Modal<BaseDataForm>( form => {
+        Control box = form.Controls.Find( "Unit", true )[0];
+        shown.Add( box.Text );
+        Enter( box, "BOX" );
+        Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
+        shown.Add( box.Text );
+      } );
+      DoubleClick( list.Grid );
+      modal.Check();
+      Assert.Equal( new[] { "PCS", "BOX" }, shown );
+      Assert.Equal( new[] { "BOX" }, Rows( "SELECT u.number FROM item i JOIN measureUnit u ON u.id = i.unit_id WHERE i.number = 'UB01'" ) );
+    }
+
+    [Fact]
     public void ADuplicateDepartmentNumberIsRefusedWithItsMessage()
     {
       Control catalog = Open( "Dept" );

@@ -1727,6 +1727,8 @@ namespace Framework.Rails.Gui
                     else
                     {
                         this.id = (int)DataSet.Tables[0].Rows[0]["id"];
+                        // A base-data card shows the record as stored, with the texts its look-up boxes read (loadedfield).
+                        if (currentCardViewType == CardViewType.BasicData) DataSource = AR.Find(this.id);
 
                         // 作为保存并新增后，应该可以导航的单据规则
                         if (navBillIds == null)
