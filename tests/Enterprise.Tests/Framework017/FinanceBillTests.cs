@@ -147,6 +147,22 @@ namespace Enterprise.Tests.Framework017
       Assert.Empty( paid() );
     }
 
+    [Fact]
+    public void AReceiptWhoseEmptyCurrencyListWasClickedIsRefusedForItsMissingCurrency()
+    {
+      // No currency yet: 币别's list opens empty and a click in it empties the box (EditValue null).
+      Exec( "DELETE FROM currency" );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "rpskdList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      RPBillCardView card = Assert.IsType<RPBillCardView>( Active );
+      var currency = (DropDownControl)card.Controls.Find( "currency_id", true )[0];
+      currency.OpenDropDown();
+      var list = currency.DropDownForm.Controls.OfType<C1.Win.C1FlexGrid.C1FlexGrid>().Single();
+      typeof( Control ).GetMethod( "OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( list, new object[] { EventArgs.Empty } );
+      Assert.False( card.SaveRecord() );
+      Assert.Equal( new[] { "保存失败！表头币别不能为空，请检查！" }, said );   // was "Object reference not set …" in the status bar
+    }
+
     static string[] Costs() => Rows( "SELECT entryID, ROUND(costPrice, 2), ROUND(costAuxPrice, 2), ROUND(costAmount, 2), fydSelbillFlag FROM MOTransactionEntry ORDER BY entryID" );
 
     [Fact]

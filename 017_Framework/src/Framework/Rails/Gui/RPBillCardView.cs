@@ -315,8 +315,8 @@ namespace Framework.Rails.Gui
         bool IsPassCheckCurreny()
         {
             string unvalidrow = string.Empty;
-            // Throws if currency_id has no value; SaveRecord catches that and the save fails.
-            string fCurryId = xmlLoader.GetValue("currency_id", "EditValue").ToString();
+            // An emptied box (its empty list clicked) holds null: asked for like a box never picked.
+            string fCurryId = Convert.ToString(xmlLoader.GetValue("currency_id", "EditValue"));
             if (string.IsNullOrEmpty(fCurryId))
             {
                 MessageService.ShowMessage("保存失败！表头币别不能为空，请检查！");
