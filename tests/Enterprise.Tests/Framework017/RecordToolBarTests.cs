@@ -124,6 +124,17 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void AfterTheFirstRecordIsDeletedMoveFirstOpensTheNextOne()
+    {
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('M01', 'a'), ('M02', 'b')" );
+      int[] ids = ActiveRecordset.ExecuteDataSet( "SELECT id FROM department WHERE number LIKE 'M0%' ORDER BY number" ).Tables[0].Rows.Cast<DataRow>().Select( r => Convert.ToInt32( r[0] ) ).ToArray();
+      ViewService.Show( "search_department", new JSONObject().put( "id", ids[0] ).put( "JournalBillIds", new JSONArray( ids ) ), ViewOpenType.NewWindow );
+      Yes( () => Item( "Delete" ).PerformClick() );
+      Item( "MoveFirst" ).PerformClick();
+      Assert.Equal( "M02", Card.Controls.Find( "TextboxNumber", true )[0].Text );   // was the deleted record's blank card
+    }
+
+    [Fact]
     public void PrintLeavesAFileOfTheStandInPrinterPreviewShowsTheCardAndDesignOpensTheDesignerOnItsData()
     {
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('P01', '印刷部')" );

@@ -1026,8 +1026,12 @@ namespace Framework.Rails.Gui
                                 // deletes, and a failed save rolls them back with RejectChanges.
                                 dr.Delete();
                             }
+                            int deletedId = id;
                             if (SaveRecord())
                             {
+                                // the deleted bill leaves the list the move buttons page through
+                                for (int i = navBillIds == null ? -1 : navBillIds.Count - 1; i >= 0; i--)
+                                    if (navBillIds.optInt(i) == deletedId) navBillIds.List.RemoveAt(i);
                                 OnDeleted(this, new ViewEventArgs(DataSet));
                                 NewRecord();
                                 StatusBarService.SetMessage("${res:MainWindow.StatusBar.DeleteSuccess}", MessageType.Positive);
