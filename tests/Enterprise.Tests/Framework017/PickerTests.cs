@@ -124,6 +124,21 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void EnterInTheListOfSeveralHitsLeavesItOpen()
+    {
+      Units( "LE1", "LE2" );
+      Control catalog = MasterDataTests.Items( "LE" );
+      Ui.Boxes( () => MasterDataTests.Add( catalog, form => {
+        var pick = new Modal<C1Pickup>( pickup => {
+          Invoke( MasterDataTests.All( pickup ).Single( c => c.Focused ), "OnKeyDown", new KeyEventArgs( Keys.Return ) );
+          Assert.Equal( DialogResult.None, pickup.DialogResult );   // the keys went to its 取消 link: Enter dropped the look-up
+        } );
+        MasterDataTests.Enter( form.Controls.Find( "Unit", true )[0], "LE" );
+        pick.Check();
+      }, "TextboxNumber", "LE01", "TextboxName", "螺钉" ) );
+    }
+
+    [Fact]
     public void TheButtonOfAnEmptyUnitLookUpListsEveryUnit()
     {
       Units( "EB1", "EB2" );
