@@ -30,6 +30,9 @@ namespace IxmeTor.Message
             get { return base.DataSource; }
             set
             {
+                // One row high while binding: Mono scrolls the entry it selects then past a list of no
+                // height (as Reset leaves it) and throws on drawing it.
+                this.Height = ItemHeight;
                 base.DataSource = value;
                 // Height follows the entry count so no blank rows show, e.g. 5 items at 16 px give
                 // 80 px; a null source gives 0.

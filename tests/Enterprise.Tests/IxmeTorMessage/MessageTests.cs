@@ -161,6 +161,22 @@ namespace Enterprise.Tests.IxmeTorMessage
     }
 
     [Fact]
+    public void TheAddressListComesBackAfterATypedRecipientMatchedNoUser()
+    {
+      using ( MessageDialog dialog = new MessageDialog() ) {
+        dialog.Show();
+        TextBox to = dialog.Controls.OfType<TextBox>().First();
+        var popup = dialog.Controls.OfType<global::DevExpress.XtraEditors.ListBoxControl>().Single();
+        to.Text = "adm";
+        to.Text = "admx";
+        Assert.False( popup.Visible );
+        to.Text = "adm";
+        Assert.True( popup.Visible );
+        Assert.Equal( 1, popup.ItemCount );
+      }
+    }
+
+    [Fact]
     public void AddressesNameUsersAndGroupsAndEachAddressInToGetsAnEntry()
     {
       // Sent to the address forms Item gives, the service makes one entry per address, owned by "number@…".
