@@ -497,7 +497,10 @@ namespace IxmeTor.SystemConfig
         public override bool StorePanelContents()
         {
             Set("Period.StartYear", (int)numericUpDownStartYear.Value);
-            Set("Period.StartPeriod", (int)numericUpDownStartPeriod.Value);
+            // As the box shows it: Mono's box leaves a first one-key edit out of Value, as its EndInit
+            // leaves ChangingText on.
+            int startPeriod;
+            Set("Period.StartPeriod", int.TryParse(numericUpDownStartPeriod.Text, out startPeriod) ? startPeriod : (int)numericUpDownStartPeriod.Value);
             return true;
         }
 

@@ -116,6 +116,17 @@ namespace Enterprise.Tests.IxmeTorSystemConfig
     }
 
     [Fact]
+    public void AStartPeriodTypedIntoItsBoxIsSaved()
+    {
+      ServiceRepository.Instance.GetService<IConfigService>().Set( "Period.StartPeriod", "0" );   // as a new set has it
+      Options( pages => {
+        var box = (NumericUpDown)Page<PeriodOptionPanel>( pages ).Controls.Find( "numericUpDownStartPeriod", true ).Single();
+        box.Text = "4";
+      } );
+      Assert.Equal( "4", Setting( "Period.StartPeriod" ) );
+    }
+
+    [Fact]
     public void EachStyleTypeGivesTheValueCellItsEditor()
     {
       foreach ( string type in new[] { "int", "precent", "decimal", "bool", "Color", "Font", "FileName", "Popup", "PopEdit", "unknown" } ) Setting( "Other." + type, "Other", type );
