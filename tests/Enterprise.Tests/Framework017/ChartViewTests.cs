@@ -133,6 +133,27 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void ASeriesChartTypePickedInTheMultiSeriesDialogIsDrawn()
+    {
+      Chart chart = Chart( Open( "chart_stockbill_items" ) );
+      var dialog = new Modal<MutilSeriesSetForm>( form => {
+        ( (TabControl)form.Controls.Find( "tabCtlChart", true ).Single() ).SelectedIndex = 1;
+        var grid = (DataGridView)form.Controls.Find( "dgViewSeries", true ).Single();
+        grid.CurrentCell = grid[2, 0];
+        grid.BeginEdit( true );
+        Application.DoEvents();
+        var box = Assert.IsAssignableFrom<ComboBox>( grid.EditingControl );   // Mono ended the edit as its editor opened
+        Assert.Equal( "圆柱", box.Text );
+        box.SelectedItem = "折线";
+        grid.EndEdit();   // as the click on 确定, taking the focus, does
+        ( (Button)form.Controls.Find( "btnOK", true ).Single() ).PerformClick();
+      } );
+      Settings( chart );
+      dialog.Check();
+      Assert.Equal( "Line", chart.Series["数量"].ChartType );
+    }
+
+    [Fact]
     public void TheChartsPrintWholeOnThePageWithTheirTitleLegendItemsAndFigures()
     {
       // 物料金额图 from 打印预览...: the preview's print button.

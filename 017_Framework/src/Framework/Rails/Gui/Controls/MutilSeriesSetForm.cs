@@ -119,6 +119,8 @@ namespace Framework.Rails.Gui.Controls
                 this.dgViewChartArea.Columns[0].DefaultCellStyle.BackColor = Color.Bisque;
                 this.dgViewChartArea.Columns[2].DefaultCellStyle.BackColor = Color.Bisque;
             }
+            // Made now: Mono makes it when a combo cell's editor first opens, and the grid, rebinding, ends that edit.
+            this.dgViewSeries.BindingContext = this.dgViewChartArea.BindingContext = BindingContext;
         }
 
         /// <summary>
