@@ -106,6 +106,15 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "B02|螺栓|5|5|4|20", Line( SalesOrder( "5" ), 1, "item_number,item_name,qty,auxQty,auxTaxPrice,allAmount" ) );
     }
 
+    [Fact]   // an item never sold (no salePrice, which its card can't type) gave "Object cannot be cast from DBNull" and no price
+    public void ASalesOrdersLineOfAnItemWithoutSalePriceTakesPriceNought()
+    {
+      Exec( "UPDATE item SET salePrice = NULL WHERE number = 'B02'" );
+      Exec( "UPDATE config SET val = '物料基本资料' WHERE name = 'Sale.SOPriceSource'" );
+      Assert.Equal( "B02|3|0|0", Line( SalesOrder( "3" ), 1, "item_number,auxQty,auxTaxPrice,allAmount" ) );
+      Assert.DoesNotContain( "DBNull", Status );
+    }
+
     [Fact]   // 019 SeordStatusParser read the lines' secCoefficient and source columns, which they lacked, and the price as taxPrice
     public void ASalesOrderTypedOnItsCardIsCheckedAndGivesItsPriceToTheItem()
     {

@@ -1311,13 +1311,13 @@ namespace Framework.Rails.Gui
             if (SOPriceSource == "物料基本资料")
             {
                 sqlText = " DECLARE @ExchangeRate Decimal(28,6) ";
-                sqlText += "SELECT @ExchangeRate = exchangeRate FROM currency WHERE [id] = " + currencyID;
+                sqlText += "SELECT @ExchangeRate = isnull(exchangeRate,1) FROM currency WHERE [id] = " + currencyID;
                 sqlText += " SELECT CAST(salePrice/@ExchangeRate AS DECIMAL(28,4)) AS FPrice  FROM item WHERE [id] = " + itemID;
 
                 ds = ActiveRecordset.ExecuteDataSet(sqlText);
                 if (ds.Tables[0].Rows.Count > 0)
                 {
-                    return Convert.ToDouble(ds.Tables[0].Rows[0]["FPrice"]);
+                    return (ds.Tables[0].Rows[0]["FPrice"] == DBNull.Value) ? 0 : Convert.ToDouble(ds.Tables[0].Rows[0]["FPrice"]);   // no sale price (or no currency): 0, as the purchase price
                 }
                 else
                 {
