@@ -85,6 +85,21 @@ namespace Enterprise.Tests.Framework017
       }
     }
 
+    // J056: 作废 in the order's status control marks the card's title at once, as its 审核 does (not only after 刷新).
+    [Fact]
+    public void VoidingAnOrderInItsStatusControlMarksItsTitle()
+    {
+      PurchaseOrder();
+      CardView card = Assert.IsType<CardView>( Active );
+      var status = Find<Framework.Rails.Gui.Controls.StatusControl>( card, "status" );
+      Control mark = Find<Framework.WinControls.PaneControl.TitlePane>( card, "Title" ).Controls["picBoxStatus"];
+      Assert.False( mark.Visible );
+      Control voiding = status.Controls.OfType<Framework.WinControls.RibbonButton>().Single( b => b.Text == "作废" );
+      Ui.Boxes( () => typeof( Control ).GetMethod( "OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance ).Invoke( voiding, new object[] { EventArgs.Empty } ) );
+      Assert.Equal( "CE", status.Value );
+      Assert.True( mark.Visible );
+    }
+
     static System.Drawing.Color Pixel( string image )
     {
       using ( var b = new System.Drawing.Bitmap( System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data", "resources", image + ".png" ) ) )

@@ -1655,6 +1655,7 @@ namespace Framework.Rails.Gui
             if (currentCardViewType != CardViewType.Bill || !(from == "OP" && to == "CK" || from == "CK" && to == "OP"))
             {
                 base.OnStatusChanging(sender, e);
+                if (!e.Cancel && currentCardViewType == CardViewType.Bill) SetBillStatusImage(to);
                 return;
             }
             DataTable head = DataSet.Tables[ModelView.optString("billMainTable")];
