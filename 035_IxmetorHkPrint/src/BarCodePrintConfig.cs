@@ -61,6 +61,7 @@ namespace Ixmetor.Hk.Print
             using (PrintTemplateDesign design = string.IsNullOrEmpty(path.Text) ? new PrintTemplateDesign() : new PrintTemplateDesign(path.Text))
             {
                 design.AddAfterSavedEventHandler(delegate(object s, FileInfoEventArgs file) { path.Text = file.FullFileName; });
+                design.StartPosition = FormStartPosition.CenterScreen;
                 design.ShowDialog(this);
             }
         }

@@ -216,6 +216,22 @@ namespace Enterprise.Tests.IxmetorHkPrint
       Assert.Equal( "b.PrintTemplate", manager.TemplateFilePath );
     }
 
+    // J149: the setting's 设计模板 opens the designer on the screen: centred on the small setting dialog (Mono, with no
+    // window manager, does not maximize it) it stood off the screen's top and left, its tool bar out of reach.
+    [Fact]
+    public void TheSettingsDesignButtonOpensTheDesignerOnTheScreen()
+    {
+      Rectangle shown = Rectangle.Empty;
+      bool clicked = false;
+      using ( new Dialogs( f => f is PrintTemplateDesign, f => shown = f.Bounds ) )
+      using ( new Dialogs( f => f is BarCodePrintConfig && !clicked, f => {
+        clicked = true;
+        f.Controls[0].Controls.OfType<Button>().Single( b => b.Text == "设计模板" ).PerformClick();
+      } ) )
+        new PrintManager().PrintSetting();
+      Assert.True( Screen.PrimaryScreen.WorkingArea.Contains( shown.Location ), shown.ToString() );
+    }
+
     [Fact]
     public void DataSetPrintsThroughASavedTemplatePageByPage()
     {
