@@ -159,6 +159,18 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "10|True", "4|True" }, Rows( "SELECT commitQty, mrpClosed FROM POOrderEntry WHERE parent_id = " + order + " ORDER BY entryID" ) );
     }
 
+    // J081: an order saved with no supplier is picked up whole: the head's supplier box looked up '[id] = ' (an SQL
+    // syntax error was shown) and the order's lines were left out.
+    [Fact]
+    public void AReceiptPicksUpTheLinesOfAnOrderWithoutASupplier()
+    {
+      int order = PurchaseOrder();
+      Exec( "UPDATE POOrder SET supplier_id = NULL WHERE id = " + order );
+      InBillCardView card = null;
+      Assert.Empty( Ui.Boxes( () => card = Receipt( order ) ) );
+      Assert.Equal( new[] { "B01|10", "B02|4" }, Rows( "SELECT i.number, e.qty FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY i.number" ) );
+    }
+
     [Fact]
     public void AReceiptsBatchNumbersTakeTheBillsDateByTheRule()
     {

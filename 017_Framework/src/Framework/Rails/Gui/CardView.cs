@@ -2087,7 +2087,7 @@ namespace Framework.Rails.Gui
                                             break;
                                         case "DropDownControl":
                                             DropDownControl ddc = xmlLoader.Get(icselbills.Rows[j]["FControl"].ToString()) as DropDownControl;
-                                            if (ddc != null)
+                                            if (ddc != null && srcDataRow[icselbills.Rows[j]["FValue"].ToString()] != DBNull.Value)   // a source with no party (an order saved without its supplier) leaves the box as it is
                                             {
                                                 // FCondition is a format string, and the source
                                                 // value fills {0} to limit the drop-down's choices.
