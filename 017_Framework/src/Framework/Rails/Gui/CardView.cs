@@ -1655,6 +1655,7 @@ namespace Framework.Rails.Gui
             if (currentCardViewType != CardViewType.Bill || !(from == "OP" && to == "CK" || from == "CK" && to == "OP"))
             {
                 base.OnStatusChanging(sender, e);
+                if (!e.Cancel && currentCardViewType == CardViewType.Bill) SetBillStatusImage(to);
                 return;
             }
             DataTable head = DataSet.Tables[ModelView.optString("billMainTable")];
@@ -2086,7 +2087,7 @@ namespace Framework.Rails.Gui
                                             break;
                                         case "DropDownControl":
                                             DropDownControl ddc = xmlLoader.Get(icselbills.Rows[j]["FControl"].ToString()) as DropDownControl;
-                                            if (ddc != null)
+                                            if (ddc != null && srcDataRow[icselbills.Rows[j]["FValue"].ToString()] != DBNull.Value)   // a source with no party (an order saved without its supplier) leaves the box as it is
                                             {
                                                 // FCondition is a format string, and the source
                                                 // value fills {0} to limit the drop-down's choices.
