@@ -199,10 +199,14 @@ namespace Framework.Picklist
             else
             {
                 // An unchanged keyword returns LookupData's cached result without calling the
-                // service.
+                // service; an emptied box lists all rows again.
                 if (!string.IsNullOrEmpty(((DropDownControl)base.OwnerControl).Value.ToString()))
                 {
                     FlexGrid.Query(((DropDownControl)base.OwnerControl).Value.ToString());
+                }
+                else
+                {
+                    c1FlexGrid.Query("*");
                 }
             }
 

@@ -313,5 +313,19 @@ namespace Enterprise.Tests.Framework017
       Tool( card, "ToolStripUnCheckBill" );
       Assert.Equal( new[] { "OP|0|False" }, Db.Rows( "SELECT status, FStatus, useStatus FROM ICBOM WHERE number = 'CKB'" ) );
     }
+
+    [Fact]
+    public void TheCardsItemBoxEmptiedListsAllItemsAgain()
+    {
+      Item( "PKA" ); Item( "PKB" );
+      Run( "ICBOM" );
+      DropDownControl picker = (DropDownControl)WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control.Controls.Find( "item_id", true )[0];
+      MasterDataTests.Pick( picker, "PKA" );
+      picker.OpenDropDown();   // the list searched by the picked name: PKA alone
+      picker.DropDownForm.CloseDropDown();
+      picker.Value = null;     // the box emptied (Backspace), as 保存新增 leaves it
+      MasterDataTests.Pick( picker, "PKB" );
+      Assert.Equal( "物料PKB", picker.Text );
+    }
   }
 }
