@@ -77,6 +77,15 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void DeleteWithNoSupplierPickedYetShowsNoError()
+    {
+      Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData/PriceData", "POPriceData" ).PerformClick();
+      Control catalog = Ui.Active;
+      Assert.Empty( Ui.Boxes( () => catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonDelete"].PerformClick() ) );
+      Assert.DoesNotContain( "Object reference", Ui.Status ?? "" );
+    }
+
+    [Fact]
     public void AfterSaveTheCardsNewTakesAnotherPriceFromItsPickers()
     {
       Record( "organization", "K63", "北方商店" );

@@ -572,12 +572,11 @@ namespace Framework.Rails.Gui
         {
             //删除前检查合法性，并给予提示
             string strInformation = string.Empty;
-            DataTable dt = AR.DataSet.Tables[0];
-            
             try
             {
                 if (this.SelectedDataRows != null)
                 {
+                    DataTable dt = AR.DataSet.Tables[0];
                     if (MessageService.AskQuestion("${res:MainWindow.DeleteMessage}"))
                     {
                         int FID;
