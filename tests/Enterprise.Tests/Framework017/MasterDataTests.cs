@@ -443,6 +443,21 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void AnItemSavedWithNoNameIsDeletedFromTheList()
+    {
+      Control catalog = Open( "Item" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      Click( tree, tree.Nodes[0], MouseButtons.Left );
+      Add( catalog, form => { }, "TextboxNumber", "N70" );
+      Click( tree, tree.Nodes[0], MouseButtons.Left );
+      ItemCatalogList list = List( catalog );
+      list.Grid.Select( Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Single( r => (string)list.Grid[r, "number"] == "N70" ), 1 );
+      // 删除 answered 是 ended in 'Specified cast is not valid.' in the status bar, the item kept.
+      Ui.Boxes( catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonDelete"].PerformClick );
+      Assert.Empty( Rows( "SELECT id FROM item WHERE number = 'N70'" ) );
+    }
+
+    [Fact]
     public void AnEmptyCodeIsRefusedOnEachNewRecordOfTheItemCardAndOnTheSavedOne()
     {
       Control catalog = Open( "Item" );
