@@ -572,12 +572,11 @@ namespace Framework.Rails.Gui
         {
             //删除前检查合法性，并给予提示
             string strInformation = string.Empty;
-            DataTable dt = AR.DataSet.Tables[0];
-            
             try
             {
                 if (this.SelectedDataRows != null)
                 {
+                    DataTable dt = AR.DataSet.Tables[0];
                     if (MessageService.AskQuestion("${res:MainWindow.DeleteMessage}"))
                     {
                         int FID;
@@ -606,7 +605,7 @@ namespace Framework.Rails.Gui
                         foreach (Row dr in this.SelectedDataRows)
                         {
                             FID = (int)dr["id"];
-                            FName = (string)dr["name"];
+                            FName = Convert.ToString(dr["name"]);
                             //删除前检查是否已已发生业务或已被使用的基础资料，并给予提示
                             used = IsUsedOfBaseMaterial(dr);
                             if (used)
