@@ -246,12 +246,12 @@ namespace Framework.Rails.Gui
                 if (rows.Count > 0 && MessageService.AskQuestion("${res:MainWindow.DeleteMessage}"))
                 {
                     rows.ForEach(dr => dr.Delete());
-                    this.DataSource = AR.Save();
-                    if (this.DataSet.ExtendedProperties.Contains("error"))
-                        StatusBarService.SetMessage(this.DataSet.ExtendedProperties["error"].ToString(), MessageType.Error);
-                    else
+                    // SaveRecord stores the deletions and reports its own failure, which stays on the status bar.
+                    if (SaveRecord())
+                    {
+                        RefreshData();
                         StatusBarService.SetMessage("${res:MainWindow.StatusBar.DeleteSuccess}", MessageType.Success);
-                    RefreshData();
+                    }
                 }
             }
             return base.DeleteRecord();
