@@ -268,7 +268,7 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
-    public void AnItemOpenedFromTheListIsSavedWithItsChange()
+    public void AnItemOpenedFromTheListIsSavedWithItsChangeAndNewRecordsGoToItsCategory()
     {
       Control catalog = Items( "E1", "E01", "螺栓" );
       ItemCatalogList list = List( catalog );
@@ -278,10 +278,16 @@ namespace Enterprise.Tests.Framework017
         form.Controls.Find( "TextboxName", true )[0].Text = "六角螺栓";
         form.ValidateChildren();
         Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
+        // Issue 62: the card's 新增 on the opened item makes one in the same category (was itemGroup_id 0).
+        Button( form.ItemDetailControl, "toolStripButtonNew" ).PerformClick();
+        form.Controls.Find( "TextboxNumber", true )[0].Text = "E02";
+        form.ValidateChildren();
+        Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
       } );
       DoubleClick( list.Grid );
       modal.Check();
-      Assert.Equal( new[] { "六角螺栓" }, Rows( "SELECT name FROM item WHERE number = 'E01'" ) );
+      Add( catalog, "E03", "弹垫" );   // the list's 新增 after an item was opened from it: a blank card (it had opened E01)
+      Assert.Equal( new[] { "E01|六角螺栓|E1", "E02||E1", "E03|弹垫|E1" }, Rows( "SELECT i.number, i.name, g.number FROM item i LEFT JOIN itemGroup g ON g.id = i.itemGroup_id WHERE i.number LIKE 'E0%' ORDER BY i.number" ) );
     }
 
     [Fact]

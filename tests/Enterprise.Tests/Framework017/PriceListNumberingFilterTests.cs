@@ -86,6 +86,26 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void DeleteRemovesTheSelectedPriceFromTheListOnlyWhenAnsweredYes()
+    {
+      Record( "supplier", "K66", "北方机械" );
+      Record( "item", "K66", "螺母" );
+      Exec( "INSERT INTO t_SupplyEntry (FSupID, FItemID, FPrice) SELECT s.id, i.id, p.price FROM supplier s, item i, (SELECT 1 AS price UNION SELECT 2) p WHERE s.number = 'K66' AND i.number = 'K66'" );
+      Ui.MenuItem( "017.basedata.addin", "/Framework/Workbench/MainMenu/BaseData/PriceData", "POPriceData" ).PerformClick();
+      Control catalog = Ui.Active;
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      M.Click( tree, tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "K66" ), MouseButtons.Left );
+      M.All( catalog ).OfType<BusinessDataList>().Single( l => l.Parent != null ).Grid.Select( 1, 1 );
+      ToolStripItem delete = catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonDelete"];
+      Assert.Single( Ui.Boxes( delete.PerformClick, DialogResult.No ) );
+      Assert.Equal( 2, Shown( catalog ).Length );
+      Assert.Single( Ui.Boxes( delete.PerformClick ) );
+      Assert.Equal( new[] { "北方机械|螺母|2.000000" }, Shown( catalog ) );
+      Assert.Equal( new[] { "2.000000" }, Rows( "SELECT e.FPrice FROM t_SupplyEntry e JOIN supplier s ON s.id = e.FSupID WHERE s.number = 'K66'" ) );
+      Exec( "DELETE FROM t_SupplyEntry WHERE FPrice = 2" );   // 所有供应商 lists every price in the other tests
+    }
+
+    [Fact]
     public void AfterSaveTheCardsNewTakesAnotherPriceFromItsPickers()
     {
       Record( "organization", "K63", "北方商店" );

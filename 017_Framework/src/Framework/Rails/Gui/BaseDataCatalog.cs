@@ -329,7 +329,8 @@ namespace Framework.Rails.Gui
                     // read from the tree's SelectedNode.
                     itemCatalogList1.Item.put("FClassFullNumber", sCurrSelectedFullNumber)
                                         .put("FClassFullName", sCurrSelectedFullName)
-                                        .put("FClassID", sCurrSelectedClassID);
+                                        .put("FClassID", sCurrSelectedClassID)
+                                        .put("id", 0);   // a blank card, not the record last opened from the list
                     // _sCurrNodeID is the last left-clicked node. The class fields above come from
                     // SelectedNode, which a later right-click on another node can change.
                     BaseDataForm ManageForm = new BaseDataForm(sEditViewName, itemCatalogList1.Item, _sCurrNodeID);

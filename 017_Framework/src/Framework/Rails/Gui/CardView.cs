@@ -200,7 +200,7 @@ namespace Framework.Rails.Gui
             {
                 _strBasicDataClassFullNumber = parameter.optString("FClassFullNumber");
                 _strBasicDataClassFullName = parameter.optString("FClassFullName");
-                                
+                _BasicDataItemGroupID = parameter.optInt("FClassID");
             }
 
             // Data is loaded before the duplicate, new or passed-in DataSet branch replaces it.

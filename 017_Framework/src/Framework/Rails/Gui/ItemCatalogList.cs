@@ -605,7 +605,7 @@ namespace Framework.Rails.Gui
                         foreach (Row dr in this.SelectedDataRows)
                         {
                             FID = (int)dr["id"];
-                            FName = Convert.ToString(dr["name"]);
+                            FName = Grid.Cols.Contains("name") ? Convert.ToString(dr["name"]) : string.Empty;   // a price row has no name
                             //删除前检查是否已已发生业务或已被使用的基础资料，并给予提示
                             used = IsUsedOfBaseMaterial(dr);
                             if (used)
