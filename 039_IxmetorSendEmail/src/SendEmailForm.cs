@@ -906,8 +906,8 @@ namespace Ixmetor.SendEmail
                     strDetailSQL += strSchemeSQL;
                 }
 
-                // All detail inserts run as one batch. With no recipients the batch text is empty.
-                ActiveRecordset.ExecuteNonQuery(strDetailSQL);
+                // All detail inserts run as one batch; with no recipients there is none to run.
+                if (strDetailSQL != "") ActiveRecordset.ExecuteNonQuery(strDetailSQL);
 
                 MessageService.ShowMessage("方案保存成功！");
 

@@ -61,5 +61,24 @@ namespace Enterprise.Tests.IxmetorSendEmail
       again.Check();
       Assert.Equal( new[] { "a34@example.com", "c34@example.com" }, reopened );
     }
+
+    [Fact]   // J154: a first scheme, its templates written in 设计 before any recipient is added, is saved and said so
+    public void ASchemeWithNoRecipientsYetIsSaved()
+    {
+      StockBillTests.PurchaseOrder();
+      Control card = Assert.IsType<CardView>( Ui.Active );
+      Exec( "DELETE FROM t_MessageSchemeDetail" );
+      Exec( "DELETE FROM t_MessageScheme" );
+      var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => {
+        Named<Button>( f, "btnDesign" ).PerformClick();
+        Named<TextBox>( f, "txtTitle" ).Text = "订单 [单据头.单据编号]";
+        Named<TextBox>( f, "txtContent" ).Text = "[单据体.物料代码]";
+        Named<Button>( f, "btnSave" ).PerformClick();
+      } );
+      string[] boxes = Ui.Boxes( () => Ui.Click( card, "ToolStripSendEMail" ) );
+      form.Check();
+      Assert.Equal( new[] { "方案保存成功！" }, boxes );
+      Assert.Equal( new[] { "订单 [单据头.单据编号]" }, Rows( "SELECT emailTitle FROM t_MessageScheme" ) );
+    }
   }
 }
