@@ -27,20 +27,26 @@ namespace Enterprise.Tests.IxmetorSendEmail
 
     static T Named<T>( Control parent, string name ) where T : Control => Ui.Find<T>( parent, name );
 
+    /// <summary>admin's only scheme for the purchase order (71), with these templates; its id.</summary>
+    static int Scheme( string title, string content )
+    {
+      Exec( "DELETE FROM t_MessageSchemeDetail" );
+      Exec( "DELETE FROM t_MessageScheme" );
+      Exec( "INSERT INTO t_MessageScheme (user_id, billTypeID, emailTitle, emailContent) VALUES (" + Scalar( "SELECT id FROM [user] WHERE number = 'admin'" ) + ", 71, '" + title + "', '" + content + "')" );
+      return Scalar( "SELECT MAX(id) FROM t_MessageScheme" );
+    }
+
+    static string[] Recipients( Form f ) => Named<DataGridView>( f, "dgvReceiveDetail" ).Rows.Cast<DataGridViewRow>().Select( r => (string)r.Cells["FEmail"].Value ).ToArray();
+
     [Fact]
     public void ARecipientRemovedAndTheSchemeSavedStaysRemovedWhenTheFormOpensAgain()
     {
       StockBillTests.PurchaseOrder();
       Control card = Assert.IsType<CardView>( Ui.Active );
-      int admin = Scalar( "SELECT id FROM [user] WHERE number = 'admin'" );
       Exec( "INSERT INTO supplier (number, name, email) VALUES ('V34a', '甲厂', 'a34@example.com'), ('V34b', '乙厂', 'b34@example.com'), ('V34c', '丙厂', 'c34@example.com')" );
-      Exec( "DELETE FROM t_MessageSchemeDetail" );
-      Exec( "DELETE FROM t_MessageScheme" );
-      Exec( "INSERT INTO t_MessageScheme (user_id, billTypeID, emailTitle, emailContent) VALUES (" + admin + ", 71, '采购订单 [单据头.单据编号]', '[单据体.物料代码]: [单据体.数量]')" );
-      int scheme = Scalar( "SELECT MAX(id) FROM t_MessageScheme" );
+      int scheme = Scheme( "采购订单 [单据头.单据编号]", "[单据体.物料代码]: [单据体.数量]" );
       foreach ( string v in new[] { "V34a", "V34b", "V34c" } )
         Exec( "INSERT INTO t_MessageSchemeDetail (schemeID, linkManType, linkManID, isSelect) VALUES (" + scheme + ", 'S', " + Scalar( "SELECT id FROM supplier WHERE number = '" + v + "'" ) + ", 1)" );
-      Func<Form, string[]> recipients = f => Named<DataGridView>( f, "dgvReceiveDetail" ).Rows.Cast<DataGridViewRow>().Select( r => (string)r.Cells["FEmail"].Value ).ToArray();
       // 设计, 乙厂 chosen and 删除, 保存方案.
       string[] saved = null;
       var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => {
@@ -56,10 +62,24 @@ namespace Enterprise.Tests.IxmetorSendEmail
       Assert.Equal( new[] { "方案保存成功！" }, saved );
       // 邮件 again: the scheme gives the two recipients that stayed.
       string[] reopened = null;
-      var again = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => reopened = recipients( f ) );
+      var again = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => reopened = Recipients( f ) );
       Ui.Boxes( () => Ui.Click( card, "ToolStripSendEMail" ) );
       again.Check();
       Assert.Equal( new[] { "a34@example.com", "c34@example.com" }, reopened );
+    }
+
+    [Fact]   // J154: a scheme's customer (客户) recipient, as a supplier, is listed with its address when the form opens
+    public void ACustomerOfTheSchemeIsListedWhenTheFormOpens()
+    {
+      StockBillTests.PurchaseOrder();
+      Control card = Assert.IsType<CardView>( Ui.Active );
+      Exec( "INSERT INTO organization (number, name, email) VALUES ('C34', '丁店', 'd34@example.com')" );
+      Exec( "INSERT INTO t_MessageSchemeDetail (schemeID, linkManType, linkManID, isSelect) VALUES (" + Scheme( "采购订单 [单据头.单据编号]", "[单据体.物料代码]" ) + ", 'C', " + Scalar( "SELECT id FROM organization WHERE number = 'C34'" ) + ", 1)" );
+      string[] listed = null;
+      var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => listed = Recipients( f ) );
+      Assert.Empty( Ui.Boxes( () => Ui.Click( card, "ToolStripSendEMail" ) ) );
+      form.Check();
+      Assert.Equal( new[] { "d34@example.com" }, listed );
     }
 
     [Fact]   // J154: a first scheme, its templates written in 设计 before any recipient is added, is saved and said so
