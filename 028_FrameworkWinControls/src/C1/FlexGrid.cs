@@ -23,6 +23,7 @@ namespace Framework.WinControls.C1
         private ToolStripMenuItem deleteToolStripMenuItem;
         private ToolStripMenuItem exportToolStripMenuItem;
         private bool readOnly = false;
+        private bool addNewUnlocked;
         private int columnIndex;
         private bool doingMerge = false;
         #endregion
@@ -215,11 +216,13 @@ namespace Framework.WinControls.C1
         {
             get { return this.readOnly; }
             // Read-only turns off add, delete, drag and edit and the delete menu item; clearing it
-            // turns them all back on, even if they were disabled separately earlier.
+            // turns them back on, adding only where the grid allowed it before (a bill whose lines
+            // come from elsewhere has no new-row template).
             set 
             {
                 if (value)
                 {
+                    if (!this.readOnly) this.addNewUnlocked = this.AllowAddNew;
                     this.AllowAddNew = false;
                     this.AllowDelete = false;
                     this.AllowDragging = AllowDraggingEnum.None;
@@ -228,7 +231,7 @@ namespace Framework.WinControls.C1
                 }
                 else
                 {
-                    this.AllowAddNew = true;
+                    if (this.readOnly) this.AllowAddNew = this.addNewUnlocked;
                     this.AllowDelete = true;
                     this.AllowDragging = AllowDraggingEnum.Columns;
                     this.AllowEditing = true;

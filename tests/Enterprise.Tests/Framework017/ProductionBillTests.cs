@@ -243,6 +243,37 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "OP", Rows( "SELECT status FROM ICStockBill WHERE id = " + scout.Id ).Single() );
     }
 
+    [Fact]
+    public void CheckingAPickingBillPostsOntoItsOwnTasksListOnly()
+    {
+      ConfirmedReleasedAndPicked();
+      string[] list = PickingList();
+      Exec( "INSERT INTO ICMO (number, bill_on, type, tranType, status, FStatus, checkStatus, children, rubric, cancellation, item_id, qty, auxQty, icbom_id) SELECT 'MO2', CURDATE(), 'ICMO', 85, 'OP', 1, 0, 0, 0, 0, i.id, 1, 1, b.id FROM item i, ICBOM b WHERE i.number = 'P03' AND b.number = 'BOM1'" );
+      Task( "ToolStripConfirm", "MO2" );
+      Task( "ToolStripReleased", "MO2" );
+      Task( "ToolStripPickItem", "MO2" );
+      ScoutCardView scout = Assert.IsType<ScoutCardView>( Active );
+      foreach ( DataRow line in scout.DataSet.Tables["ICStockBillEntry"].Rows ) line["batchNo"] = "A";
+      Assert.True( scout.SaveRecord(), Status );
+      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripCheckBill" ) ) );
+      // MO2's lines 1 and 2 were posted onto MO1's lines of the same numbers too.
+      Assert.Equal( list, PickingList() );
+      Assert.Equal( new[] { "2", "1" }, Rows( "SELECT e.auxQty FROM PPBOM b JOIN PPBOMEntry e ON e.parent_id = b.id JOIN ICMO m ON m.id = b.ICMO_id WHERE m.number = 'MO2' ORDER BY e.entryID" ) );
+      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripUnCheckBill" ) ) );
+    }
+
+    [Fact]
+    public void APickingBillCheckedAndUncheckedIsSavedAgain()
+    {
+      ScoutCardView scout = ConfirmedReleasedAndPicked();
+      foreach ( DataRow line in scout.DataSet.Tables["ICStockBillEntry"].Rows ) { line["batchNo"] = "A"; line["qty"] = line["auxQty"] = 1; }
+      Assert.True( scout.SaveRecord(), Status );
+      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripUnCheckBill" ) ) );
+      // Unlocked, its grid had gained a new-row template, whose empty 批号 failed the save.
+      Assert.True( scout.SaveRecord(), Status );
+    }
+
     /// <summary>The row of that name (or number) in the drop-down's list is clicked, as the user picks it.</summary>
     internal static void Pick( Control card, string picker, string name, string column = "name" )
     {
