@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Framework.Kernel;
 using Framework.Rails;
@@ -202,6 +203,8 @@ namespace Suite.BravoTec.Services
             SearcherService.ActiveResule = this.searchInfo.optString("_name");
             WorkbenchSingleton.Workbench.GetPad(typeof(SearchResultPad)).BringPadToFront();
             SearchResultPad.Instance.AddControl(resultViewInstance);
+            // the pad's result drop-down names the result shown (after 关闭 or a search of another type too)
+            SearchResultPad.Instance.Control.Controls.OfType<System.Windows.Forms.ToolStrip>().Single().Items["Results"].Text = string.Format("{0} ({1})", StringParser.Parse(searchInfo.optString("caption")), count);
         }
 
 

@@ -94,6 +94,28 @@ namespace Enterprise.Tests.SuiteBravoTec
       while ( SearcherService.Names.Count > 0 ) bar.Items["Close"].PerformClick();
     }
 
+    // J138: after 关闭 of the result picked in the pad's drop-down, the drop-down names the result the pad shows then.
+    [Fact]
+    public void AfterClosingAResultThePadsDropDownNamesTheResultShown()
+    {
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Z7701', '内销部')" );
+      ToolStripItem[] types = new SearchTypesMenuBuilder().BuildSubmenu( null, null );
+      SearcherService.FindPattern = "Z77";
+      SearcherService.Search();
+      SearcherService.SearchInfo = (JSONObject)types[0].Tag;
+      SearcherService.FindPattern = "PO7701";
+      SearcherService.Search();
+      ToolStrip bar = SearchResultPad.Instance.Control.Controls.OfType<ToolStrip>().Single();
+      ToolStripSplitButton results = (ToolStripSplitButton)bar.Items["Results"];
+      results.ShowDropDown();
+      results.DropDownItems["search_department"].PerformClick();
+      Assert.Equal( "部门 (1)", results.Text );
+      bar.Items["Close"].PerformClick();
+      Assert.Equal( "search_poord", SearcherService.ActiveResule );
+      Assert.Equal( "采购订单 (0)", results.Text );   // was 部门 (1), the result closed
+      while ( SearcherService.Names.Count > 0 ) bar.Items["Close"].PerformClick();
+    }
+
     // J040: the result pad's tool bar exports the shown result to the file of each export file type the user names
     // (the C1 grid writes an Excel sheet, or tab-separated text for *.txt), and the file is not opened.
     [Fact]
