@@ -72,21 +72,28 @@ namespace Enterprise.Tests.SuiteBravoTec
       new CloseSearchCommand().Run();
     }
 
-    // J138: the pad's 刷新 on a result picked again from its drop-down searches that result's own keywords, not the last search's.
-    [Fact]
-    public void RefreshingAnEarlierResultSearchesItsOwnKeywordsAgain()
+    /// <summary>部门 searched for the keywords, then 采购订单 for the order's; the 部门 result picked again in the pad's drop-down. The pad's tool bar.</summary>
+    static ToolStrip DepartmentsPickedAgainAfterOrders( string keywords, string order )
     {
-      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Y7701', '内销部')" );
       ToolStripItem[] types = new SearchTypesMenuBuilder().BuildSubmenu( null, null );
-      SearcherService.FindPattern = "Y77";
+      SearcherService.FindPattern = keywords;
       SearcherService.Search();
       SearcherService.SearchInfo = (JSONObject)types[0].Tag;
-      SearcherService.FindPattern = "PO77";
+      SearcherService.FindPattern = order;
       SearcherService.Search();
       ToolStrip bar = SearchResultPad.Instance.Control.Controls.OfType<ToolStrip>().Single();
       ToolStripSplitButton results = (ToolStripSplitButton)bar.Items["Results"];
       results.ShowDropDown();
       results.DropDownItems["search_department"].PerformClick();
+      return bar;
+    }
+
+    // J138: the pad's 刷新 on a result picked again from its drop-down searches that result's own keywords, not the last search's.
+    [Fact]
+    public void RefreshingAnEarlierResultSearchesItsOwnKeywordsAgain()
+    {
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Y7701', '内销部')" );
+      ToolStrip bar = DepartmentsPickedAgainAfterOrders( "Y77", "PO77" );
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Y7702', '内销二部')" );
       bar.Items["Refresh"].PerformClick();
       DataView rows = SearchResultPad.Instance.Control.Controls.OfType<Panel>().Single().Controls.OfType<ResultView>().Single().DataSet.Tables[0].DefaultView;
@@ -99,16 +106,8 @@ namespace Enterprise.Tests.SuiteBravoTec
     public void AfterClosingAResultThePadsDropDownNamesTheResultShown()
     {
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Z7701', '内销部')" );
-      ToolStripItem[] types = new SearchTypesMenuBuilder().BuildSubmenu( null, null );
-      SearcherService.FindPattern = "Z77";
-      SearcherService.Search();
-      SearcherService.SearchInfo = (JSONObject)types[0].Tag;
-      SearcherService.FindPattern = "PO7701";
-      SearcherService.Search();
-      ToolStrip bar = SearchResultPad.Instance.Control.Controls.OfType<ToolStrip>().Single();
-      ToolStripSplitButton results = (ToolStripSplitButton)bar.Items["Results"];
-      results.ShowDropDown();
-      results.DropDownItems["search_department"].PerformClick();
+      ToolStrip bar = DepartmentsPickedAgainAfterOrders( "Z77", "PO7701" );
+      ToolStripItem results = bar.Items["Results"];
       Assert.Equal( "部门 (1)", results.Text );
       bar.Items["Close"].PerformClick();
       Assert.Equal( "search_poord", SearcherService.ActiveResule );
