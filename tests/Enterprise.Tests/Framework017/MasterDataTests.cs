@@ -165,6 +165,24 @@ namespace Enterprise.Tests.Framework017
       Assert.Same( raw, steel.Parent );
     }
 
+    // J044: a sub-category added under the category at the top of the scrolled tree goes under its parent's full name.
+    [Fact]
+    public void ASubCategoryOfTheTopCategoryOfAScrolledTreeTakesItsParentsFullName()
+    {
+      Control catalog = Open( "Item" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      for ( int i = 0; tree.Nodes[0].Nodes.Count * tree.ItemHeight < 2 * tree.ClientSize.Height; i++ ) {
+        Click( tree, tree.Nodes[0], MouseButtons.Right );
+        Menu( catalog, "NewCatalog", Category( "K" + i, "大类" + i ) );
+      }
+      TreeNode top = tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "K0" );
+      tree.TopNode = top;
+      Assert.Same( top, tree.TopNode );
+      Click( tree, top, MouseButtons.Right );
+      Menu( catalog, "NewCatalog", Category( "J1", "小类" ) );
+      Assert.Equal( new[] { "大类0_小类" }, Rows( "SELECT fullName FROM itemGroup WHERE itemClass_id = 4 AND number = 'K0.J1'" ) );   // was _小类, the top node taken for the root
+    }
+
     [Fact]
     public void ARenamedSubCategoryKeepsItsOwnNameUnderItsFullName()
     {

@@ -431,10 +431,9 @@ namespace Framework.Rails.Gui
 
         private void NewCatalog_Click(object sender, EventArgs e)
         {
-            // The root's Name is empty. When the selected node has the same Name as the tree's top
-            // visible node, the parent name is dropped, so the new node's tooltip holds only its
-            // own name.
-            if (treeView.SelectedNode.Name == treeView.TopNode.Name)
+            // The root's Name is empty. When the selected node is the root, the parent name is
+            // dropped, so the new node's tooltip holds only its own name.
+            if (treeView.SelectedNode.Name == treeView.Nodes[0].Name)
             {
                 _sSelectClassName = "";
             }
