@@ -171,6 +171,22 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "B01|10", "B02|4" }, Rows( "SELECT i.number, e.qty FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY i.number" ) );
     }
 
+    // J081: a receipt's 收料仓库 picked after another receipt's card was opened gave its lines that card's stock
+    // (CardView.BatchSetDCStockToEntry read the head picker of the last bill card made).
+    [Fact]
+    public void AReceiptsStockPickedAfterAnotherCardOpenedGoesIntoItsOwnLines()
+    {
+      if ( Scalar( "SELECT COUNT(*) FROM stock WHERE number = 'S2'" ) == 0 ) Exec( "INSERT INTO stock (number, name) VALUES ('S2', '成品仓')" );
+      InBillCardView receipt = Receipt( PurchaseOrder() );
+      Receipt( PurchaseOrder() );   // another receipt's card, into 原料仓
+      DropDownControl stock = (DropDownControl)receipt.Controls.Find( "DCStock_id", true )[0];
+      stock.EditValue = Scalar( "SELECT id FROM stock WHERE number = 'S2'" );
+      stock.Text = "成品仓";
+      Assert.True( receipt.SaveRecord(), Status );
+      string s2 = Scalar( "SELECT id FROM stock WHERE number = 'S2'" ).ToString();
+      Assert.Equal( new[] { s2, s2 }, Rows( "SELECT DCStock_id FROM ICStockBillEntry WHERE parent_id = " + receipt.Id ) );
+    }
+
     [Fact]
     public void AReceiptsBatchNumbersTakeTheBillsDateByTheRule()
     {

@@ -71,6 +71,21 @@ namespace Enterprise.Tests.Framework017
       Assert.Contains( StockBillTests.OpenJournal( "poordList" ).DataSet.Tables[0].Rows.Cast<DataRow>(), r => (int)r["parent_id"] == card.Id );
     }
 
+    // J081: a line typed into a receipt after another bill's card was opened took that card's head stock (an issue's card
+    // has none: the line's stock was 0, and 审核 put it into no warehouse); SubView read the last bill card's pickers.
+    [Fact]
+    public void ALineTypedAfterAnotherBillsCardOpenedTakesItsOwnCardsStock()
+    {
+      CardView receipt = New( "winList" );
+      ProductionBillTests.Pick( receipt, "supplier_id", "钢厂" );
+      ProductionBillTests.Pick( receipt, "DCStock_id", "原料仓" );
+      New( "xoutList" );
+      Type( receipt, 1, "item_id", Item( "B01" ).ToString() );
+      Type( receipt, 1, "auxQty", "4" );
+      Assert.True( receipt.SaveRecord(), Status );
+      Assert.Equal( new[] { Scalar( "SELECT id FROM stock WHERE number = 'S1'" ).ToString() }, Rows( "SELECT DCStock_id FROM ICStockBillEntry WHERE parent_id = " + receipt.Id ) );
+    }
+
     [Fact]
     public void TypingALinesItemFillsItsColumnsPriceAndAmount()
     {

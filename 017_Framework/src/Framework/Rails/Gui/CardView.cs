@@ -110,15 +110,8 @@ namespace Framework.Rails.Gui
                     c1Grid.Cols.Frozen = GetFrozenColsValue(tranType,1);
                     SetEntryColVisible();
                     // These header controls are stored in static DefaultView fields shared by all
-                    // views, so the last bill opened owns them.
-                    DefaultView.oSupply = (DropDownControl)xmlLoader.Get("supplier_id");                        //这个是表头
-                    DefaultView.oOrganization = (DropDownControl)xmlLoader.Get("organization_id");
-                    DefaultView.oCurrency = (DropDownControl)xmlLoader.Get("currency_id");
-                    DefaultView.oDCStock = (DropDownControl)xmlLoader.Get("DCStock_id");
-                    DefaultView.oSCStock = (DropDownControl)xmlLoader.Get("SCStock_id");
-                    DefaultView.oStock = (DropDownControl)xmlLoader.Get("stock_id");
-                    DefaultView.oDepartment = (DropDownControl)xmlLoader.Get("department_id");
-                    DefaultView.oBillDate = (DateTimePicker)xmlLoader.Get("DocDate");
+                    // views, so the bill last opened or worked on owns them.
+                    OwnHeadControls();
                 }
                 string strType = def.optString("type").ToUpper();
                 if (strType == "ICMO" || strType == "ECNRQ" || strType == "QMRJT" || strType=="GXZYD")
@@ -1315,11 +1308,26 @@ namespace Framework.Rails.Gui
             }
             
         }
+
+        /// <summary>Makes this bill's head controls the shared ones of DefaultView that the head's stock and the lines' rules read.</summary>
+        public void OwnHeadControls()
+        {
+            DefaultView.oSupply = (DropDownControl)xmlLoader.Get("supplier_id");                        //这个是表头
+            DefaultView.oOrganization = (DropDownControl)xmlLoader.Get("organization_id");
+            DefaultView.oCurrency = (DropDownControl)xmlLoader.Get("currency_id");
+            DefaultView.oDCStock = (DropDownControl)xmlLoader.Get("DCStock_id");
+            DefaultView.oSCStock = (DropDownControl)xmlLoader.Get("SCStock_id");
+            DefaultView.oStock = (DropDownControl)xmlLoader.Get("stock_id");
+            DefaultView.oDepartment = (DropDownControl)xmlLoader.Get("department_id");
+            DefaultView.oBillDate = (DateTimePicker)xmlLoader.Get("DocDate");
+        }
+
         /// <summary>
         /// 单据表头带出的相关仓库文本框中的文本改变事件
         /// </summary>
         public void SCStock_OnTextChanged(object sender, EventArgs e)
         {
+            OwnHeadControls();
             // 检查是否允许单据表头相关仓库可选，如果是，才执行
             string strSql = "SELECT val FROM config WHERE [name]= 'Bill.SelectStockInTheHeader'";
             DataSet dataSet = ActiveRecordset.ExecuteDataSet(strSql);
@@ -1335,6 +1343,7 @@ namespace Framework.Rails.Gui
 
         public void DCStock_OnTextChanged(object sender, EventArgs e)
         {
+            OwnHeadControls();
             // 检查是否允许单据表头相关仓库可选，如果是，才执行
             string strSql = "SELECT val FROM config WHERE [name]= 'Bill.SelectStockInTheHeader'";
             DataSet dataSet = ActiveRecordset.ExecuteDataSet(strSql);

@@ -404,6 +404,7 @@ namespace Framework.Rails.Gui
         protected override void AfterEditValueChanged(object sender, RowColEventArgs e)
         {
             base.AfterEditValueChanged(sender, e);
+            if (Owner is CardView) ((CardView)Owner).OwnHeadControls();   // the rules below read this line's own head
             bool isHasCol = Grid.Cols.Contains("item_id");
             if (!isHasCol) return;
             // The base handler always runs first. Rows without an item_id column, or with an empty
