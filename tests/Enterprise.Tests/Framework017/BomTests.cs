@@ -267,21 +267,34 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "BDB1|BDD|2.0000", "BDB3|BDP1|1.0000" }, Lines( "BD" ) );
     }
 
+    /// <summary>The replace wizard on the BOMs of p+P1 to p+P3, replacing p+C by p+R with quantity 3.</summary>
+    static void ReplaceWizard( string p ) => Wizard<BomBatEditWizardForm>( "BomBatEdit", w => {
+      BomBatEditStep1 step = (BomBatEditStep1)w.GetStep( "BomBatEditStep1" );
+      Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
+      Set( step, "_strFirstItemNumber", p + "P1" );
+      Set( step, "_strLastItemNumber", p + "P3" );
+      Set( step, "_strIsRepItemNumber", p + "C" );
+      Set( step, "_strRepItemNumber", p + "R" );
+      Set( step, "_dRepItemQty", 3m );
+    }, 2 );
+
     [Fact]
     public void TheReplaceWizardReplacesAChildInTwoBoms()
     {
       ThreeBoms( "BE" );
       HalfItem( "BER" );
-      Wizard<BomBatEditWizardForm>( "BomBatEdit", w => {
-        BomBatEditStep1 step = (BomBatEditStep1)w.GetStep( "BomBatEditStep1" );
-        Field<RadioButton>( step, "rdBtnRangeItem" ).Checked = true;
-        Set( step, "_strFirstItemNumber", "BEP1" );
-        Set( step, "_strLastItemNumber", "BEP3" );
-        Set( step, "_strIsRepItemNumber", "BEC" );
-        Set( step, "_strRepItemNumber", "BER" );
-        Set( step, "_dRepItemQty", 3m );
-      }, 2 );
+      ReplaceWizard( "BE" );
       Assert.Equal( new[] { "BEB1|BED|2.0000", "BEB1|BER|3.0000", "BEB2|BER|3.0000", "BEB3|BEP1|1.0000" }, Lines( "BE" ) );
+    }
+
+    [Fact]
+    public void TheReplaceWizardGivesTheNewChildItsOwnProductionUnit()
+    {
+      ThreeBoms( "BU" );
+      HalfItem( "BUR" );
+      ReplaceWizard( "BU" );
+      // auxQty 6 is 3 in BUR's production unit (coefficient 0.5): the line names that unit, not the one of the child replaced.
+      Assert.Equal( new[] { "BUB1|6.0000|BUR|0.5000", "BUB2|6.0000|BUR|0.5000" }, Db.Rows( "SELECT b.number, c.auxQty, u.number, c.auxCoefficient FROM ICBOMChild c JOIN ICBOM b ON b.id = c.parent_id JOIN item i ON i.id = c.item_id LEFT JOIN measureUnit u ON u.id = c.auxUnit_id WHERE i.number = 'BUR' ORDER BY b.number" ) );
     }
 
     static void Tool( Control view, string name ) => view.Controls.OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == name ).PerformClick();

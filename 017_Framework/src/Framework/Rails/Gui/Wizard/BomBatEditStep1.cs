@@ -835,7 +835,7 @@ System.ComponentModel.IContainer components = null;
                 // auxQty 4. The coefficient falls back to 0 when the item has no production unit.
                 strSql += " a.auxQty = " + _dRepItemQty + "/ @AuxCoefficient, " + Environment.NewLine;
                 strSql += " a.qty = " + _dRepItemQty + ", " + Environment.NewLine;
-                strSql += " a.unit_id = @UnitID,a.stock_id=@DefStockID,a.stockPlace_id=@DefSPID  " + Environment.NewLine;
+                strSql += " a.unit_id = @UnitID,a.auxUnit_id = @AuxUnitID,a.auxCoefficient = @AuxCoefficient,a.stock_id=@DefStockID,a.stockPlace_id=@DefSPID  " + Environment.NewLine;
                 strSql += " from icbomchild a  " + Environment.NewLine;
                 strSql += " inner join icbom b on a.parent_id=b.id  " + Environment.NewLine;
                 strSql += " left join item i on a.item_id = i.id   " + Environment.NewLine;
