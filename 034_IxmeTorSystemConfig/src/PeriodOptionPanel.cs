@@ -489,7 +489,7 @@ namespace IxmeTor.SystemConfig
             if (setPeriodForm.ShowDialog() == DialogResult.OK)
             {
                 // Selects the year just added, so its periods show at once.
-                RefreshListView(minYear);              
+                RefreshListView(setPeriodForm.Year);              
 
             }
         }

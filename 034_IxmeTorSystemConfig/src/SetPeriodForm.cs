@@ -18,6 +18,8 @@ namespace IxmeTor.SystemConfig
 		readonly DateTimePicker startOn = new DateTimePicker { Format = DateTimePickerFormat.Short, Location = new Point(100, 45), Width = 120 };
 		readonly NumericUpDown count = new NumericUpDown { Minimum = 1, Maximum = 12, Value = 12, Location = new Point(100, 75), Width = 120 };
 
+		public int Year { get { return (int)year.Value; } }
+
 		public SetPeriodForm(int minYear)
 		{
 			Text = "新增会计期间";

@@ -116,6 +116,29 @@ namespace Enterprise.Tests.IxmeTorSystemConfig
     }
 
     [Fact]
+    public void AYearAddedPastTheOfferedOneIsSelectedWithItsPeriods()
+    {
+      var calendar = new ActiveRecordset( "ds_period" );
+      int first = calendar.Find().Tables[0].Rows.Cast<DataRow>().Select( r => (int)r["year"] ).DefaultIfEmpty( 2019 ).Max() + 1, added = first + 2;
+      DataRow row = calendar.New();
+      row["year"] = first; row["period"] = 1; row["start_on"] = new DateTime( first, 1, 1 ); row["end_on"] = new DateTime( first, 12, 31 );
+      calendar.Add( row );
+      calendar.Save();
+      string selected = null;
+      try {
+        Options( pages => {
+          var page = Page<PeriodOptionPanel>( pages );
+          var form = new Modal<SetPeriodForm>( f => { f.Controls.OfType<NumericUpDown>().First().Value = added; f.AcceptButton.PerformClick(); } );
+          ( (Button)page.Controls.Find( "buttonSetPeriod", true ).Single() ).PerformClick();
+          form.Check();
+          selected = ( (ListView)page.Controls.Find( "listViewYear", true ).Single() ).SelectedItems.Cast<ListViewItem>().Single().Text;
+        } );
+      }
+      finally { ActiveRecordset.ExecuteNonQuery( "DELETE FROM period WHERE year IN (" + first + "," + added + ")" ); }
+      Assert.Equal( added.ToString(), selected );
+    }
+
+    [Fact]
     public void AStartPeriodTypedIntoItsBoxIsSaved()
     {
       ServiceRepository.Instance.GetService<IConfigService>().Set( "Period.StartPeriod", "0" );   // as a new set has it
