@@ -27,12 +27,12 @@ namespace Enterprise.Tests.IxmetorSendEmail
 
     static T Named<T>( Control parent, string name ) where T : Control => Ui.Find<T>( parent, name );
 
-    /// <summary>admin's only scheme for the purchase order (71), with these templates; its id.</summary>
-    static int Scheme( string title, string content )
+    /// <summary>admin's only scheme for the bill type (the purchase order, 71, unless named), with these templates; its id.</summary>
+    static int Scheme( string title, string content, int billType = 71 )
     {
       Exec( "DELETE FROM t_MessageSchemeDetail" );
       Exec( "DELETE FROM t_MessageScheme" );
-      Exec( "INSERT INTO t_MessageScheme (user_id, billTypeID, emailTitle, emailContent) VALUES (" + Scalar( "SELECT id FROM [user] WHERE number = 'admin'" ) + ", 71, '" + title + "', '" + content + "')" );
+      Exec( "INSERT INTO t_MessageScheme (user_id, billTypeID, emailTitle, emailContent) VALUES (" + Scalar( "SELECT id FROM [user] WHERE number = 'admin'" ) + ", " + billType + ", '" + title + "', '" + content + "')" );
       return Scalar( "SELECT MAX(id) FROM t_MessageScheme" );
     }
 
@@ -99,6 +99,22 @@ namespace Enterprise.Tests.IxmetorSendEmail
       form.Check();
       Assert.Equal( new[] { "方案保存成功！" }, boxes );
       Assert.Equal( new[] { "订单 [单据头.单据编号]" }, Rows( "SELECT emailTitle FROM t_MessageScheme" ) );
+    }
+
+    [Fact]   // J154: a receipt's (外购入库, bill type 1) 邮件 lists its fields in 设计 and fills its scheme with its own values
+    public void AReceiptsMailListsItsFieldsAndFillsItsSchemeWithItsValues()
+    {
+      InBillCardView card = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
+      Scheme( "入库 [单据头.单据编号]", "[单据体.物料代码]: [单据体.数量]", 1 );
+      string[] fields = null, text = null;
+      var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => {
+        fields = Named<TreeView>( f, "tvBillFields" ).Nodes.Cast<TreeNode>().SelectMany( n => n.Nodes.Cast<TreeNode>().Select( c => n.Text + "." + c.Text ) ).ToArray();
+        text = new[] { "txtTitle", "txtContent" }.Select( n => Named<TextBox>( f, n ).Text.Trim() ).ToArray();
+      } );
+      Ui.Boxes( () => Ui.Click( card, "ToolStripSendEMail" ) );
+      form.Check();
+      Assert.Equal( new[] { "单据头.单据编号", "单据头.日期", "单据体.物料代码", "单据体.数量" }, fields );
+      Assert.Equal( new[] { "入库 " + Rows( "SELECT number FROM ICStockBill WHERE id = " + card.Id )[0], "B01: 10" + Environment.NewLine + "B02: 4" }, text );
     }
   }
 }
