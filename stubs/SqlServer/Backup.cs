@@ -98,7 +98,7 @@ namespace SqlServer
       if ( value is bool ) return (bool)value ? "1" : "0";
       if ( value is byte[] ) return ( (byte[])value ).Length == 0 ? "''" : "0x" + BitConverter.ToString( (byte[])value ).Replace( "-", "" );
       if ( value is DateTime ) return ( (DateTime)value ).ToString( "\\'yyyy-MM-dd HH:mm:ss.ffffff\\'", CultureInfo.InvariantCulture );
-      if ( value is IFormattable && !( value is Guid ) ) return ( (IFormattable)value ).ToString( null, CultureInfo.InvariantCulture );
+      if ( value is IFormattable && !( value is Guid ) ) return ( (IFormattable)value ).ToString( value is double || value is float ? "R" : null, CultureInfo.InvariantCulture );
       return "'" + value.ToString().Replace( "\\", "\\\\" ).Replace( "'", "''" ) + "'";
     }
   }

@@ -137,6 +137,30 @@ namespace Enterprise.Tests.WebAdmin
       }
     }
 
+    [Fact]   // J158: a stock quantity of a third (a line in a coarser unit) comes back from 备份 and 恢复 with all its digits
+    public void ARestoredAccountSetKeepsItsQuantitiesExactly()
+    {
+      string copy = accountSet.Number + "q", file = "test-" + copy;
+      Service<ICompanyService>().Connect( accountSet.Number );
+      var inventory = new Framework.ActiveRecord.ActiveRecordset( "inventory" );
+      System.Data.DataRow row = inventory.New();
+      row["qty"] = 1.0 / 3;
+      inventory.Add( row );
+      Assert.False( inventory.Save().ExtendedProperties.Contains( "error" ) );
+      SignIn();
+      Open( "account/accountopt/backupfile.rails", "number=" + accountSet.Number + "&backupFile=" + file + "&note=" );
+      Open( "account/accountopt/restore.rails", "file=" + file + ".bak&number=" + copy + "&name=Copy&note=" );
+      try {
+        Service<ICompanyService>().Connect( copy );
+        Assert.Equal( 1.0 / 3, Convert.ToDouble( Framework.ActiveRecord.ActiveRecordset.ExecuteScalar( "select [qty] from [inventory] where [id]=" + row["id"] ) ) );
+      }
+      finally {
+        Service<ICompanyService>().DeleteBackup( file + ".bak" );
+        Service<ICompanyService>().Delete( copy );
+        Service<ICompanyService>().Connect( accountSet.Number );
+      }
+    }
+
     [Fact]   // J158: a backup whose note has quotes is listed (and the others with it) for 恢复
     public void ABackupWhoseNoteHasQuotesIsListed()
     {
