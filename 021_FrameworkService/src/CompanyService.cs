@@ -937,9 +937,9 @@ namespace Framework.Service
                     if (new JSONObject("{" + backupinfo + "}").optString("number", "") == number || string.IsNullOrEmpty(number))
                     {
                         // Builds entries keyed 0, 1, 2... Each entry is the trailer object with an
-                        // extra file key holding the bare file name. The object is closed by the
-                        // "}" appended after the file name.
-                        backupFiles += string.Format("{0}:{1}file:{2},", (j++).ToString(), "{" + backupinfo, Path.GetFileName(file) + "}");
+                        // extra file key holding the bare file name, quoted by JSONObject (a name may
+                        // have ',' or '"').
+                        backupFiles += string.Format("{0}:{1},", (j++).ToString(), new JSONObject("{" + backupinfo + "}").put("file", Path.GetFileName(file)));
                     }
                 }
             }

@@ -171,6 +171,16 @@ namespace Enterprise.Tests.WebAdmin
       finally { Service<ICompanyService>().DeleteBackup( file + ".bak" ); }
     }
 
+    [Fact]   // J158: a backup whose file name has a comma is listed (and the others with it)
+    public void ABackupWhoseFileNameHasACommaIsListed()
+    {
+      string file = "year end, " + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 );
+      SignIn();
+      Open( "account/accountopt/backupfile.rails", "number=" + accountSet.Number + "&backupFile=" + Uri.EscapeDataString( file ) + "&note=" );
+      try { Assert.Contains( "<td>" + file + ".bak</td><td>" + accountSet.Number + "</td>", Open( "account/accountopt/backuplist.rails" ) ); }
+      finally { Service<ICompanyService>().DeleteBackup( file + ".bak" ); }
+    }
+
     [Fact]   // J158: past the first ten backups, 备份 pages on to the others (to restore or delete them)
     public void BackupsPastTheFirstTenArePagedTo()
     {
