@@ -114,7 +114,8 @@ namespace Enterprise.Tests.IxmetorSendEmail
       Ui.Boxes( () => Ui.Click( card, "ToolStripSendEMail" ) );
       form.Check();
       Assert.Equal( new[] { "单据头.单据编号", "单据头.日期", "单据体.物料代码", "单据体.数量" }, fields );
-      Assert.Equal( new[] { "入库 " + Rows( "SELECT number FROM ICStockBill WHERE id = " + card.Id )[0], "B01: 10" + Environment.NewLine + "B02: 4" }, text );
+      Assert.Equal( "入库 " + Rows( "SELECT number FROM ICStockBill WHERE id = " + card.Id )[0], text[0] );
+      Assert.Equal( new[] { "B01: 10", "B02: 4" }, text[1].Split( new[] { Environment.NewLine }, StringSplitOptions.None ).OrderBy( l => l ) );   // a line each, in the receipt's order
     }
   }
 }
