@@ -82,6 +82,24 @@ namespace Enterprise.Tests.IxmeTorSystemConfig
       Assert.Equal( "物料基本资料", Setting( "Sale.SOPriceSource" ) );
     }
 
+    // The settings the bills and lists read (save and new, stock in the header, over-picking, rows per page) are on their pages.
+    [Fact]
+    public void TheSettingsTheBillsAndListsReadAreOnTheirCategoryPages()
+    {
+      string[] bill = null, other = null;
+      Options( pages => {
+        bill = Captions( Grid( Page<BillOptionPanel>( pages ) ) );
+        other = Captions( Grid( Page<OtherOptionPanel>( pages ) ) );
+        C1FlexGrid stock = Grid( Page<StockOptionPanel>( pages ) );
+        stock[Array.IndexOf( Captions( stock ), "允许超额领料" ), 2] = true;
+      } );
+      Assert.Equal( new[] { "保存后新增", "表头选择仓库" }, bill.Where( c => c != null ).ToArray() );
+      Assert.Contains( "单据列表每页行数", other );
+      Assert.Equal( "True", Setting( "Stock.AllowOverPickItem" ) );
+    }
+
+    static string[] Captions( C1FlexGrid grid ) => Enumerable.Range( 0, grid.Rows.Count ).Select( r => r == 0 ? null : Convert.ToString( grid[r, 1] ) ).ToArray();
+
     [Fact]
     public void TheDistributionPageSwitchesAutomaticEntry()
     {
@@ -156,7 +174,7 @@ namespace Enterprise.Tests.IxmeTorSystemConfig
       Setting( "Other.List", "Other", "comboList", "甲|乙" );
       C1FlexGrid grid = null;
       Options( pages => grid = Grid( Page<OtherOptionPanel>( pages ) ) );
-      Assert.Equal( 12, grid.Rows.Count );
+      Assert.Equal( 14, grid.Rows.Count );
       var number = (NumericTextBox)grid.Styles["int"].Editor;
       Assert.Equal( new object[] { typeof( int ), "#,###", 0m }, new object[] { grid.Styles["int"].DataType, number.Format, number.Minimum } );
       Assert.Equal( 100m, ( (NumericTextBox)grid.Styles["precent"].Editor ).Maximum );
