@@ -448,6 +448,22 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void TheItemCardsSecondUnitShowsTheUnitReopened()
+    {
+      // 辅助单位 (016's drop-down) showed nothing on a loaded item: it reads the unit's name as secUnit_name, which the card's dataset lacked.
+      Exec( "INSERT INTO measureUnit (number, name) VALUES ('SU1', '吨'), ('SU2', '卷')" );
+      Control catalog = Items( "US" );
+      Add( catalog, form => Pick( (DropDownControl)form.Controls.Find( "SecUnit", true )[0], "SU2" ), "TextboxNumber", "US01", "TextboxName", "钢卷" );
+      ItemCatalogList list = List( catalog );
+      list.Grid.Select( 1, 0 );
+      string shown = null;
+      var modal = new Modal<BaseDataForm>( form => shown = form.Controls.Find( "SecUnit", true )[0].Text );
+      DoubleClick( list.Grid );
+      modal.Check();
+      Assert.Equal( "卷", shown );
+    }
+
+    [Fact]
     public void ADuplicateDepartmentNumberIsRefusedWithItsMessage()
     {
       Control catalog = Open( "Dept" );
