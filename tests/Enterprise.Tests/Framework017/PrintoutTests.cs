@@ -263,6 +263,19 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void AJournalsSeriatePrintPrintsTheFocusedBillWithAllItsLines()
+    {
+      // J069: 连续打印 of the receipts' journal prints the bill of the focused line (print_dataset), not a line whose id is the bill's.
+      InBillCardView receipt = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
+      string number = Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0];
+      Journal list = StockBillTests.OpenJournal( "winList" );
+      list.Grid.Select( Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).First( r => (int)list.Grid[r, "parent_id"] == receipt.Id ), 0 );
+      string printed = Printed( number, () => Print.DropDownItems["ListPreview"].PerformClick() );
+      Assert.Contains( "钢板", printed );
+      Assert.Contains( "螺栓", printed );
+    }
+
+    [Fact]
     public void ThePivotByMonthPrintsEachCaptionWhole()
     {
       // Issue 51: six months of a long-named item's small figures need more than the page: each caption prints all the lines
