@@ -11,6 +11,7 @@ namespace Ixmetor.Hk.Print.IO
         {
             if (!File.Exists(fileName)) return false;
             ObjectSerializer2 template = PreviewFile(fileName);
+            template.ItemList.DataSource = designer.Items.DataSource;   // the opened shapes show the designer's data
             designer.Items = template.ItemList;
             designer.LandScape = template.LandScape;
             designer.PageSize = template.PageSize;

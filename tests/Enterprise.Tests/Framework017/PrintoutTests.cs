@@ -276,6 +276,25 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void ATemplateOpenedInTheDesignerOfAViewPrintsTheViewsValues()
+    {
+      // J148: 设计报表 on a card, 打开模板 of a saved template, 打印: its text shows the card's number, not "列：number".
+      string template = Path.Combine( Path.GetTempPath(), "j148.PrintTemplate" );
+      using ( var page = new PrnFormatDesigner() ) {
+        page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 5, 60, 10 ) { ValueColumn = "number" } );
+        Ixmetor.Hk.Print.IO.InOutPut.SaveFile( page, template );
+      }
+      Exec( "INSERT INTO department (number, name) VALUES ('J148D', '模板部')" );
+      ViewService.Show( "search_department", new JSONObject().put( "id", Scalar( "SELECT id FROM department WHERE number = 'J148D'" ) ), ViewOpenType.NewWindow );
+      Print.DropDownItems["Design"].PerformClick();
+      PrintTemplateDesign designer = Application.OpenForms.OfType<PrintTemplateDesign>().Single();
+      try {
+        Ui.Find<PrintControl>( designer, "printControl1" ).OpenFile( template );
+        Printed( "J148D", () => Ui.Find<ToolStrip>( designer, "Maintoolstrip" ).Items["toolButton_Print"].PerformClick() );
+      } finally { designer.Close(); }
+    }
+
+    [Fact]
     public void ThePivotByMonthPrintsEachCaptionWhole()
     {
       // Issue 51: six months of a long-named item's small figures need more than the page: each caption prints all the lines
