@@ -61,6 +61,18 @@ namespace Enterprise.Tests.Framework017
       return card;
     }
 
+    [Fact]   // J051: 邮件 put a fresh copy of the bill into the card's record set, so a change typed after it was not saved
+    public void ALineChangedAfterTheMailFormWasClosedIsSaved()
+    {
+      CardView card = Order();
+      var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => f.Close() );
+      Ui.Boxes( () => Click( card, "ToolStripSendEMail" ) );
+      form.Check();
+      Type( card, 1, "auxQty", "7" );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { "7", "4" }, Rows( "SELECT qty FROM POOrderEntry WHERE parent_id = " + card.Id + " ORDER BY entryID" ) );
+    }
+
     internal static string Line( CardView card, int row, string cols ) => string.Join( "|", cols.Split( ',' ).Select( c => Convert.ToString( Ui.Find<C1FlexGrid>( card, "List" )[row, c] ) ) );
 
     [Fact]

@@ -450,8 +450,7 @@ namespace Framework.Rails.Gui
             string dataset = ModelView.optString("dataset");
             if (!string.IsNullOrEmpty(dataset))
             {
-                AR = new ActiveRecordset(dataset);
-                DataSet ds = AR.Find(this.id);
+                DataSet ds = new ActiveRecordset(dataset).Find(this.id);
                 string maintablename = ModelView.optString("billMainTable");
                 string entrytablename = ModelView.optString("billEntryTable");
                 int defaultTranType = 0;
