@@ -133,6 +133,20 @@ namespace Enterprise.Tests.Framework017
       Assert.True( Takes( card, 1, "auxQty" ) );
     }
 
+    [Fact]   // J068: a card opened by 新增 pages through the bills it saved; 上张 onto one checked since showed it open and took typing
+    public void PagingFromANewBillLocksTheBillItSavedAndTheJournalChecked()
+    {
+      int order = PurchaseOrder();
+      CardView card = (CardView)Active;
+      Tool( "SaveAndNew" );
+      Boxes( () => Click( Chosen( "poordList", order ), "ButtonCheck" ) );
+      for ( Control c = card; c != null; c = c.Parent ) ( c as WorkbenchWindow )?.SelectWindow();   // its tab
+      Click( card, "ToolStripGotoPreBill" );
+      Assert.Equal( order, card.Id );
+      Assert.Same( ResourceService.GetBitmap( "BillStatus.Check" ), Mark( card ) );
+      Assert.False( Takes( card, 1, "auxQty" ) );
+    }
+
     [Fact]
     public void ABillOpenedFromItsJournalIsMarkedUnsavedOnlyOnceEdited()
     {

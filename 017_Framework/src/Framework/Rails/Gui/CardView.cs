@@ -329,8 +329,10 @@ namespace Framework.Rails.Gui
             }
             else
             {
-                SetBillStatusImage("OP");
-                ReadOnly = false;
+                // a card opened by 新增 pages through the bills it saved: each as loaded, locked unless open
+                billStatus = DataSet.Tables[0].Rows.Count > 0 && DataSet.Tables[0].Columns.Contains("status") ? DataSet.Tables[0].Rows[0]["status"].ToString().Trim() : "OP";
+                SetBillStatusImage(billStatus);
+                ReadOnly = billStatus.ToUpper() != "OP";
             }
             SetNavBtnEnableStatus();
         }
