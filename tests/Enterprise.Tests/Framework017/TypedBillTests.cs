@@ -98,6 +98,26 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { Scalar( "SELECT id FROM stock WHERE number = 'S1'" ).ToString() }, Rows( "SELECT DCStock_id FROM ICStockBillEntry WHERE parent_id = " + receipt.Id ) );
     }
 
+    [Fact]   // J081: the batch numbers 保存 gives a receipt's picked lines read the head of the bill card opened last
+    public void APickedReceiptSavedAfterAnotherCardOpenedNumbersItsBatchesByItsOwnStock()
+    {
+      if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'B81'" ) == 0 ) {
+        Exec( "INSERT INTO itemGroup (number, name, itemClass_id, detail) VALUES ('G81', '按仓', 4, 0)" );
+        int group = Scalar( "SELECT MAX(id) FROM itemGroup" );
+        Exec( "INSERT INTO item (number, name, itemGroup_id, batchManager, unit_id, secUnit_id, secCoefficient) VALUES ('B81', '角钢', " + group + ", 1, 1, 0, 0)" );
+        Exec( "INSERT INTO batchNoRule (levelNo, itemGroup_id, batchNoProp_id, format, length, serialNoBasis) VALUES (1, " + group + ", 4, '', 0, 0), (2, " + group + ", 7, '', 3, 0), (3, " + group + ", 5, '', 0, 1)" );
+      }
+      CardView order = New( "poordList" );
+      ProductionBillTests.Pick( order, "supplier_id", "钢厂" );
+      Type( order, 1, "item_id", Item( "B81" ).ToString() );
+      Type( order, 1, "auxQty", "5" );
+      Assert.True( order.SaveRecord(), Status );
+      CardView receipt = PickedUp( order.Id, c => ProductionBillTests.Pick( c, "DCStock_id", "原料仓" ) );
+      New( "xoutList" );
+      Assert.True( receipt.SaveRecord(), Status );
+      Assert.StartsWith( "S1", Rows( "SELECT batchNo FROM ICStockBillEntry WHERE parent_id = " + receipt.Id )[0] );
+    }
+
     [Fact]
     public void TypingALinesItemFillsItsColumnsPriceAndAmount()
     {

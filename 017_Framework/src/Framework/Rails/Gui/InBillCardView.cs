@@ -38,6 +38,7 @@ namespace Framework.Rails.Gui {
     /// </summary>
     private void BatchSetItemBatchNo() {
       int itemID = 0;
+      OwnHeadControls();   // the batch rules read this bill's own head (supplier, stock, date)
       SubView s = (SubView)xmlLoader.Get("TransBillXApplet");
       for (int i = 1; i < c1Grid.Rows.Count-1; i++) {
         bool columnExists = c1Grid.Cols.Contains("batchNo");
