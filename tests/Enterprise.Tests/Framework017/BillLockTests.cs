@@ -147,6 +147,19 @@ namespace Enterprise.Tests.Framework017
       Assert.False( Takes( card, 1, "auxQty" ) );
     }
 
+    [Fact]   // J051: after 保存新增, 上张 back onto the bill just saved left its 审核 disabled (as for the new bill), so it could not be checked there
+    public void ABillPagedBackToAfterSaveAndNewIsCheckedFromItsCard()
+    {
+      int order = PurchaseOrder();
+      CardView card = (CardView)Active;
+      Tool( "SaveAndNew" );
+      Click( card, "ToolStripGotoPreBill" );
+      Assert.Equal( order, card.Id );
+      Assert.True( Item( card, "ToolStripCheckBill" ).Enabled );
+      Assert.Empty( Boxes( () => Click( card, "ToolStripCheckBill" ) ) );
+      Assert.Equal( new[] { "CK" }, Rows( "SELECT status FROM POOrder WHERE id = " + order ) );
+    }
+
     [Fact]
     public void ABillOpenedFromItsJournalIsMarkedUnsavedOnlyOnceEdited()
     {

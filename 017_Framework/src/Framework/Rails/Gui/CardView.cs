@@ -335,6 +335,7 @@ namespace Framework.Rails.Gui
                 ReadOnly = billStatus.ToUpper() != "OP";
             }
             SetNavBtnEnableStatus();
+            ChangeUiState();                    // the bill's tools (审核, 反审核, ...) as opening it sets them
         }
         /// <summary>
         /// 当前是单据，并且是首张单据。
