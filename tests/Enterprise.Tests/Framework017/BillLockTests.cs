@@ -160,6 +160,20 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "CK" }, Rows( "SELECT status FROM POOrder WHERE id = " + order ) );
     }
 
+    [Fact]   // J076/J068: 复制 of a checked order chosen in its journal gave a copy still checked (CK), saved so with nothing posted
+    public void ACheckedOrderCopiedFromItsJournalIsSavedAsANewOpenOrder()
+    {
+      int order = PurchaseOrder();
+      Boxes( () => Click( (CardView)Active, "ToolStripCheckBill" ) );
+      Chosen( "poordList", order );
+      Tool( "Duplicate" );
+      CardView copy = Assert.IsAssignableFrom<CardView>( Active );
+      Find<TextBox>( copy, "TextboxNumber" ).Text = "CP" + Guid.NewGuid().ToString( "N" ).Substring( 0, 6 );
+      Tool( "Save" );
+      Assert.NotEqual( order, copy.Id );
+      Assert.Equal( new[] { "OP|0|2" }, Rows( "SELECT o.status, o.checkStatus, COUNT(e.id) FROM POOrder o JOIN POOrderEntry e ON e.parent_id = o.id WHERE o.id = " + copy.Id + " GROUP BY o.id" ) );
+    }
+
     [Fact]
     public void ABillOpenedFromItsJournalIsMarkedUnsavedOnlyOnceEdited()
     {
