@@ -86,6 +86,23 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "CK", Rows( "SELECT status FROM ARAPBill WHERE id = " + card.Id ).Single() );
     }
 
+    [Fact]   // J088: 复制 in the journal of a checked write-off gave a copy still checked (CK), saved so with nothing written off
+    public void ACheckedWriteOffCopiedFromItsJournalIsSavedAsANewOpenOne()
+    {
+      Exec( "INSERT INTO WLHXD (number, bill_on, type, tranType, status, checkStatus, rubric, children, classTypeID, organization_id, currency_id, exchangeRate) SELECT 'HXCK', CURDATE(), 'WLHXD', 1012, 'CK', 1, 0, 0, 0, o.id, c.id, 1 FROM organization o, currency c WHERE o.number = 'C1' AND c.number = 'RMB'" );
+      foreach ( var entry in new[] { "WLHXDEntry", "WLHXDEntry2" } )
+        Exec( "INSERT INTO " + entry + " (parent_id, entryID, FSelect, sourceTranType, sourceInterID, sourceBillNo, currency_id, FUnCheckAmount, FCurrentCheckAmount, FCurrentCheckAmountFor) SELECT id, 1, 1, 1013, 0, 'X1', currency_id, 50, 50, 50 FROM WLHXD WHERE number = 'HXCK'" );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "wlhxdList" ).PerformClick();
+      Journal list = Assert.IsType<Journal>( Active );
+      int row = Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Single( r => (string)list.Grid[r, "number"] == "HXCK" );
+      list.Grid.Select( row, 0, row, 0, false );
+      AllControls( WorkbenchSingleton.MainForm ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == "Duplicate" ).PerformClick();
+      WLHXDCardView copy = Assert.IsType<WLHXDCardView>( Active );
+      copy.Controls.Find( "TextboxNumber", true )[0].Text = "HXCP";
+      Assert.True( copy.SaveRecord(), Status );
+      Assert.Equal( new[] { "OP|0|1|1" }, Rows( "SELECT b.status, b.checkStatus, (SELECT COUNT(*) FROM WLHXDEntry e WHERE e.parent_id = b.id), (SELECT COUNT(*) FROM WLHXDEntry2 e WHERE e.parent_id = b.id) FROM WLHXD b WHERE b.number = 'HXCP'" ) );
+    }
+
     [Fact]
     public void AnAdvanceReceiptWritesOffTheCustomersReceivablesSmallestFirstAndCheckingPostsItOnTheBills()
     {

@@ -127,6 +127,7 @@ namespace Framework.Rails.Gui
                 if (parameter.optBoolean("duplicate", false))
                 {
                     AR.Duplicate(parameter.optInt("id", 0));
+                    InitDefaultValue(AR.DataSet.Tables[0].Rows[0]);   // a new record's defaults (an open bill), as the card's 复制 gives
                     DataSource = AR.DataSet;
                 }
                 else if (id == 0 && ds == null)
