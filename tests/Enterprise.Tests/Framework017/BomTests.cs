@@ -121,17 +121,13 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "1|MWP1|MWB1", "1|MWP2|MWB2", "2|MWP3|MWB3" }, Rows( Click( view, "MWC" ), "层次", "父项物料代码", "BOM单编号" ).OrderBy( r => r ) );
     }
 
-    [Fact]
-    public void TheCriteriaGroupKeepsOnlyItsOwnItemsInTheTree()
+    /// <summary>The single-level where-used tree after the group of this number is picked for 物料组别 in the criteria dialog (J049).</summary>
+    static TreeView CriteriaGroupTree( string group )
     {
-      // J049: 物料组别 picked in its dialog; an item outside the group whose id is the group's id was kept in the tree.
-      int outside = Item( "GRX" );
-      ActiveRecordset.ExecuteNonQuery( "INSERT INTO itemGroup (id, number, name, itemClass_id, parentID, detail) VALUES (" + outside + ", 'GRG', 'GRG', 4, 0, 0)" );
-      Item( "GRC", "itemGroup_id", outside );
       var modal = new Modal<BomSLevelUnQueryFilterForm>( form => {
         var pick = new Modal<SelectBasicDataCatalogForm>( f => {
           TreeView groups = Ui.Find<TreeView>( f, "tvCatalog" );
-          groups.SelectedNode = groups.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Text == "GRG(GRG)" );
+          groups.SelectedNode = groups.Nodes.Find( group, true ).Single();
           Ui.Find<Button>( f, "btnSelete" ).PerformClick();
           Ui.Find<Button>( f, "btnOK" ).PerformClick();
         } );
@@ -141,8 +137,28 @@ namespace Enterprise.Tests.Framework017
       } );
       Run( "BomSLevelWhereUseCheck" );
       modal.Check();
-      TreeView tree = Field<TreeView>( WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control, "treeViewLeft" );
+      return Field<TreeView>( WorkbenchSingleton.Workbench.ActiveWorkbenchWindow.ActiveViewContent.Control, "treeViewLeft" );
+    }
+
+    [Fact]
+    public void TheCriteriaGroupKeepsOnlyItsOwnItemsInTheTree()
+    {
+      // J049: 物料组别 picked in its dialog; an item outside the group whose id is the group's id was kept in the tree.
+      int outside = Item( "GRX" );
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO itemGroup (id, number, name, itemClass_id, parentID, detail) VALUES (" + outside + ", 'GRG', 'GRG', 4, 0, 0)" );
+      Item( "GRC", "itemGroup_id", outside );
+      TreeView tree = CriteriaGroupTree( "GRG" );
       Assert.Equal( new[] { "GRC" }, tree.Nodes.Find( "GRC", true ).Concat( tree.Nodes.Find( "GRX", true ) ).Select( n => n.Name ) );
+    }
+
+    [Fact]
+    public void ASubgroupPickedAsTheCriteriaGroupListsItsItemsInTheTree()
+    {
+      // J049: a group under another group picked in 物料组别 gave a tree with no group and no item (its parent group filtered out).
+      int parent = Convert.ToInt32( ActiveRecordset.ExecuteScalar( "SELECT MAX(id) FROM itemGroup" ) ) + 1;
+      ActiveRecordset.ExecuteNonQuery( "INSERT INTO itemGroup (id, number, name, itemClass_id, parentID, detail) VALUES (" + parent + ", 'SGP', 'SGP', 4, 0, 0), (" + ( parent + 1 ) + ", 'SGS', 'SGS', 4, " + parent + ", 0)" );
+      Item( "SGC", "itemGroup_id", parent + 1 );
+      Assert.Equal( new[] { "SGS" }, CriteriaGroupTree( "SGS" ).Nodes.Find( "SGC", true ).Select( n => n.Parent.Name ) );
     }
 
     /// <summary>BOM合法性检查 with the option given: the result dialog the check shows.</summary>

@@ -200,6 +200,7 @@ namespace Framework.Rails.Gui
         private void RefreshTreeViewData()
         {
             string strCatalogWhereClause = string.Empty;
+            string strParent = "ISNULL(FParentID,0)";   // a picked group hangs from the root: its own parent group is filtered out
             if (string.IsNullOrEmpty(this._lstSelCatalogIds.ToString()))
             {
                 strCatalogWhereClause = " AND 1=1 ";
@@ -218,6 +219,7 @@ namespace Framework.Rails.Gui
                     // Keeps both the selected categories themselves and their direct children, so
                     // the picked groups and the items filed under them appear.
                     strCatalogWhereClause = " AND (FParentID IN(" + strCatalogIds + ") OR (FID IN( " + strCatalogIds + ") AND FDetail = 0)) ";
+                    strParent = "CASE WHEN FDetail = 0 AND FID IN(" + strCatalogIds + ") THEN 0 ELSE ISNULL(FParentID,0) END";
                 }
             }
 
@@ -255,7 +257,7 @@ namespace Framework.Rails.Gui
             sql += " FROM item " + Environment.NewLine;
             // ISNULL maps a missing parent to 0, which makes such rows children of the synthetic
             // root built below.
-            sql += " SELECT ISNULL(FID,0) AS FID,ISNULL(FNumber,'') AS FNumber,ISNULL(FName,'') AS FName, ISNULL(FParentID,0) AS FParentID, " + Environment.NewLine;
+            sql += " SELECT ISNULL(FID,0) AS FID,ISNULL(FNumber,'') AS FNumber,ISNULL(FName,'') AS FName, " + strParent + " AS FParentID, " + Environment.NewLine;
             sql += " ISNULL(FDetail,0) AS FDetail FROM #BaseDataCategoryTree " + Environment.NewLine;
             sql += " WHERE 1=1 " + Environment.NewLine;
             sql += strCatalogWhereClause + Environment.NewLine;

@@ -412,6 +412,7 @@ namespace Framework.Rails.Gui
         {
             string _strSelItemCataId = string.Empty;
             string _strItemNumberCondition = string.Empty;
+            string strParent = "ISNULL(FParentID,0)";   // a picked group hangs from the root: its own parent group is filtered out
 
             if (string.IsNullOrEmpty(_lstSelCatalogIds.ToString()))
             {
@@ -420,6 +421,7 @@ namespace Framework.Rails.Gui
             else
             {
                 _strSelItemCataId = " AND (FParentID IN(" + _lstSelCatalogIds.ToString() + ") OR (FID IN( " + _lstSelCatalogIds.ToString() + ") AND FDetail = 0)) ";
+                strParent = "CASE WHEN FDetail = 0 AND FID IN(" + _lstSelCatalogIds.ToString() + ") THEN 0 ELSE ISNULL(FParentID,0) END";
             }
 
             if (!string.IsNullOrEmpty(_strFirstItemNumber) && !string.IsNullOrEmpty(_strLastItemNumber))
@@ -449,7 +451,7 @@ namespace Framework.Rails.Gui
             sqlCat += " INSERT INTO #BaseDataCategoryTree(FID,FNumber,FName,FParentID,FDetail) " + Environment.NewLine;
             sqlCat += " SELECT [id] AS FID,[number] AS FNumber,[name] AS FName,[itemGroup_id] AS FParentID,1 AS FDetail " + Environment.NewLine;
             sqlCat += " FROM item " + Environment.NewLine;
-            sqlCat += " SELECT ISNULL(FID,0) AS FID,ISNULL(FNumber,'') AS FNumber,ISNULL(FName,'') AS FName, ISNULL(FParentID,0) AS FParentID, " + Environment.NewLine;
+            sqlCat += " SELECT ISNULL(FID,0) AS FID,ISNULL(FNumber,'') AS FNumber,ISNULL(FName,'') AS FName, " + strParent + " AS FParentID, " + Environment.NewLine;
             sqlCat += " ISNULL(FDetail,0) AS FDetail FROM #BaseDataCategoryTree " + Environment.NewLine;
             sqlCat += " WHERE 1=1 " + Environment.NewLine;
             sqlCat += _strSelItemCataId + Environment.NewLine;
