@@ -170,8 +170,7 @@ namespace IxmeTor.ConfigWizard.Helpers
         {
             string url = string.Empty;
             string port = string.Empty;
-            // Port is added only to the host-head branch; the localhost results below never carry
-            // it.
+            // Port is added to a new site's address; a virtual directory's address never carries it.
             if (properties.Get<int>("Port", 80) != 80)
                 port = ":" + properties.Get<int>("Port", 80).ToString();
 
@@ -179,7 +178,7 @@ namespace IxmeTor.ConfigWizard.Helpers
             {
                 // With a site name the result is the root; without one it is the virtual directory
                 // under localhost, default "webserver".
-                url = !String.IsNullOrEmpty(properties.Get<string>("WebSiteName", string.Empty)) ? "http://localhost/" : "http://localhost/" + properties.Get<string>("VirtualDirectoryName", "webserver");
+                url = !String.IsNullOrEmpty(properties.Get<string>("WebSiteName", string.Empty)) ? "http://localhost" + port + "/" : "http://localhost/" + properties.Get<string>("VirtualDirectoryName", "webserver");
             }
             else
             {
@@ -188,7 +187,7 @@ namespace IxmeTor.ConfigWizard.Helpers
 
             // Any leading localhost is swapped for this machine's DNS name, so the address works
             // from other machines.
-            return url.Replace("http://localhost/", string.Format("http://{0}/", System.Net.Dns.GetHostName()));
+            return url.Replace("http://localhost", string.Format("http://{0}", System.Net.Dns.GetHostName()));
         }
 
         #endregion

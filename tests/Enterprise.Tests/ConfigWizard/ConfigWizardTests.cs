@@ -151,7 +151,7 @@ namespace Enterprise.Tests.ConfigWizard
       Assert.Equal( new[] { "(local)", "False", "sa", "*" }, new[] { Parameter( "server" ), Parameter( "integrated" ), Parameter( "uid" ), Parameter( "pwd" ) } );
       Nii.JSON.JSONObject config = new Nii.JSON.JSONObject( File.ReadAllText( Path.Combine( root, "webserver", "db", "config.yap" ) ) );
       Assert.Equal( "False", config.optString( "IsHk" ) );
-      Assert.StartsWith( "http://", config.optString( "Host" ) );
+      Assert.Equal( "http://" + System.Net.Dns.GetHostName() + ":8090/", config.optString( "Host" ) );   // the new site's address
     }
 
     [Fact]   // J011: the database page opens on the server of webserver\Ioc.config, (local) shown by this machine's name.
