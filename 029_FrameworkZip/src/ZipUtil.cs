@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using Nii.JSON;
 using System.Text;
@@ -119,9 +120,8 @@ namespace Framework.Zip
       if( File.Exists( oldFile ) )
       {
         var oldFileBytes = File.ReadAllBytes( oldFile );
-        // The version only counts up when the archive size differs from the stored one; a content
-        // change that keeps the same byte length is not detected and the old archive stays.
-        if( fileBytes.LongLength != oldFileBytes.LongLength )
+        // The version only counts up when the archive's bytes differ from the stored one's.
+        if( !fileBytes.SequenceEqual( oldFileBytes ) )
         {
           File.Copy( newFile, oldFile, true );
           ver++;

@@ -47,8 +47,9 @@ namespace Enterprise.Tests.Zip
       string published = Path.Combine( dir, "app.zip" );
 
       Assert.Equal( 1, ZipUtil.Compare( MakeZip( dir, "n1", "one" ), published, "\\bin", dir, "http://host/u" ) );
-      Assert.Equal( 1, ZipUtil.Compare( MakeZip( dir, "n2", "two" ), published, "\\bin", dir, "http://host/u" ) );
-      Assert.Equal( 2, ZipUtil.Compare( MakeZip( dir, "n3", "three" ), published, "\\bin", dir, "http://host/u" ) );
+      File.Copy( published, Path.Combine( dir, "same" ) );
+      Assert.Equal( 1, ZipUtil.Compare( Path.Combine( dir, "same" ), published, "\\bin", dir, "http://host/u" ) );
+      Assert.Equal( 2, ZipUtil.Compare( MakeZip( dir, "n3", "two" ), published, "\\bin", dir, "http://host/u" ) );   // as long as "one"
 
       var manifest = new JSONObject( File.ReadAllText( Path.Combine( dir, "version.ver" ) ) );
       var entry = manifest.optJSONObject( "variable" ).optJSONObject( "files" ).optJSONObject( "app.zip" );
