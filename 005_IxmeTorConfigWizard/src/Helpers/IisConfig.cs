@@ -275,6 +275,8 @@ namespace IxmeTor.ConfigWizard.Helpers
 								flag = true;
 							}
 						}
+						// A clash on one of the site's bindings ends the search, as a single binding's does.
+						if (!flag) break;
 					}
 				}
 			}
@@ -320,6 +322,8 @@ namespace IxmeTor.ConfigWizard.Helpers
 								flag = true;
 							}
 						}
+						// A clash on one of the site's bindings ends the search, as a single binding's does.
+						if (!flag) break;
 					}
 				}
 			}

@@ -187,6 +187,36 @@ namespace Enterprise.Tests.ConfigWizard
       Assert.Equal( new[] { "WelcomePanel", "VirtualDirectoryPanel", "SQLServerPanel", "InfoListPanel" }, panels );
     }
 
+    [Fact]   // J011: a port that a site holds among its several bindings, with a later site on another port.
+    public void ANewSiteOnAPortAnotherSiteHoldsAmongItsBindingsIsRefused()
+    {
+      Website two = IisConfig.CreateWebSite( "ErpTwoPorts", Path.Combine( root, "webserver" ), 8097, "", true, "2.0" );
+      System.DirectoryServices.DirectoryEntry site = new System.DirectoryServices.DirectoryEntry( "IIS://localhost/w3svc/" + two.Id );
+      site.Properties["ServerBindings"].Add( ":8098:" );
+      site.CommitChanges();
+      Website after = IisConfig.CreateWebSite( "ErpAfter", Path.Combine( root, "webserver" ), 8099, "", true, "2.0" );
+      List<string> shown = new List<string>();
+      bool busy = false;
+      WithWindows( () => new CreateCommand { Owner = new string[0] }.Run(), form => {
+        AbstractWizardPanel panel = All( form ).OfType<AbstractWizardPanel>().SingleOrDefault();
+        if ( panel == null ) shown.Add( Close( form ) );
+        else if ( !busy ) {
+          busy = true;
+          bool next = panel is WelcomePanel || panel is VirtualDirectoryPanel && shown.Count == 0;
+          if ( next && panel is VirtualDirectoryPanel ) {
+            Field<RadioButton>( panel, "radioButtonNewWebSite" ).Checked = true;
+            Field<ComboBox>( panel, "comboBoxNewWebSite" ).Text = "ErpClash";
+            Field<TextBox>( panel, "textBoxPort" ).Text = "8098";
+          }
+          // pressed outside the timer's tick, which Mono does not run again until it returns: a later tick closes the warning
+          form.BeginInvoke( (Action)( () => { Press( form, next ? "Next" : "Cancel" ); busy = false; } ) );
+        }
+      } );
+      IisConfig.DeleteRoot( two.Id );
+      IisConfig.DeleteRoot( after.Id );
+      Assert.Equal( new[] { ResourceService.GetString( "IxmeTor.ConfigWizard.PortError.Text" ) }, shown );
+    }
+
     [Fact]
     public void TheSilentInstallMakesTheSiteGrantsRestartsAndWritesTheLoginOfTheServerItIsGiven()
     {
