@@ -934,12 +934,13 @@ namespace Framework.Service
                     // A null or empty number lists every backup file. Otherwise only files whose
                     // trailer number matches are listed. A file without a valid trailer is skipped.
                     try { backupinfo = GetBackupInfo(file); } catch (Exception err) { logger.Debug(err.ToString()); continue; }
-                    if (new JSONObject("{" + backupinfo + "}").optString("number", "") == number || string.IsNullOrEmpty(number))
+                    JSONObject info = new JSONObject("{" + backupinfo + "}");
+                    if (info.optString("number", "") == number || string.IsNullOrEmpty(number))
                     {
                         // Builds entries keyed 0, 1, 2... Each entry is the trailer object with an
                         // extra file key holding the bare file name, quoted by JSONObject (a name may
                         // have ',' or '"').
-                        backupFiles += string.Format("{0}:{1},", (j++).ToString(), new JSONObject("{" + backupinfo + "}").put("file", Path.GetFileName(file)));
+                        backupFiles += string.Format("{0}:{1},", (j++).ToString(), info.put("file", Path.GetFileName(file)));
                     }
                 }
             }

@@ -309,12 +309,11 @@ namespace Framework.Rails.Gui
         private void SetAfterNavBillStatus(int iBillID)
         {
             string billStatus = string.Empty;
+            // the bill's status as loaded (as RefreshData's mark): the journal's may predate a check made since
+            string loaded = DataSet.Tables[0].Rows.Count > 0 && DataSet.Tables[0].Columns.Contains("status") ? DataSet.Tables[0].Rows[0]["status"].ToString().Trim() : null;
             if (listAllBillsInfo != null && listAllBillsInfo.optJSONObject(iBillID.ToString()) != null)
             {
-                billStatus = listAllBillsInfo.optJSONObject(iBillID.ToString()).optString("BillStatus");
-                // the bill's status as loaded (as RefreshData's mark): the journal's may predate a check made since
-                if (DataSet.Tables[0].Rows.Count > 0 && DataSet.Tables[0].Columns.Contains("status"))
-                    billStatus = DataSet.Tables[0].Rows[0]["status"].ToString().Trim();
+                billStatus = loaded ?? listAllBillsInfo.optJSONObject(iBillID.ToString()).optString("BillStatus");
                 SetBillStatusImage(billStatus);
                 SetRedBillImageVisible(listAllBillsInfo.optJSONObject(iBillID.ToString()).optBoolean("IsRedBill", false));
                 // Only open bills are editable after paging, and only on a card not opened to view (as
@@ -331,7 +330,7 @@ namespace Framework.Rails.Gui
             else
             {
                 // a card opened by 新增 pages through the bills it saved: each as loaded, locked unless open
-                billStatus = DataSet.Tables[0].Rows.Count > 0 && DataSet.Tables[0].Columns.Contains("status") ? DataSet.Tables[0].Rows[0]["status"].ToString().Trim() : "OP";
+                billStatus = loaded ?? "OP";
                 SetBillStatusImage(billStatus);
                 ReadOnly = billStatus.ToUpper() != "OP";
             }
