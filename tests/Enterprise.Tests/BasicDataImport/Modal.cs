@@ -61,6 +61,8 @@ namespace Enterprise.Tests.BasicDataImport
       Assert.Null( Client.LoginDialog.SignIn( accountSet, "admin", "admin" ) );
       foreach ( string[] file in addIns )
         if ( AddInTree.GetTreeNode( file[0], false ) == null ) AddInTree.Load( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AddIns", file[1] ) );
+      // a client's start has no filter dialog's last conditions (they are kept for the process)
+      ( (System.Collections.IDictionary)typeof( Framework.Filter.FilterDialog ).GetField( "lastResults", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).GetValue( null ) ).Clear();
       Form bench = Framework.Base.Gui.WorkbenchSingleton.InitializeWorkbench();
       bench.Show();
       return bench;

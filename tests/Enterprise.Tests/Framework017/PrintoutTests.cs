@@ -268,14 +268,7 @@ namespace Enterprise.Tests.Framework017
       // J069: 连续打印 of the receipts' journal prints the bill of the focused line (print_dataset), not a line whose id is the bill's.
       InBillCardView receipt = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
       string number = Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0];
-      // the journal's filter emptied (the dialog offers the last one, which another class may have left)
-      var filter = new Modal<FilterDialog>( d => {
-        ( (System.Data.DataTable)( (global::DevExpress.XtraGrid.GridControl)d.Controls.Find( "gridWhere", true ).Single() ).DataSource ).Rows.Clear();
-        ( (Button)d.AcceptButton ).PerformClick();
-      } );
-      Ui.MenuItem( "017.bill.addin", "/Framework/Workbench/MainMenu/Bill", "winList" ).PerformClick();
-      filter.Check();
-      Journal list = Assert.IsType<Journal>( Ui.Active );
+      Journal list = StockBillTests.OpenJournal( "winList" );
       list.Grid.Select( Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).First( r => (int)list.Grid[r, "parent_id"] == receipt.Id ), 0 );
       string printed = Printed( number, () => Print.DropDownItems["ListPreview"].PerformClick() );
       Assert.Contains( "钢板", printed );
