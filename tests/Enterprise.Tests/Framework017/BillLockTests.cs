@@ -34,7 +34,7 @@ namespace Enterprise.Tests.Framework017
     static void Call( Control c, string method, EventArgs e ) => typeof( Control ).GetMethod( method, BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( c, new object[] { e } );
 
     /// <summary>A tool of the main window's record tool bar (保存, 刷新, ...).</summary>
-    static void Tool( string id ) => AllControls( WorkbenchSingleton.MainForm ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == id ).PerformClick();
+    internal static void Tool( string id ) => AllControls( WorkbenchSingleton.MainForm ).OfType<ToolStrip>().SelectMany( s => s.Items.Cast<ToolStripItem>() ).Single( i => i.Name == id ).PerformClick();
 
     /// <summary>The rows of a bill chosen in a journal.</summary>
     static Journal Chosen( string journal, int bill )

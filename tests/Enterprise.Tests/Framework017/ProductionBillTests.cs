@@ -220,6 +220,21 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( Convert.ToDouble( line["auxQtyMust"] ) + 1, Convert.ToDouble( ActiveRecordset.ExecuteScalar( "SELECT auxQty FROM ICStockBillEntry WHERE entryID = 1 AND parent_id = " + scout.Id ) ) );
     }
 
+    [Fact]   // J083: with 保存后新增 on, the blank picking bill that followed a saved one was saved as an empty bill
+    public void ABlankPickingBillIsRefusedAndStoresNothing()
+    {
+      ScoutCardView scout = ConfirmedReleasedAndPicked();
+      Exec( "UPDATE config SET val = 'True' WHERE name = 'Bill.SaveAndNew'" );
+      try {
+        BillLockTests.Tool( "Save" );
+        Assert.Equal( 0, scout.Id );
+        int bills = Scalar( "SELECT COUNT(*) FROM ICStockBill" );
+        BillLockTests.Tool( "Save" );
+        Assert.Contains( "生产领料单由系统自动生成，不能直接领料", Status );
+        Assert.Equal( bills, Scalar( "SELECT COUNT(*) FROM ICStockBill" ) );
+      } finally { Exec( "UPDATE config SET val = 'False' WHERE name = 'Bill.SaveAndNew'" ); }
+    }
+
     static string[] Stock() => Rows( "SELECT i.number, v.batchNo, v.qty FROM inventory v JOIN item i ON i.id = v.item_id JOIN stock s ON s.id = v.stock_id WHERE s.number = 'K1' ORDER BY i.number, v.batchNo" );
 
     static string[] PickingList() => Rows( "SELECT b.status, e.auxQty, e.mrpClosed, m.finishPickItem FROM PPBOM b JOIN PPBOMEntry e ON e.parent_id = b.id JOIN ICMO m ON m.id = b.ICMO_id WHERE m.number = 'MO1' ORDER BY e.entryID" );
