@@ -289,6 +289,18 @@ namespace Enterprise.Tests.Framework017
       Assert.True( scout.SaveRecord(), Status );
     }
 
+    [Fact]   // J083: after 反审核 the picking bill's 编号 and 生产任务单 (read-only in its model) took typing
+    public void AnUncheckedPickingBillKeepsItsNumberAndTaskReadOnly()
+    {
+      ScoutCardView scout = ConfirmedReleasedAndPicked();
+      foreach ( DataRow line in scout.DataSet.Tables["ICStockBillEntry"].Rows ) { line["batchNo"] = "A"; line["qty"] = line["auxQty"] = 1; }
+      Assert.True( scout.SaveRecord(), Status );
+      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripCheckBill" ) ) );
+      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripUnCheckBill" ) ) );
+      Assert.All( new[] { "TextboxNumber", "TextboxSelBillNo" }, name => Assert.True( Ui.Find<TextBox>( scout, name ).ReadOnly, name ) );
+      Assert.False( Ui.Find<TextBox>( scout, "TextboxDate" ).ReadOnly );
+    }
+
     /// <summary>The row of that name (or number) in the drop-down's list is clicked, as the user picks it.</summary>
     internal static void Pick( Control card, string picker, string name, string column = "name" )
     {

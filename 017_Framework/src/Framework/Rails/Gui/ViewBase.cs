@@ -111,7 +111,8 @@ namespace Framework.Rails.Gui
 
         public virtual void OnSaveMemento() { }
 
-        /// <summary>Locks (or unlocks) the controls bound to a field or to a table (the entry grid).</summary>
+        /// <summary>Locks (or unlocks) the controls bound to a field or to a table (the entry grid); a box read-only
+        /// in the model stays so when unlocked.</summary>
         public void LockedControls(bool locked)
         {
             JSONObject controls = modelView == null ? null : modelView.optJSONObject("controls");
@@ -120,7 +121,8 @@ namespace Framework.Rails.Gui
                 if (string.IsNullOrEmpty(ctl.optString("field")) && string.IsNullOrEmpty(ctl.optString("data_binding"))) continue;
                 Control c = xmlLoader.Get(controls[i]) as Control;
                 if (c == null) continue;
-                if (c.GetType().GetProperty("ReadOnly") != null) xmlLoader.SetValue(c, "ReadOnly", locked);
+                JSONObject props = ctl.optJSONObject("propertys");
+                if (c.GetType().GetProperty("ReadOnly") != null) xmlLoader.SetValue(c, "ReadOnly", locked || props != null && props.optBoolean("ReadOnly", false));
                 else c.Enabled = !locked;
             }
         }
