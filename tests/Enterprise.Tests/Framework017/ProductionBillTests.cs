@@ -187,6 +187,32 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "0|0", Rows( "SELECT auxBCommitQty, auxBUnCommitQty FROM SEOrderEntry WHERE parent_id = " + order ).Single() );
     }
 
+    [Fact]   // J077: after 选单 and 保存新增 the next task's 物料 could not be picked
+    public void TheTaskAfterOnePickedFromAnOrderLineAndSavedAndNewTakesItsOwnItem()
+    {
+      Exec( "INSERT INTO SEOrder (number, bill_on, status, type, tranType, checkStatus, rubric, children) VALUES ('SO59', CURDATE(), 'CK', 'SEORD', 81, 1, 0, 0)" );
+      Exec( "INSERT INTO SEOrderEntry (parent_id, entryID, item_id, qty, auxQty, commitQty) SELECT o.id, 1, i.id, 3, 3, 0 FROM SEOrder o, item i WHERE o.number = 'SO59' AND i.number = 'P03'" );
+      int order = Scalar( "SELECT id FROM SEOrder WHERE number = 'SO59'" );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      CardView card = Assert.IsType<CardView>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO59";
+      Pick( card, "selTranType_id", "销售订单" );
+      var filter = new Modal<Framework.Filter.FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
+      var pick = new Modal<PickupNotice>( p => {
+        NoticeList rows = StockBillTests.AllControls( p ).OfType<NoticeList>().Single();
+        rows.Grid.Select( Enumerable.Range( 1, rows.Grid.Rows.Count - 1 ).Single( r => (int)rows.Grid[r, "parent_id"] == order ), 0 );
+        rows.PickUpBill( null, EventArgs.Empty );
+      } );
+      Click( card, "ButtonPickUp" );
+      filter.Check();
+      pick.Check();
+      Pick( card, "icbom_id", "BOM1", "number" );
+      BillLockTests.Tool( "SaveAndNew" );
+      Assert.Single( Rows( "SELECT id FROM ICMO WHERE number = 'MO59'" ) );
+      Assert.True( card.Controls.Find( "item_id", true )[0].Enabled );
+    }
+
     [Fact]
     public void ATaskNumberedAsAnotherIsRefusedAndStoresNothing()
     {

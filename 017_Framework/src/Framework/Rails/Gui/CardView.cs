@@ -1092,6 +1092,10 @@ namespace Framework.Rails.Gui
                     {
                         ReadOnly = false;
                     }
+                    // the head boxes 选单 disabled for the bill before (e.g. a task's 物料) are open again
+                    JSONObject controls = ModelView.optJSONObject("controls");
+                    for (int i = 0; controls != null && i < controls.Count; i++)
+                        if (!string.IsNullOrEmpty(controls.optJSONObject(controls[i]).optString("field")) && xmlLoader.Get(controls[i]) is Control c) c.Enabled = true;
                     SetBillStatusImage(StatusImageType.StatusOpen, false);
                     SetRedBillImageVisible(false);
                 }
