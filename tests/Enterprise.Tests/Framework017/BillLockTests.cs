@@ -190,6 +190,18 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "采购订单", view.TitleName );
     }
 
+    [Fact]   // J068: a bill reopened from its journal and saved went to the end of the list its paging runs through: 下张 said 当前单据已是最后一张单据！
+    public void ABillSavedAfterReopeningFromItsJournalPagesOnToTheNextBill()
+    {
+      int order = PurchaseOrder(), next = PurchaseOrder();
+      Click( Chosen( "poordList", order ), "ButtonEdit" );
+      CardView card = Assert.IsType<CardView>( Active );
+      Find<TextBox>( card, "TextboxNumber" ).Text = "PON" + order;
+      Tool( "Save" );
+      Click( card, "ToolStripGotoNextBill" );
+      Assert.Equal( next, card.Id );
+    }
+
     [Fact]
     public void TheJournalUnclosesAClosedReceipt()
     {

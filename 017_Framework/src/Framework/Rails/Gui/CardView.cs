@@ -1751,9 +1751,8 @@ namespace Framework.Rails.Gui
                         {
                             navBillIds = new JSONArray();
                         }
-                        // The saved id is appended each time, so saving the same bill twice adds
-                        // it to the navigation list twice.
-                        navBillIds.put((int)DataSet.Tables[0].Rows[0]["id"]);
+                        // a new bill's id joins the list; a bill listed already keeps its place
+                        if (!navBillIds.List.Contains(this.id)) navBillIds.put(this.id);
                     }
                     SetDirty = false;
                     OnSaved(this, new ViewEventArgs(DataSet));
