@@ -171,6 +171,14 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { order }, Linked( Open( "winList" ), receipt.Id )["采购订单"] );
     }
 
+    [Fact]   // J076: 联查 of an order received in two receipts listed only the first (Journal took the first receipt found)
+    public void LinkedBillsOfAnOrderReceivedInTwoReceiptsAreBoth()
+    {
+      int order = PurchaseOrder();
+      int first = Receipt( order ).Id, second = Receipt( order ).Id;
+      Assert.Equal( new[] { first, second }, Linked( Open( "poordList" ), order )["外购入库单"].OrderBy( id => id ) );
+    }
+
     [Fact]
     public void TheJournalFiltersByStatus()
     {

@@ -1348,7 +1348,6 @@ namespace Framework.Rails.Gui {
 			string headTable = string.Empty;//表头
 			string entryTable = string.Empty;//表体
 			string condition = string.Empty;
-			int destID = 0;
             int destTranType = 0;
 
 			int parentID = SelectedDataRow["parent_id"] == DBNull.Value ? 0 : Convert.ToInt32(SelectedDataRow["parent_id"]);
@@ -1376,11 +1375,11 @@ namespace Framework.Rails.Gui {
 				strSql += " WHERE tranType = " + destTranType + " AND t1.sourceTranType = " + tranType + " AND t1.sourceInterID = " + parentID;
 
 				ds = ActiveRecordset.ExecuteDataSet(strSql);
-				if(ds.Tables[0].Rows.Count > 0) {
-					destID = ds.Tables[0].Rows[0]["id"] == DBNull.Value ? 0 : Convert.ToInt32(ds.Tables[0].Rows[0]["id"]);
+				// every target bill found (a source bill received in parts has several); with none the filter asks for id 0
+				foreach(DataRow dest in ds.Tables[0].Rows) {
+					condition += "," + dest["id"];
 				}
-				// When no target bill is found, destID stays 0 and the filter asks for id 0.
-				condition = "[parent_id] = " + destID;   // the bill id of the journal's rows
+				condition = "[parent_id] IN (0" + condition + ")";   // the bill ids of the journal's rows
 
 				return new JSONObject().put("condition", condition);
 			}
