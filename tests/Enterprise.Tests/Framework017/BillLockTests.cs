@@ -202,6 +202,15 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( next, card.Id );
     }
 
+    [Fact]   // J051: 审核 on an order's copy not yet saved showed "There is no row at position 0."; 复制 left the copied bill's tools on
+    public void CheckIsOffOnACopyNotYetSaved()
+    {
+      PurchaseOrder();
+      CardView card = (CardView)Active;
+      Tool( "Duplicate" );
+      Assert.False( Item( card, "ToolStripCheckBill" ).Enabled );   // as for a new bill (Mono's PerformClick clicks a disabled item too)
+    }
+
     [Fact]
     public void TheJournalUnclosesAClosedReceipt()
     {

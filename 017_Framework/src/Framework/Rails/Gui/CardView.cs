@@ -1170,6 +1170,7 @@ namespace Framework.Rails.Gui
                 OnAdded(this, new ViewEventArgs(dr));
                 id = 0;
                 base.DuplicateRecord();
+                if (currentCardViewType == CardViewType.Bill) ChangeUiState();   // the copy is unsaved: its tools as a new bill's
             }
         }
 
