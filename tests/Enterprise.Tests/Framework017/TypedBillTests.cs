@@ -73,6 +73,18 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "7", "4" }, Rows( "SELECT qty FROM POOrderEntry WHERE parent_id = " + card.Id + " ORDER BY entryID" ) );
     }
 
+    [Fact]   // J080: a quantity typed before the line's item was saved without its 辅助数量, and the line without its 金额
+    public void AQuantityTypedBeforeTheItemGivesTheLineItsAmount()
+    {
+      CardView card = New( "poordList" );
+      ProductionBillTests.Pick( card, "supplier_id", "钢厂" );
+      Type( card, 1, "qty", "4" );
+      Type( card, 1, "item_id", Item( "B01" ).ToString() );
+      Type( card, 1, "auxTaxPrice", "5" );
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( new[] { "4|4|20" }, Rows( "SELECT qty, auxQty, allAmount FROM POOrderEntry WHERE parent_id = " + card.Id ) );
+    }
+
     internal static string Line( CardView card, int row, string cols ) => string.Join( "|", cols.Split( ',' ).Select( c => Convert.ToString( Ui.Find<C1FlexGrid>( card, "List" )[row, c] ) ) );
 
     [Fact]

@@ -410,16 +410,23 @@ namespace Framework.Rails.Gui
             // The base handler always runs first. Rows without an item_id column, or with an empty
             // or zero item, get no filling.
             int itemID = (Grid.GetData(e.Row, "item_id") == DBNull.Value) ? 0 : Convert.ToInt32(Grid.GetData(e.Row, "item_id"));
-            if (itemID == 0)
-            {
-                return;
-            }
 
             try
             {
                 int billTranType = ModelView.optInt("billTranType");//单据类型
                 string colName = Grid.Cols[e.Col].Name; //当前触发修改的列名
                 DataRow line = ((DataRowView)Grid.Rows[e.Row].DataSource).Row;
+                // The quantity typed is the line's in both units (the item's unit is both), and the rules take it as 辅助数量,
+                // so the price by quantity follows 数量 as it follows 辅助数量; a quantity typed before the item too.
+                if ((colName == "qty" || colName == "auxQty") && line.Table.Columns.Contains("qty") && line.Table.Columns.Contains("auxQty"))
+                {
+                    line[colName == "qty" ? "auxQty" : "qty"] = line[colName];
+                    colName = "auxQty";
+                }
+                if (itemID == 0)
+                {
+                    return;
+                }
                 // An item typed by its id gets the item's columns, then the rules of its number.
                 if (colName == "item_id")
                 {
@@ -467,14 +474,6 @@ namespace Framework.Rails.Gui
                     }
                 }
 
-
-                // The quantity typed is the line's in both units (the item's unit is both), and the rules take it as 辅助数量,
-                // so the price by quantity follows 数量 as it follows 辅助数量.
-                if ((colName == "qty" || colName == "auxQty") && line.Table.Columns.Contains("qty") && line.Table.Columns.Contains("auxQty"))
-                {
-                    line[colName == "qty" ? "auxQty" : "qty"] = line[colName];
-                    colName = "auxQty";
-                }
                 // Each document type fills only the columns named in its branch. Edits to other
                 // columns, and types not listed, leave the row unchanged.
                 switch (billTranType)
