@@ -190,6 +190,27 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "采购订单", view.TitleName );
     }
 
+    [Fact]   // J068: a bill reopened from its journal and saved went to the end of the list its paging runs through: 下张 said 当前单据已是最后一张单据！
+    public void ABillSavedAfterReopeningFromItsJournalPagesOnToTheNextBill()
+    {
+      int order = PurchaseOrder(), next = PurchaseOrder();
+      Click( Chosen( "poordList", order ), "ButtonEdit" );
+      CardView card = Assert.IsType<CardView>( Active );
+      Find<TextBox>( card, "TextboxNumber" ).Text = "PON" + order;
+      Tool( "Save" );
+      Click( card, "ToolStripGotoNextBill" );
+      Assert.Equal( next, card.Id );
+    }
+
+    [Fact]   // J051: 审核 on an order's copy not yet saved showed "There is no row at position 0."; 复制 left the copied bill's tools on
+    public void CheckIsOffOnACopyNotYetSaved()
+    {
+      PurchaseOrder();
+      CardView card = (CardView)Active;
+      Tool( "Duplicate" );
+      Assert.False( Item( card, "ToolStripCheckBill" ).Enabled );   // as for a new bill (Mono's PerformClick clicks a disabled item too)
+    }
+
     [Fact]
     public void TheJournalUnclosesAClosedReceipt()
     {

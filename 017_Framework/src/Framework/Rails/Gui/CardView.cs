@@ -1174,6 +1174,7 @@ namespace Framework.Rails.Gui
                 OnAdded(this, new ViewEventArgs(dr));
                 id = 0;
                 base.DuplicateRecord();
+                if (currentCardViewType == CardViewType.Bill) ChangeUiState();   // the copy is unsaved: its tools as a new bill's
             }
         }
 
@@ -1755,9 +1756,8 @@ namespace Framework.Rails.Gui
                         {
                             navBillIds = new JSONArray();
                         }
-                        // The saved id is appended each time, so saving the same bill twice adds
-                        // it to the navigation list twice.
-                        navBillIds.put((int)DataSet.Tables[0].Rows[0]["id"]);
+                        // a new bill's id joins the list; a bill listed already keeps its place
+                        if (!navBillIds.List.Contains(this.id)) navBillIds.put(this.id);
                     }
                     SetDirty = false;
                     OnSaved(this, new ViewEventArgs(DataSet));
