@@ -152,19 +152,17 @@ namespace Enterprise.Tests.Framework017
       Assert.Contains( "还存在关联的生产领料单", Status );
     }
 
-    [Fact]
-    public void ATaskNewInItsJournalIsPickedFromACheckedSalesOrderLineAndItsConfirmTakesItsQuantityOntoTheLine()
+    /// <summary>A checked sales order of that number with one line of P03 in that quantity; its id.</summary>
+    static int OrderLine( string number, int qty )
     {
-      Exec( "INSERT INTO SEOrder (number, bill_on, status, type, tranType, checkStatus, rubric, children) VALUES ('SO49', CURDATE(), 'CK', 'SEORD', 81, 1, 0, 0)" );
-      Exec( "INSERT INTO SEOrderEntry (parent_id, entryID, item_id, qty, auxQty, commitQty) SELECT o.id, 1, i.id, 8, 8, 0 FROM SEOrder o, item i WHERE o.number = 'SO49' AND i.number = 'P03'" );
-      int order = Scalar( "SELECT id FROM SEOrder WHERE number = 'SO49'" );
-      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
-      Click( Active, "ButtonNew" );
-      CardView card = Assert.IsType<CardView>( Active );
-      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO49";
-      Assert.False( card.SaveRecord() );   // no item
-      Assert.Contains( "item_id", Status );
-      // 选单 (源单类型 销售订单): the filter taken, the order's line chosen; its item, quantity and line fill the head.
+      Exec( "INSERT INTO SEOrder (number, bill_on, status, type, tranType, checkStatus, rubric, children) VALUES ('" + number + "', CURDATE(), 'CK', 'SEORD', 81, 1, 0, 0)" );
+      Exec( "INSERT INTO SEOrderEntry (parent_id, entryID, item_id, qty, auxQty, commitQty) SELECT o.id, 1, i.id, " + qty + ", " + qty + ", 0 FROM SEOrder o, item i WHERE o.number = '" + number + "' AND i.number = 'P03'" );
+      return Scalar( "SELECT id FROM SEOrder WHERE number = '" + number + "'" );
+    }
+
+    /// <summary>选单 on a task's card (源单类型 销售订单): the filter taken, the order's line chosen.</summary>
+    static void PickOrderLine( CardView card, int order )
+    {
       Pick( card, "selTranType_id", "销售订单" );
       var filter = new Modal<Framework.Filter.FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
       var pick = new Modal<PickupNotice>( p => {
@@ -175,6 +173,20 @@ namespace Enterprise.Tests.Framework017
       Click( card, "ButtonPickUp" );
       filter.Check();
       pick.Check();
+    }
+
+    [Fact]
+    public void ATaskNewInItsJournalIsPickedFromACheckedSalesOrderLineAndItsConfirmTakesItsQuantityOntoTheLine()
+    {
+      int order = OrderLine( "SO49", 8 );
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      CardView card = Assert.IsType<CardView>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO49";
+      Assert.False( card.SaveRecord() );   // no item
+      Assert.Contains( "item_id", Status );
+      // 选单 (源单类型 销售订单): the filter taken, the order's line chosen; its item, quantity and line fill the head.
+      PickOrderLine( card, order );
       Assert.Equal( 8m, Calc( card, "auxQty" ).Value );
       Calc( card, "auxQty" ).Value = 5;
       Pick( card, "icbom_id", "BOM1", "number" );
@@ -190,23 +202,12 @@ namespace Enterprise.Tests.Framework017
     [Fact]   // J077: after 选单 and 保存新增 the next task's 物料 could not be picked
     public void TheTaskAfterOnePickedFromAnOrderLineAndSavedAndNewTakesItsOwnItem()
     {
-      Exec( "INSERT INTO SEOrder (number, bill_on, status, type, tranType, checkStatus, rubric, children) VALUES ('SO59', CURDATE(), 'CK', 'SEORD', 81, 1, 0, 0)" );
-      Exec( "INSERT INTO SEOrderEntry (parent_id, entryID, item_id, qty, auxQty, commitQty) SELECT o.id, 1, i.id, 3, 3, 0 FROM SEOrder o, item i WHERE o.number = 'SO59' AND i.number = 'P03'" );
-      int order = Scalar( "SELECT id FROM SEOrder WHERE number = 'SO59'" );
+      int order = OrderLine( "SO59", 3 );
       Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
       Click( Active, "ButtonNew" );
       CardView card = Assert.IsType<CardView>( Active );
       card.Controls.Find( "TextboxNumber", true )[0].Text = "MO59";
-      Pick( card, "selTranType_id", "销售订单" );
-      var filter = new Modal<Framework.Filter.FilterDialog>( d => ( (Button)d.AcceptButton ).PerformClick() );
-      var pick = new Modal<PickupNotice>( p => {
-        NoticeList rows = StockBillTests.AllControls( p ).OfType<NoticeList>().Single();
-        rows.Grid.Select( Enumerable.Range( 1, rows.Grid.Rows.Count - 1 ).Single( r => (int)rows.Grid[r, "parent_id"] == order ), 0 );
-        rows.PickUpBill( null, EventArgs.Empty );
-      } );
-      Click( card, "ButtonPickUp" );
-      filter.Check();
-      pick.Check();
+      PickOrderLine( card, order );
       Pick( card, "icbom_id", "BOM1", "number" );
       BillLockTests.Tool( "SaveAndNew" );
       Assert.Single( Rows( "SELECT id FROM ICMO WHERE number = 'MO59'" ) );
