@@ -304,20 +304,8 @@ namespace Enterprise.Tests.Framework017
       Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripUnCheckBill" ) ) );
     }
 
-    [Fact]
+    [Fact]   // J083 too: after 反审核 the bill's 编号 and 生产任务单 (read-only in its model) took typing
     public void APickingBillCheckedAndUncheckedIsSavedAgain()
-    {
-      ScoutCardView scout = ConfirmedReleasedAndPicked();
-      foreach ( DataRow line in scout.DataSet.Tables["ICStockBillEntry"].Rows ) { line["batchNo"] = "A"; line["qty"] = line["auxQty"] = 1; }
-      Assert.True( scout.SaveRecord(), Status );
-      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripCheckBill" ) ) );
-      Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripUnCheckBill" ) ) );
-      // Unlocked, its grid had gained a new-row template, whose empty 批号 failed the save.
-      Assert.True( scout.SaveRecord(), Status );
-    }
-
-    [Fact]   // J083: after 反审核 the picking bill's 编号 and 生产任务单 (read-only in its model) took typing
-    public void AnUncheckedPickingBillKeepsItsNumberAndTaskReadOnly()
     {
       ScoutCardView scout = ConfirmedReleasedAndPicked();
       foreach ( DataRow line in scout.DataSet.Tables["ICStockBillEntry"].Rows ) { line["batchNo"] = "A"; line["qty"] = line["auxQty"] = 1; }
@@ -326,6 +314,8 @@ namespace Enterprise.Tests.Framework017
       Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripUnCheckBill" ) ) );
       Assert.All( new[] { "TextboxNumber", "TextboxSelBillNo" }, name => Assert.True( Ui.Find<TextBox>( scout, name ).ReadOnly, name ) );
       Assert.False( Ui.Find<TextBox>( scout, "TextboxDate" ).ReadOnly );
+      // Unlocked, its grid had gained a new-row template, whose empty 批号 failed the save.
+      Assert.True( scout.SaveRecord(), Status );
     }
 
     /// <summary>The row of that name (or number) in the drop-down's list is clicked, as the user picks it.</summary>
