@@ -212,6 +212,12 @@ namespace Enterprise.Tests.Framework017
       BillLockTests.Tool( "SaveAndNew" );
       Assert.Single( Rows( "SELECT id FROM ICMO WHERE number = 'MO59'" ) );
       Assert.True( card.Controls.Find( "item_id", true )[0].Enabled );
+      // Its list was limited to the order line's P03 still.
+      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO60";
+      Pick( card, "item_id", "P01", "number" );
+      Calc( card, "auxQty" ).Value = 1;
+      Assert.True( card.SaveRecord(), Status );
+      Assert.Equal( "P01", Rows( "SELECT i.number FROM ICMO m JOIN item i ON i.id = m.item_id WHERE m.number = 'MO60'" ).Single() );
     }
 
     [Fact]

@@ -1092,10 +1092,14 @@ namespace Framework.Rails.Gui
                     {
                         ReadOnly = false;
                     }
-                    // the head boxes 选单 disabled for the bill before (e.g. a task's 物料) are open again
+                    // the head boxes 选单 disabled for the bill before (e.g. a task's 物料) are open again, their lists no longer limited to its source
                     JSONObject controls = ModelView.optJSONObject("controls");
                     for (int i = 0; controls != null && i < controls.Count; i++)
-                        if (!string.IsNullOrEmpty(controls.optJSONObject(controls[i]).optString("field")) && xmlLoader.Get(controls[i]) is Control c) c.Enabled = true;
+                        if (!string.IsNullOrEmpty(controls.optJSONObject(controls[i]).optString("field")) && xmlLoader.Get(controls[i]) is Control c)
+                        {
+                            c.Enabled = true;
+                            if (c is DropDownControl ddc && !string.IsNullOrEmpty(ddc.LogicCondition)) ddc.LogicCondition = string.Empty;
+                        }
                     SetBillStatusImage(StatusImageType.StatusOpen, false);
                     SetRedBillImageVisible(false);
                 }
