@@ -160,6 +160,16 @@ namespace Enterprise.Tests.Framework017
       return Scalar( "SELECT id FROM SEOrder WHERE number = '" + number + "'" );
     }
 
+    /// <summary>新增 in the journal of 供应链 > 生产任务: the new task's card, its number typed.</summary>
+    static CardView NewTask( string number )
+    {
+      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
+      Click( Active, "ButtonNew" );
+      CardView card = Assert.IsType<CardView>( Active );
+      card.Controls.Find( "TextboxNumber", true )[0].Text = number;
+      return card;
+    }
+
     /// <summary>选单 on a task's card (源单类型 销售订单): the filter taken, the order's line chosen.</summary>
     static void PickOrderLine( CardView card, int order )
     {
@@ -179,10 +189,7 @@ namespace Enterprise.Tests.Framework017
     public void ATaskNewInItsJournalIsPickedFromACheckedSalesOrderLineAndItsConfirmTakesItsQuantityOntoTheLine()
     {
       int order = OrderLine( "SO49", 8 );
-      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
-      Click( Active, "ButtonNew" );
-      CardView card = Assert.IsType<CardView>( Active );
-      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO49";
+      CardView card = NewTask( "MO49" );
       Assert.False( card.SaveRecord() );   // no item
       Assert.Contains( "item_id", Status );
       // 选单 (源单类型 销售订单): the filter taken, the order's line chosen; its item, quantity and line fill the head.
@@ -203,10 +210,7 @@ namespace Enterprise.Tests.Framework017
     public void TheTaskAfterOnePickedFromAnOrderLineAndSavedAndNewTakesItsOwnItem()
     {
       int order = OrderLine( "SO59", 3 );
-      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
-      Click( Active, "ButtonNew" );
-      CardView card = Assert.IsType<CardView>( Active );
-      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO59";
+      CardView card = NewTask( "MO59" );
       PickOrderLine( card, order );
       Pick( card, "icbom_id", "BOM1", "number" );
       BillLockTests.Tool( "SaveAndNew" );
@@ -224,10 +228,7 @@ namespace Enterprise.Tests.Framework017
     public void ATaskNumberedAsAnotherIsRefusedAndStoresNothing()
     {
       Exec( "INSERT INTO ICMO (number, bill_on, type, tranType, status, FStatus, item_id, auxQty) SELECT 'MO57', CURDATE(), 'ICMO', 85, 'CK', 3, id, 1 FROM item WHERE number = 'P03'" );
-      Ui.MenuItem( "017.production.addin", "/Framework/Workbench/MainMenu/Bill", "icmoList" ).PerformClick();
-      Click( Active, "ButtonNew" );
-      CardView card = Assert.IsType<CardView>( Active );
-      card.Controls.Find( "TextboxNumber", true )[0].Text = "MO57";
+      CardView card = NewTask( "MO57" );
       Pick( card, "item_id", "P03", "number" );
       Calc( card, "auxQty" ).Value = 2;
       // The second MO57 was saved, and deleting it named the first one's state.
