@@ -192,10 +192,10 @@ namespace IxmeTor.CloseFiscalPeriod.Actions
                     newRow["item_id"] = row["item_id"];
                     newRow["batchno"] = row["batchno"];
                     newRow["unit_id"] = row["unit_id"];
-                    newRow["begYearReceiveQty"] = Convert.ToDouble(row["begYearReceiveQty"]) + Convert.ToDouble(row["receiveQty"]);
-                    newRow["begYearReceiveAmount"] = Convert.ToDouble(row["begYearReceiveAmount"]) + Convert.ToDouble(row["receiveAmount"]);
-                    newRow["begYearSendQty"] = Convert.ToDouble(row["begYearSendQty"]) + Convert.ToDouble(row["sendQty"]);
-                    newRow["begYearSendAmount"] = Convert.ToDouble(row["begYearSendAmount"]) + Convert.ToDouble(row["sendAmount"]);
+                    newRow["begYearReceiveQty"] = (row["begYearReceiveQty"] == DBNull.Value ? 0 : Convert.ToDouble(row["begYearReceiveQty"])) + (row["receiveQty"] == DBNull.Value ? 0 : Convert.ToDouble(row["receiveQty"]));
+                    newRow["begYearReceiveAmount"] = (row["begYearReceiveAmount"] == DBNull.Value ? 0 : Convert.ToDouble(row["begYearReceiveAmount"])) + (row["receiveAmount"] == DBNull.Value ? 0 : Convert.ToDouble(row["receiveAmount"]));
+                    newRow["begYearSendQty"] = (row["begYearSendQty"] == DBNull.Value ? 0 : Convert.ToDouble(row["begYearSendQty"])) + (row["sendQty"] == DBNull.Value ? 0 : Convert.ToDouble(row["sendQty"]));
+                    newRow["begYearSendAmount"] = (row["begYearSendAmount"] == DBNull.Value ? 0 : Convert.ToDouble(row["begYearSendAmount"])) + (row["sendAmount"] == DBNull.Value ? 0 : Convert.ToDouble(row["sendAmount"]));
                     // The next period opens with this period's closing quantity and amount.
                     newRow["begQty"] = row["endQty"];
                     newRow["begBal"] = row["endAmount"];
