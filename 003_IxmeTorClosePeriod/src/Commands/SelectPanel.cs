@@ -168,6 +168,8 @@ namespace IxmeTor.ClosePeriod.Commands{
 			} else {
 				radioButtonClose.Checked = true;
 				radioButtonClose.Enabled = true;
+				radioButtonUnclose.Checked = false;
+				radioButtonUnclose.Enabled = false;
 				NextWizardPanelID = "ConfirmClosePanel";  	
 			}
 		}

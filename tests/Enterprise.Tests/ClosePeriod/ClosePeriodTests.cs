@@ -201,7 +201,7 @@ namespace Enterprise.Tests.ClosePeriod
       Choice( "CloseFiscalPeriod", new[] { 2030, 1, 2030, 1 }, "radioButtonCheck", "radioButtonUnCheck", "on+ off" );       // nothing closed yet
       Choice( "CloseFiscalPeriod", new[] { 2030, 1, 2030, 3 }, "radioButtonCheck", "radioButtonUnCheck", "on+ on" );
       Choice( "ClosePeriod", new[] { 2031, 1, 0, 0 }, "radioButtonClose", "radioButtonUnclose", "off off last" );           // no such period
-      Choice( "ClosePeriod", new[] { 2030, 1, 0, 0 }, "radioButtonClose", "radioButtonUnclose", "on+ on" );
+      Choice( "ClosePeriod", new[] { 2030, 1, 0, 0 }, "radioButtonClose", "radioButtonUnclose", "on+ off" );
       Choice( "ClosePeriod", new[] { 2030, 1, 2030, 1 }, "radioButtonClose", "radioButtonUnclose", "off on+" );
       Choice( "ClosePeriod", new[] { 2030, 1, 2030, 2 }, "radioButtonClose", "radioButtonUnclose", "off off last" );      // the start period is closed
     }
