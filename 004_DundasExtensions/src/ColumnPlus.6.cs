@@ -497,8 +497,10 @@ namespace Dundas.Extensions
             // of 0 makes the gradient horizontal. The left edge gets the colour DarkenColor
             // returns for the point's colour and 25, and the right edge gets the point's colour
             // itself. Bounds of zero width or zero height make the LinearGradientBrush constructor
-            // throw, so a column with zero width or height fails here.
-            LinearGradientBrush gb = new LinearGradientBrush(gp.GetBounds(), DarkenColor(series.Points[pointIndex].Color, 25), series.Points[pointIndex].Color, 0f);
+            // throw, so a column with zero width or height draws nothing and returns here.
+            RectangleF gBounds = gp.GetBounds();
+            if (gBounds.Width == 0 || gBounds.Height == 0) { gp.Dispose(); return; }
+            LinearGradientBrush gb = new LinearGradientBrush(gBounds, DarkenColor(series.Points[pointIndex].Color, 25), series.Points[pointIndex].Color, 0f);
 
             SolidBrush sb = new SolidBrush(c);
             // Turns a column with negative height into an equivalent one with positive height
