@@ -229,7 +229,7 @@ namespace Dundas.Extensions
                 RectangleF graphPathRect1 = path0.GetBounds();
                 matrix = new Matrix(graphPathRect1, new PointF[] { new PointF(pointRect.X, pointRect.Y),
 														 new PointF(pointRect.X + pointRect.Width, pointRect.Y), 
-														 new PointF(pointRect.X, pointRect.Y + pa.Y) });
+														 new PointF(pointRect.X, pointRect.Y + pa.X - pa.Y) });
             }
             path0.Transform(matrix);
             matrix.Dispose();
