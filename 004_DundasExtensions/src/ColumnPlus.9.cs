@@ -4,6 +4,7 @@ using Dundas.Charting;
 using Dundas.Charting.WinControl;
 using Dundas.Charting.WinControl.ChartTypes;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 
 namespace Dundas.Extensions
 {
@@ -95,10 +96,10 @@ namespace Dundas.Extensions
             }
             RectangleF clipRect, bottomRect = RectangleF.Empty;
             GraphicsPath shadowPath = new GraphicsPath();
-            // With no offset or no shadow color this returns while the clip set above is still
-            // active.
+            // With no offset or no shadow color this resets the clip set above and returns.
             if (series.ShadowOffset == 0 || series.ShadowColor == Color.Empty)
             {
+                graph.ResetClip();
                 return;
             }
             // Calculate clipping region
@@ -179,7 +180,7 @@ namespace Dundas.Extensions
             if (chart.Series[seriesIndex]["PointWidth"] == null)
                 width = 0.8f;
             else
-                width = Convert.ToSingle(chart.Series[seriesIndex]["PointWidth"]);
+                width = Convert.ToSingle(chart.Series[seriesIndex]["PointWidth"], CultureInfo.InvariantCulture);
 
             float barW;
             double x1;
@@ -242,10 +243,9 @@ namespace Dundas.Extensions
                 // and invoked by reflection. This breaks if that member is renamed or its
                 // signature changes.
                 System.Reflection.MethodInfo mi = type.GetMethod("GetPointWidth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-                int val = flippedX ? 1 : 0;
-                // The range is taken from the first chart area, even when the series belongs to a
-                // different area.
-                double mm = (chart.ChartAreas[0].AxisX.Maximum - chart.ChartAreas[0].AxisX.Minimum);
+                int val = flippedX ? 2 : 0;
+                // The range is taken from the chart area that the series belongs to.
+                double mm = (chart.ChartAreas[chart.Series[seriesIndex].ChartArea].AxisX.Maximum - chart.ChartAreas[chart.Series[seriesIndex].ChartArea].AxisX.Minimum);
                 object retVal = mi.Invoke(chart.Series[seriesIndex], new object[] { graph, chart.ChartAreas[chart.Series[seriesIndex].ChartArea].Axes[val], (mm / chart.Series[seriesIndex].Points.Count), width });
 
                 barW = (float)(double)retVal;

@@ -123,11 +123,10 @@ namespace Dundas.Extensions
         [TypeConverter(typeof(float))]
         public float PointWidth
         {
-            // Convert.ToSingle returns 0 for a missing attribute. The value is stored with
-            // value.ToString(), so it is written and read back in the current culture, e.g. 0.8
-            // becomes "0,8" under a comma-decimal culture.
-            get { return Convert.ToSingle(_series["PointWidth"]); }
-            set { _series["PointWidth"] = value.ToString(); }
+            // Convert.ToSingle returns 0 for a missing attribute. The value is written and read
+            // back in the invariant culture, as the chart types read it.
+            get { return Convert.ToSingle(_series["PointWidth"], System.Globalization.CultureInfo.InvariantCulture); }
+            set { _series["PointWidth"] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         [Category("Custom Attributes")]

@@ -36,8 +36,8 @@ namespace Dundas.Charting.WinControl
         public Axis AxisY { get; }
         public Axis AxisX2 { get; }
         public Axis AxisY2 { get; }
-        // Index 1 is the secondary X axis (ColumnPlus picks Axes[1] for a series on it).
-        public Axis[] Axes => new[] { AxisX, AxisX2, AxisY, AxisY2 };
+        // In AxisName's order: index 2 is the secondary X axis (ColumnPlus picks Axes[2] for a series on it).
+        public Axis[] Axes => new[] { AxisX, AxisY, AxisX2, AxisY2 };
         public string Name { get; set; } = "Default";
         public ChartDashStyle BorderStyle { get; set; }
         public Color BorderColor { get; set; } = Color.Black;
