@@ -72,8 +72,17 @@ namespace IxmeTor.ConfigWizard.Actions
                 {
                     case "server":
                         // The local machine name is replaced by "(local)", so "PC1\SQL" becomes
-                        // "(local)\SQL"; remote names stay as typed.
-                        var sn = serverName.Replace(System.Environment.MachineName, "(local)");
+                        // "(local)\SQL" and "PC1,1433" "(local),1433"; remote names stay as typed.
+                        var machineName = System.Environment.MachineName;
+                        var sn = serverName;
+                        if (string.Equals(serverName, machineName, StringComparison.OrdinalIgnoreCase))
+                        {
+                            sn = "(local)";
+                        }
+                        else if (serverName.StartsWith(machineName + "\\", StringComparison.OrdinalIgnoreCase) || serverName.StartsWith(machineName + ",", StringComparison.OrdinalIgnoreCase))
+                        {
+                            sn = "(local)" + serverName.Substring(machineName.Length);
+                        }
                         node.InnerText = sn;
                         break;
                     case "integrated":
