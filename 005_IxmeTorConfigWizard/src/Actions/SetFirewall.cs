@@ -17,7 +17,7 @@ namespace IxmeTor.ConfigWizard.Actions
         private const string KEYNAME = "{0}:TCP";
         private const string KEYVALUE = "{0}:TCP:*:Enabled:IxmeTor Socket Port";
 
-        private const string REGISTRY_KEY = @"SYSTEM\ControlSet001\Services\SharedAccess\Parameters\FirewallPolicy\DomainProfile\GloballyOpenPorts\List";
+        private const string REGISTRY_KEY = @"SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy\{0}\GloballyOpenPorts\List";
 
         public SetFirewall(Properties properties)
             : base(properties)
@@ -44,14 +44,17 @@ namespace IxmeTor.ConfigWizard.Actions
                     portText = m.Groups[4].Value;
                 }
 
-                RegistryKey key;
-                key = Registry.LocalMachine.OpenSubKey(REGISTRY_KEY, true);
+                foreach (string profile in new string[] { "DomainProfile", "StandardProfile" })
+                {
+                    RegistryKey key;
+                    key = Registry.LocalMachine.OpenSubKey(string.Format(CultureInfo.InvariantCulture, REGISTRY_KEY, profile), true);
 
-                // Opens HTTP port 80 as well as the socket port, in the domain firewall profile's
-                // open-port list.
-                key.SetValue("80:TCP", "80:TCP:*:Enabled:Web服务器(HTTP)");
+                    // Opens HTTP port 80 as well as the socket port, in the domain and standard firewall
+                    // profiles' open-port lists.
+                    key.SetValue("80:TCP", "80:TCP:*:Enabled:Web服务器(HTTP)");
 
-                key.SetValue(string.Format(CultureInfo.InvariantCulture,KEYNAME,portText), string.Format(CultureInfo.InvariantCulture,KEYVALUE,portText));
+                    key.SetValue(string.Format(CultureInfo.InvariantCulture,KEYNAME,portText), string.Format(CultureInfo.InvariantCulture,KEYVALUE,portText));
+                }
             }
             catch (Exception ex)
             {

@@ -145,8 +145,11 @@ namespace Enterprise.Tests.ConfigWizard
       Assert.Equal( 8, steps.Count );
       Assert.Equal( new[] { "启动 Microsoft MSDTC 服务" }, steps.Where( s => s.Value != "Success" ).Select( s => s.Key ) );
       Assert.Equal( GrantAndRestart, asked );
-      Microsoft.Win32.RegistryKey ports = Microsoft.Win32.Registry.LocalMachine.OpenSubKey( @"SYSTEM\ControlSet001\Services\SharedAccess\Parameters\FirewallPolicy\DomainProfile\GloballyOpenPorts\List" );
-      Assert.Equal( new[] { "80:TCP:*:Enabled:Web服务器(HTTP)", "8889:TCP:*:Enabled:IxmeTor Socket Port" }, new[] { ports.GetValue( "80:TCP" ), ports.GetValue( "8889:TCP" ) } );
+      foreach ( string profile in new[] { "DomainProfile", "StandardProfile" } )
+      {
+        Microsoft.Win32.RegistryKey ports = Microsoft.Win32.Registry.LocalMachine.OpenSubKey( @"SYSTEM\CurrentControlSet\Services\SharedAccess\Parameters\FirewallPolicy\" + profile + @"\GloballyOpenPorts\List" );
+        Assert.Equal( new[] { "80:TCP:*:Enabled:Web服务器(HTTP)", "8889:TCP:*:Enabled:IxmeTor Socket Port" }, new[] { ports.GetValue( "80:TCP" ), ports.GetValue( "8889:TCP" ) } );
+      }
       Assert.Equal( 8090, IisConfig.GetWebSitePort( IisConfig.GetWebsiteId( "ErpWizard" ) ) );
       Assert.Equal( new[] { "(local)", "False", "sa", "*" }, new[] { Parameter( "server" ), Parameter( "integrated" ), Parameter( "uid" ), Parameter( "pwd" ) } );
       Nii.JSON.JSONObject config = new Nii.JSON.JSONObject( File.ReadAllText( Path.Combine( root, "webserver", "db", "config.yap" ) ) );
