@@ -23,16 +23,16 @@ namespace IxmeTor.ConfigWizard.Helpers
 				IPEndPoint iep = new IPEndPoint(IPAddress.Broadcast, 1434);
 				socket.SendTo(pingBytes, iep);
 				int received = 0;
-				byte[] data = new byte[1024];
+				byte[] data = new byte[65536];
 				do {
 					received = socket.Receive(data);
 					// A reply begins with one type byte followed by a 16-bit length, and the text
 					// starts at offset 3. Server records inside it are separated by ";;".
-					string message = Encoding.ASCII.GetString(data, 3, BitConverter.ToInt16(data, 1));
+					string message = Encoding.ASCII.GetString(data, 3, BitConverter.ToUInt16(data, 1));
 					int end, start = 0;
 					do {
 						end = message.IndexOf(";;", start);
-						if (end > start) {
+						if (end >= start) {
 							Parse(message.Substring(start, end - start));
 							start = end + 2;
 						}
