@@ -46,8 +46,10 @@ namespace IxmeTor.ConfigWizard.Helpers
         {
             bool re = false;
             // Only reads the local registry, so remote servers are never reported as existing; if
-            // SQL Server is not installed the key is missing and this throws.
+            // SQL Server is not installed the key is missing and this returns false.
             Microsoft.Win32.RegistryKey localkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Microsoft SQL Server");
+            if (localkey == null)
+                return false;
             string[] names = (string[])localkey.GetValue("InstalledInstances");
 
             if (names.Length > 0)
@@ -463,7 +465,7 @@ namespace IxmeTor.ConfigWizard.Helpers
                 cmd.Parameters.Add("@defdb", SqlDbType.NVarChar, 128).Value = defaultDb;
                 // Sets default language us_english for the created login; failures are rethrown to
                 // the caller.
-                cmd.Parameters.Add("@lang", SqlDbType.NVarChar, 128).Value = "us_english";
+                cmd.Parameters.Add("@deflanguage", SqlDbType.NVarChar, 128).Value = "us_english";
 
 
                 try
