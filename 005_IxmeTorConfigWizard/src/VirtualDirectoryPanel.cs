@@ -198,6 +198,7 @@ namespace IxmeTor.ConfigWizard
 			this.comboBoxExistWebSite.Name = "comboBoxExistWebSite";
 			this.comboBoxExistWebSite.Size = new System.Drawing.Size(230, 20);
 			this.comboBoxExistWebSite.TabIndex = 0;
+			this.comboBoxExistWebSite.SelectedIndexChanged += new System.EventHandler(this.comboBoxExistWebSite_SelectedIndexChanged);
 			// 
 			// radioButtonUseExistWebSite
 			// 
@@ -353,9 +354,10 @@ namespace IxmeTor.ConfigWizard
 
         private void comboBoxExistWebSite_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // SelectedIndex is zero-based while the lookup takes an index starting at 1, so the
-            // first site in the list maps to 1.
-            comboBoxExist.DataSource = IisConfig.GetVirtualDirectorysName(comboBoxExistWebSite.SelectedIndex + 1);
+            // The directories listed are those of the chosen site, found by its IIS id.
+            Website site = comboBoxExistWebSite.SelectedItem as Website;
+            if (site != null)
+                comboBoxExist.DataSource = IisConfig.GetVirtualDirectorysName(site.Id);
         }
 
         private void textBoxPort_KeyPress(object sender, KeyPressEventArgs e)
