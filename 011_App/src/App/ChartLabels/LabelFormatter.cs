@@ -15,7 +15,7 @@ namespace App.ChartLabels {
             return text;
         }
         private static string FormatValueInternal(Chart chart, object obj, double value, string format, ChartValueTypes valueType, ChartElementType elementType) {
-            string formatString = format, result = StringLookup.Resolve("");
+            string formatString = format ?? String.Empty, result = StringLookup.Resolve("");
             if (formatString != null && formatString.Length>0) {
                 int index = formatString.IndexOf('{', 0);
                 if (index >= 0) {
