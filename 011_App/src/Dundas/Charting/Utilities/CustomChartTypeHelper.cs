@@ -489,7 +489,7 @@ namespace Dundas.Charting.Utilities
         {
             // The registry is fetched through the chart's service lookup.
             ChartTypeRegistry ctr = (ChartTypeRegistry)chart.GetService(typeof(ChartTypeRegistry));
-            PropertyInfo typesPrivateProperty = typeof(ChartTypeRegistry).GetProperty(StringLookup.Resolve("ᓛᓎᓐᓒᓜᓝᓎᓛᓎᓍᒬᓑᓊᓛᓝᒽᓢᓙᓎᓜ"), BindingFlags.NonPublic | BindingFlags.CreateInstance);
+            PropertyInfo typesPrivateProperty = typeof(ChartTypeRegistry).GetProperty(StringLookup.Resolve("ᓛᓎᓐᓒᓜᓝᓎᓛᓎᓍᒬᓑᓊᓛᓝᒽᓢᓙᓎᓜ"), BindingFlags.NonPublic | BindingFlags.Instance);
             // When the property cannot be found, null is returned and not an empty collection, so
             // callers must check for null.
             if (typesPrivateProperty != null)
