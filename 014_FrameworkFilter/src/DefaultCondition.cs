@@ -1,3 +1,4 @@
+using System.Globalization;
 using Nii.JSON;
 
 namespace Framework.Filter
@@ -8,6 +9,11 @@ namespace Framework.Filter
             base.Build(field);
             string value;
             if ( this.values.Count == 0 || string.IsNullOrEmpty(value = this.values.optString(0)) ) {
+                return string.Empty;
+            }
+
+            decimal number;
+            if ( !IsText && !decimal.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ) {
                 return string.Empty;
             }
 
