@@ -263,8 +263,12 @@ namespace Framework.Filter.Generic
                             }
                             e.RepositoryItem = CreateValueRepositoryItem(s_Type, column);
                         }
-                        // For operators that take no input, the cell keeps its current editor but
-                        // is made read-only and tinted.
+                        else
+                        {
+                            e.RepositoryItem = new RepositoryItemTextEdit();
+                        }
+                        // For operators that take no input, the cell gets its own plain text box,
+                        // made read-only and tinted.
                         e.RepositoryItem.ReadOnly = !operate.optBoolean("input", true);
 
                         e.RepositoryItem.Appearance.BackColor = operate.optBoolean("input", true) ? System.Drawing.Color.White : System.Drawing.Color.LemonChiffon;
@@ -488,7 +492,8 @@ namespace Framework.Filter.Generic
             if (column.has("column"))
             {
                 JSONObject _operator = this.GetOperator(column);
-                row["operate"] = _operator.optJSONArray("items").optJSONObject(0).optString("value");
+                if (_operator != null)
+                    row["operate"] = _operator.optJSONArray("items").optJSONObject(0).optString("value");
                 row["sysType"] = column.optString("sysType");
             }
             row["values"] = string.Empty;
