@@ -162,7 +162,7 @@ namespace Framework.Filter.Generic
                     }
                     else
                     {
-                        json.put("operate", this.CheckedItemData.Value.optString("operate", "="));
+                        json.put("operate", this.CheckedItemData != null ? this.CheckedItemData.Value.optString("operate", "=") : "=");
                         json.put("values", new JSONArray().put(this.Value));
                     }
                     return json;
