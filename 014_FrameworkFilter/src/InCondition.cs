@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using System.Globalization;
 using Nii.JSON;
 
 namespace Framework.Filter
@@ -16,8 +17,11 @@ namespace Framework.Filter
 				string val = base.values.optString(i);
 				if (!string.IsNullOrEmpty(val))
 				{
+					decimal number;
 					if (base.IsText)
 						val = val.Replace("'", "''");
+					else if (!decimal.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+						continue;
 					items += string.Format(format, string.IsNullOrEmpty(items)?"":",", val);
 				}
 			}

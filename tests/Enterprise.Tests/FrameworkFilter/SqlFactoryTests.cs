@@ -40,6 +40,8 @@ namespace Enterprise.Tests.FrameworkFilter
       Assert.Equal( "( [bill].[note] is NOT NULL )", Where( Row( "bill.note", "NOT NULL", "System.String" ) ) );
       Assert.Equal( "( [bill].[qty] * 2 > 10 )", Where( Row( "bill.qty", "FRAGMENT", "System.Decimal", "${column} * 2 > 10" ) ) );
       Assert.Equal( "( [bill].[qty] = 3 )", Where( Row( "bill.qty", "~", "System.Int32", "3" ) ) );          // any other operator compares equal
+      Assert.Equal( "", Where( Row( "bill.qty", "~", "System.Int32", "three" ) ) );
+      Assert.Equal( "( [bill].[qty] IN ( 1,2 ) )", Where( Row( "bill.qty", "IN", "System.Int32", "1", "two", "2" ) ) );          // numbers that are none are left out
       Assert.Equal( "( [t].[a] = 1 )", Where( Row( "[t].[a]", "=", "System.Int32", "1" ) ) );               // a bracketed column stays as given
     }
 
