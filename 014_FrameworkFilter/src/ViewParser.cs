@@ -25,6 +25,8 @@ namespace Framework.Filter
                 json.put("filter", view.optString("filter", "default"));
                 json.put("name", this.view).put("note", "");
                 JSONObject dataset = service.Get("dataset", view.optString("dataset", string.Empty));
+                if (dataset == null)
+                    return json;
                 JSONObject tables = dataset.optJSONObject("tables");
 
                 json.put("fields", tables.optJSONObject(tables[0]).optJSONObject("fields"));
