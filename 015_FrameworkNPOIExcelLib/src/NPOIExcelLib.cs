@@ -84,9 +84,9 @@ namespace Framework.NPOIExcelLib
                 HSSFRow row = (HSSFRow)rows.Current;
                 DataRow dr = dt.NewRow();
 
-                // Each row writes up to its own LastCellNum, so a row must not have more cells
-                // than the first row has columns.
-                for (int i = 0; i < row.LastCellNum; i++)
+                // Each row writes up to its own LastCellNum, limited to the columns the first
+                // row set.
+                for (int i = 0; i < Math.Min((int)row.LastCellNum, dt.Columns.Count); i++)
                 {
                     HSSFCell cell = (HSSFCell)row.GetCell(i);
                     if (cell == null)
