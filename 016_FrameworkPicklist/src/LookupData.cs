@@ -122,9 +122,12 @@ namespace Framework.Picklist
                 if (_viewCondition != value)
                 {
                     _viewCondition = value;
-                    // Replaces Where outright without marking it changed, so Query keeps the
-                    // cached result for an unchanged keyword.
+                    // Replaces Where outright and forgets the cached keyword; a logic condition
+                    // already set marks Where changed, so Query rebuilds Where from both.
                     Where = _viewCondition;
+                    _keyword = null;
+                    if (!string.IsNullOrEmpty(_logicCondition))
+                        hasChangedWhere = true;
                 }
             }
         }
@@ -137,7 +140,7 @@ namespace Framework.Picklist
                 if (_logicCondition != value)
                 {
                     _logicCondition = value;
-                    // Only a logic change marks the filter dirty; Query then rebuilds Where from
+                    // A logic change marks the filter dirty; Query then rebuilds Where from
                     // both conditions.
                     hasChangedWhere = true;
                 }
@@ -152,7 +155,7 @@ namespace Framework.Picklist
 
         public int Query(string keyword)
         {
-            // The same keyword with no logic change returns the cached count without calling the
+            // The same keyword with no condition change returns the cached count without calling the
             // service.
             if (_keyword != keyword || HasChangedWhere)
             {
@@ -164,8 +167,9 @@ namespace Framework.Picklist
                 if (HasChangedWhere)
                 {
                     // Example: view "a=1" and logic "b=2" give "(a=1) AND (b=2)"; with no view
-                    // condition only the logic condition is used.
-                    _where = !string.IsNullOrEmpty(_viewCondition) ? string.Format("({0}) AND ({1})", _viewCondition, _logicCondition) : _logicCondition;
+                    // condition only the logic condition is used, and with no logic condition only
+                    // the view condition is used.
+                    _where = string.IsNullOrEmpty(_logicCondition) ? _viewCondition : (!string.IsNullOrEmpty(_viewCondition) ? string.Format("({0}) AND ({1})", _viewCondition, _logicCondition) : _logicCondition);
                 }
 
                 cache = picklistService.Query(_name, keyword, _where, _order);
