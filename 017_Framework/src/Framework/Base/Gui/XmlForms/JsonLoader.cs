@@ -293,7 +293,7 @@ namespace Framework.Base.Gui.XmlForms {
 				}
 
 			} catch (Exception ex) {
-				LoggingService.WarnFormatted("Error occur when setting property '{0}' of object '{1}' to value '{2}'. {3}. ", propertyName, o.GetType().GetProperty("Name"), val, ex);
+				LoggingService.WarnFormatted("Error occur when setting property '{0}' of object '{1}' to value '{2}'. {3}. ", propertyName, o == null ? null : o.GetType().GetProperty("Name"), val, ex);
 			}
 		}
 		
