@@ -112,8 +112,14 @@ namespace Framework.Rails.Gui
             }
             else
             {
-                // Throws KeyNotFoundException if the combo text was typed rather than picked from
-                // the list.
+                // Combo text typed rather than picked from the list is rejected before the
+                // lookup.
+                if (!this._dicFieldName.ContainsKey(this._sFieldDesc))
+                {
+                    MessageService.ShowMessage("请选择要修改的字段！");
+                    this.cmbBoxFieldList.Focus();
+                    return;
+                }
                 this._sFieldName = this._dicFieldName[this._sFieldDesc];
                 this._sFieldType = this._dicFieldType[this._sFieldDesc];
                 if (this._bIsYesNoFieldType)
@@ -376,10 +382,10 @@ namespace Framework.Rails.Gui
                 strSql = " SELECT [id],[number],[name] FROM subMessage where subMesType_id = " + subMesType;
             }
             DataSet _dataSet = ActiveRecordset.ExecuteDataSet(strSql);
+            this.listViewSelVal.Items.Clear();
             if ((_dataSet != null) && (_dataSet.Tables[0].Rows.Count > 0))
             {
                 ListViewItem viewItem;
-                this.listViewSelVal.Items.Clear();
                 for (int i = 0; i < _dataSet.Tables[0].Rows.Count; i++)
                 {
                     viewItem = new ListViewItem();
