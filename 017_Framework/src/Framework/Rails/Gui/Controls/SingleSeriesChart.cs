@@ -657,16 +657,27 @@ namespace Framework.Rails.Gui.Controls
             // Runs _chartSql as it is at the time of the call, so ChartSql must be set first. The
             // same reader is passed as the source for both X and Y, so both columns come from one
             // pass over the rows.
-            SqlDataReader reader = ActiveRecordset.ExecuteReader(_chartSql) as SqlDataReader;
+            IDataReader source = ActiveRecordset.ExecuteReader(_chartSql);
+            SqlDataReader reader = source as SqlDataReader;
 
             // If the reader is null or closed, nothing is bound and the recorded binding fields
             // keep their old values.
-            if (reader != null && !reader.IsClosed)
+            try
             {
-                chart1.Series[0].Points.DataBindXY(reader, xField, reader, yField);
+                if (reader != null && !reader.IsClosed)
+                {
+                    chart1.Series[0].Points.DataBindXY(reader, xField, reader, yField);
 
-                _XAxisBindingField = xField;
-                _YAxisBindingField = yField;
+                    _XAxisBindingField = xField;
+                    _YAxisBindingField = yField;
+                }
+            }
+            finally
+            {
+                if (source != null)
+                {
+                    source.Close();
+                }
             }
         }
         #endregion
