@@ -31,6 +31,14 @@ namespace Framework.Rails.Gui.Controls
             this.txtYAxisTitle.Text = chart.YAxisTitle;
 
             this.cmbPieLabelStyle.Enabled = chart.SeriesChartType == SeriesChartType.Pie; 
+            if (chart.LabelShowStyle == "Inside")
+            {
+                this.cmbPieLabelStyle.Text = "内部显示";
+            }
+            else if (chart.LabelShowStyle == "Outside")
+            {
+                this.cmbPieLabelStyle.Text = "外部显示";
+            }
             // An empty value or "NotSet" means the legend is outside. Any other value shows as
             // inside, and confirming writes back "Default".
             if (chart.LegendInsideChartArea == "" || chart.LegendInsideChartArea=="NotSet")
@@ -244,7 +252,7 @@ namespace Framework.Rails.Gui.Controls
                     _chart.ColumnLabelStyle = "Horizontal";
                 }
 
-                // The pie label box is never filled from the chart. If it is left empty,
+                // The pie label box is filled from the chart's label style. If it is left empty,
                 // "Disabled" is written.
                 if (this.cmbPieLabelStyle.Text == "内部显示")
                 {
