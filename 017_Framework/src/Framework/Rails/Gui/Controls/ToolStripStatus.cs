@@ -103,8 +103,13 @@ namespace Framework.Rails.Gui.Controls
                     dataSource = value;
                     // A new source selects its first item, sets Text from its display member and
                     // resets selectedIndex to 0. The list needs at least one item.
-                    object newItem = ((IList)value)[0];
-                    if (this.selectedItem == null || !this.selectedItem.Equals(newItem))
+                    IList items = value as IList;
+                    if (items == null && value is IListSource)
+                    {
+                        items = ((IListSource)value).GetList();
+                    }
+                    object newItem = (items != null) ? items[0] : null;
+                    if (items != null && (this.selectedItem == null || !this.selectedItem.Equals(newItem)))
                     {
                         object currentKey = GetPropertyValue(this.selectedItem, this.valueMember);
                         this.selectedItem = newItem;
@@ -203,7 +208,7 @@ namespace Framework.Rails.Gui.Controls
                 throw new ArgumentNullException("key");
             }
             int i = 0;
-            foreach (object curItem in (IList)dataSource)
+            foreach (object curItem in dataSource as IList ?? ((IListSource)dataSource).GetList())
             {
                 if (key.Equals(GetPropertyValue(curItem, this.valueMember)))
                     {
