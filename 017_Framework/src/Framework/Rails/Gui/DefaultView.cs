@@ -957,9 +957,12 @@ namespace Framework.Rails.Gui
                         }
                     }
                     // Totals and summaries are recalculated once, after all rows are added.
-                    list.View.UpdateCurrentRow();
-                    list.View.UpdateSummary();
-                    list.View.UpdateTotalSummary();
+                    if (list != null)
+                    {
+                        list.View.UpdateCurrentRow();
+                        list.View.UpdateSummary();
+                        list.View.UpdateTotalSummary();
+                    }
                 }
             }
         }
