@@ -330,7 +330,8 @@ namespace Framework.Rails.Gui
             {
                 v_Sum_Qty += decimal.Parse(C1Grid.GetData(i,"qty").ToString());
                 v_Sum_MaterialCost += decimal.Parse(C1Grid.GetData(i,"materialCost").ToString());
-                v_Sum_WorkTime += decimal.Parse(C1Grid.GetData(i,"workTime").ToString());
+                if (shareTypeName == "按工时")
+                    v_Sum_WorkTime += decimal.Parse(C1Grid.GetData(i,"workTime").ToString());
             }
 
             // The match is exact, case-sensitive string equality against the combo's display text,
