@@ -108,8 +108,9 @@ namespace Framework.Rails.Gui
         /// <summary>
         /// Moves the selected orders Planned to Committed when confirm is true, or back when false.
         /// The stored procedures and SQL run at once, one row at a time, but the row status is only
-        /// written by the Save at the end. If a later row fails the status check, the method
-        /// returns and earlier rows keep their database changes unsaved.
+        /// written by the Save at the end. When confirming, every row's status is checked first.
+        /// When reversing, if a later row fails a check, the method returns and earlier rows keep
+        /// their database changes unsaved.
         /// </summary>
         protected void ConfirmOperate(bool confirm)
         {
@@ -131,6 +132,15 @@ namespace Framework.Rails.Gui
 
                     if (confirm)
                     {
+                        foreach (object dr in this.BillSelectedRowCollection)
+                        {
+                            if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)BillStatus.Planed)
+                            {
+                                StatusBarService.SetMessage("确认生产任务单失败，只能确认处于“计划”状态的生产任务单！", MessageType.Warning);
+                                return;
+                            }
+                        }
+
                         foreach (object dr in this.BillSelectedRowCollection)
                         {
                             DataRow row = (DataRow)dr;
@@ -179,9 +189,6 @@ namespace Framework.Rails.Gui
                             if (Convert.ToInt32(row["FStatus"]) == (int)BillStatus.Committed)
                             {
 
-                                row["FStatus"] = (int)BillStatus.Planed;
-                                row["checkStatus"] = 0;
-                                row["confirmDate"] = System.DBNull.Value;
                                 string number = row["number"].ToString();
 
                                 ICMOID = Convert.ToInt32(row["id"]);
@@ -223,6 +230,10 @@ namespace Framework.Rails.Gui
                                     sqlText = sqlText + " delete from SHWorkBill where icmo_id = " + ICMOID + Environment.NewLine;
                                     iStockUpdateFlag = ActiveRecordset.ExecuteNonQuery(sqlText);
                                 }
+
+                                row["FStatus"] = (int)BillStatus.Planed;
+                                row["checkStatus"] = 0;
+                                row["confirmDate"] = System.DBNull.Value;
 
                                 //删除生产用料单、更改生产任务单辅助数量和销售订单数量
 
@@ -293,9 +304,18 @@ namespace Framework.Rails.Gui
                     {
                         foreach (object dr in this.BillSelectedRowCollection)
                         {
+                            if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)BillStatus.Committed)
+                            {
+                                StatusBarService.SetMessage("下达生产任务单失败，只能下达处于“确认”状态的生产任务单！", MessageType.Warning);
+                                return;
+                            }
+                        }
+
+                        foreach (object dr in this.BillSelectedRowCollection)
+                        {
                             DataRow row = (DataRow)dr;
-                            // An order that is not Committed stops the loop, and orders already
-                            // processed keep their material bill update.
+                            // An order that is not Committed stops the action before any
+                            // material bill update.
                             if (Convert.ToInt32(row["FStatus"]) == (int)BillStatus.Committed)
                             {
                                 row["FStatus"] = (int)BillStatus.Released;
