@@ -498,6 +498,23 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
+    public void ADepartmentIsDeletedFromAListThatAlsoShowsAPresetOne()
+    {
+      Control catalog = Open( "Dept" );
+      TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
+      Click( tree, tree.Nodes[0], MouseButtons.Left );
+      Add( catalog, "D71", "甲部" );
+      Add( catalog, "D72", "乙部" );
+      Exec( "UPDATE department SET systemic = 1 WHERE number = 'D72'" );
+      Click( tree, tree.Nodes[0], MouseButtons.Left );
+      ItemCatalogList list = List( catalog );
+      list.Grid.Select( Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Single( r => (string)list.Grid[r, "number"] == "D71" ), 1 );
+      // The preset 乙部, not selected, was named in a warning and nothing was deleted.
+      Ui.Boxes( catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonDelete"].PerformClick );
+      Assert.Equal( new[] { "D72" }, Rows( "SELECT number FROM department WHERE number IN ('D71', 'D72')" ) );
+    }
+
+    [Fact]
     public void AnEmptyCodeIsRefusedOnEachNewRecordOfTheItemCardAndOnTheSavedOne()
     {
       Control catalog = Open( "Item" );

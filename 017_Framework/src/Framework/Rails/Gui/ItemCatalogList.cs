@@ -582,9 +582,12 @@ namespace Framework.Rails.Gui
                         int FID;
                         string FName;
                         bool used = false;
+                        List<int> selectedIds = SelectedIds;
 
                         foreach (DataRow dr in dt.Rows)
                         {
+                            if (!selectedIds.Contains((int)dr["id"]))
+                                continue;
                             //删除前检查是否系统预设基础资料，并给予提示
                             if (dt.Columns.Contains("systemic") && dr["systemic"] != System.DBNull.Value && (bool)dr["systemic"])
                             {
