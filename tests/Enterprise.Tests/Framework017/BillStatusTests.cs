@@ -106,6 +106,20 @@ namespace Enterprise.Tests.Framework017
         return b.GetPixel( b.Width / 2, b.Height / 2 );
     }
 
+    // 删除 in the journal on two orders, the focused one open and the other checked, deletes neither.
+    [Fact]
+    public void DeleteInTheJournalRefusesASelectionHoldingACheckedOrder()
+    {
+      int open = PurchaseOrder();
+      int done = PurchaseOrder();
+      Ui.Boxes( () => Click( Active, "ToolStripCheckBill" ) );
+      Journal list = Open( "poordList" );
+      int[] lines = Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Where( r => (int)list.Grid[r, "parent_id"] == open || (int)list.Grid[r, "parent_id"] == done ).ToArray();
+      list.Grid.Select( lines.First(), 0, lines.Last(), 0, false );
+      Ui.Boxes( Ui.MenuItem( "017.addin", "/Framework/Workbench/ToolBar/Record", "Delete" ).PerformClick );
+      Assert.Equal( 2L, Convert.ToInt64( Scalar( "SELECT COUNT(*) FROM POOrder WHERE id IN (" + open + "," + done + ")" ) ) );
+    }
+
     [Fact]
     public void CheckOnTheCardFollowsHowTheBillWasOpened()
     {

@@ -1710,8 +1710,17 @@ namespace Framework.Rails.Gui {
 			if(MessageService.AskQuestion("${res:MainWindow.DeleteMessage}")) {
 				WaitCursor wc = new WaitCursor();
 				try {
-					// A status of CK or CO on the focused row blocks deletion.
-					if(SelectedDataRow != null && (SelectedDataRow["status"].ToString() == "CK" || SelectedDataRow["status"].ToString() == "CO")) {
+					// A status of CK or CO on the focused row or on any selected row blocks deletion.
+					bool hasLockedRow = false;
+					if(SelectedDataRows != null) {
+						foreach(C1.Win.C1FlexGrid.Row selRow in SelectedDataRows) {
+							string selStatus = selRow["status"].ToString();
+							if(selStatus == "CK" || selStatus == "CO") {
+								hasLockedRow = true;
+							}
+						}
+					}
+					if(hasLockedRow || (SelectedDataRow != null && (SelectedDataRow["status"].ToString() == "CK" || SelectedDataRow["status"].ToString() == "CO"))) {
 						StatusBarService.SetMessage("${res:MainWindow.StatusBar.FailToDeleteMessage}", MessageType.Normal);
 					}
 					else {
