@@ -39,9 +39,9 @@ namespace Framework.Rails.Gui
                 if (xmlLoader.Exist("exchangeRate"))
                 {
                     TextBox exchangeRate = xmlLoader.Get("exchangeRate") as TextBox;
-                    // An empty or non-numeric rate throws here and the catch below only shows the
-                    // message in the status bar, so no amount field is updated.
-                    exchangeRateValue = decimal.Parse(exchangeRate.Text);
+                    // An empty rate counts as 1; a non-numeric rate throws here and the catch below
+                    // only shows the message in the status bar, so no amount field is updated.
+                    exchangeRateValue = string.IsNullOrEmpty(exchangeRate.Text) ? 1 : decimal.Parse(exchangeRate.Text);
                 }
                 // Row 0 is the header and the last row is skipped, so only rows 1 through Count-2
                 // are summed; a grid with only a header and one more row sums to zero.
@@ -89,8 +89,7 @@ namespace Framework.Rails.Gui
             decimal CheckAmount = 0;//未核销金额
             decimal Amount = 0;//总金额
             decimal exchangeRateValue = 0;
-            // Keyed by entryID, so a second row with the same entryID throws on Add and nothing is
-            // allocated after the rows already cleared.
+            // Keyed by grid row number, so each entry row keeps its own open amount.
             Dictionary<int, decimal> MyDictionary = new Dictionary<int, decimal>();
             List<decimal> AmountList = new List<decimal>();
             int rowCount = C1Grid.Rows.Count;
@@ -127,10 +126,11 @@ namespace Framework.Rails.Gui
                     // Every row's current write-off is cleared before allocation, so a row that
                     // gets no share ends at 0.
                     C1Grid.SetData(i, "FCurrentCheckAmount", 0);
+                    C1Grid.SetData(i, "FCurrentCheckAmountFor", 0);
                     entryID = int.Parse(C1Grid.GetData(i, "entryID").ToString());
                     CheckAmount = decimal.Parse(C1Grid.GetData(i, "FSrcUnCheckAmount").ToString());
                     AmountList.Add(CheckAmount);
-                    MyDictionary.Add(entryID, CheckAmount);
+                    MyDictionary.Add(i, CheckAmount);
                 }
                 // Allocation order follows this ascending list. For example, open amounts 50, 30
                 // and 100 with a header amount of 100 give 30, then 50, then 20.
@@ -144,8 +144,7 @@ namespace Framework.Rails.Gui
                         // also be above 0.
                         if (myKV.Value == AmountList[i] && Amount > 0)//根据未核时金额升序分摊本次核销金额值至分录指
                         {
-                            // The dictionary key, which is the entryID, is used here as the grid
-                            // row index, so this lines up only when entryID equals the row number.
+                            // The dictionary key is the grid row index of the entry.
                             decimal curAmt = decimal.Parse(C1Grid.GetData(myKV.Key, "FSrcUnCheckAmount").ToString());
                             if (Amount >= curAmt)
                             {
