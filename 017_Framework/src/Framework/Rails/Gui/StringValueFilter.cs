@@ -32,7 +32,7 @@ namespace Framework.Rails.Gui
 
                 if (pi != null)
                 {
-                    oValue = pi.GetValue(obj,null).ToString();
+                    oValue = Convert.ToString(pi.GetValue(obj,null));
                 }
                 else
                 {
