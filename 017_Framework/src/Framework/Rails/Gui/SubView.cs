@@ -1347,7 +1347,7 @@ namespace Framework.Rails.Gui
                 sqlText += " AND FStartQty<= " + qty;
                 sqlText += " AND FEndQty>= " + qty;
                 sqlText += " AND FQuoteTime<=getdate() AND FDisableDate>getdate() AND FUsed=1  AND FCyID= " + currencyID;
-                sqlText += " AND FUnitID= " + unitID;
+                sqlText += " AND FPType= 1 AND FUnitID= " + unitID;
                 sqlText += " ORDER BY FQuoteTime DESC ";
 
                 // Quantity-range customer quotes are tried first, then quotes with both bounds 0.
