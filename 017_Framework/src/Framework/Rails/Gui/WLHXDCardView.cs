@@ -451,10 +451,25 @@ namespace Framework.Rails.Gui
             // saved again with status checking.
             if (this.Parameter.optBoolean("duplicate", false) && SetDirty)
             {
-                SaveRecord();
+                if (!SaveRecord())
+                {
+                    return;
+                }
             }
 
-            SaveRecord(true);
+            try
+            {
+                if (!IsPassCheckCurreny() || !IsValidCheckAmount())
+                {
+                    return;
+                }
+                DeleteUnCheckAmtRows();
+                SaveRecord(true);
+            }
+            catch (Exception ex)
+            {
+                StatusBarService.SetMessage(ex.Message, MessageType.Error);
+            }
         }
 
         /// <summary>
@@ -776,12 +791,16 @@ namespace Framework.Rails.Gui
                         if (queryform.ShowDialog() == DialogResult.OK)
                         {
                             StringBuilder sb = new StringBuilder();
-                            // When the filter or view condition is empty the leftover " AND " is
-                            // trimmed; Trim works per character, so any leading or trailing A, N,
-                            // D or space is removed too.
-                            sb.AppendFormat("{0} AND {1}", queryform.SqlWhere, ViewCondition);
+                            // The filter and view condition are joined with " AND " only when
+                            // both are present.
+                            sb.Append(queryform.SqlWhere);
+                            if (!string.IsNullOrEmpty(queryform.SqlWhere) && !string.IsNullOrEmpty(ViewCondition))
+                            {
+                                sb.Append(" AND ");
+                            }
+                            sb.Append(ViewCondition);
                             //组合供应商和购货单位的关联条件
-                            string strWhereCondition = sb.ToString().Trim(" AND ".ToCharArray()) + GetAssocaiteConditon(strSelBillTypeName, strSrcBillMaintrTable, iSupplyID, iOrganizatonID, iCurrencyID);
+                            string strWhereCondition = sb.ToString().Trim() + GetAssocaiteConditon(strSelBillTypeName, strSrcBillMaintrTable, iSupplyID, iOrganizatonID, iCurrencyID);
                             PickupNotice pickup = new PickupNotice(strSrcBillViewName, strWhereCondition, strOrder);
                             if (pickup != null)
                             {
@@ -1154,9 +1173,7 @@ namespace Framework.Rails.Gui
                     //将所有下方行的核销金按照未核销金额全部赋值
                     foreach (KeyValuePair<int, decimal> kvp in dictDownGridSelData)
                     {
-                        // The dictionary key is the entryID, used here as the grid row index; this
-                        // holds only while entryID equals the row position, as ReSetEntryRowNumber
-                        // and SetValueToDstBill number rows from 1.
+                        // The dictionary key is the grid row index of each ticked row.
                         _downC1Grid.SetData(kvp.Key, "FCurrentCheckAmount", kvp.Value);
                         // Unlike the other three branches this product is not rounded to two
                         // places.
@@ -1167,7 +1184,7 @@ namespace Framework.Rails.Gui
                     //按照排序这的顺序给上方金额赋值，直到下方的金额核销到0为止
                     for (int i = 0; i < lstTopUnCheckAmt.Count; i++)
                     {
-                        // The dictionary is keyed by entryID and holds each row's open amount; the
+                        // The dictionary is keyed by row index and holds each row's open amount; the
                         // first row whose amount equals the current sorted value is taken, so rows
                         // with equal amounts are each picked once because a used row is set to
                         // zero.
@@ -1306,8 +1323,8 @@ namespace Framework.Rails.Gui
                     d_FUnCheckAmount = decimal.Parse(entryGrid.GetData(i, "FUnCheckAmount").ToString());
                     lstGridUnCheckAmt.Add(d_FUnCheckAmount);
                     dGridUnCheckAmtTotal = dGridUnCheckAmtTotal + d_FUnCheckAmount;
-                    // Add throws on a duplicate entryID; the caller then does not catch it.
-                    dictGridSelData.Add(i_EntryID, d_FUnCheckAmount);
+                    // Keyed by grid row index so the caller writes back to the same row.
+                    dictGridSelData.Add(i, d_FUnCheckAmount);
                 }
             }
             if (dictGridSelData.Count > 0)
@@ -1371,7 +1388,7 @@ namespace Framework.Rails.Gui
                         if (activeEntryGrid != null)
                         {
                             // entryID is numbered from 1 in pick order, which keeps it equal to
-                            // the grid row index that AutoCheck relies on.
+                            // the grid row index.
                             dr["entryID"] = rowID;
                             rowID++;
                         }
