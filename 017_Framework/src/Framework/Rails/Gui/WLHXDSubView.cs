@@ -62,7 +62,7 @@ namespace Framework.Rails.Gui
                     return (int)SelectedRow["id"];
                 }
                 else
-                    return (int)SelectedRow["id"];
+                    return -1;
             }
         }
         /// <summary>
@@ -73,7 +73,7 @@ namespace Framework.Rails.Gui
             get
             {
                 List<int> _lstIds = new List<int>();
-                if (SelectedDataRows.Count > 0)
+                if (SelectedDataRows != null && SelectedDataRows.Count > 0)
                 {
                     foreach (Row dr in SelectedDataRows)
                     {
@@ -118,7 +118,7 @@ namespace Framework.Rails.Gui
                 // With an empty selection this table has no columns and no rows.
                 DataTable _Table = new DataTable();
                 DataRow _Row = null;
-                if (SelectedDataRows.Count > 0)
+                if (SelectedDataRows != null && SelectedDataRows.Count > 0)
                 {
                     // The rows are copied into a detached clone, so changes to the result do not
                     // reach the grid's data.
