@@ -373,7 +373,7 @@ namespace Framework.Rails.Gui
 
         /// <summary>
         /// Checking this box fires chkTopGridBill_CheckedChanged, which also unchecks the other box
-        /// and selects rdoTop1.
+        /// and selects rdoTop1 unless another top option is already checked.
         /// </summary>
         private void SetTopGridBillChecked()
         {
@@ -488,14 +488,16 @@ namespace Framework.Rails.Gui
         {
             if (chkTopGridBill.Checked)
             {
-                // Entering a grid selects its first option, e.g. checking the top box picks
-                // rdoTop1.
-                rdoTop1.Checked = true;
+                // Entering a grid selects its first option unless another option of that grid
+                // is already checked, e.g. checking the top box picks rdoTop1.
+                if (!rdoTop2.Checked && !rdoTop3.Checked && !rdoTop4.Checked)
+                    rdoTop1.Checked = true;
                 this.chkDownGridBill.Checked = false;
             }
             else
             {
-                rdoDown1.Checked = true;
+                if (!rdoDown2.Checked && !rdoDown3.Checked && !rdoDown4.Checked)
+                    rdoDown1.Checked = true;
                 this.chkDownGridBill.Checked = true;
             }
 
@@ -508,12 +510,14 @@ namespace Framework.Rails.Gui
         {
             if (this.chkDownGridBill.Checked)
             {
-                rdoDown1.Checked = true;
+                if (!rdoDown2.Checked && !rdoDown3.Checked && !rdoDown4.Checked)
+                    rdoDown1.Checked = true;
                 this.chkTopGridBill.Checked = false;
             }
             else
             {
-                rdoTop1.Checked = true;
+                if (!rdoTop2.Checked && !rdoTop3.Checked && !rdoTop4.Checked)
+                    rdoTop1.Checked = true;
                 this.chkTopGridBill.Checked = true;
             }
         }
