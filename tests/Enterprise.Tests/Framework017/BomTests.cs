@@ -260,13 +260,13 @@ namespace Enterprise.Tests.Framework017
     }
 
     [Fact]
-    public void TheAddWizardRefusesAChildWithNoProductionUnitAndAddsItToNoBom()
+    public void TheAddWizardAddsAChildWithNoProductionUnitWithAuxiliaryQuantityNought()
     {
       ThreeBoms( "BZ" );
       Item( "BZN" );
       string[] messages = MasterDataTests.Messages( () => AddWizard( "BZ", "BZN", 3m ) );
-      Assert.Contains( "Divide by zero error encountered.", messages );
-      Assert.Equal( new[] { "BZB1|BZC|1.0000", "BZB1|BZD|2.0000", "BZB2|BZC|1.0000", "BZB3|BZP1|1.0000" }, Lines( "BZ" ) );
+      Assert.DoesNotContain( "Divide by zero error encountered.", messages );
+      Assert.Equal( new[] { "BZB1|3.0000|0.0000", "BZB2|3.0000|0.0000" }, Db.Rows( "SELECT b.number, c.qty, c.auxQty FROM ICBOMChild c JOIN ICBOM b ON b.id = c.parent_id JOIN item i ON i.id = c.item_id WHERE i.number = 'BZN' ORDER BY b.number" ) );
     }
 
     [Fact]

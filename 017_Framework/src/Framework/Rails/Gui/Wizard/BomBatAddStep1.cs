@@ -222,7 +222,7 @@ namespace Framework.Rails.Gui.Wizard
                     // each insert sees the same component data.
                     strSql = strSql + " SELECT @ErpClsID = i.erpCls_id,@DefStockID = i.defaultLoc_id,@DefSPID = i.SP_id,@UnitID = i.unit_id,  " + Environment.NewLine;
                     // A missing production unit gives coefficient 0, and the auxiliary quantity
-                    // below then divides by zero and fails the batch.
+                    // below is then written as 0.
                     strSql = strSql + " @AuxUnitID = productUnit_id,@AuxCoefficient = isnull(t1.coefficient,0), " + Environment.NewLine;
                     // A component whose ERP class is the feature-class entry becomes a feature
                     // part; all others become ordinary parts.
@@ -235,7 +235,7 @@ namespace Framework.Rails.Gui.Wizard
                     strSql = strSql + " erpCls_id,materialType_id,marshalType_id,FPercent,FScrap,beginDate,endDate,backFlush,useState,stock_id,stockPlace_id) " + Environment.NewLine;
                     // The quantity is written as a decimal literal; auxQty is qty divided by the
                     // coefficient, e.g. qty 2 with coefficient 0.5 gives 4.
-                    strSql = strSql + " VALUES(@NewEntryID," + iListBomIDs[i] + ",@NewItemID," + _dQty + ","+ _dQty + "/@AuxCoefficient,@UnitID,@AuxUnitID,@AuxCoefficient, " + Environment.NewLine;
+                    strSql = strSql + " VALUES(@NewEntryID," + iListBomIDs[i] + ",@NewItemID," + _dQty + ",ISNULL("+ _dQty + "/NULLIF(@AuxCoefficient,0),0),@UnitID,@AuxUnitID,@AuxCoefficient, " + Environment.NewLine;
                     strSql = strSql + " @ErpClsID,@MaterialType,@TYid,100,0,getdate(),'2100-12-31',0,1,@DefStockID,@DefSPID) " + Environment.NewLine;
 
                     // Stamps the bill with the current user and today's date (yyyy-mm-dd, first 10
