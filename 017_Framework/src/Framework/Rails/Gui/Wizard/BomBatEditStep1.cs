@@ -832,8 +832,8 @@ System.ComponentModel.IContainer components = null;
                 strSql += " update a set a.item_id=@RepItemID, " + Environment.NewLine;
                 // The aux quantity is the base quantity divided by the substitute's
                 // production-unit coefficient. For example, qty 2 with coefficient 0.5 gives
-                // auxQty 4. The coefficient falls back to 0 when the item has no production unit.
-                strSql += " a.auxQty = " + _dRepItemQty + "/ @AuxCoefficient, " + Environment.NewLine;
+                // auxQty 4. The coefficient falls back to 0 when the item has no production unit, and auxQty is then 0.
+                strSql += " a.auxQty = ISNULL(" + _dRepItemQty + "/ NULLIF(@AuxCoefficient,0),0), " + Environment.NewLine;
                 strSql += " a.qty = " + _dRepItemQty + ", " + Environment.NewLine;
                 strSql += " a.unit_id = @UnitID,a.auxUnit_id = @AuxUnitID,a.auxCoefficient = @AuxCoefficient,a.stock_id=@DefStockID,a.stockPlace_id=@DefSPID  " + Environment.NewLine;
                 strSql += " from icbomchild a  " + Environment.NewLine;
