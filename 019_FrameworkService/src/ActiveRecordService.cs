@@ -344,8 +344,8 @@ namespace Framework.Service
         }
 
         /// <summary>
-        /// For each field whose default has type "numberServer", every row's value is replaced with
-        /// NumberServer's result. This runs for every row, not only new ones.
+        /// For each field whose default has type "numberServer", every added or modified row's value is
+        /// replaced with NumberServer's result; deleted and unchanged rows are skipped.
         /// </summary>
         protected void SetServerValue(DataTable dt, JSONObject tablePara)
         {
@@ -367,6 +367,7 @@ namespace Framework.Service
                                 NumberServer factory;
                                 foreach (DataRow r in dt.Rows)
                                 {
+                                    if (r.RowState != DataRowState.Added && r.RowState != DataRowState.Modified) continue;
                                     factory = new NumberServer();
                                     if (factory != null)
                                     {

@@ -78,6 +78,17 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( "given", Add( "t_order", "type", "TO", "number", "given" )["number"] );
     }
 
+    [Fact]   // a bill whose field the server numbers is deleted (its deleted row is not numbered again)
+    public void ABillNumberedOnTheServerIsDeleted()
+    {
+      Table( "t_order3", Order );
+      DataRow bill = Add( "t_order3", "status", "OP" );
+      var ars = new ActiveRecordset( "t_order3" );
+      ars.Find( "[id]=" + bill["id"] );
+      ars.Destroy( ars.DataSet.Tables["t_order3"].Rows );
+      Assert.Equal( 0, new ActiveRecordset( "t_order3" ).Count( "[id]=" + bill["id"] ) );
+    }
+
     [Fact]   // J029
     public void TheSignedInUserFillsTheUserFieldsAndTheCheckerOnApproval()
     {
