@@ -153,21 +153,20 @@ namespace Framework.Service
 
                             //计算源单数量 表头
                             dtMo = arm.Find(string.Format("[number]={0}", "'" + entry["ICMOBillNo"].ToString().Replace("'", "''") + "'")).Tables[0];
-                            // The status is judged from this entry's quantity alone, not the
-                            // running total, and it ignores n. With dc -1 the left side is
-                            // negative, so unposting sets status 3.
-                            dtMo.Rows[0]["FStatus"] = dc * Convert.ToDouble(entry["auxQty"]) >= Convert.ToDouble(dtMo.Rows[0]["auxQty"]) ? 4 : 3;
-                            // Unlike the line counters, the header totals move by dc only, with no
+                            // The status is judged from the running total including this
+                            // entry, with the rubric sign n.
+                            dtMo.Rows[0]["FStatus"] = Convert.ToDouble(dtMo.Rows[0]["auxQtyStock"]) + dc * Convert.ToDouble(entry["auxQty"]) * n >= Convert.ToDouble(dtMo.Rows[0]["auxQty"]) ? 4 : 3;
+                            // Like the line counters, the header totals move by dc and the
                             // rubric sign n.
-                            dtMo.Rows[0]["auxQtyStock"] = Convert.ToDouble(dtMo.Rows[0]["auxQtyStock"]) + dc * Convert.ToDouble(entry["auxQty"]); //标准数量
-                            dtMo.Rows[0]["qtyStock"] = Convert.ToDouble(dtMo.Rows[0]["qtyStock"]) + dc * Convert.ToDouble(entry["qty"]); //基本数量
+                            dtMo.Rows[0]["auxQtyStock"] = Convert.ToDouble(dtMo.Rows[0]["auxQtyStock"]) + dc * Convert.ToDouble(entry["auxQty"]) * n; //标准数量
+                            dtMo.Rows[0]["qtyStock"] = Convert.ToDouble(dtMo.Rows[0]["qtyStock"]) + dc * Convert.ToDouble(entry["qty"]) * n; //基本数量
 
                             //出：源单数量-，入：源单数量+，有全退全开循环
                             areRef.Save();
                             arm.Save();
                         }
 
-                        if (inventoryOptType != 0)//计算库存数量
+                        if (inventoryOptType != 0 && inventoryOptType != 3)//计算库存数量
                         {
                             ActiveRecordor are = new ActiveRecordset("inventory"); //总账
                             ActiveRecordor items = new ActiveRecordset("item");
@@ -178,7 +177,7 @@ namespace Framework.Service
                             {
                                 stock_id = Convert.ToInt32(entry["DCStock_id"].ToString());
                             }
-                            else if (inventoryOptType == -1)//出库单
+                            else if (inventoryOptType == -1 || inventoryOptType == 2)//出库单
                             {
                                 stock_id = Convert.ToInt32(entry["SCStock_id"].ToString());
                             }
