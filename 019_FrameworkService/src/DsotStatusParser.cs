@@ -98,7 +98,7 @@ using Framework.CommunicationContext;
                         if (tableStockAgent.Rows.Count == 1)
                         {
                             agentDefStock = (int)tableStockAgent.Rows[0]["id"];
-                            isAgentCancelAttr = (bool)tableStockAgent.Rows[0]["isCancelAttr"];
+                            isAgentCancelAttr = tableStockAgent.Rows[0]["isCancelAttr"] != DBNull.Value && (bool)tableStockAgent.Rows[0]["isCancelAttr"];
                         }
                         else
                             throw new Exception("业务伙伴存在多个仓库,请在业务伙伴资料中指定用于接收分销商品的默认仓库.");
@@ -180,22 +180,22 @@ using Framework.CommunicationContext;
 
                     if (autoEntry)
                     {
-                        // When isAgentCancelAttr is true the attributes are kept here, although
+                        // When isAgentCancelAttr is true the attributes are dropped here, as
                         // for the document warehouse the same flag causes them to be dropped.
                         DataTable table3 = recordor2.Find(string.Format("stock_id={0} and item_id={1} and (batchNo='{2}' or batchNo is null) and attr1_id={3} and attr2_id={4} and attr3_id={5}",
                             agentDefStock.ToString(), row["item_id"].ToString(), row["batchNo"].ToString() == "" ? "" : row["batchNo"].ToString().Replace("'", "''"),
-                            isAgentCancelAttr ? row["attr1_id"].ToString() == "" ? "0" : row["attr1_id"].ToString() : "0",
-                            isAgentCancelAttr ? row["attr2_id"].ToString() == "" ? "0" : row["attr2_id"].ToString() : "0",
-                            isAgentCancelAttr ? row["attr3_id"].ToString() == "" ? "0" : row["attr3_id"].ToString() : "0")).Tables[0];
+                            !isAgentCancelAttr ? row["attr1_id"].ToString() == "" ? "0" : row["attr1_id"].ToString() : "0",
+                            !isAgentCancelAttr ? row["attr2_id"].ToString() == "" ? "0" : row["attr2_id"].ToString() : "0",
+                            !isAgentCancelAttr ? row["attr3_id"].ToString() == "" ? "0" : row["attr3_id"].ToString() : "0")).Tables[0];
                         if (table3.Rows.Count == 0)
                         {
                             DataRow dr = table3.NewRow();
                             dr["stock_id"] = agentDefStock;
                             dr["item_id"] = (int)row["item_id"];
                             dr["batchNo"] = row["batchNo"].ToString() == "" ? "" : row["batchNo"].ToString();
-                            dr["attr1_id"] = isAgentCancelAttr ? row["attr1_id"].ToString() == "" ? "0" : row["attr1_id"].ToString() : "0";
-                            dr["attr2_id"] = isAgentCancelAttr ? row["attr2_id"].ToString() == "" ? "0" : row["attr2_id"].ToString() : "0";
-                            dr["attr3_id"] = isAgentCancelAttr ? row["attr3_id"].ToString() == "" ? "0" : row["attr3_id"].ToString() : "0";
+                            dr["attr1_id"] = !isAgentCancelAttr ? row["attr1_id"].ToString() == "" ? "0" : row["attr1_id"].ToString() : "0";
+                            dr["attr2_id"] = !isAgentCancelAttr ? row["attr2_id"].ToString() == "" ? "0" : row["attr2_id"].ToString() : "0";
+                            dr["attr3_id"] = !isAgentCancelAttr ? row["attr3_id"].ToString() == "" ? "0" : row["attr3_id"].ToString() : "0";
                             // The partner's warehouse moves opposite to the document warehouse, so
                             // goods that leave one arrive in the other.
                             dr["qty"] = (double)row["qty"] * avgUnitRate * myKey * -1 * (check ?  1 : -1);
