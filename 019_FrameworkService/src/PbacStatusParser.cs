@@ -90,13 +90,20 @@ namespace Framework.Service
                         switch (billType)
                         {
                             case "PENT":
-                                costp = ((double)rowCurrent["amount"] + (double)dtInventory.Rows[0]["amount"]) / ((double)rowCurrent["qty"] + (double)dtInventory.Rows[0]["qty"]);
-                                dtInventory.Rows[0]["unitCost"] = costp;
+                                if ((double)rowCurrent["qty"] + (double)dtInventory.Rows[0]["qty"] != 0)
+                                {
+                                    costp = ((double)rowCurrent["amount"] + (double)dtInventory.Rows[0]["amount"]) / ((double)rowCurrent["qty"] + (double)dtInventory.Rows[0]["qty"]);
+                                    dtInventory.Rows[0]["unitCost"] = costp;
+                                }
                                 break;
 
                             case "PBAC":
-                                costp = ((double)rowCurrent["amount"] * (-1) + (double)dtInventory.Rows[0]["amount"]) / ((double)rowCurrent["qty"] * (-1) + (double)dtInventory.Rows[0]["qty"]);
-                                dtInventory.Rows[0]["unitCost"] = costp;
+                                double pbacQty = (double)rowCurrent["qty"] * (check ? -1 : 1) + (double)dtInventory.Rows[0]["qty"];
+                                if (pbacQty != 0)
+                                {
+                                    costp = ((double)rowCurrent["amount"] * (check ? -1 : 1) + (double)dtInventory.Rows[0]["amount"]) / pbacQty;
+                                    dtInventory.Rows[0]["unitCost"] = costp;
+                                }
                                 break;
                         }
                         dtInventory.Rows[0]["qty"] = (double)dtInventory.Rows[0]["qty"] + (double)rowCurrent["qty"] * unitRate * (check ? 1 : -1) * flag;
