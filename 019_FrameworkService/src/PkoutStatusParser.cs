@@ -117,7 +117,7 @@ namespace Framework.Service
                             {
                                 id_stock = Convert.ToInt32(datarow["DCStock_id"].ToString());
                             }
-                            else if (optType == -1)
+                            else if (optType == -1 || optType == 2)
                             {
                                 id_stock = Convert.ToInt32(datarow["SCStock_id"].ToString());
                             }
