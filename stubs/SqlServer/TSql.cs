@@ -220,7 +220,7 @@ namespace SqlServer
       // UPDATE t SET .. FROM t a, b WHERE .. (a FROM before any WHERE): MariaDB's multi-table UPDATE a, b SET .. WHERE ..
       s = Regex.Replace( s, @"^UPDATE\s+\S+\s+SET\s+((?:(?!\bWHERE\b)[\s\S])+?)\s+FROM\s+([^()]+?)\s+WHERE\s+([\s\S]*)$", "UPDATE $2 SET $1 WHERE $3", I );
       // Functions and identities.
-      s = Regex.Replace( s, @"SELECT\s+@(\w+)\s*=\s*(SCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY)", "SELECT LAST_INSERT_ID() AS [$1]", I );
+      s = Regex.Replace( s, @"SELECT\s+@(\w+)\s*=\s*(SCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY)", "SELECT @$1 := LAST_INSERT_ID() AS [$1]", I );
       s = Regex.Replace( s, @"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", "LAST_INSERT_ID()", I );
       s = Regex.Replace( s, @"\bISNULL\s*\(", "IFNULL(", I );
       s = Regex.Replace( s, @"\bCAST\s*\(\s*(\d+)\s+AS\s+bit\s*\)", "[bit_of]($1)", I );   // a bool column: bit_of (procedure models)

@@ -90,7 +90,7 @@ namespace Framework.Service.Query
                 }
                 builder.put("fields", strFields).put("values", strValues);
             }
-            strValues = strValues.Replace("@" + parameterName, "@@IDENTITY");
+            strValues = strValues.Replace("@" + parameterName, cmd.Parameters.Contains("@" + PK_COLUMN) ? "@" + PK_COLUMN : "@@IDENTITY");
             builder.put("values", strValues);
         }
 

@@ -65,8 +65,8 @@ namespace Enterprise.Tests.Database
     public void TheGeneratedCommandsAndThePartsBatchesBecomeMariaDbStatements()
     {
       // 019 InsertCommand: the key comes back as a column named like the output parameter.
-      Assert.Equal( N( "INSERT INTO [bill] ( [number]) VALUES ( @bill_number); SELECT LAST_INSERT_ID() AS [id]; INSERT INTO [billExt] ( [note], [bill_id]) VALUES ( @billExt_note, LAST_INSERT_ID())" ),
-        R( "INSERT INTO [bill] ( [number]) VALUES ( @bill_number) SELECT @id=SCOPE_IDENTITY()\nINSERT INTO [billExt] ( [note], [bill_id]) VALUES ( @billExt_note, @@IDENTITY) \n" ) );
+      Assert.Equal( N( "INSERT INTO [bill] ( [number]) VALUES ( @bill_number); SELECT @id := LAST_INSERT_ID() AS [id]; INSERT INTO [billExt] ( [note], [bill_id]) VALUES ( @billExt_note, @id)" ),
+        R( "INSERT INTO [bill] ( [number]) VALUES ( @bill_number) SELECT @id=SCOPE_IDENTITY()\nINSERT INTO [billExt] ( [note], [bill_id]) VALUES ( @billExt_note, @id) \n" ) );
       // 019 SelectCommand with a limit: TOP in the master select and in its sub-query.
       Assert.Equal( N( "SELECT [a].[id] AS [id] FROM [a]  WHERE [a].[id] IN (SELECT * FROM (SELECT [a].[id] FROM [a]  WHERE x=1 LIMIT 5) AS [_top]) ORDER BY [a].[id] LIMIT 10" ),
         R( "SELECT TOP 10 [a].[id] AS [id] FROM [a]  WHERE [a].[id] IN (SELECT TOP 5 [a].[id] FROM [a]  WHERE x=1) ORDER BY [a].[id]" ) );
