@@ -77,11 +77,12 @@ namespace Framework.Service
                     // batchNo. Quotes in the batch number are doubled so they fit inside the SQL
                     // literal.
                     DataTable dtb = aro.Find(
-                        string.Format("stock_id={0} and item_id={1} and (batchNo='{2}' or batchNo is null) and attr1_id={3} and attr2_id={4} and attr3_id={5}"
+                        string.Format("stock_id={0} and item_id={1} and (batchNo='{2}'{6}) and attr1_id={3} and attr2_id={4} and attr3_id={5}"
                         , this.datarow["stock_id"].ToString(),row["item_id"].ToString(),(row["batchNo"].ToString()=="" ? "" : row["batchNo"].ToString().Replace("'", "''"))
                         , bIsCancelAttr ? (row["attr1_id"].ToString()=="" ? "0" : row["attr1_id"].ToString()) : "0"
                         , bIsCancelAttr ? (row["attr2_id"].ToString() == "" ? "0" : row["attr2_id"].ToString()) : "0"
-                        , bIsCancelAttr ? (row["attr3_id"].ToString() == "" ? "0" : row["attr3_id"].ToString()) : "0")).Tables[0];
+                        , bIsCancelAttr ? (row["attr3_id"].ToString() == "" ? "0" : row["attr3_id"].ToString()) : "0"
+                        , row["batchNo"].ToString()=="" ? " or batchNo is null" : "")).Tables[0];
 
                     if (dtb.Rows.Count == 0)
                     {
