@@ -147,13 +147,13 @@ namespace Framework.Service
                             {
                                 ActiveRecordor arInventory = new ActiveRecordset("inventory");
                                 int nStockID = 0;
-                                // Type 1 uses the DC stock and -1 the SC stock; other types query
+                                // Type 1 uses the DC stock and -1 or 2 the SC stock; other types query
                                 // stock_id 0.
                                 if (nBillInvertoryOptType == 1)
                                 {
                                     nStockID = Convert.ToInt32(row["DCStock_id"].ToString());
                                 }
-                                else if (nBillInvertoryOptType == -1)
+                                else if (nBillInvertoryOptType == -1 || nBillInvertoryOptType == 2)
                                 {
                                     nStockID = Convert.ToInt32(row["SCStock_id"].ToString());
                                 }
