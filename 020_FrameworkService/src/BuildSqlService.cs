@@ -302,7 +302,7 @@ namespace Framework.Service
 			switch (dbType.Trim().ToLower())
 			{
 				case "uniqueidentifier":
-					if (val.StartsWith("{") && val.EndsWith("}"))
+					if ((val.StartsWith("{") && val.EndsWith("}")) || val.Length > 12)
 						value = "'" + val + "'";
 					else
 						value = "'{00000000-0000-0000-0000-" + "000000000000".Remove("000000000000".Length - val.Length, val.Length) + val.ToString() + "}'";
