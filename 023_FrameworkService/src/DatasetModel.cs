@@ -108,7 +108,7 @@ namespace Framework.Service
                             field.put("column", column)// "[MyTable].[name]"
                                 .put("fragment", null);
                             var rcs = column.Split('.');
-                            var rcs_table_name = rcs[0];
+                            var rcs_table_name = Trim(rcs[0]);
                             if (rcs_table_name == table_name)
                             {
                                 field.put("table", table_name);
@@ -120,7 +120,7 @@ namespace Framework.Service
                             {
                                 // 如果指定join为true,强制连接表
                                 rcs_table_name = field.optString("join");
-                                jos.put("foreign_key", rcs[1]);
+                                jos.put("foreign_key", Trim(rcs[1]));
                             }
                             if (!joins.has(rcs_table_name) && rcs_table_name != table_name)
                                 joins.put(rcs_table_name, jos);
