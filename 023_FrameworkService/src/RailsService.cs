@@ -124,7 +124,7 @@ namespace Framework.Service
             {
                 InitializeRails();
             }
-            // Returns null for an unknown kind, so Get(type, name) would then throw.
+            // Returns null for an unknown kind.
             return _objects.optJSONObject(type);
         }
         /// <summary>
@@ -135,7 +135,8 @@ namespace Framework.Service
         /// <returns></returns>
         public JSONObject Get(string type, string name)
         {
-            JSONObject obj = Get(type).optJSONObject(name);
+            JSONObject typeObjs = Get(type);
+            JSONObject obj = typeObjs == null ? null : typeObjs.optJSONObject(name);
             IModel helper = GetHelper(type);
             // ConvetNull runs before the null check so a helper can supply a definition for a
             // missing name.
@@ -150,7 +151,8 @@ namespace Framework.Service
                     obj.put("_name", name);
                     obj = helper.Optimize(obj);
                     SortHelper.Sort(obj);
-                    _objects.getJSONObject(type).put(name, obj);//优化完毕后，放回到_obj中
+                    if (typeObjs != null)
+                        _objects.getJSONObject(type).put(name, obj);//优化完毕后，放回到_obj中
                 }
             }
             return obj;
