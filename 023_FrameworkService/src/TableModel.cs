@@ -262,7 +262,7 @@ namespace Framework.Service
                 JSONObject htr = hasMany.optJSONObject(i);
                 if (htr.optString("type") == relation.optString("type") &&
                     htr.optString("table") == relation.optString("table") &&
-                    htr.optString("foreign_key") == relation.optString("foreign_key", relation.optString("table") + "_id")) //判断是不是同一个关系
+                    htr.optString("foreign_key", htr.optString("table") + "_id") == relation.optString("foreign_key", relation.optString("table") + "_id")) //判断是不是同一个关系
                 {
                     isExists = true;
                     break;
