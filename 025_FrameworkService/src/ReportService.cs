@@ -55,6 +55,7 @@ namespace Framework.Service{
             catch
             {
                 _logger.ErrorFormat("保存报表文件:{0}过程中发生错误.", file);
+                throw;
             }
         }
 
