@@ -19,7 +19,7 @@ namespace Framework.WebHost
                 if (Attribute.IsDefined(t, typeof(ControllerAttribute)))
                 {                    
                     ControllerAttribute attribute = Attribute.GetCustomAttribute(t,typeof(ControllerAttribute)) as ControllerAttribute;
-                    name = attribute.Name;
+                    if (attribute.Name != null) name = attribute.Name;
                 }
                 return name.ToLower();
             }
@@ -38,7 +38,7 @@ namespace Framework.WebHost
                          Attribute.IsDefined(method, typeof(ActionAttribute)))
                      {
                          ActionAttribute action = Attribute.GetCustomAttribute(method, typeof(ActionAttribute)) as ActionAttribute;
-                         string key = action.Name;
+                         string key = action.Name ?? method.Name;
                          if (!_hash.Contains(key))  _hash[key] = new JSONObject();
                          return (_hash[key] as JSONObject).getDictionary();
                      }   
