@@ -70,7 +70,7 @@ namespace Framework.WebHost
         {
             if (AllPanels.ContainsKey(panel) && !IsPanelAdded(panel))
             {
-                AddedPanels.Add(panel, AllPanels[panel]);
+                AddedPanels[panel] = AllPanels[panel];
                 NotAddedPanels.Remove(panel);
                 ControllersSetting.SetProperty(panel, "{ panel : " + panel + " }");
             }
@@ -80,7 +80,7 @@ namespace Framework.WebHost
             if (ControllersSetting.HasProperty(panel) && AddedPanels.ContainsKey(panel))
             {
                 AddedPanels.Remove(panel);
-                NotAddedPanels.Add(panel, AllPanels[panel]);
+                NotAddedPanels[panel] = AllPanels[panel];
                 ControllersSetting.RemoveProperty(panel);
             }
         }
