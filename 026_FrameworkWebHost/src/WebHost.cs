@@ -56,14 +56,13 @@ namespace Framework.WebHost
 							// Only public methods carrying ActionAttribute become actions.
 							if(Attribute.IsDefined(method, typeof(ActionAttribute))) {
 								ActionAttribute attr = Attribute.GetCustomAttribute(method, typeof(ActionAttribute)) as ActionAttribute;
-								// Action names are lower-cased, so the key for controller "Foo"
-								// and action "Edit" is "Foo/edit"; the controller part keeps its
-								// case.
+								// Controller and action names are lower-cased, so the key for
+								// controller "Foo" and action "Edit" is "foo/edit".
 								string action = attr.Name.ToLower();
 								ActionRuntime runtime = new ActionRuntime(action,ctrl,method);
 								// Add throws if two controllers share a name and an action, or one
 								// controller marks two methods with the same name.
-								_actionRuntimes.Add(string.Format("{0}/{1}",ctrl.Name,action), runtime);
+								_actionRuntimes.Add(string.Format("{0}/{1}",ctrl.Name.ToLower(),action), runtime);
 							}
 						}
 					}
