@@ -74,6 +74,7 @@ namespace C1.Win.C1FlexGrid
         public Control Editor { get; set; }
         public ImageAlignEnum ImageAlign { get; set; }
         public TextAlignEnum TextAlign { get => align ?? TextAlignEnum.GeneralCenter; set => align = value; }
+        internal CellStyle Copy() => (CellStyle)MemberwiseClone();
     }
 
     public class CellStyleCollection
@@ -85,6 +86,7 @@ namespace C1.Win.C1FlexGrid
         public CellStyle this[string name] => map.TryGetValue(name, out var s) ? s : null;
         public CellStyle this[CellStyleEnum e] => e == CellStyleEnum.Fixed ? Fixed : Normal;
         public CellStyle Add(string name) => this[name] ?? (map[name] = new CellStyle());
+        public CellStyle Add(string name, CellStyle basedOn) => this[name] ?? (map[name] = basedOn.Copy());
     }
 
     public struct CellRange

@@ -444,11 +444,11 @@ namespace Framework.WinControls.C1
             // builds its own grid, so two columns never start out holding the same style objects.
             global::C1.Win.C1FlexGrid.C1FlexGrid item = new global::C1.Win.C1FlexGrid.C1FlexGrid();
             //新增单元格样式
-            this.styleNew = item.Styles[CellStyleEnum.Normal];
+            this.styleNew = item.Styles.Add("StyleNew", item.Styles[CellStyleEnum.Normal]);
             //单元格样式
             this.style = item.Styles[CellStyleEnum.Normal];
             //新增样式
-            this.styleFixedNew = item.Styles[CellStyleEnum.Fixed];
+            this.styleFixedNew = item.Styles.Add("StyleFixedNew", item.Styles[CellStyleEnum.Fixed]);
             //固定行样式
             this.styleFixed = item.Styles[CellStyleEnum.Fixed];
         }
