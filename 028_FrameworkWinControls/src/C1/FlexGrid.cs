@@ -146,6 +146,10 @@ namespace Framework.WinControls.C1
                     // than duplicated.
                     if (!this.Cols.Contains(column.FieldName))
                     {
+                        while (left < 10 && !string.IsNullOrEmpty(Cols[left].Name))
+                        {
+                            ++left;
+                        }
                         if (left < 10)
                         {
                             col = Cols[left];
@@ -321,13 +325,13 @@ namespace Framework.WinControls.C1
 
         public object GetSummaryColValue(int col)
         {
-            // Row 0 is the fixed header and is skipped. Null cells are ignored.
+            // Row 0 is the fixed header and is skipped. Null and empty (DBNull) cells are ignored.
             double intSummary = 0;
             try
             {
                 for (int i = 1; i < this.Rows.Count; i++)
                 {
-                    if (this.Rows[i][col] != null)
+                    if (this.Rows[i][col] != null && !(this.Rows[i][col] is DBNull))
                     {
                         intSummary += double.Parse(((object)this.Rows[i][col]).ToString());
                     }
@@ -336,6 +340,7 @@ namespace Framework.WinControls.C1
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
+                throw;
             }
             return intSummary;
         }
@@ -347,7 +352,7 @@ namespace Framework.WinControls.C1
             {
                 for (int i = 1; i < this.Rows.Count; i++)
                 {
-                    if (this.Rows[i][colName] != null)
+                    if (this.Rows[i][colName] != null && !(this.Rows[i][colName] is DBNull))
                     {
                         intSummary += double.Parse(((object)this.Rows[i][colName]).ToString());
                     }
@@ -356,6 +361,7 @@ namespace Framework.WinControls.C1
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
+                throw;
             }
             return intSummary;
         }
