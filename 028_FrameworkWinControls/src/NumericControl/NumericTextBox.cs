@@ -37,7 +37,7 @@ namespace Framework.WinControls.NumericControl
 				{
 					try
 					{
-						return Decimal.Parse(this.Text,NumberStyles.AllowLeadingSign|NumberStyles.AllowDecimalPoint|NumberStyles.AllowThousands);
+						return Decimal.Parse(this.Text,NumberStyles.AllowLeadingSign|NumberStyles.AllowDecimalPoint|NumberStyles.AllowThousands,CultureInfo.InvariantCulture);
 					}
 					catch
 					{
@@ -50,7 +50,7 @@ namespace Framework.WinControls.NumericControl
 				try
 				{
 					// Round-trips through a string so the value is shown in FormatString.
-					this.Text = Decimal.Parse(value.ToString(),NumberStyles.AllowLeadingSign|NumberStyles.AllowDecimalPoint|NumberStyles.AllowThousands).ToString(formatSting);
+					this.Text = Decimal.Parse(value.ToString(),NumberStyles.AllowLeadingSign|NumberStyles.AllowDecimalPoint|NumberStyles.AllowThousands).ToString(formatSting,CultureInfo.InvariantCulture);
 				}
 				catch
 				{
@@ -142,7 +142,7 @@ namespace Framework.WinControls.NumericControl
         public void RefreshData()
         {
             // Text that cannot be parsed is reformatted as zero here.
-            this.Text = this.Value.ToString(this.formatSting);
+            this.Text = this.Value.ToString(this.formatSting,CultureInfo.InvariantCulture);
         }
 		protected override void OnLostFocus(EventArgs e)
 		{
