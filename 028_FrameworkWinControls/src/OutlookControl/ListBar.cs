@@ -83,8 +83,8 @@ namespace Framework.WinControls.OutlookControl
             m_ViewStyle.BarClientAreaColor = this.BackColor;
             m_UpButtonIcon = new Icon(this.GetType(), "up.ico");
             m_DownButtonIcon = new Icon(this.GetType(), "down.ico");
-            // Taken from the client size at construction. ItemFullyVisible, IsLastVisible and both
-            // scroll button rects read it.
+            // Taken from the client size at construction and refreshed on size changes.
+            // ItemFullyVisible, IsLastVisible and both scroll button rects read it.
             m_BarClientRect = new Rectangle(new Point(0, 0), this.ClientSize);
         }
 
@@ -417,7 +417,7 @@ namespace Framework.WinControls.OutlookControl
             //Item的单击
             if (hitInfo.HittedObject == HittedObject.Item)
             {
-                if (hitInfo.HittedItem.AllowStuck)
+                if (hitInfo.HittedItem.AllowStuck && m_AllowItemsStuck)
                 {
                     // Clicking the item that is already selected raises no event. Items that do
                     // not allow sticking raise ItemClicked on every click, and the whole control
@@ -520,6 +520,7 @@ namespace Framework.WinControls.OutlookControl
         protected override void OnSizeChanged(EventArgs e)
         {
             base.OnSizeChanged(e);
+            m_BarClientRect = new Rectangle(new Point(0, 0), this.ClientSize);
             // InitializeComponent sets Size before m_pItems is created in the constructor, so this
             // can run while Items is still null.
             if (Items != null)
