@@ -174,6 +174,8 @@ namespace Framework.WinControls.PanderControl
 					e.Control.Top	= GetNextTopPosition();
 					e.Control.Anchor= AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 				}
+				else if( controlList.ContainsKey( e.Control ) )
+					e.Control.Top	= GetNextTopPosition();
 
 				Pander x = ( Pander )e.Control;
 
@@ -196,6 +198,9 @@ namespace Framework.WinControls.PanderControl
 
 			if( e.Control.GetType() == typeof( Pander ) )
 			{
+				// The removed pander's Top is unchanged, so the comparer can still find its key.
+				controlList.Remove( e.Control );
+
 				IDictionaryEnumerator enumerator = controlList.GetEnumerator();
 				while( enumerator.MoveNext() )
 				{
@@ -213,9 +218,6 @@ namespace Framework.WinControls.PanderControl
 
 				x.PanderCollapsed -= new EventHandler( ControlCollapsed );
 				x.PanderExpanded -=new EventHandler( ControlExpanded );
-
-				// The removed pander's Top is unchanged, so the comparer can still find its key.
-				controlList.Remove( e.Control );
 			}
 		}
 
