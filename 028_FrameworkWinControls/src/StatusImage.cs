@@ -171,8 +171,8 @@ namespace Framework.WinControls
             if (key == null)
                 throw new ArgumentNullException("key");
             int i = 0;
-            // Uses a direct cast to IList, so this path needs a data source that is an IList.
-            foreach (object v in ((System.Collections.IList)dataSource))
+            // Walks the IList, or the list an IListSource gives.
+            foreach (object v in GetList())
             {
                 if (key.Equals(GetPropertyValue(v, valueMember)))
                 {
@@ -182,6 +182,13 @@ namespace Framework.WinControls
                 i++;
             }
             return null;
+        }
+        private System.Collections.IList GetList()
+        {
+            System.Collections.IList list = dataSource as System.Collections.IList;
+            if (list == null && dataSource is IListSource)
+                list = ((IListSource)dataSource).GetList();
+            return list;
         }
 		#endregion
 
@@ -198,13 +205,14 @@ namespace Framework.WinControls
 		}
 		protected override void OnClick(EventArgs e)
 		{
-			if(clickChangeState)
+			System.Collections.IList list = GetList();
+			if(clickChangeState && list != null && list.Count > 0)
 			{
 				// Wraps to the first state after the last: with three states the index runs 0, 1,
 				// 2, 0.
-				if((selectedIndex = selectedIndex + 1) >= ((System.Collections.IList)dataSource).Count)
+				if((selectedIndex = selectedIndex + 1) >= list.Count)
 					selectedIndex = 0;
-				object v = ((System.Collections.IList)dataSource)[selectedIndex];
+				object v = list[selectedIndex];
 				// Goes through the Value setter so the event and the image update happen as for
 				// any other change.
 				this.Value = GetPropertyValue(v,valueMember);
