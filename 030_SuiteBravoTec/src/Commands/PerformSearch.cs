@@ -68,7 +68,7 @@ namespace Suite.BravoTec.Commands
                     // searching and raises SearchInfoChanged.
                     if (i == 0)
                         SearcherService.SearchInfo = menuItem.Tag as JSONObject;
-                    if (sname == SearcherService.Properties.Get("LastType", sname))
+                    if (sname == SearcherService.Properties.Get("LastType", string.Empty))
                     {
                         SearcherService.SearchInfo = menuItem.Tag as JSONObject;
                     }

@@ -36,10 +36,12 @@ namespace Enterprise.Tests.SuiteBravoTec
     public void ASearchOfTheChosenTypeShowsTheMatchingRowsInTheResultPad()
     {
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('Q7701', '销售一部'), ('Q7702', '销售二部'), ('R7703', '生产部')" );
-      // The type drop-down's builder makes the model's search types its items; with no last type saved it chooses the last.
+      // The type drop-down's builder makes the model's search types its items; with no last type saved it chooses the first.
+      SearcherService.Properties.Remove( "LastType" );
       ToolStripItem[] types = new SearchTypesMenuBuilder().BuildSubmenu( null, null );
       Assert.Equal( new[] { "采购订单", "部门" }, types.Select( t => t.Text ) );
-      Assert.Equal( "search_department", SearcherService.SearchInfo.optString( "_name" ) );
+      Assert.Equal( "search_poord", SearcherService.SearchInfo.optString( "_name" ) );
+      SearcherService.SearchInfo = (JSONObject)types[1].Tag;
 
       SearcherService.FindPattern = "Q77";
       SearcherService.Search();
@@ -76,6 +78,7 @@ namespace Enterprise.Tests.SuiteBravoTec
     static ToolStrip DepartmentsPickedAgainAfterOrders( string keywords, string order )
     {
       ToolStripItem[] types = new SearchTypesMenuBuilder().BuildSubmenu( null, null );
+      SearcherService.SearchInfo = (JSONObject)types[1].Tag;
       SearcherService.FindPattern = keywords;
       SearcherService.Search();
       SearcherService.SearchInfo = (JSONObject)types[0].Tag;
@@ -121,7 +124,7 @@ namespace Enterprise.Tests.SuiteBravoTec
     public void TheResultPadExportsTheShownResultToEachExportFileType()
     {
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO department (number, name) VALUES ('X7701', '外销部')" );
-      new SearchTypesMenuBuilder().BuildSubmenu( null, null );
+      SearcherService.SearchInfo = (JSONObject)new SearchTypesMenuBuilder().BuildSubmenu( null, null )[1].Tag;
       SearcherService.FindPattern = "X77";
       SearcherService.Search();
       ToolStripItem export = SearchResultPad.Instance.Control.Controls.OfType<ToolStrip>().Single().Items["Export"];
