@@ -14,7 +14,7 @@ namespace Suite.BravoTec.Gui
         protected override void OnDoubleClick(object sender, EventArgs e)
         {
             FlexGrid gd = this.xmlLoader.Get("List") as FlexGrid;
-            if (gd != null)
+            if (gd != null && gd.Row > 0)
             {
 
                 using (new WaitCursor(DateTime.Now))

@@ -118,6 +118,21 @@ namespace Enterprise.Tests.SuiteBravoTec
       while ( SearcherService.Names.Count > 0 ) bar.Items["Close"].PerformClick();
     }
 
+    // A double-click on a result that found nothing opens nothing (was an index out of range).
+    [Fact]
+    public void ADoubleClickOnAResultThatFoundNothingOpensNothing()
+    {
+      SearcherService.SearchInfo = (JSONObject)new SearchTypesMenuBuilder().BuildSubmenu( null, null )[1].Tag;
+      SearcherService.FindPattern = "NONE77";
+      SearcherService.Search();
+      ResultView view = SearchResultPad.Instance.Control.Controls.OfType<Panel>().Single().Controls.OfType<ResultView>().Single();
+      Control grid = view.Controls.Find( "List", true ).Single();
+      Control active = WorkbenchSingleton.Workbench.ActiveWorkbenchWindow?.ActiveViewContent.Control;
+      typeof( Control ).GetMethod( "OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance ).Invoke( grid, new object[] { EventArgs.Empty } );
+      Assert.Same( active, WorkbenchSingleton.Workbench.ActiveWorkbenchWindow?.ActiveViewContent.Control );
+      new CloseSearchCommand().Run();
+    }
+
     // J040: the result pad's tool bar exports the shown result to the file of each export file type the user names
     // (the C1 grid writes an Excel sheet, or tab-separated text for *.txt), and the file is not opened.
     [Fact]
