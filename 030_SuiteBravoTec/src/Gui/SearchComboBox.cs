@@ -70,7 +70,7 @@ namespace Suite.BravoTec.Gui
             ToolStrip toolStrip = ((sender as Control).Parent as ToolStrip);
             // Item 0 of the toolstrip is the search type dropdown. When it is blank, it is filled
             // from the current SearchInfo. Otherwise the current type is saved as LastType.
-            if (toolStrip != null && string.IsNullOrEmpty(toolStrip.Items[0].Text))
+            if (toolStrip != null && string.IsNullOrEmpty(toolStrip.Items[0].Text) && SearcherService.SearchInfo != null)
             {
 
                 toolStrip.Items[0].Text = SearcherService.SearchInfo.optString("caption");
