@@ -102,7 +102,10 @@ namespace Suite.BravoTec.Services
         {
             // With nothing changed, the previous view and count stay as they are.
             if (!change)
+            {
+                Active();
                 return;
+            }
                 using (new WaitCursor(DateTime.Now)) 
                 {
                     //得到类型的视图
@@ -180,7 +183,7 @@ namespace Suite.BravoTec.Services
                     else
                     {
                         condition = string.Format(" {0} {1}"
-                            ,string.IsNullOrEmpty(s.optString("condition", string.Empty)) ? "" :  s.optString("condition") + " And "
+                            ,string.IsNullOrEmpty(s.optString("condition", string.Empty)) ? "" :  s.optString("condition") + (string.IsNullOrEmpty(condition.Trim()) ? "" : " And ")
                             ,string.IsNullOrEmpty(condition.Trim()) ? "" : " ("+ condition +")"
                             );
                     }
