@@ -223,7 +223,7 @@ internal class TreemapLayout
         // Try to find the point series of point
         for (subEndIndex = startIndex; subEndIndex < endIndex; subEndIndex++)
         {
-            double newRatio = next_Ratio + GetNormalizedValue(total, subEndIndex);
+            double newRatio = next_Ratio + GetNormalizedValue(total, subEndIndex + 1);
 
             if (GetAspectRatio(biggerSide, smallerSide, current_Ratio / newRatio, newRatio) > GetAspectRatio(biggerSide, smallerSide, current_Ratio / next_Ratio, next_Ratio))
             {
