@@ -105,9 +105,9 @@ namespace IxmeTor.SystemConfig
 					sb.Append(intIndependentObj.ToString());
 				}
 
-				// Ticked items are joined with ", ", the form Enum.ToString uses for flags. With
-				// nothing ticked the result is "0".
-				return sb.Length > 0 ? sb.ToString() : "0";
+				// Ticked items are joined with ", ", the form Enum.ToString uses for flags, and
+				// parsed back into the enum type. With nothing ticked the parsed text is "0".
+				return Enum.Parse(_flagsType, sb.Length > 0 ? sb.ToString() : "0");
 			}
 			else
 				return value;
