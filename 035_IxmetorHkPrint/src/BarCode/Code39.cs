@@ -236,8 +236,8 @@ namespace Ixmetor.Hk.Print.BarCode
 
 			//将条码长度转化为"象素单位"
 			Point barcodeLen=new System.Drawing.Point();
-			barcodeLen.X = System.Convert.ToInt32(Math.Round((double)weight*g.DpiX/25.4,0,MidpointRounding.AwayFromZero));
-			barcodeLen.Y = System.Convert.ToInt32(Math.Round((double)this.weight*g.DpiY/25.4,0,MidpointRounding.AwayFromZero));
+			barcodeLen.X = Math.Max(1, System.Convert.ToInt32(Math.Round((double)weight*g.DpiX/25.4,0,MidpointRounding.AwayFromZero)));
+			barcodeLen.Y = Math.Max(1, System.Convert.ToInt32(Math.Round((double)this.weight*g.DpiY/25.4,0,MidpointRounding.AwayFromZero)));
 
 			//将区域坐标转化为"象素单位"
 			int rectX=(int)Math.Round(BarcodeRect.X*g.DpiX/25.4,0,MidpointRounding.AwayFromZero);
@@ -269,7 +269,7 @@ namespace Ixmetor.Hk.Print.BarCode
 				// the text is on top.
 				fontHeightp=(int)Math.Round(posX*g.DpiX/25.4,0,MidpointRounding.AwayFromZero);
 			}
-				posYp=(int)Math.Round(height*g.DpiY/25.4,0,MidpointRounding.AwayFromZero);
+				posYp=fontHeightp+(int)Math.Round(height*g.DpiY/25.4,0,MidpointRounding.AwayFromZero);
 			for(int position=0;position<barcodeLength;position++)
 			{
 				if(encodedString[position]=='1')
@@ -304,7 +304,7 @@ namespace Ixmetor.Hk.Print.BarCode
 			}
 			// Width in millimetres after rounding the module to whole pixels, so the layout
 			// matches the pixel drawing. Example: 1 px × 100 modules at 300 dpi gives 8.47 mm.
-			barMinWidthByPixels = System.Convert.ToInt32(Math.Round((double)weight*horPixsPerInch/25.4,0,MidpointRounding.AwayFromZero));
+			barMinWidthByPixels = Math.Max(1, System.Convert.ToInt32(Math.Round((double)weight*horPixsPerInch/25.4,0,MidpointRounding.AwayFromZero)));
 			return (float)((((barMinWidthByPixels*encodedString.Length))*25.4)/horPixsPerInch);
 		}
 
