@@ -104,7 +104,9 @@ namespace Ixmetor.Hk.Print.ShapeItem
             object o = null;
             // ValueColumn is used as a single column name here, so a "|" list as in DrawText never
             // matches.
-            if (DataSource.Tables[TableIndex].Columns.Contains(this.ValueColumn))
+            if (TableIndex < DataSource.Tables.Count &&
+                DataSource.Tables[TableIndex].Columns.Contains(this.ValueColumn) &&
+                MasterRowIndex < DataSource.Tables[TableIndex].Rows.Count)
             {
                 o = DataSource.Tables[TableIndex].Rows[MasterRowIndex][this.ValueColumn];
             }
