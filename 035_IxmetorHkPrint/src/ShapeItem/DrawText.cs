@@ -389,7 +389,14 @@ namespace Ixmetor.Hk.Print.ShapeItem
                 }
                 // string.Format throws if the pattern refers to {n} past the number of columns, or
                 // if its braces are malformed.
-                value = string.Format(f, ps);
+                try
+                {
+                    value = string.Format(f, ps);
+                }
+                catch (FormatException)
+                {
+                    value = "格式字符串错误!";
+                }
             }
             else
             {
