@@ -285,12 +285,13 @@ public class BatchNoRuleDetailForm : Form
     {
         for (int i = 0; i < strVal.Length; i++)
         {
-            if (!char.IsNumber(strVal, i))
+            if (strVal[i] < '0' || strVal[i] > '9')
             {
                 return false;
             }
         }
-        return true;
+        int iVal;
+        return strVal.Length == 0 || int.TryParse(strVal, out iVal);
     }
 
     private void btnCancel_Click(object sender, EventArgs e)
