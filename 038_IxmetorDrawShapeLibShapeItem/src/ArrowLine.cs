@@ -129,6 +129,7 @@ namespace Ixmetor.DrawShapeLib.ShapeItem
                 if (r2a.Contains(p) && !r2b.Contains(p))
                     n2 = p;
             }
+            if (n1 == infinity || n2 == infinity) return;
             AdjustableArrowCap arrowCap = new AdjustableArrowCap(4, 7);
             // libgdiplus leaves the page unit out of a custom cap's place: the line is drawn in pixels,
             // its ends and width carried there through the page's transform and unit.
