@@ -13,7 +13,7 @@ namespace IxmeTor.Web.Admin
     /// Requests pass SecurityFilter before any action in this controller runs.
     /// </summary>
     [ControllerDetails(Area = "account")]
-    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    [Filter(ExecuteEnum.BeforeAction, typeof(SecurityFilter))]
     public class AccountDelController : SmartDispatcherController
     {
         public void IsDele(string number, string name)
