@@ -15,7 +15,7 @@ namespace IxmeTor.Web.Admin
     /// <summary>
     /// Lists live sessions, either for one account set or for all of them.
     /// </summary>
-    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    [Filter(ExecuteEnum.BeforeAction, typeof(SecurityFilter))]
     [ControllerDetails("connect", Area = "system")]
     public class ConnectController : SmartDispatcherController
     {
