@@ -230,7 +230,7 @@ namespace Dundas.Extensions
             {
                 // Creating the chart axis scales
                 double chartMaximumAxis = Math.Round(maxValue + (maxValue * .10f));
-                double chartMinimumAxis = Math.Round(minValue - (minValue * .10f));
+                double chartMinimumAxis = Math.Round(minValue - Math.Abs(minValue * .10f));
 
                 int MultiplyAmount = 1;
                 int RoundValue = 1;
@@ -293,8 +293,10 @@ namespace Dundas.Extensions
             graph.SmoothingMode = SmoothingMode.None;
  
             // Checking to see if the series have Up and Down colors, if not set them to default colors
+            int seriesIndex = -1;
             foreach (Series series in chartObj.Series)
             {
+                seriesIndex++;
                 // The defaults are written back into the series' attributes and stay there. This
                 // loop covers every series in the chart, not only seriesToDraw.
                 if (series["UpColor"] == null)
@@ -309,15 +311,16 @@ namespace Dundas.Extensions
                 // Clip to the area we are drawing in so things can't get outside of the chart area
                 graph.SetClip(GetChartArea(chartObj.ChartAreas[series.ChartArea], graph));
 
-                // Only series whose type equals Name are drawn. Positions are always computed with
-                // seriesIndex 0.
+                // Only series whose type equals Name are drawn. Positions are computed with the
+                // index of the series being drawn.
                 if (series.ChartType == "WaterFall")
                 {
+                    rc = new RectangleF();
                     for (int PointIndex = 0; PointIndex < series.Points.Count; PointIndex++)
                     {
 
                         // Getting back the rectangle positions of the XValue and the YValue combined and translating from relative coordinates to absolute                   
-                        rc = GetRectPositions(PointIndex, 0, graph, chartObj, rc);
+                        rc = GetRectPositions(PointIndex, seriesIndex, graph, chartObj, rc);
 
                         // This checks for an empty rectangle and necessary to delcare a concrete height for a Rectangle
                         if (rc.Height == 0)
@@ -500,8 +503,8 @@ namespace Dundas.Extensions
             float tempXCalculation;
             float tempYCalculation;
 
-            // "PointWidth" defaults to 0.8 and is parsed with the current culture.
-            float barWidth = (chartObj.Series[seriesIndex]["PointWidth"] == null) ? 0.8f : Convert.ToSingle(chartObj.Series[seriesIndex]["PointWidth"]);
+            // "PointWidth" defaults to 0.8 and is parsed in the invariant culture.
+            float barWidth = (chartObj.Series[seriesIndex]["PointWidth"] == null) ? 0.8f : Convert.ToSingle(chartObj.Series[seriesIndex]["PointWidth"], System.Globalization.CultureInfo.InvariantCulture);
             bool AccetpedSeries = CheckValidSeries(chartObj.Series[seriesIndex]);
                  
             double NewIndex;
@@ -531,7 +534,7 @@ namespace Dundas.Extensions
             // Determining the position on the YAxis to start placing the rectangle
             if (rc == new RectangleF())
             {                
-                if (index == chartObj.Series[seriesIndex].Points.Count - 1)
+                if (index == chartObj.Series[seriesIndex].Points.Count - 1 && index > 1)
                 {
                     newYValue = (float)graph.GetPositionFromAxis(chartObj.ChartAreas[chartObj.Series[seriesIndex].ChartArea].Name, AxisName.Y, Convert.ToDouble(chartObj.Series[seriesIndex].Points[index-2]["TotalValue"]) + chartObj.Series[seriesIndex].Points[index-1].YValues[0]);
                 }
@@ -543,11 +546,11 @@ namespace Dundas.Extensions
             else
             {
                 // Relative Y grows downward. The running total sits at the previous bar's top when
-                // that point rose and at its bottom when it fell. The second bar always starts at
-                // the first bar's top.
+                // that point rose and at its bottom when it fell. The second bar starts at the
+                // first bar's top, or at its bottom when the first value is negative.
                 if (index == 1)
                 {
-                    newYValue = rc.Y;
+                    newYValue = (chartObj.Series[seriesIndex].Points[0].YValues[0] < 0) ? rc.Y + rc.Height : rc.Y;
                 }
                 else
                 {
@@ -579,6 +582,10 @@ namespace Dundas.Extensions
                 // reached before it, not its own value.
                 tempXCalculation = (float)graph.GetPositionFromAxis(chartObj.ChartAreas[chartObj.Series[seriesIndex].ChartArea].Name, AxisName.Y, 0);
                 tempXCalculation = tempXCalculation - newYValue;
+                if (tempXCalculation < 0)
+                {
+                    newYValue = newYValue + tempXCalculation;
+                }
             }
             else
             {
