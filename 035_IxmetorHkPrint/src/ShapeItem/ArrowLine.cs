@@ -191,6 +191,8 @@ namespace Ixmetor.Hk.Print.ShapeItem
 
             // Arrow cap sizes are multiples of the pen width, so with a 0.1 pen the head is 0.4
             // wide and 0.7 long.
+            if (PositionOfBegin == new PointF(float.MaxValue, float.MaxValue) || PositionOfEnd == new PointF(float.MaxValue, float.MaxValue))
+                return;
             AdjustableArrowCap cap = new AdjustableArrowCap(4, 7);
             Pen pen = new Pen(Color.Black,0.1f);
             try
