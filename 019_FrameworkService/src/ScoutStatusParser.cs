@@ -175,7 +175,7 @@ namespace Framework.Service
                             {
                                 stockid = Convert.ToInt32(drEntry["DCStock_id"].ToString());
                             }
-                            else if (inventoryDc == -1)
+                            else if (inventoryDc == -1 || inventoryDc == 2)
                             {
                                 stockid = Convert.ToInt32(drEntry["SCStock_id"].ToString());
                             }

@@ -162,13 +162,13 @@ namespace Framework.Service
                             {
                                 ActiveRecordor arInventory = new ActiveRecordset("inventory");
                                 int nStockID = 0;
-                                // Type 1 posts to the DC stock and type -1 to the SC stock; any
+                                // Type 1 posts to the DC stock and type -1 or 2 to the SC stock; any
                                 // other type leaves nStockID as 0.
                                 if (nBillInvertoryOptType == 1)
                                 {
                                     nStockID = Convert.ToInt32(row["DCStock_id"].ToString());
                                 }
-                                else if (nBillInvertoryOptType == -1)
+                                else if (nBillInvertoryOptType == -1 || nBillInvertoryOptType == 2)
                                 {
                                     nStockID = Convert.ToInt32(row["SCStock_id"].ToString());
                                 }
