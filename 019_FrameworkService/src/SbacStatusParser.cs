@@ -46,7 +46,7 @@ namespace Framework.Service
 
                 ActiveRecordor aroStock = new ActiveRecordset("stock");
                 DataTable dtbStock = aroStock.Find(string.Format("[id]={0}", (int)this.datarow["stock_id"])).Tables[0];
-                // A null isCancelAttr counts as true. When it is false, all three attribute ids
+                // A null isCancelAttr counts as true. When it is true, all three attribute ids
                 // are stored and matched as 0.
                 bool bIsCancelAttr = dtbStock.Rows[0]["isCancelAttr"] == DBNull.Value || (bool)dtbStock.Rows[0]["isCancelAttr"] == true;
 
@@ -79,9 +79,9 @@ namespace Framework.Service
                     DataTable dtb = aro.Find(
                         string.Format("stock_id={0} and item_id={1} and (batchNo='{2}'{6}) and attr1_id={3} and attr2_id={4} and attr3_id={5}"
                         , this.datarow["stock_id"].ToString(),row["item_id"].ToString(),(row["batchNo"].ToString()=="" ? "" : row["batchNo"].ToString().Replace("'", "''"))
-                        , bIsCancelAttr ? (row["attr1_id"].ToString()=="" ? "0" : row["attr1_id"].ToString()) : "0"
-                        , bIsCancelAttr ? (row["attr2_id"].ToString() == "" ? "0" : row["attr2_id"].ToString()) : "0"
-                        , bIsCancelAttr ? (row["attr3_id"].ToString() == "" ? "0" : row["attr3_id"].ToString()) : "0"
+                        , bIsCancelAttr ? "0" : (row["attr1_id"].ToString()=="" ? "0" : row["attr1_id"].ToString())
+                        , bIsCancelAttr ? "0" : (row["attr2_id"].ToString() == "" ? "0" : row["attr2_id"].ToString())
+                        , bIsCancelAttr ? "0" : (row["attr3_id"].ToString() == "" ? "0" : row["attr3_id"].ToString())
                         , row["batchNo"].ToString()=="" ? " or batchNo is null" : "")).Tables[0];
 
                     if (dtb.Rows.Count == 0)
@@ -90,9 +90,9 @@ namespace Framework.Service
                         rowNew["stock_id"] = (int)this.datarow["stock_id"];
                         rowNew["item_id"] = (int)row["item_id"];
                         rowNew["batchNo"] = row["batchNo"].ToString()==""?"":row["batchNo"].ToString();
-                        rowNew["attr1_id"] = bIsCancelAttr ? (row["attr1_id"].ToString()=="" ? "0" : row["attr1_id"].ToString()) : "0";
-                        rowNew["attr2_id"] = bIsCancelAttr ? (row["attr2_id"].ToString()=="" ? "0" : row["attr2_id"].ToString()) : "0";
-                        rowNew["attr3_id"] = bIsCancelAttr ? (row["attr3_id"].ToString()=="" ? "0" : row["attr3_id"].ToString()) : "0";
+                        rowNew["attr1_id"] = bIsCancelAttr ? "0" : (row["attr1_id"].ToString()=="" ? "0" : row["attr1_id"].ToString());
+                        rowNew["attr2_id"] = bIsCancelAttr ? "0" : (row["attr2_id"].ToString()=="" ? "0" : row["attr2_id"].ToString());
+                        rowNew["attr3_id"] = bIsCancelAttr ? "0" : (row["attr3_id"].ToString()=="" ? "0" : row["attr3_id"].ToString());
                         // Approval of a normal bill adds the signed quantity. Un-approval or
                         // rubric each flip the sign, e.g. qty 5 at unitRate 1 gives -5 when
                         // un-approving a normal bill.
