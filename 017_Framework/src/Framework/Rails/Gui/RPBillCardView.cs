@@ -107,7 +107,7 @@ namespace Framework.Rails.Gui
                 if (xmlLoader.Exist("exchangeRate"))
                 {
                     TextBox exchangeRate = xmlLoader.Get("exchangeRate") as TextBox;
-                    exchangeRateValue = decimal.Parse(exchangeRate.Text);
+                    exchangeRateValue = string.IsNullOrEmpty(exchangeRate.Text) ? 1 : decimal.Parse(exchangeRate.Text);
                 }
                 // Checked only after the exchangeRate parse, so a bad rate ends the method in the
                 // catch before this message can appear.
