@@ -2037,11 +2037,15 @@ namespace Framework.Rails.Gui
                                 if (df.ShowDialog() == DialogResult.OK)
                                 {
                                     StringBuilder sb = new StringBuilder();
-                                    sb.AppendFormat("{0} AND {1}",df.SqlWhere , strViewCondition);
-                                    // The characters of " AND " are trimmed off both ends, which
-                                    // removes the joining AND when either the filter or the view
-                                    // condition is empty.
-                                    PickupNotice pickupNotice = new PickupNotice(strViewName, sb.ToString().Trim(" AND ".ToCharArray()) , strViewOrder);
+                                    // The filter and view condition are joined with " AND " only when
+                                    // both are present.
+                                    sb.Append(df.SqlWhere);
+                                    if (!string.IsNullOrEmpty(df.SqlWhere) && !string.IsNullOrEmpty(strViewCondition))
+                                    {
+                                        sb.Append(" AND ");
+                                    }
+                                    sb.Append(strViewCondition);
+                                    PickupNotice pickupNotice = new PickupNotice(strViewName, sb.ToString().Trim() , strViewOrder);
                                     if (pickupNotice != null)
                                     {
                                         if (pickupNotice.ShowDialog() == DialogResult.OK)
