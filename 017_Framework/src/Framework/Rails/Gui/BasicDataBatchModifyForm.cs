@@ -604,7 +604,7 @@ namespace Framework.Rails.Gui
         private void txtBoxNewVal_Click(object sender, EventArgs e)
         {
             this._sFieldDesc = this.cmbBoxFieldList.Text;
-            if (!string.IsNullOrEmpty(this._sFieldDesc))
+            if (this._dicFieldName.ContainsKey(this._sFieldDesc))
             {
                 int _iLkpType = this._dicLookupType[this._sFieldDesc];
                 int subMesType = this._dicSubMesType[this._sFieldDesc];
@@ -633,7 +633,7 @@ namespace Framework.Rails.Gui
         {
             // _sFieldDesc is set on selection or click, so typing before choosing a field only
             // shows a prompt and the key still goes through.
-            if (string.IsNullOrEmpty(this._sFieldDesc))
+            if (!this._dicFieldType.ContainsKey(this._sFieldDesc))
             {
                 MessageService.ShowMessage("请先选择需要修改的字段！");
             }
