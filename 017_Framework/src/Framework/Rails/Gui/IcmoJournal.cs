@@ -182,6 +182,15 @@ namespace Framework.Rails.Gui
                     {
                         foreach (object dr in this.BillSelectedRowCollection)
                         {
+                            if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)BillStatus.Committed)
+                            {
+                                StatusBarService.SetMessage("反确认生产任务单失败，只能反确认处于“确认”状态的生产任务单！", MessageType.Warning);
+                                return;
+                            }
+                        }
+
+                        foreach (object dr in this.BillSelectedRowCollection)
+                        {
                             DataRow row = (DataRow)dr;
 
                             // Reversing is allowed only from Committed, and is refused while a
@@ -335,6 +344,15 @@ namespace Framework.Rails.Gui
                     }
                     else
                     {
+                        foreach (object dr in this.BillSelectedRowCollection)
+                        {
+                            if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)BillStatus.Released)
+                            {
+                                StatusBarService.SetMessage("反下达生产任务单失败，只能反下达处于“下达”状态的生产任务单！", MessageType.Warning);
+                                return;
+                            }
+                        }
+
                         foreach (object dr in this.BillSelectedRowCollection)
                         {
                             DataRow row = (DataRow)dr;
