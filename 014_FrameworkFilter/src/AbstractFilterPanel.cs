@@ -124,7 +124,7 @@ namespace Framework.Filter
 
             if ( _columns == null ) {
                 _columns = new List<ItemData<JSONObject>>();
-                JSONObject fields = _source.optJSONObject("fields");
+                JSONObject fields = _source.optJSONObject("fields") ?? new JSONObject();
                 for ( int i = 0; i < fields.Count; i++ ) {
                     string name = fields[i];
                     JSONObject field = fields.optJSONObject(name);
