@@ -58,7 +58,7 @@ namespace Framework.WebHost
 								ActionAttribute attr = Attribute.GetCustomAttribute(method, typeof(ActionAttribute)) as ActionAttribute;
 								// Controller and action names are lower-cased, so the key for
 								// controller "Foo" and action "Edit" is "foo/edit".
-								string action = attr.Name.ToLower();
+								string action = (attr.Name ?? method.Name).ToLower();
 								ActionRuntime runtime = new ActionRuntime(action,ctrl,method);
 								// Add throws if two controllers share a name and an action, or one
 								// controller marks two methods with the same name.
