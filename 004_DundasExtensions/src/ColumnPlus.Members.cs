@@ -14,20 +14,22 @@ namespace Dundas.Extensions
         bool w { get => EnhanceContrastOn; set => EnhanceContrastOn = value; }
         Random rnd => random;
 
-        // Bar geometry, hit-test coordinates and the column outline of .9.
+        // Bar geometry, hit-test coordinates and the column outline of ColumnPlus.BorderShadowGeometry.cs.
         RectangleF GetBarRect(int point, int series, int columns, ChartGraphics g, Chart c) => GetPillarRectangle(point, series, columns, g, c);
         int GetSeriesByChartType(SeriesCollection list, Series s, string type) => GetSeriesCount(list, s, type);
         void SaveCoordinantsCustom(ChartGraphics g, RectangleF r, out float[] coords) => DarkerDecomposition(g, r, out coords);
         static PointF[] GenerateColumn(RectangleF r) => GetPillarPath(r);
 
-        // Paint's steps around the bar: .9's shadow (under the bar) and border (over it), which read the
-        // series' DrawingStyle to choose a rectangle or the column outline.
+        // Paint's steps around the bar: ColumnPlus.BorderShadowGeometry.cs's shadow (under the bar) and
+        // border (over it), which read the series' DrawingStyle to choose a rectangle or the column outline.
         void SaveCoordinants(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => DrawShadow(g, r, s, i, c);
         void DrawDataPointLabel(ChartGraphics g, RectangleF r, Series s, Chart c, DataPoint p) => DrawBorder(g, r, s, c, p);
 
-        // The style painters: the pieces hold them in the order of ChartExDrawingStyle (.2/.3 the two
-        // sketched comic-book bars, .4 Default … Fog, .5 Snow, .6 Wood, .7 Glazed, Barber, Racing), and
-        // .8's random gradients are the "Test" style that the enum leaves out.
+        // The style painters: the pieces hold them in the order of ChartExDrawingStyle
+        // (ColumnPlus.ComicBookStyle1.cs and ColumnPlus.ComicBookStyle2.cs the two sketched comic-book bars,
+        // ColumnPlus.GradientStyles.cs Default … Fog, ColumnPlus.SnowStyle.cs Snow, ColumnPlus.WoodStyle.cs Wood,
+        // ColumnPlus.GlazedBarberRacingStyles.cs Glazed, Barber, Racing), and ColumnPlus.TestStyle.cs's random
+        // gradients are the "Test" style that the enum leaves out.
         void DrawComicBookBar_Style1(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => FillPyramid(g, r, s, i, c);
         void DrawComicBookBar_Style2(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => d(g, r, s, i, c);
         void DrawDefaultBar(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => DrawColumnWWpretty(g, r, s, i, c);
@@ -53,8 +55,9 @@ namespace Dundas.Extensions
                 new PointF(r.Right - e, r.Top), new PointF(r.Right, r.Top + e), new PointF(r.Right, r.Bottom) };
         }
 
-        // Colours. .9's Lightened raises the channels, Lighter lowers them (Edged's darker bevel); the rest
-        // move a colour by a percentage toward white, black, its grey or a new alpha, keeping its alpha.
+        // Colours. ColumnPlus.BorderShadowGeometry.cs's Lightened raises the channels, Lighter lowers them
+        // (Edged's darker bevel); the rest move a colour by a percentage toward white, black, its grey or a
+        // new alpha, keeping its alpha.
         Color LightenColor(Color c, int percent) => Lightened(c, percent);
         Color GetColor(Color c, int percent) => Lighter(c, percent);
         Color GetColorWithAlpha(Color c, int alpha) => Color.FromArgb(Math.Max(0, Math.Min(255, alpha)), c);

@@ -400,6 +400,6 @@ namespace Dundas.Charting.WinControl.ChartTypes
     }
 }
 
-// Namespaces the project names only in using directives (ColumnPlus.2.cs, ColumnPlus.5.cs).
+// Namespaces the project names only in using directives (ColumnPlus.ComicBookStyle1.cs, ColumnPlus.SnowStyle.cs).
 namespace Dundas.Charting.WinControl.Formulas { static class Unused { } }
 namespace Dundas.ChartTypes { static class Unused { } }
