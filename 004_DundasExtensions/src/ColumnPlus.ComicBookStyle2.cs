@@ -1,7 +1,7 @@
 namespace Dundas.Extensions{
     //contains the ColumnPlus custom chart
     public partial class ColumnPlus : Dundas.Charting.WinControl.ChartTypes.IChartType {
-        private void d(Dundas.Charting.WinControl.ChartGraphics graphics, System.Drawing.RectangleF bounds, Dundas.Charting.WinControl.Series series, int pointIndex, Dundas.Charting.WinControl.Chart chart) {
+        private void DrawComicBookBar_Style2(Dundas.Charting.WinControl.ChartGraphics graphics, System.Drawing.RectangleF bounds, Dundas.Charting.WinControl.Series series, int pointIndex, Dundas.Charting.WinControl.Chart chart) {
             System.Drawing.Drawing2D.GraphicsPath shapePath = new System.Drawing.Drawing2D.GraphicsPath(System.Drawing.Drawing2D.FillMode.Alternate);
             shapePath.FillMode = System.Drawing.Drawing2D.FillMode.Winding;
             shapePath.StartFigure();

@@ -31,7 +31,6 @@ namespace Dundas.Extensions
         // ColumnPlus.GlazedBarberRacingStyles.cs Glazed, Barber, Racing), and ColumnPlus.TestStyle.cs's random
         // gradients are the "Test" style that the enum leaves out.
         void DrawComicBookBar_Style1(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => FillPyramid(g, r, s, i, c);
-        void DrawComicBookBar_Style2(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => d(g, r, s, i, c);
         void DrawDefaultBar(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => DrawColumnWWpretty(g, r, s, i, c);
         void DrawGleam(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => DrawColumnGradient1(g, r, s, i, c);
         void DrawChapeau(ChartGraphics g, RectangleF r, Series s, int i, Chart c) => DrawColumnGradient2(g, r, s, i, c);
