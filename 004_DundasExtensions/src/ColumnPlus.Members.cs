@@ -11,7 +11,6 @@ namespace Dundas.Extensions
     {
         // "Saturate" switches DarkenColor's push away from grey (EnhanceContrastOn); the seeded generator
         // of a series' paint is the one the random styles draw from.
-        bool w { get => EnhanceContrastOn; set => EnhanceContrastOn = value; }
         Random rnd => random;
 
         // Bar geometry, hit-test coordinates and the column outline of ColumnPlus.BorderShadowGeometry.cs.

@@ -241,11 +241,11 @@ namespace Dundas.Extensions
 				// FormatException and stops the paint.
 				if ((ser["Saturate"] == null))
 				{
-					w = true;
+					EnhanceContrastOn = true;
 				}
 				else
 				{
-					w = Convert.ToBoolean(ser["Saturate"]);
+					EnhanceContrastOn = Convert.ToBoolean(ser["Saturate"]);
 				}
 
 				// Only draw series of this chart type
