@@ -9,10 +9,6 @@ namespace Dundas.Extensions
     // pieces under another name with the same shape, and forward to it; the rest are written here.
     public partial class ColumnPlus : IChartType
     {
-        // "Saturate" switches DarkenColor's push away from grey (EnhanceContrastOn); the seeded generator
-        // of a series' paint is the one the random styles draw from.
-        Random rnd => random;
-
         // Bar geometry, hit-test coordinates and the column outline of ColumnPlus.BorderShadowGeometry.cs.
         RectangleF GetBarRect(int point, int series, int columns, ChartGraphics g, Chart c) => GetPillarRectangle(point, series, columns, g, c);
         int GetSeriesByChartType(SeriesCollection list, Series s, string type) => GetSeriesCount(list, s, type);

@@ -32,7 +32,7 @@ namespace Dundas.Extensions
 			Color color = ser.Points[pointIndex].Color; 
 			{
 				//levels of gradient
-				int levels = rnd.Next(10,20);
+				int levels = random.Next(10,20);
 				
 				GraphicsPath path = new GraphicsPath(FillMode.Winding);					
 				path.StartFigure();
@@ -401,12 +401,12 @@ namespace Dundas.Extensions
 					PointF center = new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
 					//CenterPoint
 					brush.CenterPoint = center;
-					brush.CenterColor = Color.FromArgb(rnd.Next(256), rnd.Next(256),rnd.Next(256));
+					brush.CenterColor = Color.FromArgb(random.Next(256), random.Next(256),random.Next(256));
 					ArrayList list = new ArrayList();
 					int lpoints = path.PointCount;
 					for(int j = 0; j < lpoints; j++)
 					{
-						Color lColor = Color.FromArgb(255,rnd.Next(256), rnd.Next(256), rnd.Next(256));
+						Color lColor = Color.FromArgb(255,random.Next(256), random.Next(256), random.Next(256));
 						list.Add(lColor);
 					}
 					brush.SurroundColors = (Color[])(list.ToArray(typeof(Color)));
