@@ -269,7 +269,7 @@ namespace Dundas.Extensions{
             fillPath.Transform(matrix);
             matrix.Dispose();
             if (series.Points[pointIndex].Color != System.Drawing.Color.Transparent) {
-                gradientBrush = new System.Drawing.Drawing2D.LinearGradientBrush(fillPath.GetBounds(), series.Points[pointIndex].Color, b(series.Points[pointIndex].Color, 100), 0f);
+                gradientBrush = new System.Drawing.Drawing2D.LinearGradientBrush(fillPath.GetBounds(), series.Points[pointIndex].Color, GetColorWithAlpha(series.Points[pointIndex].Color, 100), 0f);
                 graphics.FillPath(gradientBrush, fillPath);
                 gradientBrush.Dispose();
             }

@@ -55,7 +55,6 @@ namespace Dundas.Extensions
         Color LightenColor(Color c, int percent) => Lightened(c, percent);
         Color GetColor(Color c, int percent) => Lighter(c, percent);
         Color GetColorWithAlpha(Color c, int alpha) => Color.FromArgb(Math.Max(0, Math.Min(255, alpha)), c);
-        Color b(Color c, int alpha) => GetColorWithAlpha(c, alpha);
         Color ChangeBrightness(Color c, int percent) => percent >= 0 ? Toward(c, Color.White, percent) : Toward(c, Color.Black, -percent);
         Color AdjustBrightness(Color c, int percent) => ChangeBrightness(c, percent);
         Color GetDarkenOrLightenColor(Color c, int percent) => ChangeBrightness(c, c.GetBrightness() > 0.5f ? -percent : percent);
