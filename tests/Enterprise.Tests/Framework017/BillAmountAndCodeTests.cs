@@ -12,8 +12,8 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 30: the amount a bill line carries for the cost forms and the charts (3); the codes bills and records are
-  // looked up by (5).
+  // The amount a bill line carries for the cost forms and the charts; the codes bills and records are
+  // looked up by.
   [Collection( "Kernel" )]
   public class BillAmountAndCodeTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

@@ -9,7 +9,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Bill lines (issue 30): a line typed before the head's stock is picked, names shown where ids were, a typed line without a price.
+  // Bill lines: a line typed before the head's stock is picked, names shown where ids were, a typed line without a price.
   [Collection( "Kernel" )]
   public class BillLineTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

@@ -15,7 +15,7 @@ using static Enterprise.Tests.Framework017.StockBillTests;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 31: 审核 chosen in the order's status control, read-only and checked cards, the journal's 反结案 of a receipt,
+  // 审核 chosen in the order's status control, read-only and checked cards, the journal's 反结案 of a receipt,
   // BOM单 from the menu over a card holding a checked BOM; a bill opened from its journal is clean until edited;
   // a card's 下张/上张 lock the bill loaded as opening it does.
   [Collection( "Kernel" )]
@@ -133,7 +133,7 @@ namespace Enterprise.Tests.Framework017
       Assert.True( Takes( card, 1, "auxQty" ) );
     }
 
-    [Fact]   // J068: a card opened by 新增 pages through the bills it saved; 上张 onto one checked since showed it open and took typing
+    [Fact]   // A card opened by 新增 pages through the bills it saved; 上张 onto one checked since showed it open and took typing
     public void PagingFromANewBillLocksTheBillItSavedAndTheJournalChecked()
     {
       int order = PurchaseOrder();
@@ -147,7 +147,7 @@ namespace Enterprise.Tests.Framework017
       Assert.False( Takes( card, 1, "auxQty" ) );
     }
 
-    [Fact]   // J051: after 保存新增, 上张 back onto the bill just saved left its 审核 disabled (as for the new bill), so it could not be checked there
+    [Fact]   // After 保存新增, 上张 back onto the bill just saved left its 审核 disabled (as for the new bill), so it could not be checked there
     public void ABillPagedBackToAfterSaveAndNewIsCheckedFromItsCard()
     {
       int order = PurchaseOrder();
@@ -160,7 +160,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "CK" }, Rows( "SELECT status FROM POOrder WHERE id = " + order ) );
     }
 
-    [Fact]   // J076/J068: 复制 of a checked order chosen in its journal gave a copy still checked (CK), saved so with nothing posted
+    [Fact]   // 复制 of a checked order chosen in its journal gave a copy still checked (CK), saved so with nothing posted
     public void ACheckedOrderCopiedFromItsJournalIsSavedAsANewOpenOrder()
     {
       int order = PurchaseOrder();
@@ -190,7 +190,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "采购订单", view.TitleName );
     }
 
-    [Fact]   // J068: a bill reopened from its journal and saved went to the end of the list its paging runs through: 下张 said 当前单据已是最后一张单据！
+    [Fact]   // A bill reopened from its journal and saved went to the end of the list its paging runs through: 下张 said 当前单据已是最后一张单据！
     public void ABillSavedAfterReopeningFromItsJournalPagesOnToTheNextBill()
     {
       int order = PurchaseOrder(), next = PurchaseOrder();
@@ -202,7 +202,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( next, card.Id );
     }
 
-    [Fact]   // J051: 审核 on an order's copy not yet saved showed "There is no row at position 0."; 复制 left the copied bill's tools on
+    [Fact]   // 审核 on an order's copy not yet saved showed "There is no row at position 0."; 复制 left the copied bill's tools on
     public void CheckIsOffOnACopyNotYetSaved()
     {
       PurchaseOrder();

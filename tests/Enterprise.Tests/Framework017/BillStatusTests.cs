@@ -14,7 +14,7 @@ using static Enterprise.Tests.Framework017.StockBillTests;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 23: the order's status control, 审核 on the card after saves and 修改, the journal's 结案, 联查 and status
+  // The order's status control, 审核 on the card after saves and 修改, the journal's 结案, 联查 and status
   // filter, the main tool bar's 库存 (物料数量) on a card's line.
   [Collection( "Kernel" )]
   public class BillStatusTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
@@ -85,7 +85,7 @@ namespace Enterprise.Tests.Framework017
       }
     }
 
-    // J056: 作废 in the order's status control marks the card's title at once, as its 审核 does (not only after 刷新).
+    // 作废 in the order's status control marks the card's title at once, as its 审核 does (not only after 刷新).
     [Fact]
     public void VoidingAnOrderInItsStatusControlMarksItsTitle()
     {
@@ -185,7 +185,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { order }, Linked( Open( "winList" ), receipt.Id )["采购订单"] );
     }
 
-    [Fact]   // J076: 联查 of an order received in two receipts listed only the first (Journal took the first receipt found)
+    [Fact]   // 联查 of an order received in two receipts listed only the first (Journal took the first receipt found)
     public void LinkedBillsOfAnOrderReceivedInTwoReceiptsAreBoth()
     {
       int order = PurchaseOrder();

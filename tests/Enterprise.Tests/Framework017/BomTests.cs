@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 BOM (J047-J050, J059-J062) from 基础资料 > BOM (017.bom.addin). Each test makes its own items (numbers with its own
+  // 017 BOM from 基础资料 > BOM (017.bom.addin). Each test makes its own items (numbers with its own
   // prefix) and three BOMs through the program's record layer (no BOM bill card is reachable): P1 and P2 both use the
   // child C, and P1 is itself a child of P3. The item pickers of the dialogs and wizards (SelectBaseData) are stood in
   // for by setting the number they return.
@@ -77,7 +77,7 @@ namespace Enterprise.Tests.Framework017
     static string[] Rows( DataTable table, params string[] columns ) => table.Rows.Cast<DataRow>().Select( r => string.Join( "|", columns.Select( c => r[c] ) ) ).ToArray();
 
 
-    /// <summary>The where-used view the menu item opens, its criteria (J049) typed: an item number range, each number
+    /// <summary>The where-used view the menu item opens, its criteria typed: an item number range, each number
     /// taken by Enter as the dialog does.</summary>
     static Control WhereUsed( string id, string first, string last )
     {
@@ -108,7 +108,7 @@ namespace Enterprise.Tests.Framework017
       ThreeBoms( "SW" );
       Control view = WhereUsed( "BomSLevelWhereUseCheck", "SWC", "SWC" );
       Assert.IsType<BomSLevelWhereUseCheck>( view );
-      // J049: the criteria's number range leaves that item alone among the items of the tree.
+      // The criteria's number range leaves that item alone among the items of the tree.
       Assert.DoesNotContain( Field<TreeView>( view, "treeViewLeft" ).Nodes.Find( "SWP1", true ), n => true );
       Assert.Equal( new[] { "SWB1|SWP1|1.0000", "SWB2|SWP2|1.0000" }, Rows( Click( view, "SWC" ), "BOM单编号", "父项物料代码", "用量" ) );
     }
@@ -121,7 +121,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "1|MWP1|MWB1", "1|MWP2|MWB2", "2|MWP3|MWB3" }, Rows( Click( view, "MWC" ), "层次", "父项物料代码", "BOM单编号" ).OrderBy( r => r ) );
     }
 
-    /// <summary>The single-level where-used tree after the group of this number is picked for 物料组别 in the criteria dialog (J049).</summary>
+    /// <summary>The single-level where-used tree after the group of this number is picked for 物料组别 in the criteria dialog.</summary>
     static TreeView CriteriaGroupTree( string group )
     {
       var modal = new Modal<BomSLevelUnQueryFilterForm>( form => {
@@ -143,7 +143,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void TheCriteriaGroupKeepsOnlyItsOwnItemsInTheTree()
     {
-      // J049: 物料组别 picked in its dialog; an item outside the group whose id is the group's id was kept in the tree.
+      // 物料组别 picked in its dialog; an item outside the group whose id is the group's id was kept in the tree.
       int outside = Item( "GRX" );
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO itemGroup (id, number, name, itemClass_id, parentID, detail) VALUES (" + outside + ", 'GRG', 'GRG', 4, 0, 0)" );
       Item( "GRC", "itemGroup_id", outside );
@@ -154,7 +154,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void ASubgroupPickedAsTheCriteriaGroupListsItsItemsInTheTree()
     {
-      // J049: a group under another group picked in 物料组别 gave a tree with no group and no item (its parent group filtered out).
+      // A group under another group picked in 物料组别 gave a tree with no group and no item (its parent group filtered out).
       int parent = Convert.ToInt32( ActiveRecordset.ExecuteScalar( "SELECT MAX(id) FROM itemGroup" ) ) + 1;
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO itemGroup (id, number, name, itemClass_id, parentID, detail) VALUES (" + parent + ", 'SGP', 'SGP', 4, 0, 0), (" + ( parent + 1 ) + ", 'SGS', 'SGS', 4, " + parent + ", 0)" );
       Item( "SGC", "itemGroup_id", parent + 1 );

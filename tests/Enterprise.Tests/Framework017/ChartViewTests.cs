@@ -20,8 +20,8 @@ using static Enterprise.Tests.Framework017.PrintoutTests;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 J091-J094: the 报表 menu of 017.report.addin opens the chart views over the account set's bills; the charts'
-  // 图表属性 command opens their settings dialog. Issue 38: the charts print whole with their text from 打印预览... and
+  // 017: the 报表 menu of 017.report.addin opens the chart views over the account set's bills; the charts'
+  // 图表属性 command opens their settings dialog. The charts print whole with their text from 打印预览... and
   // 打印...; their context menu lists only what it serves, 另存为图像文件... and 复制图表 give the chart's picture.
   [Collection( "Kernel" )]
   public class ChartViewTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
@@ -174,7 +174,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void TheChartsItemNamesPrintWholeUnderTheirColumns()
     {
-      // Issue 41: a long item name was cut to 100 pixels under its column; it takes its point's share of the axis, wrapped.
+      // A long item name was cut to 100 pixels under its column; it takes its point's share of the axis, wrapped.
       const string name = "冷轧镀锌钢板ChartSteelSheetExtraLong";
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO item (id, number, name) VALUES (903, 'R03', '" + name + "')" );
       ActiveRecordset.ExecuteNonQuery( "INSERT INTO ICStockBillEntry (parent_id, item_id, qty, amount) VALUES (903, 903, 3, 30)" );

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 stock-check counts and their gain/loss bills, and the purchase inspection's posting (issue 16), as
+  // 017 stock-check counts and their gain/loss bills, and the purchase inspection's posting, as
   // 017.production.addin registers them; 019's CheckStatusParser, PyinStatusParser, PkoutStatusParser, QcpurStatusParser.
   [Collection( "Kernel" )]
   public class CheckBillTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable

@@ -16,7 +16,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 finance bills (issue 16) as 017.production.addin registers them: a receipt spread over open sales issues and a
+  // 017 finance bills as 017.production.addin registers them: a receipt spread over open sales issues and a
   // cost-sharing bill spreading its fees over production-costing lines, both posted on 审核 through 019's parsers.
   [Collection( "Kernel" )]
   public class FinanceBillTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable

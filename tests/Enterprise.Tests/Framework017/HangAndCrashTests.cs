@@ -15,9 +15,9 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 32: BOM where-used on an item whose id is its group's id, the stock-check dialog collected after it closed,
+  // BOM where-used on an item whose id is its group's id, the stock-check dialog collected after it closed,
   // and a click on 反确认 in the list of the production tasks' 确认 and on the first item of the main tool bar's 新增 list;
-  // issue 37: BOM合法性检查's 嵌套检查 where no BOM nests.
+  // BOM合法性检查's 嵌套检查 where no BOM nests.
   [Collection( "Kernel" )]
   public class HangAndCrashTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

@@ -11,7 +11,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 26, items 3, 4, 5 and 9: the inspection's and the receipt's journals' 审核/修改, the picking bill's quantities and names, the job
+  // The inspection's and the receipt's journals' 审核/修改, the picking bill's quantities and names, the job
   // pay's 职员, the BOM journal and catalogue; on the production tests' items, stock and task MO1.
   [Collection( "Kernel" )]
   public class JournalAndPickingTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable

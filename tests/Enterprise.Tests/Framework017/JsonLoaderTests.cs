@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 J042: a view's controls are built from its JSON layout by JsonLoader.
+  // 017: a view's controls are built from its JSON layout by JsonLoader.
   [Collection( "Kernel" )]
   public class JsonLoaderTests
   {

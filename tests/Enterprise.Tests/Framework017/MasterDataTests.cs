@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 J043-J046, J052, J030, J033/J035, J037/J053/J115: the 基础资料 catalogues of 017.basedata.addin: categories (tree
+  // 017: the 基础资料 catalogues of 017.basedata.addin: categories (tree
   // menu), records through the editor form (numbers unique, pickers), a category holding records kept, batch modify, the
   // list filtered and exported; 辅助资料 entries in their kind; price lists. The tests share one account set: each keeps
   // to its own numbers.
@@ -133,7 +133,7 @@ namespace Enterprise.Tests.Framework017
       TreeView tree = (TreeView)catalog.Controls.Find( "treeView", true )[0];
       Assert.Equal( "所有物料", tree.Nodes[0].Text );
 
-      // A category under the root and a sub-category under it (J044): the sub-category's number goes under its parent's.
+      // A category under the root and a sub-category under it: the sub-category's number goes under its parent's.
       Click( tree, tree.Nodes[0], MouseButtons.Right );
       Menu( catalog, "NewCatalog", Category( "M1", "原料" ) );
       TreeNode raw = tree.Nodes[0].Nodes.Cast<TreeNode>().Single( n => n.Name == "M1" );
@@ -141,7 +141,7 @@ namespace Enterprise.Tests.Framework017
       Menu( catalog, "NewCatalog", Category( "S1", "钢材" ) );
       Assert.Equal( new[] { "M1|原料|0|1", "M1.S1|钢材|" + raw.Tag + "|2" }, Rows( "SELECT number, name, parentID, level FROM itemGroup WHERE itemClass_id = 4 AND number LIKE 'M1%' ORDER BY number" ) );
 
-      // Two items in the sub-category; a number already there is refused (J030).
+      // Two items in the sub-category; a number already there is refused.
       TreeNode steel = raw.Nodes.Cast<TreeNode>().Single();
       Click( tree, steel, MouseButtons.Left );
       Add( catalog, "P01", "圆钢" );
@@ -165,7 +165,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Same( raw, steel.Parent );
     }
 
-    // J044: a sub-category added under the category at the top of the scrolled tree goes under its parent's full name.
+    // A sub-category added under the category at the top of the scrolled tree goes under its parent's full name.
     [Fact]
     public void ASubCategoryOfTheTopCategoryOfAScrolledTreeTakesItsParentsFullName()
     {
@@ -213,7 +213,7 @@ namespace Enterprise.Tests.Framework017
       ItemCatalogList list = List( catalog );
       list.Grid.Select( 1, 0, 2, list.Grid.Cols.Count - 1, true );
 
-      // 来源供应商: a supplier picked from the dialog's list (J045).
+      // 来源供应商: a supplier picked from the dialog's list.
       Modify( catalog, "来源供应商", "S01" );
       Assert.Equal( new[] { supplier["id"] + "", supplier["id"] + "" }, Rows( "SELECT srSupply_id FROM item WHERE number LIKE 'B0%'" ) );
       // 类别: the items move to the category picked, their full numbers and names follow it.
@@ -250,7 +250,7 @@ namespace Enterprise.Tests.Framework017
       Control catalog = Items( "F1", "F01", "齿轮", "F02", "链条" );
       ToolStrip bar = catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First();
 
-      // 过滤 opens 014's filter dialog over the list's dataset (J033); its condition narrows the list.
+      // 过滤 opens 014's filter dialog over the list's dataset; its condition narrows the list.
       var filter = new Modal<Framework.Filter.FilterDialog>( dialog => {
         var panel = dialog.Controls.OfType<Framework.Filter.Generic.DefaultFilterPanel>().Single();
         var rows = (DataTable)( (global::DevExpress.XtraGrid.GridControl)panel.Controls.Find( "gridWhere", true ).Single() ).DataSource;
@@ -262,7 +262,7 @@ namespace Enterprise.Tests.Framework017
       ItemCatalogList list = List( catalog );
       Assert.Equal( new object[] { "F02" }, Enumerable.Range( 1, list.Grid.Rows.Count - 1 ).Select( r => list.Grid[r, "number"] ).ToArray() );
 
-      // 引出 writes the list shown to the file chosen (J040); opening it is declined.
+      // 引出 writes the list shown to the file chosen; opening it is declined.
       string file = Path.Combine( Path.GetTempPath(), Guid.NewGuid().ToString( "N" ) + ".xls" );
       EventHandler save = null;
       save = delegate {
@@ -296,7 +296,7 @@ namespace Enterprise.Tests.Framework017
         form.Controls.Find( "TextboxName", true )[0].Text = "六角螺栓";
         form.ValidateChildren();
         Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
-        // Issue 62: the card's 新增 on the opened item makes one in the same category (was itemGroup_id 0).
+        // The card's 新增 on the opened item makes one in the same category (was itemGroup_id 0).
         Button( form.ItemDetailControl, "toolStripButtonNew" ).PerformClick();
         form.Controls.Find( "TextboxNumber", true )[0].Text = "E02";
         form.ValidateChildren();
@@ -427,7 +427,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void TheItemCardsUnitBoxShowsTheUnitReopenedAndAfterItsChangeIsSaved()
     {
-      // 计量单位 showed nothing on a loaded item (issue 56): the card's dataset gives the unit's number (its loadedfield).
+      // 计量单位 showed nothing on a loaded item: the card's dataset gives the unit's number (its loadedfield).
       Exec( "INSERT INTO measureUnit (number, name) VALUES ('PCS', '件'), ('BOX', '箱')" );
       Control catalog = Items( "UB" );
       Add( catalog, form => Enter( form.Controls.Find( "Unit", true )[0], "PCS" ), "TextboxNumber", "UB01", "TextboxName", "垫圈" );
@@ -523,7 +523,7 @@ namespace Enterprise.Tests.Framework017
       catalog.Controls.Find( "toolStrip", true ).OfType<ToolStrip>().First().Items["toolStripButtonNew"].PerformClick();
       BaseDataForm form = Application.OpenForms.OfType<BaseDataForm>().Last();
       try {
-        // A record saved with its code, then the card's 新增 twice, each record's 代码 left empty (issue 37).
+        // A record saved with its code, then the card's 新增 twice, each record's 代码 left empty.
         foreach ( string name in new[] { "有代码", "无代码甲", "无代码乙" } ) {
           // 新增 over a refused record asks to save it (当前记录已修改…): 否.
           if ( name != "有代码" ) Ui.Boxes( Button( form.ItemDetailControl, "toolStripButtonNew" ).PerformClick, DialogResult.No );
@@ -532,7 +532,7 @@ namespace Enterprise.Tests.Framework017
           form.ValidateChildren();
           Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();
           if ( name != "有代码" ) continue;
-          // Issue 45: the saved record's code erased is refused too (SQL Server refuses the UPDATE's NULL), the row kept.
+          // The saved record's code erased is refused too (SQL Server refuses the UPDATE's NULL), the row kept.
           form.Controls.Find( "TextboxNumber", true )[0].Text = "";
           form.ValidateChildren();
           Button( form.ItemDetailControl, "toolStripButtonSave" ).PerformClick();

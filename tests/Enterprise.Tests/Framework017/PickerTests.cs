@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 24, items 1-5: the 物料 picker (SelectBaseData) from the BOM where-used criteria, the replace wizard's layout, the
+  // The 物料 picker (SelectBaseData) from the BOM where-used criteria, the replace wizard's layout, the
   // item editor's unit look-up (XButtonEdit): its pick list, ".." on an empty box, a new record's empty box.
   [Collection( "Kernel" )]
   public class PickerTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable

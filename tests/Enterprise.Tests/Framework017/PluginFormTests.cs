@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 J063-J066: the plug-in forms of 017.report.addin's Period and File menus.
+  // 017: the plug-in forms of 017.report.addin's Period and File menus.
   [Collection( "Kernel" )]
   public class PluginFormTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

@@ -13,8 +13,8 @@ using M = Enterprise.Tests.Framework017.MasterDataTests;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 24, items 6-10: the price lists (J046; a price given in the editor is a typed order line's, J080), a numbering rule made in 单据编码 (J028), the filter dialog's sort
-  // (J033/J035), a refused duplicate number's message (J030/J043), the calculator of XCalcEdit (J058).
+  // The price lists (a price given in the editor is a typed order line's), a numbering rule made in 单据编码, the filter dialog's sort,
+  // a refused duplicate number's message, the calculator of XCalcEdit.
   [Collection( "Kernel" )]
   public class PriceListNumberingFilterTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

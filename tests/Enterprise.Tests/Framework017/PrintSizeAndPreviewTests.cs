@@ -22,7 +22,7 @@ using static Enterprise.Tests.Framework017.PrintoutTests;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 33: printed text at its font's size with whole values (card, journal), the journal's and a catalogue's previews
+  // Printed text at its font's size with whole values (card, journal), the journal's and a catalogue's previews
   // print and close, the label preview prints, a designer text shape bound to a column prints the card's value.
   [Collection( "Kernel" )]
   public class PrintSizeAndPreviewTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable

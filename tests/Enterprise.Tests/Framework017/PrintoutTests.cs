@@ -20,10 +20,10 @@ using static Enterprise.Tests.BasicDataImport.Db;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 25: printouts and previews carry their text (read back from the stand-in printer's PDFs), page setup's
+  // Printouts and previews carry their text (read back from the stand-in printer's PDFs), page setup's
   // landscape reaches the preview, the pivot report's headers and totals, the template designer's property grid;
-  // issue 38: the pivot's printout shows whole item names; issue 41: and whole column captions; issue 46: a card too wide for the page keeps its figures whole;
-  // issue 51: a journal too wide for the page prints its last columns on a page across.
+  // the pivot's printout shows whole item names and whole column captions; a card too wide for the page keeps its figures whole;
+  // a journal too wide for the page prints its last columns on a page across.
   [Collection( "Kernel" )]
   public class PrintoutTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -197,7 +197,7 @@ namespace Enterprise.Tests.Framework017
       Ui.Find<ToolStrip>( report, "ToolBar" ).Items["ByQuarter"].PerformClick();
       string[] printed = Printed( "R03", () => Print.PerformButtonClick() ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries );
       Assert.Contains( "冷轧钢板PrnSteel", printed );
-      // Issue 41: every caption's words (each quarter's 数量 and 金额 wrapped under it) print whole, apart from their neighbours'.
+      // Every caption's words (each quarter's 数量 and 金额 wrapped under it) print whole, apart from their neighbours'.
       var words = report.PivotGrid.Controls.OfType<DataGridView>().Single().Columns.Cast<DataGridViewColumn>().SelectMany( c => c.HeaderText.Split( ' ' ) );
       foreach ( var w in words.GroupBy( w => w ) ) Assert.True( printed.Count( p => p == w.Key ) >= w.Count(), w.Key + " in " + string.Join( " ", printed ) );
       Assert.Contains( "-400", printed );
@@ -214,7 +214,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void ACheckedOrdersFiguresPrintWholeBesideItsLongItemNames()
     {
-      // Issue 46: the lines' values need more than the page: the figures print whole beside the long names (issue 51: the columns that don't fit go below, in bands).
+      // The lines' values need more than the page: the figures print whole beside the long names (the columns that don't fit go below, in bands).
       const string longer = "HotDipGalvanizedEqualAngleSteelL50x5ForOutdoorFramesAndSupportsStainlessHexNutM12WithWashers";
       LongerNames( longer, "'B01', 'B02'", () => {
         int order = StockBillTests.PurchaseOrder();
@@ -228,7 +228,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void AShortOrderPrintsItsLinesCaptionsInWholeWords()
     {
-      // Issue 58: the lines' values fit the page but their captions' longest words don't: they go in bands, each caption whole.
+      // The lines' values fit the page but their captions' longest words don't: they go in bands, each caption whole.
       int order = StockBillTests.PurchaseOrder();
       string printed = Printed( Rows( "SELECT number FROM POOrder WHERE id = " + order )[0], () => Print.PerformButtonClick() );
       var lines = new HashSet<string>( printed.Substring( printed.IndexOf( "POOrderEntry" ) ).Split( (char[])null, StringSplitOptions.RemoveEmptyEntries ) );
@@ -250,7 +250,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void AReceiptTooWideForThePagePrintsItsCodesAndDatesWhole()
     {
-      // Issue 51: the receipt's 26 columns need more than the page beside 45-character names: those that don't fit go on below, whole.
+      // The receipt's 26 columns need more than the page beside 45-character names: those that don't fit go on below, whole.
       const string longer = "GalvanizedAngleSteelL50x5ForOutdoorFrames";
       LongerNames( longer, "'B01', 'B02'", () => {
         int order = StockBillTests.PurchaseOrder();
@@ -265,7 +265,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void AJournalsSeriatePrintPrintsTheFocusedBillWithAllItsLines()
     {
-      // J069: 连续打印 of the receipts' journal prints the bill of the focused line (print_dataset), not a line whose id is the bill's.
+      // 连续打印 of the receipts' journal prints the bill of the focused line (print_dataset), not a line whose id is the bill's.
       InBillCardView receipt = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );
       string number = Rows( "SELECT number FROM ICStockBill WHERE id = " + receipt.Id )[0];
       Journal list = StockBillTests.OpenJournal( "winList" );
@@ -278,7 +278,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void ATemplateOpenedInTheDesignerOfAViewPrintsTheViewsValues()
     {
-      // J148: 设计报表 on a card, 打开模板 of a saved template, 打印: its text shows the card's number, not "列：number".
+      // 设计报表 on a card, 打开模板 of a saved template, 打印: its text shows the card's number, not "列：number".
       string template = Path.Combine( Path.GetTempPath(), "j148.PrintTemplate" );
       using ( var page = new PrnFormatDesigner() ) {
         page.Items.Add( new Ixmetor.Hk.Print.ShapeItem.DrawText( 5, 5, 60, 10 ) { ValueColumn = "number" } );
@@ -297,7 +297,7 @@ namespace Enterprise.Tests.Framework017
     [Fact]
     public void ThePivotByMonthPrintsEachCaptionWhole()
     {
-      // Issue 51: six months of a long-named item's small figures need more than the page: each caption prints all the lines
+      // Six months of a long-named item's small figures need more than the page: each caption prints all the lines
       // its column breaks it into, drawn in turn.
       Exec( "INSERT INTO item (id, number, name) VALUES (906, 'R06', 'ColdRolledSteelSheetForCabinetsAndFramesOf2mmGrey')" );
       Exec( "INSERT INTO ICStockBill (id, status, bill_on) VALUES (911, 'OP', '2031-07-10'), (912, 'OP', '2031-08-10'), (913, 'OP', '2031-09-10'), (914, 'OP', '2031-10-10'), (915, 'OP', '2031-11-10'), (916, 'OP', '2031-12-10')" );

@@ -14,7 +14,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 production, quality and finance bills and stock-check runs (issue 16) as 017.production.addin registers them.
+  // 017 production, quality and finance bills and stock-check runs as 017.production.addin registers them.
   [Collection( "Kernel" )]
   public class ProductionBillTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -206,7 +206,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "0|0", Rows( "SELECT auxBCommitQty, auxBUnCommitQty FROM SEOrderEntry WHERE parent_id = " + order ).Single() );
     }
 
-    [Fact]   // J077: after 选单 and 保存新增 the next task's 物料 could not be picked
+    [Fact]   // After 选单 and 保存新增 the next task's 物料 could not be picked
     public void TheTaskAfterOnePickedFromAnOrderLineAndSavedAndNewTakesItsOwnItem()
     {
       int order = OrderLine( "SO59", 3 );
@@ -254,7 +254,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( Convert.ToDouble( line["auxQtyMust"] ) + 1, Convert.ToDouble( ActiveRecordset.ExecuteScalar( "SELECT auxQty FROM ICStockBillEntry WHERE entryID = 1 AND parent_id = " + scout.Id ) ) );
     }
 
-    [Fact]   // J083: with 保存后新增 on, the blank picking bill that followed a saved one was saved as an empty bill
+    [Fact]   // With 保存后新增 on, the blank picking bill that followed a saved one was saved as an empty bill
     public void ABlankPickingBillIsRefusedAndStoresNothing()
     {
       ScoutCardView scout = ConfirmedReleasedAndPicked();
@@ -311,7 +311,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Empty( Ui.Boxes( () => Click( scout, "ToolStripUnCheckBill" ) ) );
     }
 
-    [Fact]   // J083 too: after 反审核 the bill's 编号 and 生产任务单 (read-only in its model) took typing
+    [Fact]   // After 反审核 the bill's 编号 and 生产任务单 (read-only in its model) took typing
     public void APickingBillCheckedAndUncheckedIsSavedAgain()
     {
       ScoutCardView scout = ConfirmedReleasedAndPicked();

@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 J068-J071: the record tool bar of 017.addin acts on the active view: new from the search types,
+  // 017: the record tool bar of 017.addin acts on the active view: new from the search types,
   // save, save-and-new, duplicate, refresh, delete, move, print, preview, design; File > reload models.
   [Collection( "Kernel" )]
   public class RecordToolBarTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
@@ -180,7 +180,7 @@ namespace Enterprise.Tests.Framework017
       }
     }
 
-    // Issue 42 item 2: a changed card closed by its tab, or the client by 文件 > 退出, asks to save it first: 否 drops the edits,
+    // A changed card closed by its tab, or the client by 文件 > 退出, asks to save it first: 否 drops the edits,
     // 是 saves them, a refused save keeps the card (and the client) open.
     [Fact]
     public void AChangedCardAsksToBeSavedBeforeItsTabOrTheClientClosesIt()
@@ -213,7 +213,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "Q422" }, Departments( "Q42" ) );
     }
 
-    // J058: a look-up editor placed by a view model lists the records of its dataset through 012's ActiveRecordor.
+    // A look-up editor placed by a view model lists the records of its dataset through 012's ActiveRecordor.
     [Fact]
     public void ALookUpEditorListsTheRecordsOfItsViewsDatasetInTheViewsColumns()
     {
@@ -224,7 +224,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "采购部", "质检部" }, ( (DataSet)editor.DataSource ).Tables[0].Rows.Cast<DataRow>().OrderBy( r => (string)r["number"] ).Select( r => (string)r["name"] ) );
     }
 
-    // J057: the 部门 card lists the department's tags (TagList); its context menu's 删除标签, confirmed and saved, removes one.
+    // The 部门 card lists the department's tags (TagList); its context menu's 删除标签, confirmed and saved, removes one.
     [Fact]
     public void TheDepartmentCardListsItsTagsAndTheirContextMenuDeletesOne()
     {

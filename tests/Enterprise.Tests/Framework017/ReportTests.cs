@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 J078: the 报表 menu of 017.report.addin opens the pivot report of the stock bills after its parameters.
+  // 017: the 报表 menu of 017.report.addin opens the pivot report of the stock bills after its parameters.
   [Collection( "Kernel" )]
   public class ReportTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

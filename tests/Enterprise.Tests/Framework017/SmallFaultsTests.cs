@@ -18,7 +18,7 @@ using static Enterprise.Tests.BasicDataImport.Db;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 27: faults a user met in the sales charts, the single-series chart, the flow-chart editor, the search bar's
+  // Faults a user met in the sales charts, the single-series chart, the flow-chart editor, the search bar's
   // date slider, the e-mail forms and the config wizard's database pages.
   [Collection( "Kernel" )]
   public class SmallFaultsTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable

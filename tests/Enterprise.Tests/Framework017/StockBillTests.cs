@@ -18,7 +18,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 stock bills (issue 15) as 017.bill.addin registers them: a purchase order from the 供应链 menu's journal, a
+  // 017 stock bills as 017.bill.addin registers them: a purchase order from the 供应链 menu's journal, a
   // receipt picked up from it (number by the numbering rule, biller, batch numbers by rule), checked into stock
   // (019 WinStatusParser), its barcode labels, a sales issue refused over stock, the journal's acts, paging.
   [Collection( "Kernel" )]
@@ -159,7 +159,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "10|True", "4|True" }, Rows( "SELECT commitQty, mrpClosed FROM POOrderEntry WHERE parent_id = " + order + " ORDER BY entryID" ) );
     }
 
-    // J081: an order saved with no supplier is picked up whole: the head's supplier box looked up '[id] = ' (an SQL
+    // An order saved with no supplier is picked up whole: the head's supplier box looked up '[id] = ' (an SQL
     // syntax error was shown) and the order's lines were left out.
     [Fact]
     public void AReceiptPicksUpTheLinesOfAnOrderWithoutASupplier()
@@ -171,7 +171,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "B01|10", "B02|4" }, Rows( "SELECT i.number, e.qty FROM ICStockBillEntry e JOIN item i ON i.id = e.item_id WHERE e.parent_id = " + card.Id + " ORDER BY i.number" ) );
     }
 
-    // J081: a receipt's 收料仓库 picked after another receipt's card was opened gave its lines that card's stock
+    // A receipt's 收料仓库 picked after another receipt's card was opened gave its lines that card's stock
     // (CardView.BatchSetDCStockToEntry read the head picker of the last bill card made).
     [Fact]
     public void AReceiptsStockPickedAfterAnotherCardOpenedGoesIntoItsOwnLines()

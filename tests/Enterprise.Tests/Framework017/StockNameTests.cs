@@ -10,7 +10,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // The stock bills' lines (issue 35): their 仓库 column shows the stock's name, not its id.
+  // The stock bills' lines: their 仓库 column shows the stock's name, not its id.
   [Collection( "Kernel" )]
   public class StockNameTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

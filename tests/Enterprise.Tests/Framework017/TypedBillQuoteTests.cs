@@ -8,7 +8,7 @@ using static Enterprise.Tests.Framework017.TypedBillTests;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Typed bills, second round of issue 22: the supplier's quote as a line's price, the picked order's supplier on the receipt.
+  // Typed bills, second round: the supplier's quote as a line's price, the picked order's supplier on the receipt.
   [Collection( "Kernel" )]
   public class TypedBillQuoteTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

@@ -12,7 +12,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Bills typed by hand on their cards (issue 22): lines typed into the card's entry grid, pickers picked as the user does.
+  // Bills typed by hand on their cards: lines typed into the card's entry grid, pickers picked as the user does.
   [Collection( "Kernel" )]
   public class TypedBillTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -61,7 +61,7 @@ namespace Enterprise.Tests.Framework017
       return card;
     }
 
-    [Fact]   // J051: 邮件 put a fresh copy of the bill into the card's record set, so a change typed after it was not saved
+    [Fact]   // 邮件 put a fresh copy of the bill into the card's record set, so a change typed after it was not saved
     public void ALineChangedAfterTheMailFormWasClosedIsSaved()
     {
       CardView card = Order();
@@ -73,7 +73,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { "7", "4" }, Rows( "SELECT qty FROM POOrderEntry WHERE parent_id = " + card.Id + " ORDER BY entryID" ) );
     }
 
-    [Fact]   // J080: a quantity typed before the line's item was saved without its 辅助数量, and the line without its 金额
+    [Fact]   // A quantity typed before the line's item was saved without its 辅助数量, and the line without its 金额
     public void AQuantityTypedBeforeTheItemGivesTheLineItsAmount()
     {
       CardView card = New( "poordList" );
@@ -95,7 +95,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Contains( StockBillTests.OpenJournal( "poordList" ).DataSet.Tables[0].Rows.Cast<DataRow>(), r => (int)r["parent_id"] == card.Id );
     }
 
-    // J081: a line typed into a receipt after another bill's card was opened took that card's head stock (an issue's card
+    // A line typed into a receipt after another bill's card was opened took that card's head stock (an issue's card
     // has none: the line's stock was 0, and 审核 put it into no warehouse); SubView read the last bill card's pickers.
     [Fact]
     public void ALineTypedAfterAnotherBillsCardOpenedTakesItsOwnCardsStock()
@@ -110,7 +110,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( new[] { Scalar( "SELECT id FROM stock WHERE number = 'S1'" ).ToString() }, Rows( "SELECT DCStock_id FROM ICStockBillEntry WHERE parent_id = " + receipt.Id ) );
     }
 
-    [Fact]   // J081: the batch numbers 保存 gives a receipt's picked lines read the head of the bill card opened last
+    [Fact]   // The batch numbers 保存 gives a receipt's picked lines read the head of the bill card opened last
     public void APickedReceiptSavedAfterAnotherCardOpenedNumbersItsBatchesByItsOwnStock()
     {
       if ( Scalar( "SELECT COUNT(*) FROM item WHERE number = 'B81'" ) == 0 ) {

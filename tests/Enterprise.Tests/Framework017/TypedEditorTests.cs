@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // Issue 26: the inspection and receipt cards typed into as a user does, and the production tasks' split buttons.
+  // The inspection and receipt cards typed into as a user does, and the production tasks' split buttons.
   [Collection( "Kernel" )]
   public class TypedEditorTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 J039/J051: ViewService shows a model-defined view; a card view makes, saves and deletes a record.
+  // 017: ViewService shows a model-defined view; a card view makes, saves and deletes a record.
   [Collection( "Kernel" )]
   public class ViewServiceTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -61,7 +61,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( 0, Departments( "D99" ) );
     }
 
-    // J090: DlgContent shows a view in a dialog of the view's caption and size (dlg_size, "800*640" by default).
+    // DlgContent shows a view in a dialog of the view's caption and size (dlg_size, "800*640" by default).
     [Fact]
     public void ADialogContentShowsItsViewAtTheViewsCaptionAndSize()
     {
@@ -73,7 +73,7 @@ namespace Enterprise.Tests.Framework017
       }
     }
 
-    // Item 5 of issue 13: the views and forms that read their designer resources (pictures, grid styles, chart)
+    // The views and forms that read their designer resources (pictures, grid styles, chart)
     // open; their resources ship embedded under the names ComponentResourceManager asks for.
     [Fact]
     public void TheViewsAndFormsReadingTheirDesignerResourcesOpen()

@@ -13,7 +13,7 @@ using static Enterprise.Tests.BasicDataImport.Ui;
 
 namespace Enterprise.Tests.Framework017
 {
-  // 017 write-off of open receivable and payable bills (J088, issue 16) as 017.production.addin registers it.
+  // 017 write-off of open receivable and payable bills as 017.production.addin registers it.
   [Collection( "Kernel" )]
   public class WriteOffTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {
@@ -86,7 +86,7 @@ namespace Enterprise.Tests.Framework017
       Assert.Equal( "CK", Rows( "SELECT status FROM ARAPBill WHERE id = " + card.Id ).Single() );
     }
 
-    [Fact]   // J088: 复制 in the journal of a checked write-off gave a copy still checked (CK), saved so with nothing written off
+    [Fact]   // 复制 in the journal of a checked write-off gave a copy still checked (CK), saved so with nothing written off
     public void ACheckedWriteOffCopiedFromItsJournalIsSavedAsANewOpenOne()
     {
       Exec( "INSERT INTO WLHXD (number, bill_on, type, tranType, status, checkStatus, rubric, children, classTypeID, organization_id, currency_id, exchangeRate) SELECT 'HXCK', CURDATE(), 'WLHXD', 1012, 'CK', 1, 0, 0, 0, o.id, c.id, 1 FROM organization o, currency c WHERE o.number = 'C1' AND c.number = 'RMB'" );
