@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Enterprise.Tests.BasicDataImport
 {
-  // J151: BaseData > 基础资料引入 opens the wizard; the ticked kinds are read from their .xls files into the account set.
+  // BaseData > 基础资料引入 opens the wizard; the ticked kinds are read from their .xls files into the account set.
   [Collection( "Kernel" )]
   public class ImportWizardTests : IClassFixture<AccountSetTests.AccountSet>
   {

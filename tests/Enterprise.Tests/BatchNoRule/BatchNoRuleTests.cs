@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Enterprise.Tests.BatchNoRule
 {
-  // J152: BaseData > 批号规则 shows the material groups; 管理 sets the levels of a group's batch number.
+  // BaseData > 批号规则 shows the material groups; 管理 sets the levels of a group's batch number.
   [Collection( "Kernel" )]
   public class BatchNoRuleTests : IClassFixture<AccountSetTests.AccountSet>
   {

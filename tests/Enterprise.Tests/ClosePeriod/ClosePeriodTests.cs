@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Enterprise.Tests.ClosePeriod
 {
-  // J009 (003): 期末 > 结束初始化 ends the ledger's initialisation or undoes it; J008 (002): 期末 > 期末结帐 closes
+  // 003: 期末 > 结束初始化 ends the ledger's initialisation or undoes it; 002: 期末 > 期末结帐 closes
   // the current inventory period or reopens the previous one. Both wizards run their steps on the step list.
   [Collection( "Kernel" )]
   public class ClosePeriodTests : IClassFixture<AccountSetTests.AccountSet>, IDisposable

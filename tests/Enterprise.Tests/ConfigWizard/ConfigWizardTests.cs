@@ -157,7 +157,7 @@ namespace Enterprise.Tests.ConfigWizard
       Assert.Equal( "http://" + System.Net.Dns.GetHostName() + ":8090/", config.optString( "Host" ) );   // the new site's address
     }
 
-    [Fact]   // J011: the database page opens on the server of webserver\Ioc.config, (local) shown by this machine's name.
+    [Fact]   // The database page opens on the server of webserver\Ioc.config, (local) shown by this machine's name.
     public void TheServerTheDatabasePageOpensOnIsTakenAsLocal()
     {
       List<string> panels = new List<string>(), shown = new List<string>();
@@ -190,7 +190,7 @@ namespace Enterprise.Tests.ConfigWizard
       Assert.Equal( new[] { "WelcomePanel", "VirtualDirectoryPanel", "SQLServerPanel", "InfoListPanel" }, panels );
     }
 
-    [Fact]   // J011: a port that a site holds among its several bindings, with a later site on another port.
+    [Fact]   // A port that a site holds among its several bindings, with a later site on another port.
     public void ANewSiteOnAPortAnotherSiteHoldsAmongItsBindingsIsRefused()
     {
       Website two = IisConfig.CreateWebSite( "ErpTwoPorts", Path.Combine( root, "webserver" ), 8097, "", true, "2.0" );

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Enterprise.Tests.DevExpress
 {
-  // J016-J021: the localizers the client's start makes active (Client.Program.Localize) give the suites'
+  // The localizers the client's start makes active (Client.Program.Localize) give the suites'
   // texts from the shipped resources (data/resources/006.txt), each id its own key's text.
   [Collection( "Kernel" )]
   public class LocalizationTests

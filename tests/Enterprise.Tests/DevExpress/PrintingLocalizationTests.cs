@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Enterprise.Tests.DevExpress
 {
-  // J015: Report.Preview() (017) makes 006's printing localizer active, and the pivot grid's preview
+  // Report.Preview() (017) makes 006's printing localizer active, and the pivot grid's preview
   // window shows its caption and toolbar texts from it, out of the client's shipped resources.
   [Collection( "Kernel" )]
   public class PrintingLocalizationTests : IClassFixture<AccountSetTests.AccountSet>

@@ -66,7 +66,7 @@ namespace Enterprise.Tests.FrameworkFilter
     }
   }
 
-  // J033/J034 (+J038's row editor): the filter dialog of a view whose model sets "filter"; J035 on the account set: THIS PERIOD.
+  // The filter dialog of a view whose model sets "filter", with its row editor; on the account set: THIS PERIOD.
   [Collection( "Kernel" )]
   public class FilterDialogTests : IClassFixture<Database.AccountSetTests.AccountSet>, IClassFixture<FilterModels>
   {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Enterprise.Tests.FrameworkFilter
 {
-  // J035: the conditions a filter panel returns ({column, operate, values, relation, sysType}) become SQL Server WHERE and ORDER BY text.
+  // The conditions a filter panel returns ({column, operate, values, relation, sysType}) become SQL Server WHERE and ORDER BY text.
   public class SqlFactoryTests
   {
     static JSONObject Row( string column, string operate, string sysType, params string[] values )

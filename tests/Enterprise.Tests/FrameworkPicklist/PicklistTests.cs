@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Enterprise.Tests.FrameworkPicklist
 {
-  // J037: the drop-down picker of card layouts, over the picklist service and the view t_pick (user numbers and names).
+  // The drop-down picker of card layouts, over the picklist service and the view t_pick (user numbers and names).
   [Collection( "Kernel" )]
   public class PicklistTests : IClassFixture<Database.AccountSetTests.AccountSet>, IClassFixture<FilterModels>
   {

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Enterprise.Tests.FrameworkWinControls
 {
-  // 028's controls (J126-J134): no caller in the build reaches them, so each is driven through its rules.
+  // 028's controls: no caller in the build reaches them, so each is driven through its rules.
   [Collection( "Kernel" )]
   public class WinControlsTests
   {

@@ -16,7 +16,7 @@ using Xunit;
 
 namespace Enterprise.Tests.IxmeTorSystemConfig
 {
-  // 034 (J145-J147): File > 系统参数 opens the options dialog (017's SystemOptionsCommand) with 034's pages.
+  // 034: File > 系统参数 opens the options dialog (017's SystemOptionsCommand) with 034's pages.
   [Collection( "Kernel" )]
   public class SystemConfigTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
   {

@@ -216,7 +216,7 @@ namespace Enterprise.Tests.IxmetorHkPrint
       Assert.Equal( "b.PrintTemplate", manager.TemplateFilePath );
     }
 
-    // J149: the setting's 设计模板 opens the designer on the screen: centred on the small setting dialog (Mono, with no
+    // The setting's 设计模板 opens the designer on the screen: centred on the small setting dialog (Mono, with no
     // window manager, does not maximize it) it stood off the screen's top and left, its tool bar out of reach.
     [Fact]
     public void TheSettingsDesignButtonOpensTheDesignerOnTheScreen()

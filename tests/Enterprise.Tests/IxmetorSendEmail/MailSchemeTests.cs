@@ -68,7 +68,7 @@ namespace Enterprise.Tests.IxmetorSendEmail
       Assert.Equal( new[] { "a34@example.com", "c34@example.com" }, reopened );
     }
 
-    [Fact]   // J154: a scheme's customer (客户) recipient, as a supplier, is listed with its address when the form opens
+    [Fact]   // A scheme's customer (客户) recipient, as a supplier, is listed with its address when the form opens
     public void ACustomerOfTheSchemeIsListedWhenTheFormOpens()
     {
       StockBillTests.PurchaseOrder();
@@ -82,7 +82,7 @@ namespace Enterprise.Tests.IxmetorSendEmail
       Assert.Equal( new[] { "d34@example.com" }, listed );
     }
 
-    [Fact]   // J154: a first scheme, its templates written in 设计 before any recipient is added, is saved and said so
+    [Fact]   // A first scheme, its templates written in 设计 before any recipient is added, is saved and said so
     public void ASchemeWithNoRecipientsYetIsSaved()
     {
       StockBillTests.PurchaseOrder();
@@ -101,7 +101,7 @@ namespace Enterprise.Tests.IxmetorSendEmail
       Assert.Equal( new[] { "订单 [单据头.单据编号]" }, Rows( "SELECT emailTitle FROM t_MessageScheme" ) );
     }
 
-    [Fact]   // J154: a receipt's (外购入库, bill type 1) 邮件 lists its fields in 设计 and fills its scheme with its own values
+    [Fact]   // A receipt's (外购入库, bill type 1) 邮件 lists its fields in 设计 and fills its scheme with its own values
     public void AReceiptsMailListsItsFieldsAndFillsItsSchemeWithItsValues()
     {
       InBillCardView card = StockBillTests.Receipt( StockBillTests.PurchaseOrder() );

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Enterprise.Tests.Loadometer
 {
-  // J140/J141: the weighbridge reader decodes the frames of its serial port; File > 地磅测试 opens its test form.
+  // The weighbridge reader decodes the frames of its serial port; File > 地磅测试 opens its test form.
   // No serial device can be had: the bytes are handed to the reader as its port's DataReceived handler does.
   [Collection( "Kernel" )]
   public class LoadometerTests

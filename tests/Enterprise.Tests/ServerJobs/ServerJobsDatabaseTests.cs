@@ -57,7 +57,7 @@ namespace Enterprise.Tests.ServerJobs
       + " creator_id:{type:'int', default:{type:'UserId'}}, creator:{type:'string', default:{type:'UserName'}}, creatorNumber:{type:'string', default:{type:'UserNumber'}},"
       + " checker_id:{type:'int', default:{type:'UserId', scope:'status', if:'CK'}}}}";
 
-    [Fact]   // J025
+    [Fact]
     public void AnOperationIsWrittenToTheLog()
     {
       string operation = "删除单据 " + Guid.NewGuid();
@@ -67,7 +67,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.True( DateTime.Now - (DateTime)entry["operate_at"] < TimeSpan.FromMinutes( 1 ) );
     }
 
-    [Fact]   // J028: Number on the client, numberServer in ActiveRecordService.Save, from one rule.
+    [Fact]   // Number on the client, numberServer in ActiveRecordService.Save, from one rule.
     public void NewBillsAreNumberedByTheRuleOfTheirType()
     {
       Table( "t_order", Order );
@@ -89,7 +89,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( 0, new ActiveRecordset( "t_order3" ).Count( "[id]=" + bill["id"] ) );
     }
 
-    [Fact]   // J029
+    [Fact]
     public void TheSignedInUserFillsTheUserFieldsAndTheCheckerOnApproval()
     {
       Table( "t_order2", Order );
@@ -104,7 +104,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( 1, One( "t_order2", "[id]=" + bill["id"] )["checker_id"] );
     }
 
-    [Fact]   // J030
+    [Fact]
     public void ATypeHasOneNumberingRule()
     {
       Add( "ds_numbering", "type", "UQ", "enable", true );
@@ -115,7 +115,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( new[] { "该单据类型已有编码规则。" }, Assert.Throws<ValidationException>( () => ars.Save() ).ValidationErrorMessages );
     }
 
-    [Fact]   // J101: the master's condition is joined to the model's without cutting its letters.
+    [Fact]   // The master's condition is joined to the model's without cutting its letters.
     public void AConditionBeginningWithNotSelectsTheOtherRows()
     {
       var rows = new ActiveRecordset( "config" ).Find( "NOT [name] LIKE 'Stock.%'" ).Tables[0].Rows.Cast<DataRow>();
@@ -123,7 +123,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Contains( rows, r => (string)r["name"] == "Database.Version" );
     }
 
-    [Fact]   // J102: bill types without their own handler post stock by VLBillType's inventory direction.
+    [Fact]   // Bill types without their own handler post stock by VLBillType's inventory direction.
     public void ApprovingABillPostsItsStockAndUnapprovingTakesItBack()
     {
       Table( "t_in", "{columns:{id:{type:'int'}, type:{type:'string'}, status:{type:'string'}, rubric:{type:'bool'}, children:{type:'int'}, DCStock_id:{type:'int'}, SCStock_id:{type:'int'}},"
@@ -167,7 +167,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( "OP", One( "t_in", "[id]=" + issue.DataSet.Tables["t_in"].Rows[0]["id"] )["status"] );
     }
 
-    [Fact]   // J103: a table without a key.
+    [Fact]   // A table without a key.
     public void ATableWithoutAKeyIsMade()
     {
       Table( "t_nokey", "{columns:{code:{type:'string'}, qty:{type:'int'}}}" );
@@ -175,7 +175,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( 2L, Convert.ToInt64( ActiveRecordset.ExecuteScalar( "SELECT SUM([qty]) FROM [t_nokey]" ) ) );
     }
 
-    [Fact]   // J106: the database is newer than the model in a later part of its version only.
+    [Fact]   // The database is newer than the model in a later part of its version only.
     public void AnUpgradeIsOfferedOnlyForANewerModel()
     {
       var companies = Service<ICompanyService>();
@@ -193,7 +193,7 @@ namespace Enterprise.Tests.ServerJobs
       }
     }
 
-    [Fact]   // J107: a file that is no backup of ours leaves the others listed.
+    [Fact]   // A file that is no backup of ours leaves the others listed.
     public void BackupsAreListedBesideOtherFiles()
     {
       var companies = Service<ICompanyService>();
@@ -210,7 +210,7 @@ namespace Enterprise.Tests.ServerJobs
       }
     }
 
-    [Fact]   // J111
+    [Fact]
     public void ChangedRowsAreDownloadedWithTheirChangeAndUploadedRowsAdded()
     {
       string number = "F-" + Guid.NewGuid().ToString( "N" );
@@ -227,7 +227,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( 0, new ActiveRecordset( "tempFilter" ).Count( "1=1" ) );
     }
 
-    [Fact]   // J112: a rule whose condition holds sends one message, then waits its frequency of checks.
+    [Fact]   // A rule whose condition holds sends one message, then waits its frequency of checks.
     public void AnOpenAlertSendsItsMessageOncePerFrequency()
     {
       string subject = "库存预警 " + Guid.NewGuid().ToString( "N" );
@@ -244,7 +244,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( "AL", One( "message", "[subject]='" + subject + "'" )["type"] );
     }
 
-    [Fact]   // J115: the caller's where holds for every keyword.
+    [Fact]   // The caller's where holds for every keyword.
     public void PickListKeywordsAreNarrowedByTheWhere()
     {
       var picklist = Service<IPicklistService>();
@@ -252,7 +252,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( "admin", picklist.Query( "user", "adm nobody", "[locked]=0" ).Tables[1].Rows[0]["number"] );
     }
 
-    [Fact]   // J159: the signed-in client's connection is listed by another program over the server folder until sign-out
+    [Fact]   // The signed-in client's connection is listed by another program over the server folder until sign-out
     public void TheSignedInClientIsListedByTheWebAdminUntilItSignsOut()
     {
       var webAdmin = new ConnectService( Service<ILoggerFactory>(), new SessionService() );
@@ -264,7 +264,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.False( (bool)One( "user", "[number]='admin'" )["logging"] );
     }
 
-    [Fact]   // J117
+    [Fact]
     public void ASecondLoggingOfAUserIsReportedAndLogoutClearsIt()
     {
       var users = (UserService)Service<IUserService>();

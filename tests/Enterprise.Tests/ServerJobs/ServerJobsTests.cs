@@ -35,7 +35,7 @@ namespace Enterprise.Tests.ServerJobs
       public int Lines { get; set; }
     }
 
-    [Fact]   // J031
+    [Fact]
     public void AQueryTemplateMatchesEveryStoredObjectAndCopiesTakeValuesOnly()
     {
       string name = "Test" + Guid.NewGuid().ToString( "N" );
@@ -53,7 +53,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( new object[] { "PO1", 3, null, null }, new object[] { target.Number, target.Qty, target.Parent, target.Name } );
     }
 
-    [Fact]   // J032
+    [Fact]
     public void DesRoundTripsWithItsKeyAndHashesFollowTheContent()
     {
       string secret = SecurityHelper.DESEncrypt( "帐套 001", "key" );
@@ -65,7 +65,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( SecurityHelper.HashObject( typeof( void ) ), SecurityHelper.HashObject( null ) );
     }
 
-    [Fact]   // J098
+    [Fact]
     public void TheLicenceInfoOfAnUnregisteredCopy()
     {
       var info = Service<IProductService>().GetInfo();
@@ -74,7 +74,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.True( DateTime.Parse( info["SystemTime"] ) > new DateTime( 2000, 1, 1 ) );
     }
 
-    [Fact]   // J100
+    [Fact]
     public void ASessionTimesOutByReadsAndKeepsItsSignInWhenCleared()
     {
       var values = new Hashtable { { "Framework.SessionService.SessionID", "s1" }, { "DATABASE_NAME", "001" } };
@@ -91,7 +91,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( 2, changes );
     }
 
-    [Fact]   // J108
+    [Fact]
     public void WarningsAreListedUnderTheirOwnLevel()
     {
       string mark = Guid.NewGuid().ToString();
@@ -103,7 +103,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.DoesNotContain( "cause", company.GetLogs( "rolling-log.txt", "ERROR" ).Single( r => r["logmessage"].ToString().Contains( "before " + mark ) )["logmessage"].ToString() );
     }
 
-    [Fact]   // J116
+    [Fact]
     public void ReportLayoutsAreKeptPerNameAndType()
     {
       var reports = Service<IReportService>();
@@ -119,7 +119,7 @@ namespace Enterprise.Tests.ServerJobs
       File.Delete( Path.Combine( Base, "reports", "__DefaultXtraReport.repx" ) );
     }
 
-    [Fact]   // J118
+    [Fact]
     public void TheWebHostConfigIsWrittenAndReadAsJson()
     {
       var web = Service<IWebConfigService>();
@@ -130,7 +130,7 @@ namespace Enterprise.Tests.ServerJobs
       Assert.True( config.optBoolean( "IsHk" ) );
     }
 
-    [Fact]   // J123: under Mono the WMI classes are not implemented; the rest works.
+    [Fact]   // Under Mono the WMI classes are not implemented; the rest works.
     public void TheMachineFingerprintHasWhatThisSystemGives()
     {
       Assert.Equal( Dns.GetHostName(), Computer.HostName );

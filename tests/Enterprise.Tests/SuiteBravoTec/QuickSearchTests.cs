@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Enterprise.Tests.SuiteBravoTec
 {
-  // 030 J137/J138: a quick search of the tool bar's type finds the records through SearcherService and
+  // 030: a quick search of the tool bar's type finds the records through SearcherService and
   // shows them in the result pad; closing the result empties the pad.
   [Collection( "Kernel" )]
   public class QuickSearchTests : IClassFixture<Database.AccountSetTests.AccountSet>, IDisposable
@@ -55,7 +55,7 @@ namespace Enterprise.Tests.SuiteBravoTec
       Assert.Equal( string.Empty, SearcherService.ActiveResule );
     }
 
-    // J137: the tool bar's 查询 searches the keywords typed in its box each time (the button takes no focus from the box).
+    // The tool bar's 查询 searches the keywords typed in its box each time (the button takes no focus from the box).
     [Fact]
     public void TheSearchButtonSearchesTheKeywordsTypedInTheToolBarBox()
     {
@@ -91,7 +91,7 @@ namespace Enterprise.Tests.SuiteBravoTec
       return bar;
     }
 
-    // J138: the pad's 刷新 on a result picked again from its drop-down searches that result's own keywords, not the last search's.
+    // The pad's 刷新 on a result picked again from its drop-down searches that result's own keywords, not the last search's.
     [Fact]
     public void RefreshingAnEarlierResultSearchesItsOwnKeywordsAgain()
     {
@@ -104,7 +104,7 @@ namespace Enterprise.Tests.SuiteBravoTec
       while ( SearcherService.Names.Count > 0 ) bar.Items["Close"].PerformClick();
     }
 
-    // J138: after 关闭 of the result picked in the pad's drop-down, the drop-down names the result the pad shows then.
+    // After 关闭 of the result picked in the pad's drop-down, the drop-down names the result the pad shows then.
     [Fact]
     public void AfterClosingAResultThePadsDropDownNamesTheResultShown()
     {
@@ -133,7 +133,7 @@ namespace Enterprise.Tests.SuiteBravoTec
       new CloseSearchCommand().Run();
     }
 
-    // J040: the result pad's tool bar exports the shown result to the file of each export file type the user names
+    // The result pad's tool bar exports the shown result to the file of each export file type the user names
     // (the C1 grid writes an Excel sheet, or tab-separated text for *.txt), and the file is not opened.
     [Fact]
     public void TheResultPadExportsTheShownResultToEachExportFileType()

@@ -93,7 +93,7 @@ namespace Enterprise.Tests.WebAdmin
       Assert.Equal( "→ /admin/index.rails", Open( "system/log/index.rails" ) );
     }
 
-    [Fact]   // J157; the client, another program over the same server folder, sees the account set the site makes
+    [Fact]   // The client, another program over the same server folder, sees the account set the site makes
     public void AnAccountSetIsCreatedListedLockedAndDeleted()
     {
       string number = "W" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 ).ToUpperInvariant();
@@ -114,7 +114,7 @@ namespace Enterprise.Tests.WebAdmin
       foreach ( string script in Directory.GetFiles( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "company-data" ), "*_" + number + "*" ) ) File.Delete( script );
     }
 
-    [Fact]   // issue 37 item 1: the set restored from the site's 备份 (恢复 into a new number) gives new rows the next ids
+    [Fact]   // The set restored from the site's 备份 (恢复 into a new number) gives new rows the next ids
     public void ARestoredAccountSetGivesNewRowsTheIdsAfterItsOwn()
     {
       string copy = accountSet.Number + "r", file = "test-" + copy;
@@ -137,7 +137,7 @@ namespace Enterprise.Tests.WebAdmin
       }
     }
 
-    [Fact]   // J158: a stock quantity of a third (a line in a coarser unit) comes back from 备份 and 恢复 with all its digits
+    [Fact]   // A stock quantity of a third (a line in a coarser unit) comes back from 备份 and 恢复 with all its digits
     public void ARestoredAccountSetKeepsItsQuantitiesExactly()
     {
       string copy = accountSet.Number + "q", file = "test-" + copy;
@@ -161,7 +161,7 @@ namespace Enterprise.Tests.WebAdmin
       }
     }
 
-    [Fact]   // J158: a backup whose note has quotes is listed (and the others with it) for 恢复
+    [Fact]   // A backup whose note has quotes is listed (and the others with it) for 恢复
     public void ABackupWhoseNoteHasQuotesIsListed()
     {
       string file = "test-q" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 );
@@ -171,7 +171,7 @@ namespace Enterprise.Tests.WebAdmin
       finally { Service<ICompanyService>().DeleteBackup( file + ".bak" ); }
     }
 
-    [Fact]   // J158: a backup whose file name has a comma is listed (and the others with it)
+    [Fact]   // A backup whose file name has a comma is listed (and the others with it)
     public void ABackupWhoseFileNameHasACommaIsListed()
     {
       string file = "year end, " + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 );
@@ -181,7 +181,7 @@ namespace Enterprise.Tests.WebAdmin
       finally { Service<ICompanyService>().DeleteBackup( file + ".bak" ); }
     }
 
-    [Fact]   // J158: past the first ten backups, 备份 pages on to the others (to restore or delete them)
+    [Fact]   // Past the first ten backups, 备份 pages on to the others (to restore or delete them)
     public void BackupsPastTheFirstTenArePagedTo()
     {
       string[] files = Enumerable.Range( 0, 11 ).Select( i => "test-p" + i + Guid.NewGuid().ToString( "N" ).Substring( 0, 6 ) ).ToArray();
@@ -194,7 +194,7 @@ namespace Enterprise.Tests.WebAdmin
       finally { foreach ( string file in files ) Service<ICompanyService>().DeleteBackup( file + ".bak" ); }
     }
 
-    [Fact]   // J160: past the newest twenty log files, the log page pages on to the older ones
+    [Fact]   // Past the newest twenty log files, the log page pages on to the older ones
     public void LogFilesPastTheFirstTwentyArePagedTo()
     {
       string[] files = Enumerable.Range( 1, 21 ).Select( d => Path.Combine( DefaultHttpApplication.ServerPath, "log-data", "rolling-log.txt200001" + d.ToString( "00" ) ) ).ToArray();
@@ -206,7 +206,7 @@ namespace Enterprise.Tests.WebAdmin
       finally { foreach ( string file in files ) File.Delete( file ); }
     }
 
-    [Fact]   // J161: an e-mail saved with a '"' in it leaves the user able to sign in
+    [Fact]   // An e-mail saved with a '"' in it leaves the user able to sign in
     public void AnEMailWithAQuoteLeavesTheUserAbleToSignIn()
     {
       SignIn();
@@ -217,7 +217,7 @@ namespace Enterprise.Tests.WebAdmin
       finally { Service<IMembershipService>().ChangeEmail( "Admin", "" ); }
     }
 
-    [Fact]   // J160: the log page offers each level the server's logs are read by, WARN too
+    [Fact]   // The log page offers each level the server's logs are read by, WARN too
     public void WarningsAreListedUnderTheirLevel()
     {
       string message = "web admin warning " + Guid.NewGuid();
@@ -241,7 +241,7 @@ namespace Enterprise.Tests.WebAdmin
       Assert.Contains( "注册失败", Open( "license/getcode.rails", "name=a&phone=1&address=a&email=a%40b.c&email1=&serial=S-1&type=3&SID=x" ) );
     }
 
-    [Fact]   // J159: the site's own session, connected by its start for the alerts, is no client's connection
+    [Fact]   // The site's own session, connected by its start for the alerts, is no client's connection
     public void TheSitesOwnSessionIsNotListedAsAConnection()
     {
       ISessionState own = Service<ISessionService>().CurrentSession;
@@ -252,7 +252,7 @@ namespace Enterprise.Tests.WebAdmin
       Assert.DoesNotContain( "<td>" + own["Framework.SessionService.SessionID"] + "</td>", Open( "system/connect/index.rails" ) );
     }
 
-    [Fact]   // J156, from the site's own start (its process and App.config): the new password goes to the user's address on .ci/smtp
+    [Fact]   // From the site's own start (its process and App.config): the new password goes to the user's address on .ci/smtp
     public void ANewPasswordIsMailedToTheUsersAddress()
     {
       string address = "admin" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 ) + "@mailhost.example", server = Path.GetFullPath( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "../../../../bin/server" ) );
@@ -273,7 +273,7 @@ namespace Enterprise.Tests.WebAdmin
       finally { site.site.Dispose(); }
     }
 
-    [Fact]   // J112: the site's start runs the alert service over the first registered account set
+    [Fact]   // The site's start runs the alert service over the first registered account set
     public void TheSitesStartRunsTheAlertsOfTheFirstAccountSet()
     {
       string first = Service<ICompanyService>().GetList()[0];

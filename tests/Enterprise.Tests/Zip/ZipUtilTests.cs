@@ -26,7 +26,7 @@ namespace Enterprise.Tests.Zip
       return zip;
     }
 
-    [Fact]   // J135, J136: a folder given with this system's separators.
+    [Fact]   // A folder given with this system's separators.
     public void AFolderIsPublishedAsItsNamedArchiveInThePublishFolderAndUnpacksWhole()
     {
       string dir = NewFolder(), src = Path.Combine( dir, "app" ), publish = Path.Combine( dir, "publish" ), back = Path.Combine( dir, "back" );
