@@ -14,7 +14,7 @@ namespace IxmeTor.Web.Admin
     /// <summary>
     /// The account area for listing companies and creating new account sets.
     /// </summary>
-    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    [Filter(ExecuteEnum.BeforeAction, typeof(SecurityFilter))]
     [ControllerDetails(Area = "account")]
     public class AccountLstController : SmartDispatcherController
     {

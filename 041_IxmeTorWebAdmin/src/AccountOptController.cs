@@ -14,7 +14,7 @@ using IxmeTor.Web.Admin.controllers;
 namespace IxmeTor.Web.Admin
 {
     [ControllerDetails(Area = "account")]
-    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    [Filter(ExecuteEnum.BeforeAction, typeof(SecurityFilter))]
     [Layout("master")]
     public class AccountOptController : SmartDispatcherController
     {

@@ -29,7 +29,7 @@ namespace IxmeTor.Web.Admin
     }
 
     [Layout("master")]
-    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    [Filter(ExecuteEnum.BeforeAction, typeof(SecurityFilter))]
     [ControllerDetails("log", Area = "system")]
     public class LogController : SmartDispatcherController
     {

@@ -12,7 +12,7 @@ namespace IxmeTor.Web.Admin
     /// Uses the master layout and the security filter; Index only renders its view.
     /// </summary>
     [Layout("master")]
-    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    [Filter(ExecuteEnum.BeforeAction, typeof(SecurityFilter))]
     public class SystemController : SmartDispatcherController
     {
         public void index() { }

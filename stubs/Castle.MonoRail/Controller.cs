@@ -8,7 +8,7 @@ using System.Collections.Specialized;
 namespace Castle.MonoRail.Framework
 {
     [Flags]
-    public enum ExecuteEnum { BeforeAction = 1, Before = BeforeAction }
+    public enum ExecuteEnum { BeforeAction = 1 }
 
     public interface IFilter
     {

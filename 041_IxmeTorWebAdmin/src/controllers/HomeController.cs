@@ -14,7 +14,7 @@ namespace IxmeTor.Web.Admin.controllers
     /// The admin landing page: master layout, security filter, and a five-per-page company list.
     /// </summary>
     [Layout("master")]
-    [Filter(ExecuteEnum.Before, typeof(SecurityFilter))]
+    [Filter(ExecuteEnum.BeforeAction, typeof(SecurityFilter))]
     public class HomeController : SmartDispatcherController
     {
         public void Index()
