@@ -105,12 +105,21 @@ namespace Framework.Rails.Gui
             }
         }
 
+        /// <summary>Whether every selected order has that status; checked before any is changed.</summary>
+        private bool AllSelectedIn(BillStatus status)
+        {
+            foreach (object dr in this.BillSelectedRowCollection)
+            {
+                if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)status)
+                    return false;
+            }
+            return true;
+        }
+
         /// <summary>
         /// Moves the selected orders Planned to Committed when confirm is true, or back when false.
         /// The stored procedures and SQL run at once, one row at a time, but the row status is only
-        /// written by the Save at the end. When confirming, every row's status is checked first.
-        /// When reversing, if a later row fails a check, the method returns and earlier rows keep
-        /// their database changes unsaved.
+        /// written by the Save at the end. Every row's status is checked first, both ways.
         /// </summary>
         protected void ConfirmOperate(bool confirm)
         {
@@ -132,13 +141,10 @@ namespace Framework.Rails.Gui
 
                     if (confirm)
                     {
-                        foreach (object dr in this.BillSelectedRowCollection)
+                        if (!AllSelectedIn(BillStatus.Planed))
                         {
-                            if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)BillStatus.Planed)
-                            {
-                                StatusBarService.SetMessage("确认生产任务单失败，只能确认处于“计划”状态的生产任务单！", MessageType.Warning);
-                                return;
-                            }
+                            StatusBarService.SetMessage("确认生产任务单失败，只能确认处于“计划”状态的生产任务单！", MessageType.Warning);
+                            return;
                         }
 
                         foreach (object dr in this.BillSelectedRowCollection)
@@ -180,13 +186,10 @@ namespace Framework.Rails.Gui
                     }
                     else
                     {
-                        foreach (object dr in this.BillSelectedRowCollection)
+                        if (!AllSelectedIn(BillStatus.Committed))
                         {
-                            if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)BillStatus.Committed)
-                            {
-                                StatusBarService.SetMessage("反确认生产任务单失败，只能反确认处于“确认”状态的生产任务单！", MessageType.Warning);
-                                return;
-                            }
+                            StatusBarService.SetMessage("反确认生产任务单失败，只能反确认处于“确认”状态的生产任务单！", MessageType.Warning);
+                            return;
                         }
 
                         foreach (object dr in this.BillSelectedRowCollection)
@@ -311,13 +314,10 @@ namespace Framework.Rails.Gui
 
                     if (release)
                     {
-                        foreach (object dr in this.BillSelectedRowCollection)
+                        if (!AllSelectedIn(BillStatus.Committed))
                         {
-                            if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)BillStatus.Committed)
-                            {
-                                StatusBarService.SetMessage("下达生产任务单失败，只能下达处于“确认”状态的生产任务单！", MessageType.Warning);
-                                return;
-                            }
+                            StatusBarService.SetMessage("下达生产任务单失败，只能下达处于“确认”状态的生产任务单！", MessageType.Warning);
+                            return;
                         }
 
                         foreach (object dr in this.BillSelectedRowCollection)
@@ -344,13 +344,10 @@ namespace Framework.Rails.Gui
                     }
                     else
                     {
-                        foreach (object dr in this.BillSelectedRowCollection)
+                        if (!AllSelectedIn(BillStatus.Released))
                         {
-                            if (Convert.ToInt32(((DataRow)dr)["FStatus"]) != (int)BillStatus.Released)
-                            {
-                                StatusBarService.SetMessage("反下达生产任务单失败，只能反下达处于“下达”状态的生产任务单！", MessageType.Warning);
-                                return;
-                            }
+                            StatusBarService.SetMessage("反下达生产任务单失败，只能反下达处于“下达”状态的生产任务单！", MessageType.Warning);
+                            return;
                         }
 
                         foreach (object dr in this.BillSelectedRowCollection)
