@@ -23,7 +23,7 @@ namespace Framework.Filter
             }
             if (IsText)
             {
-                return string.Format(" {0} {1} '{2}' AND '{3}' ", column, operate, valFrom.Replace("'", "''"), valTo.Replace("'", "''"));
+                return string.Format(" {0} {1} '{2}' AND '{3}' ", column, operate, valFrom, valTo);
             }
             double number;
             if (!double.TryParse(valFrom, NumberStyles.Float, CultureInfo.InvariantCulture, out number)

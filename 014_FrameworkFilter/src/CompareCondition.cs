@@ -55,7 +55,7 @@ namespace Framework.Filter
             {
                 if (IsText)
                 {
-                    return string.Format(" {0} {1} '{2}' ", column, operate, value.Replace("'", "''"));
+                    return string.Format(" {0} {1} '{2}' ", column, operate, value);
                 }
                 double number;
                 if (!double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))

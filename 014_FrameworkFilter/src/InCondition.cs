@@ -18,9 +18,7 @@ namespace Framework.Filter
 				if (!string.IsNullOrEmpty(val))
 				{
 					decimal number;
-					if (base.IsText)
-						val = val.Replace("'", "''");
-					else if (!decimal.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+					if (!base.IsText && !decimal.TryParse(val, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
 						continue;
 					items += string.Format(format, string.IsNullOrEmpty(items)?"":",", val);
 				}

@@ -15,7 +15,7 @@ namespace Framework.Filter
 
             string value = values.optString(0);
 
-            return string.IsNullOrEmpty(value) ? string.Empty : string.Format(" {0} {1} '%{2}%' ", column, operate, value.Replace("'", "''"));
+            return string.IsNullOrEmpty(value) ? string.Empty : string.Format(" {0} {1} '%{2}%' ", column, operate, value);
         }
     }
 }

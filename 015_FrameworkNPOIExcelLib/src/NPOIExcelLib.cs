@@ -91,7 +91,7 @@ namespace Framework.NPOIExcelLib
                     HSSFCell cell = (HSSFCell)row.GetCell(i);
                     if (cell == null)
                     {
-                        dr[i] = null;
+                        dr[i] = DBNull.Value;
                     }
                     else
                     {

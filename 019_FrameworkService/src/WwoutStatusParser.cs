@@ -116,18 +116,17 @@ namespace Framework.Service
                                 {
                                     if ((int)rowEntry["entryID"] == Convert.ToInt32(row["sourceEntryID"]))
                                     {
-                                        // On check, qtyPick is what is still to pick, floored at
-                                        // 0. For example, must 10 and supply 2 with an issue of 4
-                                        // give 8. On uncheck it resets to must+supply rather than
-                                        // adding the issue back.
+                                        // qtyPick is what is still to pick after all the issues,
+                                        // floored at 0. For example, must 10 and supply 2 with
+                                        // issues of 3 and 4 give 5; unchecking the 4 gives 9.
                                         if (dc == 1)
                                         {
-                                            rowEntry["qtyPick"] = ((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - dc * Convert.ToDouble(row["qty"]) * nRubricBool > 0 ?
-                                                ((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - dc * Convert.ToDouble(row["qty"]) * nRubricBool : 0;
+                                            rowEntry["qtyPick"] = ((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - ((double)rowEntry["qty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool) > 0 ?
+                                                ((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - ((double)rowEntry["qty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool) : 0;
                                         }
                                         else
                                         {
-                                            rowEntry["qtyPick"] = ((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]);
+                                            rowEntry["qtyPick"] = Math.Max(((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - ((double)rowEntry["qty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool), 0);
                                         }
                                         // qty and stockQty move by the issued amount in both
                                         // directions.
@@ -135,17 +134,17 @@ namespace Framework.Service
                                         rowEntry["stockQty"] = (double)rowEntry["stockQty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool;
                                         if (dc == 1)
                                         {
-                                            rowEntry["auxQtyPick"] = ((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - dc * Convert.ToDouble(row["auxQty"]) * nRubricBool > 0 ?
-                                                ((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - dc * Convert.ToDouble(row["auxQty"]) * nRubricBool : 0;
+                                            rowEntry["auxQtyPick"] = ((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - ((double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool) > 0 ?
+                                                ((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - ((double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool) : 0;
                                         }
                                         else
                                         {
-                                            rowEntry["auxQtyPick"] = ((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]);
+                                            rowEntry["auxQtyPick"] = Math.Max(((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - ((double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool), 0);
                                         }
                                         rowEntry["auxQty"] = (double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool;
                                         rowEntry["auxStockQty"] = (double)rowEntry["auxStockQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool;
                                         // The entry closes only when nothing remains to pick, so
-                                        // an uncheck reopens it unless must+supply is 0.
+                                        // an uncheck that leaves something to pick reopens it.
                                         rowEntry["mrpClosed"] = (double)rowEntry["qtyPick"] == 0 ? 1 : 0;
                                     }
                                     bBillAllClosed = bBillAllClosed && (bool)rowEntry["mrpClosed"];

@@ -772,11 +772,11 @@ namespace Ixmetor.SendEmail
                     //标题较少使用循环
                     for (int i = 0; i < strName.Length; i++)
                     {
-                        // Every bracketed token in the title template must be a key of
+                        // Each bracketed token in the title template is looked up in
                         // _dictHeadFields, in the form "[单据头.<fieldTitle>]" as built in
                         // InitBillFieldTree. Typed text that does not match a field title has no
-                        // entry here.
-                        valueField = _dictHeadFields[strName[i]].ToString();
+                        // entry here and is left as typed.
+                        if (!_dictHeadFields.TryGetValue(strName[i], out valueField)) continue;
                         value = _dsBillData.Tables[0].Rows[0][valueField].ToString();
 
                         // The "bill_on" column is shown as a short date instead of the full
@@ -823,7 +823,7 @@ namespace Ixmetor.SendEmail
                     {
                         for (int i = 0; i < strName.Length; i++)
                         {
-                            valueField = _dictEntryFields[strName[i]].ToString();
+                            if (!_dictEntryFields.TryGetValue(strName[i], out valueField)) continue;
                             value = _dsBillData.Tables[1].Rows[j][valueField].ToString();
 
                             str = str.Replace(strName[i], value);

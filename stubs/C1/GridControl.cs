@@ -129,7 +129,7 @@ namespace C1.Win.C1FlexGrid
                 if (AutoGenerateColumns && props != null) MakeColumns();
                 DropData();
                 if (list != null)
-                    foreach (object item in list) { rows.Add(new Row(this, item)); RaiseRowAdded(); }
+                    foreach (object item in list) rows.Add(new Row(this, item));   // binding raises no RowAdded
                 if (HasTemplate) rows.Add(new Row(this));
                 row = rowSel = rows.Count > fixedRows ? fixedRows : -1;
                 col = colSel = cols.Count > Cols.Fixed ? Cols.Fixed : cols.Count - 1;

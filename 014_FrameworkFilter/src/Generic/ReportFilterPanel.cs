@@ -299,13 +299,14 @@ namespace Framework.Filter.Generic
             // Clear keeps the table's columns and drops only the rows, so calling this again
             // rebuilds the rows from _columns.
             this._dataSource.Clear();
+            // Bound before the rows are built: binding a filled table raises no RowAdded, and
+            // each row's type, map and editor are set in flexGrid_GridChanged as it is added.
+            this.flexGrid.DataSource = this._dataSource;
             for (int i = 0; i < base._columns.Count; i++)
             {
                 JSONObject field = base._columns[i].Value;
                 this.AddToDataSource(field);
             }
-            // Bound only after the rows are built.
-            this.flexGrid.DataSource = this._dataSource;
             this.InitRadioGroup(this._radioGroupDate, "VLDateRadioGroup");
             this.InitRadioGroup(this._radioGroupStatus, "VLStatusRadioGroup");
         }

@@ -119,10 +119,12 @@ namespace Framework.WinControls.SliderControl
             {
                 _minValue = value;
 
+                // A raised minimum pulls ValueMin up, and ValueMax first where it lies below.
                 // Otherwise both thumbs are repositioned, since the value-to-pixel scale depends
                 // on the range.
                 if (_valueMin < _minValue)
                 {
+                    if (_valueMax < _minValue) ValueMax = _minValue;
                     ValueMin = _minValue;
                 }
                 else

@@ -65,18 +65,19 @@ namespace Ixmetor.Hk.Print.ShapeItem
 		#region	文件存取与复制
 		#region	ISerializable 成员
 		/// <summary>
-		/// Only the rectangle is written under "PolygonRectangle", so colours, line width and
-		/// smoothing set on this shape are not kept by this method.
+		/// The base data (colours, line width and the rest) is written first, then the rectangle
+		/// under "PolygonRectangle".
 		/// </summary>
 		public void GetObjectData(SerializationInfo info, StreamingContext context)
 		{
+			base.GetObjectData(info, context);
 			info.AddValue("PolygonRectangle",this.Rectangle);
 		}
 		#endregion
 		//反序列化构造函数 从文件加载与拷贝都会调用
-		public DrawPolygon(SerializationInfo info,StreamingContext context):this()
+		public DrawPolygon(SerializationInfo info,StreamingContext context):base(info, context)
 		{
-			// Reads back the single value written by GetObjectData; the key and the type must stay
+			// Reads back the rectangle written by GetObjectData; the key and the type must stay
 			// in step with it.
 			this.Rectangle = (RectangleF)info.GetValue("PolygonRectangle",typeof(RectangleF));
 		}

@@ -43,6 +43,10 @@ namespace Enterprise.Tests.FrameworkFilter
       Assert.Equal( "", Where( Row( "bill.qty", "~", "System.Int32", "three" ) ) );
       Assert.Equal( "( [bill].[qty] IN ( 1,2 ) )", Where( Row( "bill.qty", "IN", "System.Int32", "1", "two", "2" ) ) );          // numbers that are none are left out
       Assert.Equal( "( [t].[a] = 1 )", Where( Row( "[t].[a]", "=", "System.Int32", "1" ) ) );               // a bracketed column stays as given
+      Assert.Equal( "( [bill].[name] = 'O''Neil' )", Where( Row( "bill.name", "=", "System.String", "O'Neil" ) ) );      // an apostrophe is doubled once
+      Assert.Equal( "( [bill].[name] BETWEEN 'O''A' AND 'O''Z' )", Where( Row( "bill.name", "BETWEEN", "System.String", "O'A", "O'Z" ) ) );
+      Assert.Equal( "( [bill].[name] IN ( 'O''Neil' ) )", Where( Row( "bill.name", "IN", "System.String", "O'Neil" ) ) );
+      Assert.Equal( "( [bill].[name] LIKE '%O''N%' )", Where( Row( "bill.name", "LIKE", "System.String", "O'N" ) ) );
     }
 
     [Fact]

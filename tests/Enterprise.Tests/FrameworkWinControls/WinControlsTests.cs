@@ -171,6 +171,9 @@ namespace Enterprise.Tests.FrameworkWinControls
       Assert.Equal( 20, slider.ValueMin );
       slider.Maximum = 50;
       Assert.Equal( 50, slider.ValueMax );
+      var fresh = new SliderBar();   // both thumbs at 0: a minimum above them moves both
+      Assert.Empty( Enterprise.Tests.BasicDataImport.Ui.Boxes( () => fresh.Minimum = 20 ) );
+      Assert.Equal( new[] { 20, 20 }, new[] { fresh.ValueMin, fresh.ValueMax } );
     }
 
     class Numeric : NumericTextBox

@@ -245,6 +245,7 @@ namespace Enterprise.Tests.IxmetorHkPrint
         page.Items.Add( new DrawText( 5, 5, 50, 8 ) { ValueColumn = "FBillNo" } );
         page.Items.Add( new DrawChinaStyleAmount( 60, 5, 50, 8 ) { ValueColumn = "FAmount", DisplayMode = ShapeItemDisplayMode.最后一页 } );
         page.Items.Add( grid );
+        page.Items.Add( new DrawPolygon( 5, 60, 20, 10 ) { LineColor = Color.Red } );
         InOutPut.SaveFile( page, file );
       }
 
@@ -259,6 +260,7 @@ namespace Enterprise.Tests.IxmetorHkPrint
       ShapeCollection items = print.Template.ItemList;
       DrawText billNo = (DrawText)items[0];
       DrawGrid2 table = (DrawGrid2)items[2];
+      Assert.Equal( Color.Red.ToArgb(), ( (DrawPolygon)items[3] ).LineColor.ToArgb() );   // a shape keeps its base data
       Assert.Equal( 4, table.DataLineCountOfOnePage );
       List<string> pages = new List<string>();
       PrintPageEventArgs args;

@@ -85,20 +85,25 @@ namespace Enterprise.Tests.IxmetorSendEmail
     [Fact]   // A first scheme, its templates written in 设计 before any recipient is added, is saved and said so
     public void ASchemeWithNoRecipientsYetIsSaved()
     {
-      StockBillTests.PurchaseOrder();
+      int order = StockBillTests.PurchaseOrder();
       Control card = Assert.IsType<CardView>( Ui.Active );
       Exec( "DELETE FROM t_MessageSchemeDetail" );
       Exec( "DELETE FROM t_MessageScheme" );
+      string title = null;
       var form = new Modal<Ixmetor.SendEmail.SendEmailForm>( f => {
         Named<Button>( f, "btnDesign" ).PerformClick();
         Named<TextBox>( f, "txtTitle" ).Text = "订单 [单据头.单据编号]";
         Named<TextBox>( f, "txtContent" ).Text = "[单据体.物料代码]";
         Named<Button>( f, "btnSave" ).PerformClick();
+        Named<TextBox>( f, "txtTitle" ).Text = "订单 [单据头.单据编号] [PO]";   // a bracketed word that is no field stays as typed
+        Named<Button>( f, "btnPreview" ).PerformClick();
+        title = Named<TextBox>( f, "txtTitle" ).Text;
       } );
       string[] boxes = Ui.Boxes( () => Ui.Click( card, "ToolStripSendEMail" ) );
       form.Check();
       Assert.Equal( new[] { "方案保存成功！" }, boxes );
       Assert.Equal( new[] { "订单 [单据头.单据编号]" }, Rows( "SELECT emailTitle FROM t_MessageScheme" ) );
+      Assert.Equal( "订单 " + Rows( "SELECT number FROM POOrder WHERE id = " + order )[0] + " [PO]", title );
     }
 
     [Fact]   // A receipt's (外购入库, bill type 1) 邮件 lists its fields in 设计 and fills its scheme with its own values
