@@ -119,28 +119,12 @@ namespace Framework.Service
                                         // qtyPick is what is still to pick after all the issues,
                                         // floored at 0. For example, must 10 and supply 2 with
                                         // issues of 3 and 4 give 5; unchecking the 4 gives 9.
-                                        if (dc == 1)
-                                        {
-                                            rowEntry["qtyPick"] = ((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - ((double)rowEntry["qty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool) > 0 ?
-                                                ((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - ((double)rowEntry["qty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool) : 0;
-                                        }
-                                        else
-                                        {
-                                            rowEntry["qtyPick"] = Math.Max(((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - ((double)rowEntry["qty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool), 0);
-                                        }
+                                        rowEntry["qtyPick"] = Math.Max(((double)rowEntry["qtyMust"] + (double)rowEntry["qtySupply"]) - ((double)rowEntry["qty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool), 0);
                                         // qty and stockQty move by the issued amount in both
                                         // directions.
                                         rowEntry["qty"] = (double)rowEntry["qty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool;
                                         rowEntry["stockQty"] = (double)rowEntry["stockQty"] + dc * Convert.ToDouble(row["qty"]) * nRubricBool;
-                                        if (dc == 1)
-                                        {
-                                            rowEntry["auxQtyPick"] = ((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - ((double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool) > 0 ?
-                                                ((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - ((double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool) : 0;
-                                        }
-                                        else
-                                        {
-                                            rowEntry["auxQtyPick"] = Math.Max(((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - ((double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool), 0);
-                                        }
+                                        rowEntry["auxQtyPick"] = Math.Max(((double)rowEntry["auxQtyMust"] + (double)rowEntry["auxQtySupply"]) - ((double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool), 0);
                                         rowEntry["auxQty"] = (double)rowEntry["auxQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool;
                                         rowEntry["auxStockQty"] = (double)rowEntry["auxStockQty"] + dc * Convert.ToDouble(row["auxQty"]) * nRubricBool;
                                         // The entry closes only when nothing remains to pick, so
