@@ -30,7 +30,8 @@ namespace Framework.Picklist
 
         /// <summary>
         /// Hides the base DataSource; assigning a DataTable also copies the display text and the
-        /// stored value from its first row before handing the table to the base control.
+        /// stored value from its first row, where it has one, before handing the table to the base
+        /// control.
         /// </summary>
         public object DataSource
         {
@@ -126,7 +127,7 @@ namespace Framework.Picklist
                         }
                     }
                     //设置字段值
-                    if (!string.IsNullOrEmpty(param) && !string.IsNullOrEmpty(other))
+                    if (!string.IsNullOrEmpty(param) && !string.IsNullOrEmpty(other) && dt.Rows.Count > 0)
                     {
                         // A row saved since the pick has no name yet (read, never written): the picked name stays.
                         if (dt.Rows[0][param] != DBNull.Value || Convert.ToString(dt.Rows[0][other]) != Convert.ToString(_editValue))

@@ -200,7 +200,7 @@ namespace Framework.Picklist
             {
                 // An unchanged keyword returns LookupData's cached result without calling the
                 // service; an emptied box lists all rows again.
-                if (!string.IsNullOrEmpty(((DropDownControl)base.OwnerControl).Value.ToString()))
+                if (!string.IsNullOrEmpty(Convert.ToString(((DropDownControl)base.OwnerControl).Value)))
                 {
                     FlexGrid.Query(((DropDownControl)base.OwnerControl).Value.ToString());
                 }

@@ -194,17 +194,17 @@ namespace Framework.Service
                             }
                             else//更新
                             {
-                                // The weighted cost uses the line's quantity and amount without
-                                // the optType sign, so the new unit cost is recomputed only when
-                                // both resulting totals stay positive.
-                                double qty = Convert.ToDouble(dr["qty"]) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["qty"];
-                                double amount = Convert.ToDouble(dr["allAmount"]) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["amount"];
+                                // The weighted cost takes the line's quantity and amount with the
+                                // optType sign, so an outflow lowers both totals, and the new unit
+                                // cost is recomputed only when both resulting totals stay positive.
+                                double qty = Convert.ToDouble(dr["qty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["qty"];
+                                double amount = Convert.ToDouble(dr["allAmount"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["amount"];
                                 if (qty > 0 && amount > 0)
                                 {
                                     // Example: stock 10 at amount 100 plus a line of 5 worth 60
                                     // gives 160 / 15, about 10.67 per unit.
-                                    tempPrice = (Convert.ToDouble(dr["allAmount"]) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["amount"]) /
-                                        (Convert.ToDouble(dr["qty"]) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["qty"]);
+                                    tempPrice = (Convert.ToDouble(dr["allAmount"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["amount"]) /
+                                        (Convert.ToDouble(dr["qty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["qty"]);
                                     dt.Rows[0]["unitCost"] = tempPrice;
                                 }
                                 double tempQty = (double)dt.Rows[0]["qty"] + Convert.ToDouble(dr["qty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag;

@@ -200,10 +200,10 @@ namespace Framework.Service
                             //计算库存价格和金额
                             else
                             {
-                                // This quantity and amount leave out the in/out type sign, so they
-                                // are only used to derive an average cost.
-                                double qty = Convert.ToDouble(entry["qty"]) * (check ? 1 : -1) * n + (double)dt.Rows[0]["qty"];
-                                double amount = Convert.ToDouble(entry["costAmount"]) * (check ? 1 : -1) * n + (double)dt.Rows[0]["amount"];
+                                // This quantity and amount take the in/out type sign, so an outflow
+                                // lowers both; they are only used to derive an average cost.
+                                double qty = Convert.ToDouble(entry["qty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n + (double)dt.Rows[0]["qty"];
+                                double amount = Convert.ToDouble(entry["costAmount"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n + (double)dt.Rows[0]["amount"];
 
                                 // The weighted unit cost is recalculated only when both totals
                                 // stay positive. Otherwise the last price is kept. For example, 10
@@ -211,7 +211,7 @@ namespace Framework.Service
                                 // 10.67.
                                 if (qty > 0 && amount > 0)
                                 {
-                                    price = (Convert.ToDouble(entry["costAmount"]) * (check ? 1 : -1) * n + (double)dt.Rows[0]["amount"]) / (Convert.ToDouble(entry["qty"]) * (check ? 1 : -1) * n + (double)dt.Rows[0]["qty"]);
+                                    price = (Convert.ToDouble(entry["costAmount"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n + (double)dt.Rows[0]["amount"]) / (Convert.ToDouble(entry["qty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n + (double)dt.Rows[0]["qty"]);
                                     dt.Rows[0]["unitCost"] = price;
                                 }
 

@@ -887,7 +887,7 @@ namespace Framework.Service
 
                 Company company = this.GetCompany(number);
                 // GetCompany returns null for an unregistered number, which throws here. That
-                // exception is caught below and only logged.
+                // exception is logged below and passed on to the caller.
                 string dbName = company.Number;
 
                 string sql = string.Format("BACKUP DATABASE [{0}] TO DISK='{1}' WITH FORMAT", SqlIdentifier(dbName), SqlLiteral(file));
@@ -911,6 +911,7 @@ namespace Framework.Service
             catch (Exception err)
             {
                 logger.Debug(err.ToString());
+                throw err;
             }
         }
 

@@ -187,8 +187,9 @@ GO";
 
             foreach (DataRow dr in table.Rows)
             {
-                // SetAdded marks each incoming row as new, whatever state it had on the client.
-                dr.SetAdded();
+                // SetAdded marks each unchanged incoming row as new; a row added or modified on the
+                // client is a change already.
+                if (dr.RowState == DataRowState.Unchanged) dr.SetAdded();
                 var row = temp.New();
                 row["sid"] = dr["sid"];
                 row["changeType"] = dr["changeType"];

@@ -330,10 +330,10 @@ namespace Loadometer
                 _data = "0";
             }
 
-            // Invoke blocks the serial thread until the UI thread runs the update, and throws if
-            // the control handle does not exist yet, an exception the callers' empty catch blocks
-            // swallow.
-            labelWeight.Invoke(new EventHandler(delegate
+            // BeginInvoke queues the update without blocking the serial thread, so a Stop on the
+            // UI thread, which waits for that thread, cannot hang on it. It throws if the control
+            // handle does not exist yet, an exception the callers' empty catch blocks swallow.
+            labelWeight.BeginInvoke(new EventHandler(delegate
             {
                 labelWeight.Text = this._data;
             }));

@@ -222,8 +222,9 @@ namespace Ixmetor.Hk.Print
                 if (dr == DialogResult.Yes)
                 {
                     // If the user cancels the save dialog or a BeforeSavingFile handler cancels,
-                    // the new file is still created and the unsaved design is lost.
+                    // the design stays changed and no new file replaces it.
                     SaveWithSaveAs();
+                    if (prnDesigner.ChangeFlage) return;
                 }
                 else if (dr == DialogResult.Cancel)
                 {
@@ -247,6 +248,7 @@ namespace Ixmetor.Hk.Print
                 if (dr == DialogResult.Yes)
                 {
                     SaveWithSaveAs();
+                    if (prnDesigner.ChangeFlage) return;
                 }
                 else if (dr == DialogResult.Cancel)
                 {

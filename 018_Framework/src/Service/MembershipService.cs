@@ -114,18 +114,16 @@ namespace Framework.Service
         /// <returns></returns>
         public string GetUserInfo(string username)
         {
-            string format = "{0}:\"{1}\",";
             User user = GetUserByName(username);
-            string role = string.Empty;
+            Nii.JSON.JSONArray roles = new Nii.JSON.JSONArray();
             foreach (Role r in user.Roles)
             {
-                role += string.Format(format, "name", r.Name);
-                role += string.Format(format, "description", r.Description);
+                roles.put(new Nii.JSON.JSONObject().put("name", r.Name).put("description", r.Description));
             }
-            role = string.Format("{0}:{1},", "roles", "{" + role + "}");
 
-            // The user's own values are quoted by JSONObject, so that an e-mail with '"' reads back.
-            return new Nii.JSON.JSONObject("{" + role + "}").put("name", user.Name).put("display_name", user.DisplayName)
+            // Each role is an object of its own in "roles"; all values are quoted by JSONObject, so
+            // that an e-mail or a role's name with '"' reads back.
+            return new Nii.JSON.JSONObject().put("roles", roles).put("name", user.Name).put("display_name", user.DisplayName)
                 .put("email", user.Email).put("locked", user.Locked.ToString()).ToString();
         }
 

@@ -192,10 +192,11 @@ namespace Framework.WinControls.SliderControl
             {
                 _maxValue = value;
 
-                // A lowered maximum pulls ValueMax down through its setter. Otherwise both thumbs
-                // are rescaled.
+                // A lowered maximum pulls ValueMax down through its setter, and ValueMin first where
+                // it lies above. Otherwise both thumbs are rescaled.
                 if (_valueMax > _maxValue)
                 {
+                    if (_valueMin > _maxValue) ValueMin = _maxValue;
                     ValueMax = _maxValue;
                 }
                 else
@@ -317,20 +318,20 @@ namespace Framework.WinControls.SliderControl
         /// </summary>
         private void MoveSlider(Control slider)
         {
-            int area = Math.Abs(_maxValue) + Math.Abs(_minValue);
+            int area = _maxValue - _minValue;
 
             float percent;
 
             if (IsMaxControl(slider))
             {
-                percent = (float)_valueMax / (float)area;
+                percent = (float)(_valueMax - _minValue) / (float)area;
             }
             else
             {
-                percent = (float)_valueMin / (float)area;
+                percent = (float)(_valueMin - _minValue) / (float)area;
             }
 
-            slider.Left = (this.Width - slider.Width) - (Convert.ToInt32(percent * (this.Width - slider.Width)));
+            slider.Left = (this.Width - slider.Width) - (area == 0 ? 0 : Convert.ToInt32(percent * (this.Width - slider.Width)));
 
             SynControl(slider);
         }
@@ -345,15 +346,15 @@ namespace Framework.WinControls.SliderControl
 
             float percent = (float)slider.Left / (float)(sliderMaxCount);
 
-            int delta = Convert.ToInt32(percent * (Math.Abs(_maxValue) + Math.Abs(_minValue)));
+            int delta = Convert.ToInt32(percent * (_maxValue - _minValue));
 
             if (IsMaxControl(slider))
             {
-                _valueMax = _maxValue >= 0 ? _maxValue - delta : _maxValue + delta;
+                _valueMax = _maxValue - delta;
             }
             else
             {
-                _valueMin = _maxValue >= 0 ? _maxValue - delta : _maxValue + delta;
+                _valueMin = _maxValue - delta;
             }
 
             // Raised on every recalculation, so a drag that pushes the other thumb fires twice.

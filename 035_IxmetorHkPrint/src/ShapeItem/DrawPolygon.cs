@@ -36,11 +36,19 @@ namespace Ixmetor.Hk.Print.ShapeItem
 		/// <summary>
 		/// The fill is skipped when FillColor is Transparent, but the outline is always drawn. The
 		/// fill and the outline use the same four vertices, so changing one point list without the
-		/// other misaligns them.
+		/// other misaligns them. The diamond turns about its centre as the rectangle does.
 		/// </summary>
 		public override void Draw(Graphics g)
 		{
+			GraphicsState gs = g.Save();
+			RectangleF rect = this.Rectangle;
 			g.SmoothingMode = this.DrawSmoothingMode; 
+			if (this.RotateDegree != 0)
+			{
+				g.TranslateTransform(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+				g.RotateTransform(-this.RotateDegree);
+				g.TranslateTransform(-rect.X - rect.Width / 2, -rect.Y - rect.Height / 2);
+			}
 			//填充图形
 			if(this.FillColor != Color.Transparent) 
 			{ 
@@ -60,6 +68,7 @@ namespace Ixmetor.Hk.Print.ShapeItem
 												 new PointF(this.Rectangle.X+this.Rectangle.Width/2,this.Rectangle.Y+this.Rectangle.Height),
 												 new PointF(this.Rectangle.X,this.Rectangle.Y+this.Rectangle.Height/2)
 											 });
+			g.Restore(gs);
 		}
 
 		#region	文件存取与复制

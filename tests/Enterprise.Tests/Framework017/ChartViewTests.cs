@@ -146,11 +146,19 @@ namespace Enterprise.Tests.Framework017
         Assert.Equal( "圆柱", box.Text );
         box.SelectedItem = "折线";
         grid.EndEdit();   // as the click on 确定, taking the focus, does
+        foreach ( int col in new[] { 2, 7 } ) {   // 金额 drawn as columns, their labels upright
+          grid.CurrentCell = grid[col, 1];
+          grid.BeginEdit( true );
+          Application.DoEvents();
+          ( (ComboBox)grid.EditingControl ).SelectedItem = col == 2 ? "圆柱" : "垂直方向";
+          grid.EndEdit();
+        }
         ( (Button)form.Controls.Find( "btnOK", true ).Single() ).PerformClick();
       } );
       Settings( chart );
       dialog.Check();
       Assert.Equal( "Line", chart.Series["数量"].ChartType );
+      Assert.Equal( "Vertical", chart.Series["金额"]["ColumnLabelStyle"] );
     }
 
     [Fact]

@@ -407,8 +407,14 @@ namespace Enterprise.Tests.Framework017
       string kg = Rows( "SELECT id FROM measureUnit WHERE number = 'KG'" )[0], tn = Rows( "SELECT id FROM measureUnit WHERE number = 'TN'" )[0];
       Control catalog = Items( "U1" );
       // 计量单位 by its number (XButtonEdit, Enter), 辅助单位 clicked in 016's drop-down list.
-      Add( catalog, form => { Enter( form.Controls.Find( "Unit", true )[0], "KG" ); Pick( (DropDownControl)form.Controls.Find( "SecUnit", true )[0], "TN" ); },
-        "TextboxNumber", "U01", "TextboxName", "钢板" );
+      Add( catalog, form => {
+        Control unit = form.Controls.Find( "Unit", true )[0];
+        bool typed = false;   // the typed text tells TextChanged's handlers
+        unit.TextChanged += delegate { typed = true; };
+        Enter( unit, "KG" );
+        Assert.True( typed );
+        Pick( (DropDownControl)form.Controls.Find( "SecUnit", true )[0], "TN" );
+      }, "TextboxNumber", "U01", "TextboxName", "钢板" );
       // 计量单位 by its name.
       Add( catalog, form => Enter( form.Controls.Find( "Unit", true )[0], "吨" ), "TextboxNumber", "U02", "TextboxName", "钢管" );
       Assert.Equal( new[] { "U01|" + kg + "|" + tn, "U02|" + tn + "|" }, Rows( "SELECT number, unit_id, secUnit_id FROM item WHERE number LIKE 'U0%' ORDER BY number" ) );

@@ -57,6 +57,10 @@ namespace Enterprise.Tests.Framework017
         foreach ( Form box in Application.OpenForms.Cast<Form>().Where( f => f.Visible && f.GetType().Name == "MessageBoxForm" ).ToList() ) box.DialogResult = DialogResult.Yes;
       };
       Application.Idle += yes;
+      ViewEventHandler cancel = ( s, e ) => e.Cancle = true;   // a Deleting handler cancels: the record stays
+      card.Deleting += cancel;
+      try { card.DeleteRecord(); } finally { card.Deleting -= cancel; }
+      Assert.Equal( 1, Departments( "D99" ) );
       try { card.DeleteRecord(); } finally { Application.Idle -= yes; }
       Assert.Equal( 0, Departments( "D99" ) );
     }

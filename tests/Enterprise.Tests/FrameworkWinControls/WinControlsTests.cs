@@ -174,6 +174,16 @@ namespace Enterprise.Tests.FrameworkWinControls
       var fresh = new SliderBar();   // both thumbs at 0: a minimum above them moves both
       Assert.Empty( Enterprise.Tests.BasicDataImport.Ui.Boxes( () => fresh.Minimum = 20 ) );
       Assert.Equal( new[] { 20, 20 }, new[] { fresh.ValueMin, fresh.ValueMax } );
+      var lowered = new SliderBar { ValueMax = 80 };   // a maximum below both thumbs moves both
+      lowered.ValueMin = 60;
+      Assert.Empty( Enterprise.Tests.BasicDataImport.Ui.Boxes( () => lowered.Maximum = 50 ) );
+      Assert.Equal( new[] { 50, 50 }, new[] { lowered.ValueMin, lowered.ValueMax } );
+      // Over 20..50 the lower thumb at 20 stands at the right end, the upper at 50 at the left; a range of 0..0 draws too.
+      var range = new SliderBar { ValueMax = 50, Maximum = 50 };
+      range.Minimum = 20;
+      PictureBox lower = range.Controls.OfType<PictureBox>().Single( p => (string)p.Tag == "Min" ), upper = range.Controls.OfType<PictureBox>().Single( p => (string)p.Tag == "Max" );
+      Assert.Equal( new[] { range.Width - lower.Width, 0 }, new[] { lower.Left, upper.Left } );
+      Assert.Null( Record.Exception( () => new SliderBar().Maximum = 0 ) );
     }
 
     class Numeric : NumericTextBox

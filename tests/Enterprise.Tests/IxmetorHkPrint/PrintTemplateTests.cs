@@ -245,7 +245,7 @@ namespace Enterprise.Tests.IxmetorHkPrint
         page.Items.Add( new DrawText( 5, 5, 50, 8 ) { ValueColumn = "FBillNo" } );
         page.Items.Add( new DrawChinaStyleAmount( 60, 5, 50, 8 ) { ValueColumn = "FAmount", DisplayMode = ShapeItemDisplayMode.最后一页 } );
         page.Items.Add( grid );
-        page.Items.Add( new DrawPolygon( 5, 60, 20, 10 ) { LineColor = Color.Red } );
+        page.Items.Add( new DrawPolygon( 5, 60, 20, 10 ) { LineColor = Color.Red, FillColor = Color.Red, RotateDegree = 90 } );
         InOutPut.SaveFile( page, file );
       }
 
@@ -261,6 +261,10 @@ namespace Enterprise.Tests.IxmetorHkPrint
       DrawText billNo = (DrawText)items[0];
       DrawGrid2 table = (DrawGrid2)items[2];
       Assert.Equal( Color.Red.ToArgb(), ( (DrawPolygon)items[3] ).LineColor.ToArgb() );   // a shape keeps its base data
+      using ( Bitmap turned = new Bitmap( 40, 90 ) ) {   // and is drawn turned upright: its top corner 10 above the centre
+        using ( Graphics g = Graphics.FromImage( turned ) ) items[3].Draw( g );
+        Assert.Equal( Color.Red.ToArgb(), turned.GetPixel( 15, 58 ).ToArgb() );
+      }
       Assert.Equal( 4, table.DataLineCountOfOnePage );
       List<string> pages = new List<string>();
       PrintPageEventArgs args;
@@ -312,6 +316,10 @@ namespace Enterprise.Tests.IxmetorHkPrint
         PickTool( Find<DrawToolBox>( control, "drawToolBox1" ), "文本" );
         Drag( Find<PrnFormatDesigner>( control, "prnDesigner" ), 38, 38, 189, 76 );
         using ( new Dialogs( f => f != design ) ) tools.Items["toolButton_SaveFile"].PerformClick();   // the save dialog, cancelled
+        // 新建, 是 to save first, the save dialog cancelled: the design stays.
+        using ( new Dialogs( f => f != design, f => { if ( IsMessageBox( f ) ) f.Controls.OfType<Button>().Single( b => b.Text.Replace( "&", "" ) == "Yes" ).PerformClick(); } ) )
+          tools.Items["toolButton_NewFile"].PerformClick();
+        Assert.Single( Find<ItemList>( control, "itemList1" ).Items );
       }
       Assert.Equal( "旧", ( (DrawText)InOutPut.PreviewFile( file ).ItemList.Single() ).TextValue );
     }

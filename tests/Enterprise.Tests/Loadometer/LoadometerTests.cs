@@ -26,6 +26,7 @@ namespace Enterprise.Tests.Loadometer
       if ( stored.GetValue( reader ) == null ) stored.SetValue( reader, new List<byte>() );
       string decoder = reader.LoadometerType == LoadometerType.Toledo ? "ProceToledo" : "ProcessJinZhong";
       typeof( LoadometerReader ).GetMethod( decoder, own ).Invoke( reader, new object[] { Encoding.ASCII.GetBytes( bytes ) } );
+      Application.DoEvents();   // the label's update, queued to the UI thread
     }
 
     // Toledo: 17 bytes from STX, the weight in bytes 5-9; JinZhong: 18 bytes ending CR LF, the weight in bytes 8-13.

@@ -221,9 +221,13 @@ namespace Enterprise.Tests.ServerJobs
       Assert.Equal( new object[] { "I", number, "我的过滤" }, new[] { row["changeType"], row["number"], row["name"] } );
       Assert.Equal( 0, changes.ExtendedProperties["TimeStamp"] );
 
-      // Another database's changes come in through tempFilter and are added to filter under new ids.
+      // Another database's changes come in through tempFilter and are added to filter under new ids,
+      // with a row added there since.
+      string added = "F-" + Guid.NewGuid().ToString( "N" );
+      changes.Tables["filter"].Rows.Add( row.ItemArray )["number"] = added;
       Service<ISyncService>().Upload( changes );
       Assert.Equal( 2, new ActiveRecordset( "filter" ).Count( "[number]='" + number + "' AND [name]='我的过滤'" ) );
+      Assert.Equal( 1, new ActiveRecordset( "filter" ).Count( "[number]='" + added + "'" ) );
       Assert.Equal( 0, new ActiveRecordset( "tempFilter" ).Count( "1=1" ) );
     }
 

@@ -149,6 +149,11 @@ namespace Enterprise.Tests.Services
       membership.CreateUser( user, "Test User", "pw", new[] { role } );
       membership.AddFunctionToRole( "Bill.Check", role );
       Assert.Equal( new[] { "Bill.Check" }, Service<IInitializeService>().GetUserInfo( user ).Functions );
+      // The user's information lists each of the roles, a description with '"' too.
+      membership.CreateRole( role + "b", "a \"second\" role" );
+      membership.AddUsersToRole( user, role + "b" );
+      JSONArray roles = new JSONObject( membership.GetUserInfo( user ) ).optJSONArray( "roles" );
+      Assert.Equal( new[] { role + "|test role", role + "b|a \"second\" role" }, Enumerable.Range( 0, roles.Count ).Select( i => roles.optJSONObject( i ).optString( "name" ) + "|" + roles.optJSONObject( i ).optString( "description" ) ) );
 
       // A second service over the same store (another run of the program) reads them back.
       var again = new MembershipService( Service<ILoggerFactory>(), new ObjectDatabaseService() );
@@ -157,6 +162,7 @@ namespace Enterprise.Tests.Services
       Assert.Equal( "Test User", again.GetUserDisplayName( user ) );
       membership.DeleteUser( user );
       membership.DeleteRole( role );
+      membership.DeleteRole( role + "b" );
     }
 
     [Fact]

@@ -120,6 +120,8 @@ namespace Enterprise.Tests.WebAdmin
       string copy = accountSet.Number + "r", file = "test-" + copy;
       SignIn();
       Open( "account/accountopt/backupfile.rails", "number=" + accountSet.Number + "&backupFile=" + file + "&note=" );
+      // A second backup under the same name is refused: no account page as after a backup made.
+      Assert.Equal( "", Open( "account/accountopt/backupfile.rails", "number=" + accountSet.Number + "&backupFile=" + file + "&note=" ) );
       Open( "account/accountopt/restore.rails", "file=" + file + ".bak&number=" + copy + "&name=Copy&note=" );
       try {
         Service<ICompanyService>().Connect( copy );

@@ -1010,9 +1010,10 @@ namespace Framework.Rails.Gui
                     bool cancle = CancleDelete();
                     if (!cancle)
                     {
-                        // Handlers receive a copy of the flag, so they cannot cancel the delete.
-                        OnDeleting(this, new ViewEventArgs(DataSet, cancle));
-                        if (!cancle)
+                        // A handler cancels the delete by setting Cancle on the args.
+                        ViewEventArgs args = new ViewEventArgs(DataSet, cancle);
+                        OnDeleting(this, args);
+                        if (!args.Cancle)
                         {
                             DataTable dt = AR.DataSet.Tables[0];
                             foreach (DataRow dr in dt.Rows)

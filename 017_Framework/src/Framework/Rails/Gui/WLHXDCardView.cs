@@ -340,10 +340,10 @@ namespace Framework.Rails.Gui
                 bool cancle = CancleDelete();
                 if (!cancle)
                 {
-                    // cancle is a local passed by value, so handlers of OnDeleting cannot change
-                    // it and the second check always passes.
-                    OnDeleting(this, new ViewEventArgs(DataSet, cancle));
-                    if (!cancle)
+                    // A handler of OnDeleting cancels the delete by setting Cancle on the args.
+                    ViewEventArgs args = new ViewEventArgs(DataSet, cancle);
+                    OnDeleting(this, args);
+                    if (!args.Cancle)
                     {
                         DataTable table = AR.DataSet.Tables[0];
                         // Every header row is marked Deleted; saving them carries out the delete,

@@ -704,12 +704,7 @@ namespace Framework.Rails.Gui.Controls
                 chart1.Series[iSeriesIndex].Type == SeriesChartType.Column
                 )
             {
-                // Writes only when the attribute already exists, so a series that never had
-                // ColumnLabelStyle keeps none.
-                if (chart1.Series[iSeriesIndex]["ColumnLabelStyle"] != null)
-                {
-                    chart1.Series[iSeriesIndex]["ColumnLabelStyle"] = strColBarLabelStyle;
-                }
+                chart1.Series[iSeriesIndex]["ColumnLabelStyle"] = strColBarLabelStyle;
             }
 
         }

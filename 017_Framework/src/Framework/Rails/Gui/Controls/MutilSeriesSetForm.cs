@@ -623,6 +623,7 @@ namespace Framework.Rails.Gui.Controls
                             existSmartLabel = true;
                         }
                         _chart.SetSeriesSmartLabelStatus(ii,existSmartLabel);
+                        _chart.SetBarColumnLabelStyle(ii, dgViewSeries[7, ii].Value.ToString() == "垂直方向" ? "Vertical" : "Horizontal");
                         // int.Parse throws FormatException for non-integer text and
                         // OverflowException outside Int32 range. Both land in the catch below.
                         _chart.SetSeriesBorderWidth(ii,int.Parse(dgViewSeries[8,ii].Value.ToString()));

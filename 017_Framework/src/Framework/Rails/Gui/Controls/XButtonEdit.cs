@@ -127,6 +127,7 @@ namespace Framework.Rails.Gui.Controls {
             // Clearing the text drops the stored value by writing the field directly, so
             // ValueChanged is not raised.
             if (string.IsNullOrEmpty(this.Text) && this.value != null) this.value = null;
+            base.OnTextChanged(e);
         }
         protected override void OnClickButton(EditorButtonObjectInfoArgs buttonInfo) {
             // The button looks up an exact number, while Enter, F7 and leaving the box use the
