@@ -203,8 +203,7 @@ namespace Framework.Service
                                 {
                                     // Example: stock 10 at amount 100 plus a line of 5 worth 60
                                     // gives 160 / 15, about 10.67 per unit.
-                                    tempPrice = (Convert.ToDouble(dr["allAmount"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["amount"]) /
-                                        (Convert.ToDouble(dr["qty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["qty"]);
+                                    tempPrice = amount / qty;
                                     dt.Rows[0]["unitCost"] = tempPrice;
                                 }
                                 double tempQty = (double)dt.Rows[0]["qty"] + Convert.ToDouble(dr["qty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag;

@@ -211,7 +211,7 @@ namespace Framework.Service
                                 // 10.67.
                                 if (qty > 0 && amount > 0)
                                 {
-                                    price = (Convert.ToDouble(entry["costAmount"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n + (double)dt.Rows[0]["amount"]) / (Convert.ToDouble(entry["qty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n + (double)dt.Rows[0]["qty"]);
+                                    price = amount / qty;
                                     dt.Rows[0]["unitCost"] = price;
                                 }
 
