@@ -85,11 +85,8 @@ namespace Enterprise.Tests.IxmetorHkPrint
       string dir = AppDomain.CurrentDomain.BaseDirectory;
       if ( AddInTree.GetTreeNode( "/Framework/Workbench/MainMenu/BaseData/BarcodeLabelDesigner", false ) == null ) {
         // Client.Program.Start loads every add-in file and a second start would double them, so without an
-        // earlier start only 035's file is loaded, under a BaseData menu (that of 000's file when a test loaded it).
-        string menu = Path.GetTempFileName();
-        File.WriteAllText( menu, "<AddIn><Path name='/Framework/Workbench/MainMenu'><MenuItem id='BaseData' label='${res:MainWindow.Menu.BaseData}' /></Path></AddIn>" );
-        if ( AddInTree.GetTreeNode( "/Framework/Workbench/MainMenu/BaseData", false ) == null ) AddInTree.Load( menu );
-        File.Delete( menu );
+        // earlier start only 035's file is loaded, under 000's menus (loaded here unless a test loaded them).
+        if ( AddInTree.GetTreeNode( "/Framework/Workbench/MainMenu", false ) == null ) AddInTree.Load( Path.Combine( dir, "AddIns", "000.Enterprise.addin" ) );
         AddInTree.Load( Path.Combine( dir, "AddIns", "035.addin" ) );
         ResourceService.InitializeService( Path.Combine( dir, "data", "resources" ) );
       }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Framework.Base.Gui;
@@ -26,8 +27,8 @@ namespace Enterprise.Tests.Kernel
       Codon codon = (Codon)exit.GetType().GetField( "codon", BindingFlags.NonPublic | BindingFlags.Instance ).GetValue( exit );
       Assert.Equal( "Framework.Base.Gui.ExitCommand", codon.Properties.Get( "class", "" ) );
 
-      // Every command first passes the filters under /Framework/Workbench/CommandFilters (008 allows all).
-      Assert.IsType<IxmeTor.LoggerFilter.LoggerFilter>( Assert.Single( AddInTree.BuildItems( "/Framework/Workbench/CommandFilters", null, true ) ) );
+      // Every command first passes the filters under /Framework/Workbench/CommandFilters (008 allows all; a test's earlier load of its file doubles it).
+      Assert.Equal( new[] { typeof( IxmeTor.LoggerFilter.LoggerFilter ) }, AddInTree.BuildItems( "/Framework/Workbench/CommandFilters", null, true ).Cast<object>().Select( f => f.GetType() ).Distinct() );
 
       // The start makes 006's localizers active (the printing one is set by Report.Preview).
       Assert.IsType<global::DevExpress.Localization.DxperienceXtraReportsLocalization>( global::DevExpress.XtraReports.Localization.ReportLocalizer.Active );
