@@ -196,7 +196,8 @@ namespace Framework.Service
                             {
                                 // The weighted cost takes the line's quantity and amount with the
                                 // optType sign, so an outflow lowers both totals, and the new unit
-                                // cost is recomputed only when both resulting totals stay positive.
+                                // cost is recomputed only when both resulting totals stay positive;
+                                // the quantity is the stock row's new one.
                                 double qty = Convert.ToDouble(dr["qty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["qty"];
                                 double amount = Convert.ToDouble(dr["allAmount"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag + (double)dt.Rows[0]["amount"];
                                 if (qty > 0 && amount > 0)
@@ -206,12 +207,11 @@ namespace Framework.Service
                                     tempPrice = amount / qty;
                                     dt.Rows[0]["unitCost"] = tempPrice;
                                 }
-                                double tempQty = (double)dt.Rows[0]["qty"] + Convert.ToDouble(dr["qty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag;
-                                dt.Rows[0]["qty"] = tempQty;
+                                dt.Rows[0]["qty"] = qty;
                                 dt.Rows[0]["auxQty"] = (double)dt.Rows[0]["auxQty"] + Convert.ToDouble(dr["auxQty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag;
                                 dt.Rows[0]["secQty"] = (double)dt.Rows[0]["secQty"] + Convert.ToDouble(dr["secQty"]) * (optType == 2 ? -1 : optType) * (check ? 1 : -1) * flag;
                                 // The amount is revalued at the stock row's unit cost.
-                                dt.Rows[0]["amount"] = tempQty * (double)dt.Rows[0]["unitCost"];
+                                dt.Rows[0]["amount"] = qty * (double)dt.Rows[0]["unitCost"];
                             }
 
                             // The item's master unit cost is overwritten only when a positive

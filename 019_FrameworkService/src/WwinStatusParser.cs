@@ -201,7 +201,8 @@ namespace Framework.Service
                             else
                             {
                                 // This quantity and amount take the in/out type sign, so an outflow
-                                // lowers both; they are only used to derive an average cost.
+                                // lowers both; they derive an average cost, and the quantity is the
+                                // stock row's new one.
                                 double qty = Convert.ToDouble(entry["qty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n + (double)dt.Rows[0]["qty"];
                                 double amount = Convert.ToDouble(entry["costAmount"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n + (double)dt.Rows[0]["amount"];
 
@@ -215,12 +216,11 @@ namespace Framework.Service
                                     dt.Rows[0]["unitCost"] = price;
                                 }
 
-                                double Qty = (double)dt.Rows[0]["qty"] + Convert.ToDouble(entry["qty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n;
-                                dt.Rows[0]["qty"] = Qty;
+                                dt.Rows[0]["qty"] = qty;
                                 dt.Rows[0]["auxQty"] = (double)dt.Rows[0]["auxQty"] + Convert.ToDouble(entry["auxQty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n;
                                 dt.Rows[0]["secQty"] = (double)dt.Rows[0]["secQty"] + Convert.ToDouble(entry["secQty"]) * (inventoryOptType == 2 ? -1 : inventoryOptType) * (check ? 1 : -1) * n;
                                 // The amount is revalued at the stock row's unit cost.
-                                dt.Rows[0]["amount"] = Qty * (double)dt.Rows[0]["unitCost"];
+                                dt.Rows[0]["amount"] = qty * (double)dt.Rows[0]["unitCost"];
 
                             }
                             //物料表单价
