@@ -119,8 +119,7 @@ namespace Framework.Service
                             foreach (DataRow rowRef in dsRef.Tables[entryTable].Rows)
                             {
                                 // Only production-order and other-outbound-notice sources update
-                                // line quantities. For any other source type browclose stays true,
-                                // so that order is closed.
+                                // line quantities. Any other source type leaves the order open.
                                 switch (tranType)
                                 {
                                     case (int)ISourceBillType.SCZL://生产制令单
@@ -142,6 +141,9 @@ namespace Framework.Service
                                             rowRef["mrpClosed"] = (double)rowRef["auxCommitQty"] >= (double)rowRef["auxQty"] ? 1 : 0;
                                         }
                                         browclose = browclose && (bool)rowRef["mrpClosed"];
+                                        break;
+                                    default:
+                                        browclose = false;
                                         break;
                                 }
 

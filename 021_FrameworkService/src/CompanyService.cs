@@ -98,7 +98,9 @@ namespace Framework.Service
             // Ioc.config is looked up next to the application base directory. A non-empty dbPath
             // or backupPath parameter switches the service to the external paths. Setting either
             // one flips isDBInLocal for both, so database files and backups then use the _ex
-            // fields.
+            // fields, which start as the registered paths: the one not set stays where it was.
+            this.dbPath_ex = this.dbPath;
+            this.backupPath_ex = this.backupPath;
             string configurationPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ioc.config");
             XmlDocument configurationDoc = new XmlDocument();
             configurationDoc.XmlResolver = null;

@@ -408,8 +408,9 @@ namespace Framework.Service
             }
 
             // Clearing parameters while the reader is open does not affect it, but output
-            // parameter values are only filled in once the reader is closed.
-            cmd.Parameters.Clear();
+            // parameter values are only filled in once the reader is closed, so they stay attached.
+            if (commandParameters == null || Array.TrueForAll(commandParameters, p => p.Direction == ParameterDirection.Input))
+                cmd.Parameters.Clear();
 
             return dataReader;
         }

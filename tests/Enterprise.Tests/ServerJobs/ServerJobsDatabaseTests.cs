@@ -193,7 +193,7 @@ namespace Enterprise.Tests.ServerJobs
       }
     }
 
-    [Fact]   // A file that is no backup of ours leaves the others listed.
+    [Fact]   // A file that is no backup of ours leaves the others listed; so does a database folder set alone.
     public void BackupsAreListedBesideOtherFiles()
     {
       var companies = Service<ICompanyService>();
@@ -203,6 +203,16 @@ namespace Enterprise.Tests.ServerJobs
       try {
         JSONObject list = companies.GetBackupFiles( number );
         Assert.Equal( "listed", list.optJSONObject( "0" ).optString( "note" ) );
+
+        // Ioc.config giving the database folder alone leaves the backups where they were.
+        string config = Path.Combine( Base, "Ioc.config" );
+        byte[] given = File.ReadAllBytes( config );
+        File.WriteAllText( config, File.ReadAllText( config ).Replace( "<dbPath></dbPath>", "<dbPath>" + Path.Combine( Base, "company-data" ) + "</dbPath>" ) );
+        try {
+          var external = new CompanyService( Service<ILoggerFactory>(), new ObjectDatabaseService(), Service<DaoServiceEx>(), Service<IRailsService>(), Service<IRegisterService>(), Service<BuildSqlService>() );
+          Assert.Equal( "listed", external.GetBackupFiles( number ).optJSONObject( "0" )?.optString( "note" ) );
+        }
+        finally { File.WriteAllBytes( config, given ); }
       }
       finally {
         File.Delete( foreign );
